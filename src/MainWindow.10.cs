@@ -1,0 +1,466 @@
+using Domino;
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace MSGConverter
+{
+    public partial class MainWindow
+    {
+        private void ExportMessagestoTGZ()
+        {
+            try
+            {
+                // The starting prefix length is later replaced per file; when the
+                // separator-derived branch runs, it holds the length of the source root found
+                // below.
+                int previousLength = strSourceDirectory.Length;
+                string sPreviousMailDirectory = string.Empty;
+                int mailCount = 0;
+
+                for (int i = 0, size = srcMboxFiles.Count; i < size; i++)
+                {
+                    try
+                    {
+                        if (c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+                        try
+                        {
+                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                // Searching from index 3 skips the drive prefix. For
+                                // "C:\Mail\Inbox\a.msg" the separator is at 7, so the source root
+                                // becomes "C:\Mail". Without a second separator the root is the
+                                // drive itself, "C:\" (length 3).
+                                int indexofseparator = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                if (indexofseparator != -1)
+                                {
+                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, indexofseparator);
+                                    previousLength = strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    previousLength = strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch { }
+
+                        string strmboxfilename = string.Empty;
+                        int nSeperator = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (nSeperator != -1)
+                        {
+                            strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            string tempCurrentMailDir = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            // Display text only. Longer paths keep their last 40 characters behind
+                            // "...", giving at most 43 characters.
+                            if (tempCurrentMailDir.Length > 40)
+                            {
+                                tempCurrentMailDir = tempCurrentMailDir.Remove(0, tempCurrentMailDir.Length - 40);
+                                tempCurrentMailDir = @"..." + tempCurrentMailDir;
+                            }
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tempCurrentMailDir;
+                            // The extension is stripped from the file name; a name without a dot
+                            // is kept whole.
+                            nSeperator = strmboxfilename.ToString().LastIndexOf('.');
+                            if (nSeperator != -1)
+                                strmboxfilename = strmboxfilename.ToString().Substring(0, nSeperator);
+                        }
+
+                        string strFolderDirectory = string.Empty;
+                        string strmaindirectory = string.Empty;
+                        nSeperator = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (nSeperator != -1)
+                        {
+                            // The last segment of the source root becomes the top folder inside
+                            // the destination, so "C:\Mail" maps to dest\Mail. A root with no
+                            // backslash uses the destination itself.
+                            strmaindirectory = strSourceDirectory.ToString().Substring(nSeperator + 1);
+                            strFolderDirectory = strmaindirectory;
+                            try
+                            {
+                                strFolderDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\" + strFolderDirectory;
+                                if (!Directory.Exists(strFolderDirectory))
+                                {
+                                    DirectoryInfo di = Directory.CreateDirectory(strFolderDirectory);
+                                }
+                            }
+                            catch { }
+                        }
+                        else
+                        {
+                            strFolderDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                        }
+
+                        // A drive root such as "C:\" already ends in a separator, so dropping to 2
+                        // makes Substring(previousLength + 1) start right after it. For
+                        // "C:\a\b.msg" the relative part becomes "a\b.msg" rather than losing its
+                        // first character.
+                        if (previousLength == 3)
+                            previousLength = previousLength - 1;
+
+                        if (previousLength + 1 < srcMboxFiles[i].ToString().Length)
+                        {
+                            // Path relative to the source root. With root "C:\Mail" (length 7) and
+                            // file "C:\Mail\Inbox\2\x.msg", this gives "Inbox\2\x.msg".
+                            string sMboxSubFolder = srcMboxFiles[i].ToString().Substring(previousLength + 1);
+                            nSeperator = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (nSeperator != -1)
+                            {
+                                // Each segment before a backslash becomes one nested folder under
+                                // the destination, and the trailing file name is never created as
+                                // a folder. "Inbox\2\x.msg" yields dest\Mail\Inbox\2. Existing
+                                // folders are reused, and strFolderDirectory always ends at the
+                                // deepest level.
+                                while (nSeperator != -1)
+                                {
+                                    nSeperator = sMboxSubFolder.IndexOf('\\');
+                                    if (nSeperator != -1)
+                                    {
+                                        string strSubFolderName = sMboxSubFolder.Substring(0, nSeperator);
+                                        if (!Directory.Exists(strFolderDirectory + @"\" + strSubFolderName))
+                                        {
+                                            strFolderDirectory = strFolderDirectory + @"\" + strSubFolderName;
+                                            DirectoryInfo di = Directory.CreateDirectory(strFolderDirectory);
+                                        }
+                                        else
+                                            strFolderDirectory = strFolderDirectory + @"\" + strSubFolderName;
+                                        sMboxSubFolder = sMboxSubFolder.Remove(0, nSeperator + 1);
+                                    }
+                                    else
+                                        break;
+                                }
+                            }
+                        }
+
+                        string strTempFolderName = string.Empty;
+                        int index1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (index1 != -1)
+                        {
+                            strTempFolderName = srcMboxFiles[i].ToString().Substring(0, index1);
+                            // mailCount numbers files within one folder. It restarts at 1 whenever
+                            // the folder changes, so the numbering assumes the list keeps files of
+                            // the same folder together. A path with no separator falls back to the
+                            // list index.
+                            if (strTempFolderName == sPreviousMailDirectory || sPreviousMailDirectory.Length == 0)
+                                mailCount = mailCount + 1;
+                            else
+                                mailCount = 1;
+                            sPreviousMailDirectory = strTempFolderName;
+                        }
+                        else
+                            mailCount = i;
+
+                        ReadFolderStructure(mailCount, 9, null, strFolderDirectory,
+                            srcMboxFiles[i].ToString(), "", null, null, null, null);
+                    }
+                    catch
+                    {
+                        // A failure on one file skips only that file; the loop goes on with the
+                        // rest.
+                        continue;
+                    }
+                }
+
+                try
+                {
+                    string sArchiveFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    UpdateProgressState(-1);
+                    Chilkat.Tar tar = new Chilkat.Tar();
+                    bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");
+                    if (success)
+                    {
+                        tar.WriteFormat = "gnu";
+                        // The archive packs the whole destination tree built above.
+                        success = tar.AddDirRoot(sArchiveFolder);
+                        if (success)
+                        {
+                            success = tar.WriteTarGz(c5240ec55c36392b86f83bc0540170528);
+                            if (success)
+                            {
+                                UpdateProgressState(-2);
+                                // The tree is deleted only after the archive was written
+                                // successfully. A failed unlock, add or write leaves the folders
+                                // on disk.
+                                Directory.Delete(sArchiveFolder, true);
+                            }
+                        }
+                    }
+                }
+                catch { }
+
+                string results;
+                if (c441df04933d112de36c8d03cbd1b380c)
+                    results = _resources.GetString("MessageSummaryCancelled");
+                else
+                    results = _resources.GetString("MessageSummary");
+
+                results = results + @" " + c5240ec55c36392b86f83bc0540170528;
+
+                string directoryName = string.Empty;
+                // directoryName is the archive's folder, kept with its trailing backslash. If the
+                // path has no backslash it stays empty, and Explorer is not opened for it.
+                int index = c5240ec55c36392b86f83bc0540170528.LastIndexOf('\\');
+                if (index != -1)
+                {
+                    directoryName = c5240ec55c36392b86f83bc0540170528.Substring(0);
+                    directoryName = directoryName.Remove(index + 1);
+                }
+
+                try
+                {
+                    string logLine = _resources.GetString("LogDestination") + directoryName;
+                    WriteToLog(logLine);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        WriteToLog(_resources.GetString("LogCancelled"));
+                    else
+                        WriteToLog(_resources.GetString("LogCompleted"));
+                }
+                catch { }
+
+                // The window is reset before the summary dialogs, which block until dismissed.
+                cleanWindow();
+
+                DialogResult result = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                if (cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    results = _resources.GetString("MessageHeader");
+                    MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+
+                // The log is opened only if it exists, since logging failures above are swallowed.
+                string thFile = c7aaa220b6d0addc73ea61761d8a3597c + ".log";
+                if (File.Exists(thFile))
+                {
+                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", thFile);
+                }
+
+                if (System.IO.Directory.Exists(directoryName))
+                {
+                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", directoryName);
+                }
+            }
+            catch (Exception sExp)
+            {
+                DialogResult result;
+                result = MessageBox.Show(sExp.Message);
+            }
+        }
+
+        private void ExportMessagestoNotesFormat()
+        {
+            try
+            {
+                string nshVersion = string.Empty;
+
+                try
+                {
+                    SetNotesProgressState(-1);
+                    ca00f52511e5277acbe82fe0928c8b84d = new NotesSessionClass();
+                    ca00f52511e5277acbe82fe0928c8b84d.Initialize("");
+                    var notesVersion = ca00f52511e5277acbe82fe0928c8b84d.NotesVersion;
+                    notesVersion = notesVersion.Replace("Release ", "");
+                    // "Release 9.0.1" becomes "9.0" and then "90", selecting
+                    // ODA_Mail_90_Export.NTF. A version string shorter than three characters
+                    // throws here and ends in the same error dialog as a failed session.
+                    nshVersion = notesVersion.Substring(0, 3);
+                    if (nshVersion.Length > 0)
+                    {
+                        nshVersion = nshVersion.Replace("V", "");
+                        nshVersion = nshVersion.Replace(".", "");
+                    }
+                }
+                catch (Exception)
+                {
+                    // A failed session stops the export before any database is created.
+                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26016"), ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK);
+                    cleanWindow();
+                    return;
+                }
+
+                NotesDatabase db = null;
+                try
+                {
+                    // These are cleared first so that a failed creation cannot leave a database
+                    // from an earlier run in use.
+                    c6fc14219fb361f4a63a96a3153340f74 = null;
+                    cab165af105962cd04a1802c8a5306853 = null;
+                    var fileName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                    var sTemplate = @"ODA_Mail_" + nshVersion + @"_Export.NTF";
+                    // The template is opened locally (empty server), and a new database is created
+                    // at the destination path. The login gets reader access to it.
+                    db = ca00f52511e5277acbe82fe0928c8b84d.GetDatabase("", sTemplate, true);
+                    cab165af105962cd04a1802c8a5306853 = db.CreateFromTemplate("", fileName, true, 0);
+                    cab165af105962cd04a1802c8a5306853.GrantAccess(strMailLogin, ACLLEVEL.ACLLEVEL_READER);
+                }
+                catch
+                {
+                    MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26567"), ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK);
+                    cleanWindow();
+                    return;
+                }
+
+                // This is set only once the target database exists, just before messages are
+                // copied.
+                blNsfURL = true;
+                string sPreviousMailDirectory = string.Empty;
+                int mailCount = 0;
+
+                for (int i = 0, size = srcMboxFiles.Count; i < size; i++)
+                {
+                    try
+                    {
+                        if (c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+                        string strmboxfilename = string.Empty;
+                        int nSeperator = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (nSeperator != -1)
+                        {
+                            strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            string tempCurrentMailDir = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            if (tempCurrentMailDir.Length > 40)
+                            {
+                                tempCurrentMailDir = tempCurrentMailDir.Remove(0, tempCurrentMailDir.Length - 40);
+                                tempCurrentMailDir = @"..." + tempCurrentMailDir;
+                            }
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tempCurrentMailDir;
+                            nSeperator = strmboxfilename.ToString().LastIndexOf('.');
+                            if (nSeperator != -1)
+                                strmboxfilename = strmboxfilename.ToString().Substring(0, nSeperator);
+                        }
+
+                        try
+                        {
+                            var rootFolder = "";
+                            // rootFolder is the file's folder relative to the parent of the source
+                            // root. With root "C:\Mail" and file "C:\Mail\Inbox\x.msg", it becomes
+                            // "Mail\Inbox". A file with no folder below that parent gives "". A
+                            // path not longer than the root uses the file name without its
+                            // extension.
+                            int chkIndex = strSourceDirectory.Length;
+
+                            if (chkIndex + 1 < srcMboxFiles[i].ToString().Length)
+                            {
+                                //check for root folder
+                                chkIndex = strSourceDirectory.LastIndexOf('\\');
+                                if ((chkIndex + 1) < srcMboxFiles[i].ToString().Length)
+                                {
+                                    rootFolder = srcMboxFiles[i].ToString().Substring(chkIndex + 1);
+                                    var newIndex = rootFolder.LastIndexOf('\\');
+
+                                    if (newIndex != -1)
+                                    {
+                                        rootFolder = rootFolder.Substring(0, newIndex);
+                                    }
+                                    else
+                                    {
+                                        rootFolder = "";
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                rootFolder = strmboxfilename;
+                            }
+                            string strTempFolderName = string.Empty;
+                            int index1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            if (index1 != -1)
+                            {
+                                strTempFolderName = srcMboxFiles[i].ToString().Substring(0, index1);
+                                if (strTempFolderName == sPreviousMailDirectory || sPreviousMailDirectory.Length == 0)
+                                    mailCount = mailCount + 1;
+                                else
+                                    mailCount = 1;
+                                sPreviousMailDirectory = strTempFolderName;
+                            }
+                            else
+                                mailCount = i;
+
+                            // Unlike the archive export, no folders are created on disk; the
+                            // folder path travels as rootFolder instead.
+                            ReadFolderStructure(mailCount, 10, null, "",
+                                srcMboxFiles[i].ToString(), rootFolder, null, null, null, null);
+                        }
+                        catch { }
+                    }
+                    catch { }
+                }
+
+                // Dropping the references releases the Notes session and database objects before
+                // reporting.
+                try
+                {
+                    c6fc14219fb361f4a63a96a3153340f74 = null;
+                    cab165af105962cd04a1802c8a5306853 = null;
+                    db = null;
+                    ca00f52511e5277acbe82fe0928c8b84d = null;
+                }
+                catch
+                {
+                }
+
+                string results;
+                if (c441df04933d112de36c8d03cbd1b380c)
+                    results = _resources.GetString("MessageSummaryCancelled");
+                else
+                    results = _resources.GetString("MessageSummary");
+
+                string sDestination = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                results = results + @" " + sDestination;
+
+                try
+                {
+                    string logLine = _resources.GetString("LogDestination") + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    WriteToLog(logLine);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        WriteToLog(_resources.GetString("LogCancelled"));
+                    else
+                        WriteToLog(_resources.GetString("LogCompleted"));
+                }
+                catch { }
+
+                string directoryName = string.Empty;
+                // The folder shown afterwards is the parent of the destination database, with its
+                // trailing backslash.
+                int index = c2257d791565144e3e7df4e0cc0e5a3d5.Text.LastIndexOf('\\');
+                if (index != -1)
+                {
+                    directoryName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Substring(0);
+                    directoryName = directoryName.Remove(index + 1);
+                }
+
+                cleanWindow();
+
+                DialogResult result = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+
+                if (cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    results = _resources.GetString("MessageHeader");
+                    DialogResult resultsMessage = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+
+                string logFileName = c7aaa220b6d0addc73ea61761d8a3597c + ".log";
+                if (File.Exists(logFileName))
+                    System.Diagnostics.Process.Start("explorer.exe", logFileName);
+
+                if (System.IO.Directory.Exists(directoryName))
+                {
+                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", directoryName);
+                }
+            }
+            catch (Exception sExp)
+            {
+                // Any unexpected error is shown, and the window is still reset.
+                MessageBox.Show(sExp.Message);
+                cleanWindow();
+            }
+        }
+    }
+}

@@ -1,0 +1,568 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using System.IO;
+using System.Data.OleDb;
+using MailBee;
+using MailBee.ImapMail;
+using MailBee.Mime;
+using MailBee.SmtpMail;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Imap;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email.Clients.Graph;
+using System.Diagnostics;
+using System.Security.Cryptography.X509Certificates;
+using Google.Apis.Auth.OAuth2;
+using Google.Apis.Util.Store;
+using Google.Apis.Gmail.v1;
+using Google.Apis.Gmail.v1.Data;
+using Microsoft.Identity.Client;
+using ExchangeMailServices.OAuth;
+
+
+namespace MSGConverter
+{
+	/// <summary>
+	/// Main window class.
+	/// </summary>
+	public partial class MainWindow : System.Windows.Forms.Form
+	{
+		/// <summary>
+		/// Copies every file in srcMboxFiles to the destination account over one IMAP session. The
+		/// session is Chilkat when chkChilkat is checked, otherwise Aspose when
+		/// m_destination_mail_server_type is 0, otherwise MailBee. It then reports the result,
+		/// records task status and opens the log. Any exception shows its message and resets the
+		/// process status.
+		/// </summary>
+		private void ProcessDirectories()
+		{
+			try
+			{
+				
+				// Each source file's relative path starts one character past this length, which
+				// skips the separator after the root. For example, with root C:\Mail (length 7)
+				// and file C:\Mail\A\B\x.mbox, the relative path is A\B\x.mbox.
+				int iStartDirectoryLength = strSourceDirectory.Length;
+				//Chilkat
+				Chilkat.Imap imap = null;
+				ImapClient aspiop = null; 
+				// Created up front so the disconnect after the loop has an object even when the
+				// MailBee branch never runs.
+				Imap m_imap = new Imap();
+
+				//chilkat
+				bool success = true;
+				bool hmm_val;
+				string strMsg2;
+				string strLogFilename;
+				bool success_rework;
+				bool retval;
+
+			
+
+
+				//Added this condition to check last zimbra source through WS
+				if((m_nMailServerType == 14 || m_nMailServerType == 34) && chkZimbraSource.Checked == true)
+				{
+					
+				}
+				else if(chkChilkat.Checked == true)
+				{
+
+				////////////////chilkat
+					try
+					{
+						imap = new Chilkat.Imap();
+					
+						// The unlock may throw. The user is then told and the run stops before any
+						// connection or copy.
+						imap.UnlockComponent(MSGConverter.Languages.GetLanguageValue(20894));
+							
+					}
+					catch 
+					{
+						MessageBoxButtons buttons2 = MessageBoxButtons.OK;
+						DialogResult res2 = MessageBox.Show(MSGConverter.Languages.GetLanguageValue(20949),
+							strProductName, buttons2,
+							MessageBoxIcon.Error);
+					
+						return;
+					}
+				
+					imap.Ssl=true;
+					imap.Port = iDestPort;
+				
+					hmm_val = imap.Connect(strDestinationServer);
+
+					// success starts true, so a failed Connect with no Login call still leaves
+					// success true.
+					if (hmm_val == true) 
+					{
+						success = imap.Login(strDestinationUsername, strDestinationPassword);
+					}
+					if(success == true)
+					{
+						try
+						{
+							// The server's hierarchy separator replaces m_strDelimiter only when
+							// the client reports one. Otherwise the current value stays.
+							if(imap.SeparatorChar != null)
+							{
+								m_strDelimiter = imap.SeparatorChar;
+							}
+						}
+						catch{}
+					}
+
+				}
+				else
+				{
+				
+						/////////////////////////aspose
+
+				
+					if(m_destination_mail_server_type == 0)
+					{
+						aspiop = new ImapClient(strDestinationServer, iDestPort , strDestinationUsername, strDestinationPassword);
+						// The timeout is raised so long server responses do not end the session
+						// early.
+						aspiop.Timeout = Convert.ToInt32(400000); //Added on 23 Jan 2017 to wait till publish response comes before timeout
+						try
+						{
+							if(aspiop.Delimiter != null)
+							{
+								m_strDelimiter = aspiop.Delimiter;
+							}
+						}
+						catch{}
+					}
+					else
+					{
+					// Create and assign a new IMAP object
+						try
+						{
+							m_imap = new Imap();
+							 
+							if (m_imap.Connect(strDestinationServer, iDestPort))
+								{
+							        
+								 if (m_imap.Login(strDestinationUsername, strDestinationPassword) == true)
+							     {
+								   
+									
+
+									try
+									{
+										// The separator is taken from the first folder the server
+										// lists. With no folders, m_strDelimiter keeps its prior
+										// value.
+										FolderCollection fCol = m_imap.DownloadFolders(false, string.Empty, string.Empty);
+										if(fCol.Count > 0)
+										{
+											if(fCol[0].Delimiter != null)
+											{
+												m_strDelimiter = fCol[0].Delimiter;
+											}
+										}
+									}
+									catch{}
+									try
+									{
+									    // The protocol log is capped at 5 * 1024 * 1024 =
+									    // 5,242,880 bytes.
+									    if( bm_logging == true ) 
+										{		        	
+											m_imap.Log.Enabled = true;
+											m_imap.Log.Filename = strDestinationLogsPath +  MSGConverter.Languages.GetLanguageValue(24279);
+											m_imap.Log.MaxSize = 5 * 1024 * 1024;
+										}	
+									}
+									catch{}
+								}
+							}
+						}
+						catch{}
+					}
+				}
+
+				string obj;
+				obj = "";
+				hmm_val = false;
+				for(int i = 0; i<srcMboxFiles.Count; i++ )
+				{
+					try
+					{
+								
+									string strSubpath = string.Empty;
+									string currentdir = string.Empty;
+									
+
+										// The target path starts as the target folder, a
+										// separator, then the last segment of the source root. For
+										// example, root C:\Mail\Archive gives target\Archive.
+										int nextslash = strSourceDirectory.ToString().LastIndexOf('\\');
+										if(nextslash != -1)
+										{
+											//Added condition to check if folder contains subfolders or if there is no subfolders
+											currentdir = strSourceDirectory.ToString().Substring(nextslash + 1);
+											int slashloc = srcMboxFiles[i].ToString().LastIndexOf('\\');
+
+											str_lblcurrentfolder = srcMboxFiles[i].ToString().Substring(0, slashloc); //To view status in main window
+
+											obj = str_lblcurrentfolder;
+											
+
+											// Only the last 40 characters of a long source path
+											// are shown, after a prefix from the language table.
+											if(obj.Length > 40)
+											{
+												obj = obj.Remove(0, obj.Length - 40);
+												obj = MSGConverter.Languages.GetLanguageValue(3980) + obj;
+											}
+											str_lblcurrentfolder = obj;
+											
+											strSubpath = currentdir;
+										
+										try
+										{
+											strSubpath = txtDestinationMailFolder.Text + MSGConverter.Languages.GetLanguageValue(3452) + strSubpath;
+											if(strSubpath.Length > 5)
+											{
+												// When the path ends with a fixed five-character
+												// suffix, that text is removed wherever it appears
+												// in the path, not only at the end.
+												string xx = strSubpath.Substring(strSubpath.Length - 5, 5);
+												if(xx == MSGConverter.Languages.GetLanguageValue(24296))
+													strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), "");
+											}
+										}
+										catch{}
+
+										}
+										else
+										{
+											strSubpath = txtDestinationMailFolder.Text;
+										}
+
+										// Inbox mode empties the target path, so no subfolders are
+										// built. The steps below may still fill it again.
+										if(chkAllMessageToInbox.Checked == true)
+										{
+											strSubpath = string.Empty;
+										}
+
+										string temval = string.Empty;
+
+										try
+										{
+											// When the file path is no longer than the root,
+											// Substring throws and the relative path is treated as
+											// empty.
+											temval = srcMboxFiles[i].ToString().Substring(iStartDirectoryLength+1);
+
+										}
+										catch
+										{
+											temval = string.Empty;
+										}
+										
+
+										nextslash  = strSourceDirectory.ToString().LastIndexOf('\\');
+										if(nextslash != -1)
+										{
+											
+											
+											// Each directory segment of the relative path is
+											// appended to the target path with the separator. The
+											// file name, which has no separator after it, is left
+											// off. For example, A\B\x.mbox adds \A\B.
+											while(nextslash != -1)
+											{
+												nextslash = temval.IndexOf('\\');
+												if(nextslash!= -1)
+												{
+													string t = temval.Substring(0, nextslash);
+									
+													strSubpath = strSubpath + MSGConverter.Languages.GetLanguageValue(3452) + t;
+													temval = temval.Remove(0, nextslash+1);
+												} 
+												else
+													break;
+											}
+
+										}
+										
+										// An empty target path falls back to the last segment of
+										// the source root. The root must be longer than three
+										// characters, which leaves out a bare drive root such as
+										// C:\.
+										if(strSubpath.Length == 0 && strSourceDirectory.Length > 3)
+										{
+											nextslash  = strSourceDirectory.ToString().LastIndexOf('\\');
+											if(nextslash != -1)
+											{
+												strSubpath = strSourceDirectory.Substring(nextslash + 1);
+											}
+										}
+
+
+
+										if((m_nMailServerType == 14 || m_nMailServerType == 34) && chkZimbraSource.Checked == true) //Added this condition to check last zimbra source through WS
+										{
+											strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
+											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose,null, null,null);
+										}
+										else 
+										{
+											if(chkChilkat.Checked == true)
+											{
+												if(success != false)
+												{
+													// Checked once for each file, so a stop request
+													// takes effect between files, not in the middle of
+													// one.
+													if(m_bStopCopying == true)
+													{
+														break;
+													}
+													else
+													{
+														// Files are skipped without an error when the
+														// Chilkat login failed.
+														if(success == true)
+														{
+											
+															imap_chilkat = imap;
+															strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), ""); 
+															ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose, null, imap,null);  
+
+														}
+													}
+												}
+											}
+											else
+											{
+												
+												if(m_bStopCopying == true)
+												{
+													break;
+												}
+
+												if(chkAllMessageToInbox.Checked == false)
+												{
+													if(m_destination_mail_server_type == 0)
+													{
+
+														try
+														{
+															// The target folder is made to exist before copying.
+															// Failures are ignored, and ReadFolderStructure runs
+															// anyway.
+															if(aspiop.ExistFolder((txtDestinationMailFolder.Text).ToString()) == false)
+															{
+																aspiop.CreateFolder(txtDestinationMailFolder.Text.ToString());
+															}
+
+														}
+														catch{}
+													}
+													else
+													{
+														try
+														{
+															FolderCollection imapFolders = m_imap.DownloadFolders(false, null, txtDestinationMailFolder.Text.ToString());
+												
+															if (imapFolders.Count == 0)
+															{
+																retval = m_imap.CreateFolder(txtDestinationMailFolder.Text.ToString());
+													                             
+															}
+														}
+														catch{}
+													}
+												}
+												else
+												{
+													// In inbox mode the named target folder is deleted
+													// before each file is copied. Failures are ignored.
+													if(m_destination_mail_server_type == 0)
+													{
+														try
+														{	
+															aspiop.DeleteFolder(txtDestinationMailFolder.Text.ToString());
+														}
+														catch{}
+													}
+													else
+													{
+														try
+														{
+															success_rework = m_imap.DeleteFolder(txtDestinationMailFolder.Text.ToString());
+														}
+														catch{}
+
+													}
+
+											
+												}
+
+												////call read folders here
+												imap_aspose = aspiop;
+												// Both the Aspose and the MailBee clients are passed
+												// in. Whichever was not set up is null, or is a
+												// MailBee object that was never connected.
+												ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose,aspiop, null,m_imap);
+											}
+
+										}
+									}
+									catch(Exception io)
+									{
+										DialogResult rs = MessageBox.Show(io.Message);
+										SetProcessStatus();
+										return;
+									}
+								}
+								// Runs after the loop, including when a stop request ended it
+								// early. Disconnect errors are ignored.
+								if(chkChilkat.Checked == true)
+								{
+
+									try
+									{
+										bool sucess = imap.Disconnect();
+									}
+									catch{}
+								}
+								else
+								{
+									try
+									{
+										if(m_destination_mail_server_type == 0)
+											aspiop.Dispose();
+										else
+											m_imap.Disconnect();
+									}
+									catch{}
+								}
+								
+								string imp;
+								imp = txtDestinationMailFolder.Text.Trim();
+
+								//To append in summary-To finish the task message
+								if(chkAllMessageToInbox.Checked == true)
+								{
+									// In inbox mode the summary leaves out the folder name.
+									imp = "";
+									if(m_bStopCopying)
+										strMsg2 = MSGConverter.Languages.GetLanguageValue(23343);
+									else
+										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
+
+									
+									if(m_nMailServerType == 14)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + imp;
+									else if(m_nMailServerType == 15)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + imp;
+									else if(m_nMailServerType == 34)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + imp;
+									else if(m_nMailServerType == 35)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + imp;
+									else if(m_nMailServerType == 36)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + imp;
+									else if(m_nMailServerType == 37)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + imp;
+								}
+								else
+								{
+									if(m_bStopCopying)
+										strMsg2 = MSGConverter.Languages.GetLanguageValue(23343);
+									else
+										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
+				
+									if(m_nMailServerType == 14)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + imp;
+									else if(m_nMailServerType == 15)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + imp;
+									else if(m_nMailServerType == 34)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + imp;
+									else if(m_nMailServerType == 35)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + imp;
+									else if(m_nMailServerType == 36)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + imp;
+									else if(m_nMailServerType == 37)
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + imp;
+								}
+
+								try
+								{
+									//Added to update this status only inside destination account creation
+									string strDestDetails = string.Empty;
+
+									if(m_nMailServerType == 14)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + imp;
+									else if(m_nMailServerType == 15)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + imp;
+									else if(m_nMailServerType == 34)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + imp;
+									else if(m_nMailServerType == 35)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + imp;
+									else if(m_nMailServerType == 36)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + imp;
+									else if(m_nMailServerType == 37)
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + imp;
+
+
+									// Records the destination details, then a completed or stopped
+									// task status. Failures here do not block the summary dialog.
+									try_process_task(strDestDetails);
+
+									if(m_bStopCopying == false)
+									{
+										try_process_task(MSGConverter.Languages.GetLanguageValue(23612));
+									}
+									else
+									{
+										try_process_task(MSGConverter.Languages.GetLanguageValue(23557));
+
+									}
+								}
+								catch{}
+								
+								// Status is reset before the blocking dialogs, so the window shows
+								// the finished state while they are open.
+								SetProcessStatus();
+
+								DialogResult dr = TopMostMessageBox.Show(strMsg2, strProductName);
+
+								//Red and Green status for messages
+								if(bOutputGreenRed == true) 
+								{
+									strMsg2 = MSGConverter.Languages.GetLanguageValue(26338);
+									TopMostMessageBox.Show(strMsg2, strProductName);
+								}
+
+								//Open the log file after migration
+								strLogFilename =  strDestinationLogsPath + MSGConverter.Languages.GetLanguageValue(1479);
+								// The log is opened only if the file exists, which avoids a start
+								// error on a missing path.
+								if (System.IO.File.Exists(strLogFilename))
+								{
+									System.Diagnostics.Process myProcess = System.Diagnostics.Process.Start(MSGConverter.Languages.GetLanguageValue(23921), strLogFilename);
+								}
+
+						//-----------------------------------------------------------------------------------
+					}
+					catch(Exception e)
+					{
+						MessageBox.Show(e.Message);
+						SetProcessStatus();
+					}
+		
+
+		}
+	}
+}

@@ -1,0 +1,534 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.IO;
+using System.Threading;
+using System.Security.Cryptography;
+
+using MailBee.Mime;
+using MailBee.ImapMail;
+using MailBee.Pop3Mail;
+using MailBee;
+using Aspose.Email;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Microsoft.Identity.Client;
+using System.Windows.Forms.VisualStyles;
+using Aspose.Email.Mapi;
+
+using System.Diagnostics;
+using System.Timers;
+using Google.Apis.Auth.OAuth2;
+using Google.Apis.Gmail.v1;
+using Google.Apis.Gmail.v1.Data;
+using Google.Apis.Services;
+using NReco.PdfGenerator;
+using Google.Apis.PeopleService.v1.Data;
+
+using static MSGConverter.A;
+namespace MSGConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        /// <summary>
+        /// Creates the target folders in the mailboxes and imports the source files into them
+        /// </summary>
+        private void cmdStart_Click()
+        {
+            try
+            {
+                // The typed target name is joined to the last segment of the source directory,
+                // using resource 20099 as the separator. It is stored in
+                // cd6366883f0dea5131912b3b1e1baabbd because the per-file branch at line 382 builds
+                // its folder paths from that stored value.
+                string strTargetFolderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.ToString();
+
+                // get source folder name
+                string strSourceFolderName = string.Empty;
+                // If the source directory contains no backslash, the source folder name stays
+                // empty, so the target name ends with the separator and nothing after it.
+                int i = strSourceDirectory.ToString().LastIndexOf('\\');
+                if (i != -1)
+                {
+                    strSourceFolderName = strSourceDirectory.ToString().Substring(i + 1);
+                }
+
+                strTargetFolderName = strTargetFolderName + StringResources.Get(20099) + strSourceFolderName;
+                cd6366883f0dea5131912b3b1e1baabbd = strTargetFolderName;
+
+                // The single target folder is only created here when the per-owner mode is off. In
+                // per-owner mode the folder is created later, inside each owner's mailbox, once
+                // impersonation has succeeded.
+                if (c2771968e54eb678a2c3c1368f47e52da.Checked == false)
+                {
+                    cef080159efdc8723ff9a43531964f1eb = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName);
+                }
+
+                string strPreviousSourceFolder = string.Empty;
+                string strPreviousMailbox = string.Empty;
+                int iSourceLength = strSourceDirectory.Length;
+                string strPreviousFileFolder = string.Empty;
+                int iFolderFileCount = 0;
+
+                // Each file in srcMboxFiles is handled in order. When the checkbox at line 71 is
+                // set, the owner is resolved per file, and the target folder can change from one
+                // file to the next.
+                for (int iFile = 0; iFile < srcMboxFiles.Count; iFile++)
+                {
+                    if (c2771968e54eb678a2c3c1368f47e52da.Checked)
+                    {
+                        try
+                        {
+                            // the first folder below the source directory names the mailbox owner
+                            string strMailboxOwner = string.Empty;
+                            string strUserFolder = srcMboxFiles[iFile].ToString();
+                            // This assumes every file path starts with the source directory plus
+                            // one separator. A shorter path throws, and the outer empty catch then
+                            // skips that file's owner lookup completely.
+                            strUserFolder = strUserFolder.Substring(strSourceDirectory.Length + 1);
+                            int iSlash = strUserFolder.IndexOf('\\');
+                            if (iSlash != -1)
+                            {
+                                strUserFolder = strUserFolder.Substring(0, iSlash);
+                            }
+                            // A file that sits directly in the source directory has no owner
+                            // folder, so it is skipped without being imported.
+                            if (strUserFolder == "")
+                                continue;
+
+                            for (int iOwner = 0; iOwner < c0adae1120e5ac014a8983006c4834e4d.Count; iOwner++)
+                            {
+                                try
+                                {
+                                    // This is a prefix match: IndexOf returning 0 means the folder
+                                    // name starts with the entry. The first matching entry wins,
+                                    // so list order decides which owner applies when several
+                                    // entries share a prefix. If nothing matches, strMailboxOwner
+                                    // stays empty.
+                                    if (strUserFolder.IndexOf(c0adae1120e5ac014a8983006c4834e4d[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                    {
+                                        strMailboxOwner = cfd976da01fd1c2c70cfbf9c7f0273427[iOwner];
+                                        break;
+                                    }
+                                }
+                                catch { }
+                            }
+
+                            // An owner equal to resource 3980 marks a folder to skip. An owner
+                            // left empty is not caught by this check and goes on to impersonation.
+                            if (strMailboxOwner == StringResources.Get(3980))
+                                continue;
+
+                            try
+                            {
+                                try
+                                {
+                                    Client.ImpersonateUser(ItemChoice.SmtpAddress, strMailboxOwner);
+                                    c10b245438374041a43eb1d4ea2e546ae = strMailboxOwner;
+                                }
+                                catch (Exception objException)
+                                {
+                                    // Two kinds of failure get a reconnect before the single
+                                    // retry: messages containing resource 26622, or messages
+                                    // containing 26701 while c1d6f526f93436318489ccaad05700662
+                                    // equals 31. Any other failure waits 5 seconds and retries
+                                    // once. If the retry also throws, the catch at line 146 skips
+                                    // this file's import.
+                                    if (objException.Message.IndexOf(StringResources.Get(26622), 0) != -1 ||
+                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && c1d6f526f93436318489ccaad05700662 == 31))
+                                    {
+                                        RefreshExchangeConnection();
+                                    }
+                                    else
+                                    {
+                                        System.Threading.Thread.Sleep(5000);
+                                    }
+                                    Client.ImpersonateUser(ItemChoice.SmtpAddress, strMailboxOwner);
+                                    c10b245438374041a43eb1d4ea2e546ae = strMailboxOwner;
+                                }
+
+                                // The mailbox info is fetched again for every file, even when the
+                                // owner has not changed. All the folder URIs used below come from
+                                // this object.
+                                ceb33dd994503dc11fbbae42eb8b50e1e = Client.GetMailboxInfo(strMailboxOwner);
+                                string strCurrentMailbox = strMailboxOwner;
+                                // The owner change is logged only when the mailbox differs from
+                                // the previous file's. This keeps the log to one entry per owner
+                                // run, as long as the files are grouped by owner.
+                                if (strCurrentMailbox != strPreviousMailbox)
+                                {
+                                    if (strCurrentMailbox.Length > 0)
+                                    {
+                                        try
+                                        {
+                                            string strStatus = StringResources.Get(26708) + StringResources.Get(16119) + strUserFolder;
+                                            AddXmlLog(strStatus);
+                                            strStatus = StringResources.Get(26749) + StringResources.Get(16119) + strCurrentMailbox;
+                                            AddXmlLog(strStatus);
+                                        }
+                                        catch { }
+                                    }
+                                    // strPreviousSourceFolder is later copied into
+                                    // cff5b7ad1b9170bb7ca5160c4a7a0fa38 for every file, so it
+                                    // always holds the user folder of the most recent owner
+                                    // change.
+                                    strPreviousSourceFolder = strUserFolder;
+                                    strPreviousMailbox = strCurrentMailbox;
+                                }
+                            }
+                            catch (Exception)
+                            {
+                                continue;
+                            }
+
+                            // When the checkbox at line 149 is set, files go under the mailbox
+                            // root. Otherwise they go into a per-owner copy of the target folder,
+                            // which is created if it does not exist yet.
+                            if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                            {
+                                cef080159efdc8723ff9a43531964f1eb = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri);
+                            }
+                            else
+                            {
+                                Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName, out cef080159efdc8723ff9a43531964f1eb);
+                                if (cef080159efdc8723ff9a43531964f1eb == null)
+                                    cef080159efdc8723ff9a43531964f1eb = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName);
+                            }
+                        }
+                        catch { }
+                    }
+
+                    try
+                    {
+                        // This flag is checked before each file, so a stop takes effect between
+                        // files and never during an import.
+                        if (c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+                        string strFile = srcMboxFiles[iFile].ToString();
+
+                        try
+                        {
+                            // When c2efa57589b6d929faa97570299effd78 is empty, the source
+                            // directory is re-derived from each file. It becomes everything before
+                            // the first separator found after index 3, or the first 3 characters
+                            // (a drive root such as "C:\") if there is none. This replaces
+                            // strSourceDirectory for the rest of the loop.
+                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                int iSlash = strFile.IndexOf(StringResources.Get(3452), 3);
+                                if (iSlash != -1)
+                                {
+                                    strSourceDirectory = strFile.Substring(0, iSlash);
+                                }
+                                else
+                                {
+                                    strSourceDirectory = strFile.Substring(0, 3);
+                                }
+                                iSourceLength = strSourceDirectory.Length;
+                            }
+                        }
+                        catch { }
+
+                        // folder of the file, shortened to its last 40 characters for display
+                        int iLastSlash = strFile.LastIndexOf('\\');
+                        // If the file path has no backslash, iLastSlash is -1 and Substring
+                        // throws. The outer catch then skips the file without importing it.
+                        string strDisplayFolder = strFile.Substring(0, iLastSlash);
+                        if (strDisplayFolder.Length > 40)
+                        {
+                            // For example, a 55-character folder path loses its first 15
+                            // characters, and then resource 3980 is put in front of the remaining
+                            // 40.
+                            strDisplayFolder = strDisplayFolder.Remove(0, strDisplayFolder.Length - 40);
+                            strDisplayFolder = StringResources.Get(3980) + strDisplayFolder;
+                        }
+                        c39ae7d86b6bdcdd2b5ae53adfbdf53ab = strDisplayFolder;
+
+                        // count the files of the current folder
+                        if (iLastSlash != -1)
+                        {
+                            string strFileFolder = strFile.Substring(0, iLastSlash);
+                            // The count goes up while consecutive files share a folder and resets
+                            // to 1 when the folder changes. It is passed to ReadFolderStructure as
+                            // the file's position within its folder.
+                            if (strFileFolder == strPreviousFileFolder || strPreviousFileFolder.Length == 0)
+                                iFolderFileCount++;
+                            else
+                                iFolderFileCount = 1;
+                            strPreviousFileFolder = strFileFolder;
+                        }
+                        else
+                        {
+                            iFolderFileCount = iFile;
+                        }
+
+                        // folder path of the file below the source directory
+                        string strFolderPath = string.Empty;
+                        try
+                        {
+                            // Only the directory segments between the source directory and the
+                            // file name are collected. The file name itself is never added,
+                            // because the loop stops once no separator is left. For example,
+                            // "D:\src\Inbox\Sub\a.msg" with source "D:\src" gives "Inbox" + sep +
+                            // "Sub", where sep is resource 3452.
+                            string strRemaining = strFile.Substring(iSourceLength + 1);
+                            if (strSourceDirectory.ToString().LastIndexOf('\\') != -1)
+                            {
+                                int iSeparator = strRemaining.IndexOf('\\');
+                                while (iSeparator != -1)
+                                {
+                                    string strPart = strRemaining.Substring(0, iSeparator);
+                                    if (strFolderPath.Length == 0)
+                                        strFolderPath += strPart;
+                                    else
+                                        strFolderPath = strFolderPath + StringResources.Get(3452) + strPart;
+                                    strRemaining = strRemaining.Remove(0, iSeparator + 1);
+                                    iSeparator = strRemaining.IndexOf('\\');
+                                }
+                            }
+                        }
+                        catch { }
+
+                        // A file directly in the source directory has an empty folder path, so it
+                        // falls back to the source directory's own last segment. Drive roots of 3
+                        // characters or fewer are excluded from this fallback.
+                        if (strFolderPath.Length == 0 && strSourceDirectory.Length > 3)
+                        {
+                            i = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (i != -1)
+                            {
+                                strFolderPath = strSourceDirectory.Substring(i + 1);
+                            }
+                        }
+
+                        c9691187b6f2a50d09143934422e3a855 = strFolderPath;
+                        // objTargetFolder starts as an empty instance rather than null. If every
+                        // folder lookup below fails inside its empty catch, ReadFolderStructure
+                        // still receives this blank object.
+                        ExchangeFolderInfo objTargetFolder = new ExchangeFolderInfo();
+                        c24adf0b852b33b181f131cafe96993aa = strFolderPath;
+                        cff5b7ad1b9170bb7ca5160c4a7a0fa38 = strPreviousSourceFolder;
+
+                        try
+                        {
+                            string strImportPath = strFolderPath;
+                            if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                            {
+                                string strDeletedItems = StringResources.Get(26790);
+                                string strInbox = StringResources.Get(23296);
+                                string strOutbox = StringResources.Get(26817);
+                                string strDrafts = StringResources.Get(26830);
+                                string strSentItems = StringResources.Get(26843);
+                                string strExtraFolder1 = StringResources.Get(26864);
+                                string strExtraFolder2 = StringResources.Get(26881);
+                                // When the checkbox at line 261 is set, the folder names may be
+                                // replaced by their translated forms. Only the names compared as
+                                // "name + separator" further down are affected. The EndsWith
+                                // checks still use the untranslated resources.
+                                if (cb993b6807dcfd8e6e1948da0c245263c.Checked)
+                                {
+                                    TranslateFolderNames(ref strDeletedItems, ref strInbox, ref strOutbox, ref strDrafts, ref strSentItems, ref strExtraFolder1, ref strExtraFolder2);
+                                }
+
+                                try
+                                {
+                                    string strLowerPath = strFolderPath.ToLower();
+                                    string strSeparator = StringResources.Get(3452);
+                                    string strTargetSeparator = StringResources.Get(20099);
+
+                                    // The checks run in a fixed order and the first match wins.
+                                    // Paths ending in a well-known folder name map directly to
+                                    // that special mailbox folder. Only after those checks does a
+                                    // "contains" match create a subfolder under the special
+                                    // folder. The root is the last fallback.
+                                    if (strLowerPath.EndsWith(StringResources.Get(26898)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26909)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(23296)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26790)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26830)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26843)) || strLowerPath.EndsWith(StringResources.Get(26920)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26817)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri);
+                                    else if (strLowerPath.EndsWith(StringResources.Get(26929)))
+                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri);
+                                    else if (strImportPath.IndexOf(StringResources.Get(26944), StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        // The matched resource prefix is removed from the path.
+                                        // The remaining separators are then turned into target
+                                        // separators, and the subfolder is looked up under Notes
+                                        // and created if it is missing. The Tasks, Inbox, Deleted
+                                        // Items, Drafts, Sent Items, Outbox and Journal branches
+                                        // below follow the same pattern.
+                                        strImportPath = strImportPath.Replace(StringResources.Get(26957), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(26970), StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        strImportPath = strImportPath.Replace(StringResources.Get(26983), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(26996), StringComparison.OrdinalIgnoreCase) != -1 ||
+                                        strImportPath.IndexOf(strInbox + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        // The localized "Inbox + separator" prefix is removed
+                                        // first, then resource 27009. This ensures that both the
+                                        // English and the translated forms of the prefix leave
+                                        // only the subfolder part.
+                                        if (strImportPath.IndexOf(strInbox + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                            strImportPath = strImportPath.Replace(strInbox + strSeparator, "");
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27009), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(27022), StringComparison.OrdinalIgnoreCase) != -1 ||
+                                        strImportPath.IndexOf(strDeletedItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        if (strImportPath.IndexOf(strDeletedItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                            strImportPath = strImportPath.Replace(strDeletedItems + strSeparator, "");
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27051), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(27080), StringComparison.OrdinalIgnoreCase) != -1 ||
+                                        strImportPath.IndexOf(strDrafts + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        if (strImportPath.IndexOf(strDrafts + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                            strImportPath = strImportPath.Replace(strDrafts + strSeparator, "");
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27095), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(27110), StringComparison.OrdinalIgnoreCase) != -1 ||
+                                        strImportPath.IndexOf(StringResources.Get(27133), StringComparison.OrdinalIgnoreCase) != -1 ||
+                                        strImportPath.IndexOf(strSentItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        if (strImportPath.IndexOf(strSentItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+                                            strImportPath = strImportPath.Replace(strSentItems + strSeparator, "");
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27144), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(27167), StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27182), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri, strSubFolder);
+                                    }
+                                    else if (strImportPath.IndexOf(StringResources.Get(27197), StringComparison.OrdinalIgnoreCase) != -1)
+                                    {
+                                        strImportPath = strImportPath.Replace(StringResources.Get(27214), "");
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri, strSubFolder, out objTargetFolder);
+                                        if (objTargetFolder == null)
+                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri, strSubFolder);
+                                    }
+                                    else
+                                    {
+                                        string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
+                                        try
+                                        {
+                                            Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strSubFolder, out objTargetFolder);
+                                            if (objTargetFolder == null)
+                                                objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strSubFolder);
+                                        }
+                                        catch { }
+                                    }
+                                }
+                                catch { }
+                            }
+                            else
+                            {
+                                // When the checkbox at line 252 is not set, each file's folder
+                                // path is nested under the combined target name saved at line 56.
+                                // CreateFolder is called for every file here, with no existence
+                                // check first.
+                                string strSubFolder = strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099));
+                                string strNewFolder = cd6366883f0dea5131912b3b1e1baabbd + StringResources.Get(20099) + strSubFolder;
+                                objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strNewFolder);
+                            }
+                        }
+                        catch { }
+
+                        // The argument 11 and the null or empty values are passed through exactly
+                        // as they are. The file is imported into objTargetFolder, whatever branch
+                        // above produced it.
+                        ReadFolderStructure(iFolderFileCount, 11, null, "", strFile, "", objTargetFolder, null, null, null);
+                    }
+                    catch { }
+                }
+
+                string strMsg = string.Empty;
+                if (c441df04933d112de36c8d03cbd1b380c)
+                    strMsg = StringResources.Get(23343);
+                else
+                    strMsg = StringResources.Get(23382);
+
+                // When files go under the mailbox root (checkbox at line 400), the summary shows
+                // no target name.
+                string strTargetName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                    strTargetName = string.Empty;
+                strMsg = strMsg + StringResources.Get(27231) + strTargetName;
+
+                try
+                {
+                    string strStatus = StringResources.Get(27373) + strTargetName;
+                    AddXmlLog(strStatus);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        AddXmlLog(StringResources.Get(23557));
+                    else
+                        AddXmlLog(StringResources.Get(23612));
+                }
+                catch { }
+
+                cProgConversionDone();
+                TopMostMessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                // An extra notice is shown after the summary when the flag at line 417 is set.
+                if (cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    strMsg = StringResources.Get(23697);
+                    TopMostMessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+
+                // The results file is opened only if it exists. It is started through resource
+                // 23921, with its path in quotes so that paths containing spaces still work.
+                string strMessage = c7aaa220b6d0addc73ea61761d8a3597c + StringResources.Get(1479);
+                if (System.IO.File.Exists(strMessage))
+                {
+                    System.Diagnostics.Process Proc1 = System.Diagnostics.Process.Start(StringResources.Get(23921), "\"" + strMessage + "\"");
+                }
+            }
+            catch (Exception objException)
+            {
+                // Any failure that escapes the inner catches ends the whole run.
+                // cProgConversionDone is still called so the window leaves its running state.
+                System.Windows.Forms.MessageBox.Show(objException.Message);
+                cProgConversionDone();
+            }
+        }
+    }
+}

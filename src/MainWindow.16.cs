@@ -1,0 +1,883 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+using Aspose.Email.Storage.Pst;
+using System.Collections.Generic;
+namespace MSGConverter
+{
+	public partial class MainWindow : System.Windows.Forms.Form
+	{
+		#region "Folder Structure"
+		/// <summary>
+		/// Imports every file in srcMboxFiles into PST storage. This is one store when
+		/// m_checkCreateMultiple is off, or one store per user folder under the output directory
+		/// when it is on. Per-file errors are swallowed so one bad file does not stop the run.
+		/// </summary>
+		private void ImportEMail()
+		{
+			try
+			{
+				int lastIndex = -1;
+				string filename = string.Empty;
+				string strLastFile = string.Empty;
+				PersonalStorage pst = null;
+				if (m_checkCreateMultiple.Checked == false)
+				{
+					pst = PersonalStorage.Create(textBoxFileName.Text.Trim(), FileFormatVersion.Unicode);
+					pst.Store.ChangeDisplayName(saveFileDialog1.FileName);
+					lastIndex = strSourceDirectory.Length;
+				}
+				else
+				{
+					System.IO.Directory.CreateDirectory(textBoxFileName.Text.Trim());
+				}
+
+
+				bool bCreateMultiple = true;
+				bool bCreateCompleted = false;
+				string strPrevDir = string.Empty;
+				int folderCount = 0;
+				for (int i = 0; i < srcMboxFiles.Count; i++)
+				{
+					try
+					{
+						// Cancellation is checked only between files, so the current file always
+						// finishes.
+						if (m_bCancel)
+						{
+							break;
+						}
+						try
+						{
+							// The source directory is derived from the first file path only when
+							// none was chosen.
+							if (m_strSourceDirectory.Length == 0)
+							{
+								// The search starts at index 3 to skip a drive prefix such as
+								// "C:\". For "C:\Mail\a.mbx" the source directory becomes
+								// "C:\Mail".
+								int find = srcMboxFiles[i].ToString().IndexOf("\\", 3);
+								if (find != -1)
+								{
+									string sourceDir = srcMboxFiles[i].ToString().Substring(0, find);
+									strSourceDirectory = sourceDir;
+									lastIndex = strSourceDirectory.Length;
+								}
+								else
+								{
+									// A file directly under a drive root leaves only the
+									// three-char drive prefix as the source directory.
+									strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+									lastIndex = strSourceDirectory.Length;
+								}
+							}
+						}
+						catch { }
+						bCreateCompleted = false;
+						string newFolderName = string.Empty;
+						if (m_checkCreateMultiple.Checked && bCreateMultiple)
+						{
+							lastIndex = strSourceDirectory.Length;
+							bool bFound = false;
+							int find = -1;
+
+							// In per-user mode the store name comes from the path segment after a
+							// "user" or "server" folder. Otherwise it is the first folder below
+							// the source directory.
+							find = srcMboxFiles[i].ToString().IndexOf("user", 0, StringComparison.CurrentCultureIgnoreCase);
+							if (find != -1)
+							{
+								find = srcMboxFiles[i].ToString().IndexOf("\\", find, StringComparison.CurrentCultureIgnoreCase);
+							}
+
+							if (find == -1)
+							{
+								find = srcMboxFiles[i].ToString().IndexOf("server", 0, StringComparison.CurrentCultureIgnoreCase);
+								if (find == -1)
+								{
+									find = srcMboxFiles[i].ToString().IndexOf("\\", strSourceDirectory.Length,
+																				StringComparison.CurrentCultureIgnoreCase);
+								}
+								else
+								{
+									find = srcMboxFiles[i].ToString().IndexOf("\\", find,
+																				StringComparison.CurrentCultureIgnoreCase);
+									if (find != -1)
+									{
+										int secondfind = srcMboxFiles[i].ToString().IndexOf("\\", find + 1,
+																				StringComparison.CurrentCultureIgnoreCase);
+										if (secondfind != -1)
+										{
+											lastIndex = secondfind;
+											bCreateCompleted = true;
+										}
+									}
+								}
+
+								if (find != -1)
+								{
+									find = find + 1;
+								}
+								else
+								{
+									string dirName = string.Empty;
+									int find_new = strSourceDirectory.ToString().LastIndexOf('\\');
+									if (find_new != -1)
+									{
+										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
+									}
+									pst = PersonalStorage.Create(textBoxFileName.Text.Trim() + "\\" + dirName + "\\" + m_strAppName, FileFormatVersion.Unicode);
+									pst.Store.ChangeDisplayName(saveFileDialog1.FileName);
+									lastIndex = strSourceDirectory.Length;
+								}
+							}
+							else
+								bFound = true;
+
+							if (find != -1)
+							{
+								if (!bFound)
+								{
+									int findTo = srcMboxFiles[i].ToString().IndexOf("\\", find);
+									if (findTo != -1)
+									{
+										filename = srcMboxFiles[i].ToString().Substring(find, findTo - find);
+									}
+									else
+									{
+										filename = srcMboxFiles[i].ToString().Substring(find, srcMboxFiles[i].ToString().Length - find);
+									}
+								}
+								else
+								{
+									// The offset 8 is added to the position of the match in "user"
+									// paths before searching for the next separator.
+									find = find + 8;
+									int findTo = srcMboxFiles[i].ToString().IndexOf("\\", find);
+									if (findTo != -1)
+									{
+										findTo = findTo + 1;
+										int findLastMail = srcMboxFiles[i].ToString().IndexOf("\\", findTo);
+										if (findLastMail != -1)
+										{
+											bCreateCompleted = true;
+											filename = srcMboxFiles[i].ToString().Substring(findTo, findLastMail - findTo);
+											// This simplifies to findLastMail, so the mail path is
+											// taken from just after the user segment.
+											lastIndex = findTo + findLastMail - findTo;
+										}
+										else
+										{
+											filename = srcMboxFiles[i].ToString().Substring(findTo, srcMboxFiles[i].ToString().Length - findTo);
+										}
+									}
+								}
+							}
+							// A new store is opened only when the user segment changes, so files
+							// for one user must arrive consecutively. A user that reappears later
+							// gets a new store created at the same path.
+							if (strLastFile != filename && filename.Length > 0)
+							{
+								bCreateCompleted = true;
+								// The previous store is disposed before the next is created, so
+								// only one store is open at a time.
+								if (pst != null)
+									pst.Dispose();
+								// Substring of the full length is a copy of the text as it stands.
+								// The store file name appends m_strCurrentDirectory, the value
+								// left by the previous iteration.
+								string strcreatemultipleFileName = textBoxFileName.Text.Substring(0, textBoxFileName.Text.Length - 0);
+								strcreatemultipleFileName = strcreatemultipleFileName + "\\" + filename + m_strCurrentDirectory;
+								pst = PersonalStorage.Create(strcreatemultipleFileName.Trim(), FileFormatVersion.Unicode);
+								string displayFileName = saveFileDialog1.FileName + " - " + filename;
+								pst.Store.ChangeDisplayName(displayFileName);
+								strLastFile = filename;
+							}
+							else
+							{
+								bCreateCompleted = true;
+							}
+						}
+
+						FolderInfo curFolder = null;
+						int index = -1;
+						string strFolder = string.Empty;
+						// When a per-user store was just selected, files go under its root.
+						// Otherwise they go into a folder named after the last segment of the
+						// source directory.
+						if (bCreateCompleted)
+						{
+							try
+							{
+								curFolder = pst.RootFolder;
+							}
+							catch
+							{
+							}
+						}
+						else
+						{
+							index = strSourceDirectory.ToString().LastIndexOf('\\');
+							if (index != -1)
+							{
+								int find_new = srcMboxFiles[i].ToString().LastIndexOf('\\');
+								if (find_new != -1)
+								{
+									string strNewHostFile = srcMboxFiles[i].ToString().Substring(find_new + 1);
+									m_strCurrentDirectory = srcMboxFiles[i].ToString().Substring(0, find_new);
+									string dirTemp = m_strCurrentDirectory;
+									// Only the last 40 chars are kept, prefixed with "...", for
+									// display. A 50-char directory keeps its final 40 chars.
+									if (dirTemp.Length > 40)
+									{
+										dirTemp = dirTemp.Remove(0, dirTemp.Length - 40);
+										dirTemp = "..." + dirTemp;
+									}
+									m_strCurrentDirectory = dirTemp;
+								}
+								strFolder = strSourceDirectory.ToString().Substring(index + 1);
+								// A source directory ending in a separator yields an empty last
+								// segment, so a fixed folder name is used instead.
+								if (strFolder == string.Empty)
+									strFolder = "EMAIL OUTLOOK";
+								try
+								{
+									// If creating the named folder fails, the existing Inbox is
+									// used so import still proceeds.
+									curFolder = pst.CreatePredefinedFolder(strFolder, StandardIpmFolder.Inbox);
+								}
+								catch
+								{
+									curFolder = pst.GetPredefinedFolder(StandardIpmFolder.Inbox);
+								}
+							}
+							else
+							{
+								curFolder = pst.CreatePredefinedFolder("RootFolder", StandardIpmFolder.Inbox);
+							}
+						}
+
+						// A lastIndex of 3 means the source is a bare drive root. Dropping it to 2
+						// keeps the relative path from losing its first char.
+						if (lastIndex == 3)
+							lastIndex = 2;
+						if ((lastIndex + 1) < srcMboxFiles[i].ToString().Length)
+						{
+							string filePath = srcMboxFiles[i].ToString().Substring(lastIndex + 1);
+							if (bCreateCompleted)
+							{
+								try
+								{
+									filePath = filePath.Replace(strLastFile + "\\", "");
+								}
+								catch
+								{
+								}
+							}
+							index = strSourceDirectory.ToString().LastIndexOf('\\');
+							if (index != -1)
+							{
+								int find_new = srcMboxFiles[i].ToString().LastIndexOf('\\');
+								if (find_new != -1)
+								{
+									string strNewHostFile = srcMboxFiles[i].ToString().Substring(find_new + 1);
+									m_strCurrentDirectory = srcMboxFiles[i].ToString().Substring(0, find_new);
+									string dirTemp = m_strCurrentDirectory;
+									if (dirTemp.Length > 40)
+									{
+										dirTemp = dirTemp.Remove(0, dirTemp.Length - 40);
+										dirTemp = "..." + dirTemp;
+									}
+									m_strCurrentDirectory = dirTemp;
+								}
+
+								// Each directory segment of the relative path becomes a subfolder,
+								// reused if it already exists. The final segment is the file
+								// itself and is skipped. Leading separators are stripped first.
+								while (index != -1)
+								{
+									index = filePath.IndexOf('\\');
+									if (index == 0)
+									{
+										filePath = filePath.Remove(0, index + 1);
+									}
+									else if (index != -1)
+									{
+										string folderName = filePath.Substring(0, index);
+										FolderInfo tmpFolder = curFolder.GetSubFolder(folderName);
+										if (tmpFolder == null)
+											curFolder = curFolder.AddSubFolder(folderName);
+										else
+											curFolder = tmpFolder;
+
+										filePath = filePath.Remove(0, index + 1);
+									}
+									else
+									{
+										break;
+									}
+								}
+							}
+						}
+
+						string strPrevHostDir = string.Empty;
+						int find1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+						if (find1 != -1)
+						{
+							strPrevHostDir = srcMboxFiles[i].ToString().Substring(0, find1);
+							// folderCount counts consecutive files in the same directory and
+							// resets to 1 when the directory changes. It is passed on as the
+							// per-folder index.
+							if (strPrevHostDir == strPrevDir || strPrevDir.Length == 0)
+								folderCount++;
+							else
+								folderCount = 1;
+
+							strPrevDir = strPrevHostDir;
+						}
+						else
+							folderCount = i;
+
+						ReadFolderStructure(folderCount, 0, curFolder, "", srcMboxFiles[i].ToString(), "",
+											null, null, null, null);
+					}
+					catch
+					{
+
+					}
+				}
+				// This is the last store opened. In per-user mode pst is still null if no store
+				// was ever created, and the outer catch then shows the error.
+				pst.Dispose();
+
+				string strReadyMsg = string.Empty;
+				if (m_bCancel == true)
+					strReadyMsg = "Conversion cancel!";
+				else
+					strReadyMsg = "Conversion completed!";
+				string strSavedPath = textBoxFileName.Text.Trim();
+
+				if (m_checkCreateMultiple.Checked == true)
+				{
+					strSavedPath = strSavedPath.Substring(0, strSavedPath.Length);
+					strSavedPath += @"\";
+				}
+				strReadyMsg = strReadyMsg + System.Environment.NewLine + "Converted file is saved [" + strSavedPath;
+
+				try
+				{
+					// The output path is opened first, then either a fixed page or the Logs
+					// subfolder depending on cancellation. Failures here do not stop the
+					// completion message.
+					string strPath = "file://" + textBoxFileName.Text.Trim();
+					OpenURL(strPath);
+					if (m_bCancel)
+						OpenURL("https://msgconverter.example/cancelled");
+					else
+						OpenURL("file://" + textBoxFileName.Text.Trim() + "\\" + "Logs");
+				}
+				catch
+				{
+				}
+
+				string displayDir = string.Empty;
+				int tempIndex = textBoxFileName.Text.LastIndexOf('\\');
+				if (tempIndex != -1)
+				{
+					if (m_checkCreateMultiple.Checked == true)
+					{
+						displayDir = textBoxFileName.Text.Substring(0);
+					}
+					else
+					{
+						displayDir = textBoxFileName.Text.Substring(0);
+						displayDir = displayDir.Remove(tempIndex + 1);
+					}
+				}
+
+				progressbarStatus();
+
+				DialogResult dlgRes = TopMostMessageBox.Show(strReadyMsg, m_strAppName);
+				if (m_bStoreCompressed)
+				{
+					strReadyMsg = "MBoxConverter writes data to container with compression enabled. Decompression could slow down application. Would you like to copy data to destination with no compression?";
+					DialogResult dlgNew = TopMostMessageBox.Show(strReadyMsg, m_strAppName);
+				}
+
+				// The temporary archive is shown in Explorer only if it exists.
+				string tempZipFileName = m_strTempDirectory + "_.sav";
+				if (File.Exists(tempZipFileName))
+				{
+					System.Diagnostics.Process pro = System.Diagnostics.Process.Start("explorer", tempZipFileName);
+				}
+
+				if (Directory.Exists(displayDir))
+				{
+					System.Diagnostics.Process pro = System.Diagnostics.Process.Start("explorer", displayDir);
+				}
+			}
+			catch (System.Exception ex)
+			{
+				System.Windows.Forms.MessageBox.Show(ex.Message);
+				progressbarStatus();
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// Returns true if the input has any char outside the 7-bit ASCII range.
+		/// </summary>
+		public bool ContainsUnicodeCharacter(string input)
+		{
+			// Any char above 127 counts as non-ASCII.
+			return input.Any(c => c > 127);
+		}
+
+		/// <summary>
+		/// Writes strInputFolder as an uncompressed zip with 64-bit size fields. Non-ASCII names in
+		/// the tree are renamed in place on disk first. Entries that fail are skipped silently.
+		/// </summary>
+		private void ZipDir(string strInputFolder, string strOutputZip)
+		{
+			try
+			{
+				List<long> lst = new List<long>();
+				string str = string.Empty;
+				bool bRecall = true;
+				// Renaming a folder changes the paths of everything beneath it, so the listing is
+				// rebuilt and scanned again. This repeats until a full pass renames nothing.
+				while (bRecall)
+				{
+					bRecall = false;
+					string[] filenames1 = System.IO.Directory.GetFileSystemEntries(strInputFolder, "*", System.IO.SearchOption.AllDirectories);
+					for (int ix = 0; ix < filenames1.Length; ix++)
+					{
+						try
+						{
+							bool bUnicode = false;
+							string strTemp = filenames1[ix];
+							string strTempRename = filenames1[ix];
+							bool bRename = false;
+							int nFind = 0;
+							if (nFind != -1)
+							{
+								try
+								{
+									while (nFind != -1)
+									{
+										nFind = strTemp.IndexOf('\\');
+										if (nFind != -1)
+										{
+											string strTempFolder = strTemp.Substring(0, nFind);
+											bUnicode = ContainsUnicodeCharacter(strTempFolder);
+											if (bUnicode)
+											{
+												string strTempFolder1 = strTempFolder;
+												for (int n = 0; n < strTempFolder.Length; n++)
+												{
+													try
+													{
+														// Non-ASCII chars are detected with a threshold of
+														// 127 but replaced only above 128. If char 128 is
+														// the only non-ASCII char, nothing changes, yet
+														// bRename is still set.
+														if (Convert.ToInt32(strTempFolder[n]) > 128)
+														{
+															string strF = strTempFolder.Substring(n, 1);
+															// Replace swaps every occurrence of that char in the
+															// segment, not only the one at n, so the later
+															// checks in the same loop see already-replaced text.
+															strTempFolder = strTempFolder.Replace(strF, "_");
+														}
+													}
+													catch
+													{
+													}
+												}
+												// This is a plain substring replace on the whole
+												// path. An identical segment text earlier in the
+												// path is rewritten as well.
+												strTempRename = strTempRename.Replace(strTempFolder1, strTempFolder);
+												bRename = true;
+											}
+											strTemp = strTemp.Remove(0, nFind + 1);
+										}
+										else
+										{
+											bUnicode = ContainsUnicodeCharacter(strTemp);
+											if (bUnicode)
+											{
+												string strTempFolder1 = strTemp;
+												for (int n = 0; n < strTemp.Length; n++)
+												{
+													try
+													{
+														if (Convert.ToInt32(strTemp[n]) > 128)
+														{
+															string strF = strTemp.Substring(n, 1);
+															strTemp = strTemp.Replace(strF, "_");
+														}
+													}
+													catch
+													{
+													}
+												}
+												strTempRename = strTempRename.Replace(strTempFolder1, strTemp);
+												bRename = true;
+											}
+											break;
+										}
+									}
+								}
+								catch
+								{
+								}
+							}
+							if (bRename)
+							{
+								// Directory.Move is used for files too. Any failure is swallowed
+								// and leaves the entry under its old name.
+								Directory.Move(filenames1[ix], strTempRename);
+								bRecall = true;
+							}
+						}
+						catch
+						{
+						}
+					}
+				}
+
+				string[] filenames2 = System.IO.Directory.GetFileSystemEntries(strInputFolder, "*", System.IO.SearchOption.AllDirectories);
+				System.IO.FileStream fs = System.IO.File.Create(strOutputZip);
+				byte[] centralDirectory = {
+								   0x50, 0x4b, 0x03, 0x04,
+								   0x2d, 0x00, 0x00, 0x08,
+								   0x00, 0x00
+							  };
+				int cnt = 0;
+				foreach (string fn in filenames2)
+				{
+					try
+					{
+						System.IO.FileInfo flInfo = new System.IO.FileInfo(fn);
+						string relativePath = string.Empty;
+						relativePath = fn;
+						// Entry names are relative to strInputFolder and use forward slashes, as
+						// the zip format requires. Directories get a trailing slash.
+						relativePath = relativePath.Remove(0, strInputFolder.Length + 1);
+						relativePath = relativePath.Replace(@"\", "/");
+						// This comparison matches only entries whose attributes are exactly
+						// Directory. A directory that also has other flags set is treated as a
+						// file.
+						if (flInfo.Attributes == System.IO.FileAttributes.Directory)
+							relativePath += "/";
+
+						cnt++;
+						long lPos = fs.Position;
+						lst.Add(lPos);
+						fs.Write(centralDirectory, 0, 10);
+						try
+						{
+							byte[] b = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
+							fs.Write(b, 0, 4);
+						}
+						catch (System.Exception ex)
+						{
+							DialogResult dlgRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+						}
+						string allText = string.Empty;
+						int count = 0;
+						try
+						{
+							if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+							{
+								string fileName1 = fn;
+								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+								uint checksum = Crc32.Calculate(fileBytes);
+								byte[] bNew = new byte[4];
+								// The CRC is stored least significant byte first. A checksum of
+								// 0x11223344 is written as 44 33 22 11.
+								bNew[3] = (byte)((checksum >> 24) & 0xff);
+								bNew[2] = (byte)((checksum >> 16) & 0xff);
+								bNew[1] = (byte)((checksum >> 8) & 0xff);
+								bNew[0] = (byte)(checksum & 0xff);
+								fs.Write(bNew, 0, 4);
+								count = fileBytes.Length;
+								allText = System.Text.Encoding.UTF8.GetString(fileBytes);
+							}
+							else
+							{
+								byte[] checksum = { 0x00, 0x00, 0x00, 0x00 };
+								fs.Write(checksum, 0, 4);
+							}
+						}
+						catch
+						{
+						}
+						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+						fs.Write(noSize, 0, 8);
+
+						string s = relativePath;
+						// The name length counts UTF-16 chars, but the bytes written below are
+						// UTF-8. The two agree only for ASCII names, which the renaming loop above
+						// tries to produce.
+						short fileNameLength = (short)s.Length;
+						byte l = (byte)fileNameLength;
+						fs.WriteByte(l);
+						byte h = (byte)(fileNameLength >> 8);
+						fs.WriteByte(h);
+						byte[] zer = { 0x14, 0x00 };
+						fs.Write(zer, 0, 2);
+						byte[] b1 = System.Text.Encoding.UTF8.GetBytes(s);
+						fs.Write(b1, 0, b1.Length);
+						byte[] b2 = { 0x01, 0x00, 0x10, 0x00 };
+						fs.Write(b2, 0, 4);
+						byte[] sum2 = { 0x00, 0x00, 0x00, 0x00 };
+						// The size field holds only the low 32 bits of the int byte count. The
+						// same value is written twice, with zero high words after each.
+						sum2[3] = (byte)((count >> 24) & 0xff);
+						sum2[2] = (byte)((count >> 16) & 0xff);
+						sum2[1] = (byte)((count >> 8) & 0xff);
+						sum2[0] = (byte)(count & 0xff);
+						fs.Write(sum2, 0, 4);
+						byte[] zero = { 0x00, 0x00, 0x00, 0x00, };
+						fs.Write(zero, 0, 4);
+						fs.Write(sum2, 0, 4);
+						fs.Write(zero, 0, 4);
+						if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+						{
+							string fileName1 = fn;
+							// The file is read a second time to write its contents. If it changed
+							// after the CRC and size were taken, the header no longer matches the
+							// data.
+							byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+							fs.Write(fileBytes, 0, fileBytes.Length);
+						}
+					}
+					catch
+					{
+					}
+				}
+				// The first byte after the last entry is where the central records begin. The
+				// trailing records refer to this position and to the length of that block.
+				long posFinalNew = fs.Position;
+				byte[] centralDirectoryNew = {
+								   0x50, 0x4b, 0x01, 0x02,
+								   0x2d, 0x00, 0x0a, 0x00,
+								   0x00, 0x08, 0x00, 0x00
+							  };
+				int pos = 0;
+				cnt = 0;
+				foreach (string fn in filenames2)
+				{
+					try
+					{
+						System.IO.FileInfo flInfo = new System.IO.FileInfo(fn);
+						string relativePath = string.Empty;
+						relativePath = fn;
+						relativePath = relativePath.Remove(0, strInputFolder.Length + 1);
+						relativePath = relativePath.Replace(@"\", "/");
+						if (flInfo.Attributes == System.IO.FileAttributes.Directory)
+							relativePath += "/";
+
+						cnt++;
+
+						fs.Write(centralDirectoryNew, 0, 12);
+						try
+						{
+							byte[] b = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
+							fs.Write(b, 0, 4);
+						}
+						catch (System.Exception ex)
+						{
+							DialogResult dlgRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+						}
+						string allText = string.Empty;
+						int count = 0;
+						try
+						{
+							if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+							{
+								string fileName1 = fn;
+								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+
+								uint checksum = Crc32.Calculate(fileBytes);
+								byte[] bNew = new byte[4];
+								bNew[3] = (byte)((checksum >> 24) & 0xff);
+								bNew[2] = (byte)((checksum >> 16) & 0xff);
+								bNew[1] = (byte)((checksum >> 8) & 0xff);
+								bNew[0] = (byte)(checksum & 0xff);
+								fs.Write(bNew, 0, 4);
+								count = fileBytes.Length;
+								allText = System.Text.Encoding.UTF8.GetString(fileBytes);
+							}
+							else
+							{
+								byte[] checksum = { 0x00, 0x00, 0x00, 0x00 };
+								fs.Write(checksum, 0, 4);
+							}
+						}
+						catch
+						{
+						}
+						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+						fs.Write(noSize, 0, 8);
+
+						string s = relativePath;
+						short fileNameLength = (short)s.Length;
+						byte l = (byte)fileNameLength;
+						fs.WriteByte(l);
+						byte h = (byte)(fileNameLength >> 8);
+						fs.WriteByte(h);
+						byte[] zer = { 0x1c, 0x00 };
+						fs.Write(zer, 0, 2);
+						byte[] zero = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+						fs.Write(zero, 0, 8);
+						byte[] adminAttr = { 0xED, 0x41, 0xFF, 0xFF, 0xFF, 0xFF };
+						fs.Write(adminAttr, 0, 6);
+						byte[] b1 = System.Text.Encoding.UTF8.GetBytes(s);
+						fs.Write(b1, 0, b1.Length);
+						byte[] b2 = { 0x01, 0x00, 0x18, 0x00 };
+						fs.Write(b2, 0, 4);
+						byte[] sum2 = { 0x00, 0x00, 0x00, 0x00 };
+						sum2[3] = (byte)((count >> 24) & 0xff);
+						sum2[2] = (byte)((count >> 16) & 0xff);
+						sum2[1] = (byte)((count >> 8) & 0xff);
+						sum2[0] = (byte)(count & 0xff);
+						fs.Write(sum2, 0, 4);
+						byte[] zero1 = { 0x00, 0x00, 0x00, 0x00, };
+						fs.Write(zero1, 0, 4);
+						fs.Write(sum2, 0, 4);
+						fs.Write(zero1, 0, 4);
+						byte[] posArr = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+						// pos advances only after a record is fully written. If an earlier record
+						// threw before this point, later records pick up the offset of the wrong
+						// entry.
+						long temPos = lst[pos];
+						// The 64-bit offset is written one byte at a time, least significant
+						// first. The shift left then right by 56 isolates each byte. An offset of
+						// 0x0102 gives posArr[0] = 0x02 and posArr[1] = 0x01.
+						posArr[7] = (byte)(temPos >> 56);
+						posArr[6] = (byte)((temPos << 8) >> 56);
+						posArr[5] = (byte)((temPos << 16) >> 56);
+						posArr[4] = (byte)((temPos << 24) >> 56);
+						posArr[3] = (byte)((temPos << 32) >> 56);
+						posArr[2] = (byte)((temPos << 40) >> 56);
+						posArr[1] = (byte)((temPos << 48) >> 56);
+						posArr[0] = (byte)((temPos << 56) >> 56);
+						fs.Write(posArr, 0, 8);
+						pos++;
+					}
+					catch
+					{
+					}
+				}
+				// posFinal minus posFinalNew is the byte length of the central block. For example,
+				// records spanning offsets 1000 to 1350 give a length of 350.
+				long posFinal = fs.Position;
+				//End of central dictory record
+				byte[] centralEndRec = { 0x50, 0x4b, 0x06, 0x06,
+											 0x2C, 0x00, 0x00, 0x00,
+											 0x00, 0x00, 0x00, 0x00,
+											 0x2d, 0x00, 0x0a, 0x00, };
+				try
+				{
+					fs.Write(centralEndRec, 0, centralEndRec.Length);
+				}
+				catch
+				{
+
+				}
+				byte[] zero2 = { 0x00, 0x00, 0x00, 0x00,
+								 0x00, 0x00, 0x00, 0x00, };
+				fs.Write(zero2, 0, 8);
+				byte[] sum3 = { 0x00, 0x00, 0x00, 0x00, };
+				// The entry count is taken from lst, the entries whose local header was started,
+				// not from filenames2.
+				sum3[3] = (byte)((lst.Count >> 24) & 0xff);
+				sum3[2] = (byte)((lst.Count >> 16) & 0xff);
+				sum3[1] = (byte)((lst.Count >> 8) & 0xff);
+				sum3[0] = (byte)(lst.Count & 0xff);
+				fs.Write(sum3, 0, 4);
+				fs.Write(zero2, 0, 4);
+				fs.Write(sum3, 0, 4);
+				fs.Write(zero2, 0, 4);
+				byte[] cen = { 0x00, 0x00, 0x00, 0x00, 0x01, 0x02, 0x03, 0x04 };
+				cen[7] = (byte)(((posFinal - posFinalNew) >> 56) & 0xff);
+				cen[6] = (byte)(((posFinal - posFinalNew) >> 48) & 0xff);
+				cen[5] = (byte)(((posFinal - posFinalNew) >> 40) & 0xff);
+				cen[4] = (byte)(((posFinal - posFinalNew) >> 32) & 0xff);
+				cen[3] = (byte)(((posFinal - posFinalNew) >> 24) & 0xff);
+				cen[2] = (byte)(((posFinal - posFinalNew) >> 16) & 0xff);
+				cen[1] = (byte)(((posFinal - posFinalNew) >> 8) & 0xff);
+				cen[0] = (byte)((posFinal - posFinalNew) & 0xff);
+				fs.Write(cen, 0, 8);
+				byte[] posFromStart = { 0x00, 0x00, 0x00, 0x00, 0x01, 0x02, 0x03, 0x04 };
+				posFromStart[7] = (byte)((posFinalNew >> 56) & 0xff);
+				posFromStart[6] = (byte)((posFinalNew >> 48) & 0xff);
+				posFromStart[5] = (byte)((posFinalNew >> 40) & 0xff);
+				posFromStart[4] = (byte)((posFinalNew >> 32) & 0xff);
+				posFromStart[3] = (byte)((posFinalNew >> 24) & 0xff);
+				posFromStart[2] = (byte)((posFinalNew >> 16) & 0xff);
+				posFromStart[1] = (byte)((posFinalNew >> 8) & 0xff);
+				posFromStart[0] = (byte)((posFinalNew >> 0) & 0xff);
+				fs.Write(posFromStart, 0, 8);
+				byte[] endCentral = { 0x50, 0x4b, 0x06, 0x07, };
+				try
+				{
+					fs.Write(endCentral, 0, endCentral.Length);
+				}
+				catch
+				{
+
+				}
+				fs.Write(zero2, 0, 4);
+				posFromStart[7] = (byte)((posFinal >> 56) & 0xff);
+				posFromStart[6] = (byte)((posFinal >> 48) & 0xff);
+				posFromStart[5] = (byte)((posFinal >> 40) & 0xff);
+				posFromStart[4] = (byte)((posFinal >> 32) & 0xff);
+				posFromStart[3] = (byte)((posFinal >> 24) & 0xff);
+				posFromStart[2] = (byte)((posFinal >> 16) & 0xff);
+				posFromStart[1] = (byte)((posFinal >> 8) & 0xff);
+				posFromStart[0] = (byte)((posFinal >> 0) & 0xff);
+				fs.Write(posFromStart, 0, 8);
+				// The value 1 is the total disk count for a single-file archive.
+				fs.WriteByte(0x01);
+				fs.Write(zero2, 0, 3);
+				byte[] endCentralZip = { 0x50, 0x4b, 0x05, 0x06 };
+				try
+				{
+					fs.Write(endCentralZip, 0, endCentralZip.Length);
+				}
+				catch
+				{
+
+				}
+				// The classic end record carries all-ones placeholders, so readers use the 64-bit
+				// records written before it.
+				byte[] zero3 = {
+							   0xFF, 0xFF,
+							   0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF,
+							   0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF,
+							   0xFF, 0xFF,
+							   0x00, 0x00
+							  };
+				try
+				{
+					fs.Write(zero3, 0, zero3.Length);
+				}
+				catch
+				{
+
+				}
+				fs.Close();
+			}
+			catch
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,467 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Clients.Imap;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients;
+using Aspose.Email.Storage.Mbox;
+using Aspose.Email.Mapi;
+using System.Text;
+using IO = System.IO;
+using System.Runtime;
+using Microsoft.Win32;
+using NReco.PdfGenerator;
+using MailBee;
+using MailBee.Mime;
+using MailBee.ImapMail;
+using System.Data;
+using System.Linq;
+using Chilkat;
+using Aspose.Words;
+using Aspose.Words.Loading;
+using Aspose.Words.ReportingEngine;
+
+namespace MSGConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        //Save file with attachment
+        private void ConvertMessageToHtml(Aspose.Email.MailMessage message1, MapiMessage message, string sourceFile, string outputFilePath)
+        {
+            try
+            {
+                string SourcePath = strMessageConvertor + "\\" + "PDF_Header.html";
+                IO.File.Copy(SourcePath, sourceFile, true);
+
+                byte[] fileBytes = IO.File.ReadAllBytes(sourceFile);
+                string fileContent = Encoding.UTF8.GetString(fileBytes);
+                try
+                {
+                    string sAttachmentTable = string.Empty;
+                    string DestPath = outputFilePath + "\\" + "PDF_Attachment.html";
+
+                    if (message1.Attachments.Count > 0 || message.Attachments.Count > 0)
+                    {
+                        if (!IO.Directory.Exists(DestPath))
+                        {
+                            DirectoryInfo d = Directory.CreateDirectory(DestPath);
+                        }
+
+                        try
+                        {
+                            string shaderattachment = "<table role=\"presentation\" cellpadding=\"0\" cellspacing=\"0\" style=\"background-color: #f5f5f5;\" width=\"100%\">";
+                            sAttachmentTable = shaderattachment + "\n";
+                        }
+                        catch
+                        {
+                        }
+
+                    }
+
+                    //For Saving Mapi Attachment.
+                    MapiAttachmentCollection mapiAttachmentCollection = message.Attachments;
+                    for (int i = 0; i < mapiAttachmentCollection.Count; i++)
+                    {
+                        MapiAttachment msg = mapiAttachmentCollection[i];
+
+                        if (message.BodyHtml.Contains(msg.DisplayName))  //mapi attachment
+                        {
+                            try
+                            {
+                                string ContentId = string.Empty;
+                                try
+                                {
+                                    if (msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) || msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID_W))
+                                    {
+                                        ContentId = msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) ? msg.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID].GetString() : msg.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID_W].GetString();
+                                    }
+                                }
+                                catch
+                                {
+                                }
+                                string attachmentName = string.Empty;
+                                if (msg.LongFileName != null)
+                                    attachmentName = msg.LongFileName;
+                                else if (msg.DisplayName != null)
+                                    attachmentName = msg.DisplayName;
+                                else if (msg.FileName != null)
+                                    attachmentName = msg.FileName;
+                                string sAttachFile = DestPath + "\\" + IO.Path.GetFileName(attachmentName);
+                                msg.Save(sAttachFile);
+
+                                if (IO.File.Exists(sAttachFile))
+                                {
+                                    FileInfo fileNy = new FileInfo(sAttachFile);
+                                    long filesize = fileNy.Length;
+
+                                    string AttTable = "<td style=\"border-radius:7px; width:215px; height: 35px; margin-bottom:8px;\"" + ">";
+
+                                    string extension = string.Empty;
+                                    if (msg.Extension != null)
+                                    {
+                                        extension = msg.Extension;
+                                    }
+                                    else
+                                    {
+                                        int dotPos = attachmentName.LastIndexOf(".");
+                                        if (dotPos != -1)
+                                        {
+                                            extension = attachmentName.Substring(dotPos + 1);
+                                        }
+                                    }
+
+                                    AttTable = AttTable + "<span class=\"att-size-strong\" style=\"font-size: 14px; color: #4D90F0; cursor: pointer; font-size: 14px; summary:outlookAtch;\" title=" + "\"" + extension + "\"" + ">";
+
+                                    string val_filesize = filesize.ToString("###");
+                                    AttTable = AttTable + "&nbsp;  <span  class=\"att-size\"  style=\"color:#AEB1BA; font-size: 12px;\" title=" + "\"" + val_filesize + "\"" + ">";
+
+                                    if (ContentId.Length > 0)
+                                        AttTable = AttTable + "<span class=\"attContentId\" style=\"display:none\" title=" + "\"" + ContentId + "\"" + ">";
+
+                                    AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + msg.MimeTag.ToString() + "\"" + ">";
+                                    AttTable = AttTable + "<span class=\"attName\" style=\"display:none\" title=" + "\"" + attachmentName + "\"" + ">";
+
+                                    string displayAttachmentName = string.Empty;
+                                    string inLinePath = sAttachFile;
+                                    displayAttachmentName = inLinePath.Remove(0, logTextBox.Text.ToString().Length + 1);
+                                    displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
+                                    AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
+
+                                    sAttachmentTable += AttTable;
+                                }
+                            }
+                            catch
+                            {
+
+                            }
+                        }
+                    }
+
+                    foreach (Aspose.Email.Attachment attachment in message1.Attachments)   //non-mapi attachment
+                    {
+                        try
+                        {
+                            string sAttachFile = DestPath + "\\" + IO.Path.GetFileName(attachment.Name);
+                            attachment.Save(sAttachFile);
+
+                            if (IO.File.Exists(sAttachFile))
+                            {
+                                FileInfo fileNy = new FileInfo(sAttachFile);
+                                long filesize = fileNy.Length;
+                                string AttTable = "<td style=\"border-radius:7px; width:215px; height: 35px; margin-bottom:8px;\"" + ">";
+
+                                string extension = string.Empty;
+                                int dotPos = attachment.Name.LastIndexOf(".");
+                                if (dotPos != -1)
+                                {
+                                    extension = attachment.Name.Substring(dotPos + 1);
+                                }
+
+                                AttTable = AttTable + "<span class=\"att-size-strong\" style=\"font-size: 14px; color: #4D90F0; cursor: pointer; font-size: 14px; summary:outlookAtch;\" title=" + "\"" + extension + "\"" + ">";
+                                string val_filesize = filesize.ToString("###");
+                                AttTable = AttTable + "&nbsp;  <span  class=\"att-size\"  style=\"color:#AEB1BA; font-size: 12px;\" title=" + "\"" + val_filesize + "\"" + ">";
+
+                                AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + attachment.ContentType.MediaType.ToString() + "\"" + ">";
+                                AttTable = AttTable + "<span class=\"attName\" style=\"display:none\" title=" + "\"" + attachment.Name + "\"" + ">";
+
+                                string displayAttachmentName = string.Empty;
+                                string inLinePath = sAttachFile;
+                                displayAttachmentName = inLinePath.Remove(0, logTextBox.Text.ToString().Length + 1);
+                                displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
+                                AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
+
+                                sAttachmentTable += AttTable;
+                            }
+
+                        }
+                        catch
+                        {
+
+                        }
+                    }
+
+                    if (message1.Attachments.Count > 0 || message.Attachments.Count > 0)
+                    {
+                        sAttachmentTable += "</table>";
+                        string headerTag = "<body >";
+
+                        int pos = fileContent.IndexOf(headerTag, 0);
+                        fileContent = fileContent.Insert(pos, sAttachmentTable);
+                    }
+                }
+                catch
+                {
+                }
+
+
+                try
+                {
+                    string bodyContentStart = string.Empty;
+                    string bodyContentEnd = string.Empty;
+                    if (message.BodyType == BodyContentType.Html)
+                    {
+                        bodyContentStart = "<div id=\"content\"";
+                        bodyContentEnd = "<!--DO NOT DELETE OR INSERT CONTENT AFTER THIS LINE.created for CEMMapiConverter-->";
+                    }
+                    else
+                    {
+                        bodyContentStart = "<body >";
+                        bodyContentEnd = "</body>";
+                    }
+
+                    int bodyStartIndex = fileContent.IndexOf(bodyContentStart, 0);
+                    int bodyEndIndex = fileContent.IndexOf(bodyContentEnd, bodyStartIndex);
+                    bodyEndIndex = bodyEndIndex + bodyContentEnd.Length;
+
+                    fileContent = fileContent.Remove(bodyStartIndex, (bodyEndIndex - bodyStartIndex));
+
+
+                    string mailBodyPath = string.Empty;
+                    string bodyContent = string.Empty;
+
+                    if (message.BodyType == BodyContentType.Html)
+                        bodyContent = message.BodyHtml;
+                    else
+                        bodyContent = message.Body;
+
+                    bodyContent = bodyContent.Replace("{", "{{");
+                    bodyContent = bodyContent.Replace("}", "}}");
+
+                    mailBodyPath = bodyContentStart + "\n" + bodyContent + bodyContentEnd;
+
+                    fileContent = fileContent.Insert(bodyStartIndex, mailBodyPath);
+                }
+                catch
+                {
+
+                }
+
+
+                // For inserting Cc Emails
+                try
+                {
+                    string string_ccAddr = string.Empty;
+                    if (message1.CC.Count > 0)
+                        string_ccAddr = "\n<div style=\"COLOR: rgb(0,102,204);FONT-SIZE:14px;font-family:SF UI Text,HelveticaNeue,Arial,sans-serif;\"><strong>Cc:&nbsp;</strong> \n";
+
+                    //for each reciepient within CC recrods...
+                    for (int n = 0; n < message1.CC.Count; n++)
+                    {
+                        // Add and Save Cc email address
+                        string strDisplayName = message1.CC[n].User;
+                        string strEmailId = message1.CC[n].Address;
+
+                        string_ccAddr += "&nbsp;<span class=\"displayEmail\">";
+                        string_ccAddr += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
+                        string_ccAddr += "<span class=\"displayEmailName\" style=\"color:#0066CC;\" title=" + "\"" + strDisplayName + "\"" + ">";
+                        string_ccAddr += "</a></span>";
+                    }
+
+                    //Add the closing </div>
+                    if (message1.CC.Count > 0)
+                        string_ccAddr += "</div>";
+
+                    if (message1.CC.Count > 0 && string_ccAddr.Length > 0)
+                    {
+                        string ccHeaderTableMarker = "<div role=\"none\" style=\"CLEAR: both;marign:0px;padding:15px 15px 20px;\">";
+                        int ccpos = fileContent.IndexOf(ccHeaderTableMarker, 0);
+                        fileContent = fileContent.Insert(ccpos, string_ccAddr);
+                    }
+                }
+                catch
+                {
+                }
+
+                // For inserting From Emails
+                try
+                {
+                    int fromStartTag = fileContent.IndexOf("<!--- from_mail---->", 0);
+                    int fromEndTag = fileContent.IndexOf("<!---from_mail end---->", fromStartTag);
+                    fromEndTag = fromEndTag + "<!---from_mail end---->".Length;
+
+                    fileContent = fileContent.Remove(fromStartTag, fromEndTag - fromStartTag);
+                    string strFromEmail = "<!--- from_mail---->";
+                    //for each reciepient within FROM recrods...
+                    for (int n = 0; n < message1.From.Count; n++)
+                    {
+                        string strDisplayName = message1.From[n].User;
+                        string strEmailId = message1.From[n].Address;
+
+                        strFromEmail += "&nbsp;<span class=\"displayEmail\">";
+                        strFromEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
+                        strFromEmail += "<span class=\"displayEmailName\" style=\"color:#0066CC;\" title=" + "\"" + strDisplayName + "\"" + ">";
+                        strFromEmail += "</a></span>";
+
+                    }
+
+                    strFromEmail += "<!---from_mail end---->";
+
+                    fileContent = fileContent.Insert(fromStartTag, strFromEmail);
+
+                }
+                catch
+                {
+                }
+
+                // For inserting TO Emails
+                try
+                {
+
+                    string startTag = "<!--- to_mail---->";
+                    string endTag = "<!---to_mail end---->";
+
+                    int toStartTag = fileContent.IndexOf(startTag, 0);
+                    int toEndTag = fileContent.IndexOf(endTag, toStartTag);
+                    toEndTag = toEndTag + endTag.Length;
+
+                    fileContent = fileContent.Remove(toStartTag, toEndTag - toStartTag);
+
+
+                    string strToEmail = "<!--- to_mail---->";
+
+                    for (int n = 0; n < message1.To.Count; n++)
+                    {
+                        string strDisplayName = message1.To[n].User;
+                        string strEmailId = message1.To[n].Address;
+
+                        strToEmail += "&nbsp;<span class=\"displayEmail\">";
+                        strToEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
+                        strToEmail += "<span class=\"displayEmailName\" style=\"color:#0066CC;\" title=" + "\"" + strDisplayName + "\"" + ">";
+                        strToEmail += "</a></span>";
+
+                    }
+
+                    strToEmail += endTag;
+
+                    fileContent = fileContent.Insert(toStartTag, strToEmail);
+                }
+                catch
+                {
+                }
+
+                //For inserting Subject and its value
+                try
+                {
+
+                    string startTag = "<!--- subject-->";
+                    string endTag = "<!--- subject end-->";
+
+                    int subjectStartTag = fileContent.IndexOf(startTag, 0);
+                    int subjectEndTag = fileContent.IndexOf(endTag, subjectStartTag);
+                    subjectEndTag = subjectEndTag + endTag.Length;
+
+                    fileContent = fileContent.Remove(subjectStartTag, subjectEndTag - subjectStartTag);
+
+
+                    string strSubject = string.Empty;
+
+                    strSubject = startTag + "&nbsp;" + message.Subject + endTag;
+
+                    fileContent = fileContent.Insert(subjectStartTag, strSubject);
+                }
+                catch
+                {
+                }
+
+                //Insert Date of the e-mail sending
+                try
+                {
+                    string startTag = "<!--- email_date-->";
+                    string endTag = "<!---email_date end-->";
+                    int dateStartTag = fileContent.IndexOf(startTag, 0);
+                    int dateEndTag = fileContent.IndexOf(endTag, dateStartTag);
+                    dateEndTag = dateEndTag + endTag.Length;
+                    fileContent = fileContent.Remove(dateStartTag, dateEndTag - dateStartTag);
+
+                    string strDate = message.DeliveryTime.Year.ToString() + "." + message.DeliveryTime.Month.ToString() + "." + message.DeliveryTime.Day.ToString() + ". " + message.DeliveryTime.Hour.ToString() + ":" + message.DeliveryTime.Minute.ToString() + ":" + message.DeliveryTime.Second.ToString();
+
+                    string strEmailDate = string.Empty;
+                    strEmailDate = startTag + "&nbsp;" + strDate + endTag;
+
+                    fileContent = fileContent.Insert(dateStartTag, strEmailDate);
+                }
+                catch
+                {
+                }
+
+
+                #region Html body
+
+                try
+                {
+                    string startTag = "<!--- time-->";
+                    string endTag = "<!--- time_end-->";
+
+                    int timeStartTag = fileContent.IndexOf(startTag, 0);
+                    int timeEndTag = fileContent.IndexOf(endTag, timeStartTag);
+                    timeEndTag = timeEndTag + endTag.Length;
+
+                    fileContent = fileContent.Remove(timeStartTag, timeEndTag - timeStartTag);
+
+                    string strDate = string.Empty;
+
+                    strDate = message.DeliveryTime.Year.ToString() + "." + message.DeliveryTime.Month.ToString() + "." + message.DeliveryTime.Day.ToString() + ". " + message.DeliveryTime.Hour.ToString() + ":" + message.DeliveryTime.Minute.ToString() + ":" + message.DeliveryTime.Second.ToString();
+                    string strEmailTime = startTag + "&nbsp;" + strDate + endTag;
+                    fileContent = fileContent.Insert(timeStartTag, strEmailTime);
+                }
+                catch
+                {
+                }
+                try
+                {
+                    string startTag = "<!--- delivery_time-->";
+                    string endTag = "<!--- delivery_time_end-->";
+
+                    int deliveryStartTag = fileContent.IndexOf(startTag, 0);
+                    int deliveryEndTag = fileContent.IndexOf(endTag, deliveryStartTag);
+                    deliveryEndTag = deliveryEndTag + endTag.Length;
+
+                    fileContent = fileContent.Remove(deliveryStartTag, deliveryEndTag - deliveryStartTag);
+
+                    string strDate = message.DeliveryTime.Year.ToString() + "." + message.DeliveryTime.Month.ToString() + "." + message.DeliveryTime.Day.ToString() + ". " + message.DeliveryTime.Hour.ToString() + ":" + message.DeliveryTime.Minute.ToString() + ":" + message.DeliveryTime.Second.ToString();
+                    string strDeliveryTime = string.Empty;
+                    strDeliveryTime = startTag + "&nbsp;" + strDate + endTag;
+                    fileContent = fileContent.Insert(deliveryStartTag, strDeliveryTime);
+                }
+                catch
+                {
+                }
+                if (message.BodyType == BodyContentType.Html)
+                {
+                    try
+                    {
+                        string startTag = "<!--- start_body-->";
+                        string endTag = "<!--- end_body-->";
+
+                        int bodyStartTag = fileContent.IndexOf(startTag, 0);
+                        int bodyEndTag = fileContent.IndexOf(endTag, bodyStartTag);
+                        bodyEndTag = bodyEndTag + endTag.Length;
+
+                        fileContent = fileContent.Remove(bodyStartTag, bodyEndTag - bodyStartTag);
+
+                        string strFilesPath = startTag + "<div style=\"padding:0;margin:0px;\" class=\"content\">" + endTag;
+
+                        fileContent = fileContent.Insert(bodyStartTag, strFilesPath);
+                    }
+                    catch
+                    {
+
+                    }
+                }
+                #endregion
+
+                // Save content for paging
+                IO.File.WriteAllBytes(sourceFile, Encoding.UTF8.GetBytes(fileContent));
+
+            }
+            catch
+            {
+
+            }
+        }
+    }
+}

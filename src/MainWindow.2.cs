@@ -1,0 +1,581 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace MSGConverter
+{
+    public partial class MainWindow : Form
+    {
+        /// <summary>
+        /// Advances the wizard one page. The step is always taken as iCurrentIndex + 1, so each
+        /// check below tests the page being entered, not the page on screen. Pages 3 and 4 validate
+        /// and fall through to the increment; page 5 and beyond never advance and always return
+        /// after starting work.
+        /// </summary>
+        private void btnNextCheck_Click(object sender, EventArgs e)
+        {
+            // The import path must be set before page 3, because entering page 3 starts the
+            // background scan of that path into tvSourceFiles.
+            if (iCurrentIndex + 1 == 3 && (txtBoxImportPath.Text.Length == 0))
+            {
+                tabc.SelectedTab.Text = "Warning";
+                string strMsgText = "SubsValuePath is required field.";
+                MessageBoxButtons buttons1 = MessageBoxButtons.OK;
+                DialogResult result1 = MessageBox.Show(strMsgText, strAppName, buttons1,
+                    MessageBoxIcon.Warning);
+                return;
+            }
+            // Page 4 turns the checked tree nodes into the list of source files and the list of
+            // distinct top-level subfolders under the source directory.
+            if (iCurrentIndex + 1 == 4)
+            {
+                List<string> lstSelectedPath = GetListCheck(tvSourceFiles.Nodes);
+                if (lstSelectedPath.Count == 0)
+                {
+                    string strMsgText = "Please check the *.mbx file(s) to continue.";
+                    MessageBoxButtons buttons3 = MessageBoxButtons.OK;
+                    DialogResult result3 = MessageBox.Show(strMsgText, strAppName, buttons3,
+                        MessageBoxIcon.Warning);
+                    return;
+                }
+                // Both lists are cleared first so that going back and forward again does not add
+                // the same files twice.
+                lstsrcdir.Clear();
+                srcMboxFiles.Clear();
+                strSourceDirectory = txtBoxImportPath.Text;
+                ListSelectedPath = lstSelectedPath;
+                for (int i = 0; i < lstSelectedPath.Count; i++)
+                {
+                    int iIndex = srcMboxFiles.Add(lstSelectedPath[i].ToString());
+                    try
+                    {
+                        string strPath = lstSelectedPath[i].ToString();
+                        // Removes the source directory and its separator. For "C:\in" and
+                        // "C:\in\a\b.mbx" this leaves "a\b.mbx". If a checked path is not longer
+                        // than the directory, Substring throws and the outer catch skips only that
+                        // folder entry; the file stays in srcMboxFiles.
+                        strPath = strPath.Substring(strSourceDirectory.Length + 1);
+                        // Only the first path segment is kept, so "a\b.mbx" gives "a". A file
+                        // directly in the source directory gives "b.mbx" with no backslash.
+                        int iIndex2 = strPath.IndexOf('\\');
+                        if (iIndex2 != -1)
+                        {
+                            strPath = strPath.Substring(0, iIndex2);
+                        }
+                        bool bFound = false;
+                        for (int j = 0; j < lstsrcdir.Count; j++)
+                        {
+                            try
+                            {
+                                // This is a case-insensitive equality test: the match must start
+                                // at 0 and the lengths must be equal. So "A" and "a" count as one
+                                // folder, and "ab" is not taken for "a".
+                                if ((strPath.IndexOf(lstsrcdir[j], 0, strPath.Length,
+                                    StringComparison.OrdinalIgnoreCase) == 0) &&
+                                    (lstsrcdir[j].Length == strPath.Length))
+                                {
+                                    bFound = true;
+                                    break;
+                                }
+                            }
+                            catch { }
+                        }
+                        // An empty segment, as from a doubled separator, is never added as a
+                        // folder.
+                        if (!bFound && strPath.Length > 0)
+                        {
+                            lstsrcdir.Add(strPath);
+                        }
+                    }
+                    catch { }
+                }
+            }
+            else if (iCurrentIndex + 1 >= 5)
+            {
+                try
+                {            
+                    // On the grid target only the memory question is asked. No conversion starts
+                    // here, and the flag only records the answer.
+                    if (txtBoxDestPath.Text == "(NONE) - Display in Grid")
+                    {
+                        // The worker is paused so that it cannot run on while the modal question
+                        // is open. Thread.Suspend and Resume act on a thread that is running.
+                        if (thread1 != null)
+                            thread1.Suspend();
+                        string strMsgText = "Would you like to save your contents to the grid for browsing?  " + "" +
+                            "WARNING: This option will require additional memory.  If " +
+                            "you have limited memory this may not be an option.  Most modern machines will have no trouble " +
+                            "displaying this information in the grid.  Would you like to continue?";
+                        MessageBoxButtons buttons = MessageBoxButtons.YesNo;
+                        DialogResult result = MessageBox.Show(strMsgText, strAppName, buttons,
+                            MessageBoxIcon.Question);
+                        if (result == DialogResult.Yes)
+                            blnGaveMemoryWarning = true;
+                        else
+                            blnGaveMemoryWarning = false;
+
+                        if (thread1 != null)
+                            thread1.Resume();
+                        
+                    }
+                    else
+                    {
+
+                        // strSourceDirectory is the value captured on page 4. If page 4 was never
+                        // passed, srcMboxFiles is empty and the check below stops here.
+                        strTempDir = strSourceDirectory;
+                        // The progress maximum is set before the empty check. An empty list leaves
+                        // the maximum at 0 and returns.
+                        pbGenerationStatus.Maximum = srcMboxFiles.Count;
+                        if (srcMboxFiles.Count == 0)
+                        {
+                            string strMsgText = "Please select *.mbx file(s) to proceed.";
+                            MessageBoxButtons buttons3 = MessageBoxButtons.OK;
+                            MessageBox.Show(strMsgText, strAppName, buttons3,
+                                MessageBoxIcon.Warning);
+
+                            return;
+                        }
+
+                        // The literal is the default base name. Later steps compare
+                        // strFilenameBase with it to tell whether the omit-domain value replaced
+                        // it, so the two literals must stay the same.
+                        strFilenameBase = "ASPOSE_MBOX_";
+                        // The naming fields are checked only when naming by display name is on.
+                        // Each checked option needs its text box filled, and the first empty one
+                        // stops the step.
+                        if (cbUseDisplayName.Checked)
+                        {
+                            if (cbDisplayName.Checked)
+                            {
+                                if (txtBoxDomain.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "Auxiliary domain is required field.";
+                                    MessageBoxButtons buttons1 = MessageBoxButtons.OK;
+                                    MessageBox.Show(strMsgText, strAppName, buttons1,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                            }
+                            if (cbEmployeeID.Checked)
+                            {
+                                if (txtBoxEmployeeID.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "Database Value Field is required field.";
+                                    MessageBoxButtons buttons2 = MessageBoxButtons.OK;
+                                    DialogResult result2 = MessageBox.Show(strMsgText, strAppName, buttons2,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                            }
+                            if (cbFirstLast.Checked)
+                            {
+                                if (txtBoxFirstName.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "SubsValuePath is required field.";
+                                    MessageBoxButtons buttons3 = MessageBoxButtons.OK;
+                                    MessageBox.Show(strMsgText, strAppName, buttons3,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                            }
+                            if (cbLastFirst.Checked)
+                            {
+                                if (txtBoxLastFirst.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "Database Value Field is required field.";
+                                    MessageBoxButtons buttons4 = MessageBoxButtons.OK;
+                                    MessageBox.Show(strMsgText, strAppName, buttons4,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                            }
+                            if (cbSAMACC.Checked)
+                            {
+                                if (txtBoxSAMACC.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "Database Value Field is required field.";
+                                    MessageBoxButtons buttons5 = MessageBoxButtons.OK;
+                                    MessageBox.Show(strMsgText, strAppName, buttons5,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                            }
+                            if (cbOmit.Checked)
+                            {
+                                if (txtBoxOmitDomain.Text.Length == 0)
+                                {
+                                    string strMsgText =
+                                                  "Value field is a required field.";
+                                    MessageBoxButtons buttons6 = MessageBoxButtons.OK;
+                                    MessageBox.Show(strMsgText, strAppName, buttons6,
+                                        MessageBoxIcon.Warning);
+                                    return;
+                                }
+                                // The omit-domain value becomes the output base name and replaces
+                                // the default.
+                                strFilenameBase = txtBoxOmitDomain.Text;
+                            }
+                        }
+                        // Writing the log header must not block the conversion, so any failure
+                        // here is swallowed.
+                        try
+                        {
+                            // When a log already exists, two blank lines separate this run from
+                            // the last one.
+                            if (File.Exists(strLogFolder + "ASPOSE_LOG.txt"))
+                            {
+                                LogText("");
+                                LogText("");
+                            }
+
+                            // strStartTime is kept in a field and reused below as the export
+                            // folder name for options 26 and 27, so the file and the folder share
+                            // one timestamp.
+                            strStartTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
+                            string strStartLine = "Task started at " + strStartTime;
+
+                            LogText("----------------------------------------");
+                            LogText(strStartLine);
+                            LogText("----------------------------------------");
+                            // intMaxMB is an option index, not a size in MB. The same index
+                            // selects the conversion routine below, so the log text and the
+                            // dispatch must change together.
+                            if (intMaxMB == 0)
+                                LogText("Split file into multiple files, no size limit");
+                            else if (intMaxMB == 1)
+                                LogText("Split file into multiple files, file size limit = 500MB");
+                            else if (intMaxMB == 2)
+                                LogText("Split file into multiple files, file size limit = 1GB");
+                            else if (intMaxMB == 3)
+                                LogText("Split file into multiple files, file size limit = 2GB");
+                            else if (intMaxMB == 4)
+                                LogText("Split file into multiple files, file size limit = 5GB");
+                            else if (intMaxMB == 5)
+                                LogText("Split file into multiple files, file size limit =10GB");
+                            else if (intMaxMB == 6)
+                                LogText("Split file into multiple files, file size limit = 20GB");
+                            else if (intMaxMB == 7)
+                                LogText("Split file into multiple files, file size limit = 30GB");
+                            else if (intMaxMB == 8)
+                                LogText("Split file into multiple files, file size limit = 35GB");
+                            else if (intMaxMB == 9)
+                                LogText("Split file into multiple files, file size limit = 40GB");
+                            else if (intMaxMB == 10)
+                                LogText("Split file into multiple files, file size limit = 45GB");
+                            else if (intMaxMB == 11)
+                                LogText("Split file into multiple files, file size limit = 50GB");
+                            else if (intMaxMB == 12)
+                                LogText("Split file into multiple files, file size limit = 60GB");
+                            else if (intMaxMB == 13)
+                                LogText("Split file into multiple files, file size limit = 100GB");
+                            else if (intMaxMB == 14)
+                                LogText("Split file into multiple files, file size limit = 150GB");
+                            else if (intMaxMB == 15)
+                                LogText("Split file into multiple files, file size limit = 200GB");
+                            else if (intMaxMB == 16)
+                                LogText("Split file into multiple files, file size limit = 250GB");
+                            else if (intMaxMB == 17)
+                                LogText("Split file into multiple files, file size limit = 300GB");
+                            else if (intMaxMB == 18)
+                                LogText("Split file into multiple files, file size limit = 350GB");
+                            else if (intMaxMB == 19)
+                                LogText("Split file into multiple files, file size limit = 400GB");
+                            else if (intMaxMB == 20)
+                                LogText("Split file into multiple files, file size limit = 500GB");
+                            else if (intMaxMB == 21)
+                                LogText("Split file into multiple files, file size limit = 600GB");
+                            else if (intMaxMB == 22)
+                                LogText("Split file into multiple files, file size limit = 700GB");
+                            else if (intMaxMB == 23)
+                                LogText("Split file into multiple files, file size limit = 800GB");
+                            else if (intMaxMB == 24)
+                                LogText("Split file into multiple files, file size limit = 850GB");
+                            else if (intMaxMB == 25)
+                                LogText("Split file into multiple files, file size limit = 900GB");
+                            else if (intMaxMB == 26)
+                                LogText("Split file into multiple files, file size limit = 950GB");
+                            else if (intMaxMB == 27)
+                                LogText("Split file into multiple files, file size limit = 1TB");
+                            else if (intMaxMB == 28)
+                                LogText("Split file into multiple files, file size limit = 2.5TB");
+                            else if (intMaxMB == 29)
+                                LogText("Split file into multiple files, file size limit = 5TB");
+                            else if (intMaxMB == 30)
+                                LogText("Split file into multiple files, file size limit = 7.5TB");
+                            else if (intMaxMB == 31)
+                                LogText("Split file into multiple files, file size limit = 10TB");
+                            else if (intMaxMB == 32)
+                                LogText("Split file into multiple files, file size limit = 12.5TB");
+                            else if (intMaxMB == 33)
+                                LogText("Split file into multiple files, file size limit = 15TB");
+                            else if (intMaxMB == 34)
+                                LogText("Split file into multiple files, file size limit = 17.5TB");
+                            else if (intMaxMB == 35)
+                                LogText("Split file into multiple files, file size limit = 20TB");
+                            else if (intMaxMB == 36)
+                                LogText("Split file into multiple files, file size limit = 25TB");
+                            else if (intMaxMB == 37)
+                                LogText("Split file into multiple files, file size limit = 30TB");
+
+                        }
+                        catch{ }
+
+                        // A value of -1 is passed to SetProgress before the work starts.
+                        SetProgress(-1);
+                        string strTimeStamp = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
+                        strDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                        // A user-chosen base name is used as given. The default base name gets a
+                        // timestamp, for example ASPOSE_MBOX__03-05-2024_141500, with a double
+                        // underscore because the base already ends in one.
+                        if (strFilenameBase != "ASPOSE_MBOX_")
+                            strDesktopFolder = strDesktopFolder + "\\" + strFilenameBase;
+                        else
+                            strDesktopFolder = strDesktopFolder + "\\" + strFilenameBase + "_" + strTimeStamp;
+
+                        // These option indexes skip the folder and file branches. They run
+                        // bwProcess instead and do not use thread1.
+                        if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 30 || intMaxMB == 31 ||
+                            intMaxMB == 32 || intMaxMB == 33 || intMaxMB == 34 || intMaxMB == 35 ||
+                            intMaxMB == 36 || intMaxMB == 37)
+                        {
+                            string strCloudTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
+                            if (strFilenameBase != "ASPOSE_MBOX_")
+                                tbSaveDir.Text = strFilenameBase;
+                            else
+                                tbSaveDir.Text = strFilenameBase + "_" + strCloudTime;
+                            // The destination is set to the grid text so that a later Next goes to
+                            // the memory-question branch and does not start a second run.
+                            txtBoxDestPath.Text = "(NONE) - Display in Grid";
+                            txtBoxUserName.Enabled = false;
+                            txtBoxPassword.Enabled = false;
+                            // Client is cleared before the worker runs. The user name and password
+                            // fields are disabled and trimmed, so the worker reads fixed values.
+                            Client = null;
+                            try
+                            {
+                                txtBoxUserName.Text = txtBoxUserName.Text.Trim();
+                                txtBoxPassword.Text = txtBoxPassword.Text.Trim();
+                            }
+                            catch { }
+                            // RunWorkerAsync throws InvalidOperationException while the worker is
+                            // busy. The outer catch then shows the exception text.
+                            bwProcess.RunWorkerAsync();
+                        }
+                        else if (tbSaveDir.Text.Trim() != string.Empty)
+                        {
+                            if (strOutputType == "Folder")
+                            {
+                                // Option 26 builds its own folder under strExportRoot, so
+                                // tbSaveDir is not created for it.
+                                if (!Directory.Exists(tbSaveDir.Text) && intMaxMB != 26)
+                                    Directory.CreateDirectory(tbSaveDir.Text);
+
+                                // Option 11 is tested in a second, separate if chain below. Any
+                                // branch of that chain replaces a thread set by the first chain.
+                                // If no branch matches, as for option 0 on a folder target,
+                                // thread1 keeps its value from an earlier run and may be started
+                                // again.
+                                if (intMaxMB == 2 || intMaxMB == 3)
+                                {
+                                    // Options 2 and 3 share one routine, and so do 6 and 7.
+                                    thread1 = new Thread(new ThreadStart(RunConversion2));
+                                }
+                                else if (intMaxMB == 1)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion1));
+                                }
+                                else if (intMaxMB == 4)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion4));
+                                }
+                                else if (intMaxMB == 5)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion5));
+                                }
+                                else if (intMaxMB == 6 || intMaxMB == 7)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion6));
+                                }
+                                else if (intMaxMB == 8)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion8));
+                                }
+                                else if (intMaxMB == 9)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion9));
+                                }
+                                else if (intMaxMB == 10)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion10));
+                                }
+
+                                // Option 11 also uses RunConversion2.
+                                if (intMaxMB == 11)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion2));
+                                }
+                                else if (intMaxMB == 12)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion12));
+                                }
+                                else if (intMaxMB == 13)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion13));
+                                }
+                                else if (intMaxMB >= 16 && intMaxMB <= 20)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion16));
+                                }
+                                else if (intMaxMB == 21)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion21));
+                                }
+                                else if (intMaxMB == 22)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion22));
+                                }
+                                else if (intMaxMB == 24)
+                                {
+                                    // The report file sits in the chosen folder, and the output
+                                    // goes to an Output subfolder made here. For "D:\out" this
+                                    // gives "D:\out\20240305_141500.txt" and "D:\out\Output".
+                                    string strReportTime = DateTime.Now.ToString("yyyyMMdd_HHmmss");
+                                    strReportFile = tbSaveDir.Text;
+                                    strReportFile = strReportFile + "\\" + strReportTime + ".txt";
+                                    tbSaveDir.Text = tbSaveDir.Text + "\\Output";
+                                    Directory.CreateDirectory(tbSaveDir.Text);
+                                    thread1 = new Thread(new ThreadStart(RunConversion24));
+                                }
+                                else if (intMaxMB == 25)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion25));
+                                }
+                                else if (intMaxMB == 26 || intMaxMB == 27)
+                                {
+                                    // Back is disabled at once, because this branch makes files on
+                                    // disk before the thread starts.
+                                    btnBack.Enabled = false;
+                                    if (!Directory.Exists(strExportRoot))
+                                    {
+                                        try
+                                        {
+                                            // If creating the folder fails, that is ignored, and
+                                            // the File.Create below then throws into the outer
+                                            // catch.
+                                            Directory.CreateDirectory(strExportRoot);
+                                        }
+                                        catch { }
+                                    }
+                                    string strExportTime = strStartTime;
+                                    strExportPath = strExportRoot + "\\" + "Export_" + strExportTime;
+                                    // An empty marker file "Export_<start time>" is made beside
+                                    // the folder "Export_<start time>_files". fsMarker is not
+                                    // closed here, so the file stays open.
+                                    FileStream fsMarker = File.Create(strExportPath);
+                                    strExportPath = strExportRoot + "\\" + "Export_" + strExportTime + "_files";
+                                    Directory.CreateDirectory(strExportPath);
+                                    // tbSaveDir is pointed at the export folder so that the
+                                    // conversion writes there.
+                                    tbSaveDir.Text = strExportPath;
+                                    thread1 = new Thread(new ThreadStart(RunConversion26));
+                                }
+                                else if (intMaxMB == 28)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion28));
+                                }
+                                else if (intMaxMB == 29)
+                                {
+                                    thread1 = new Thread(new ThreadStart(RunConversion29));
+                                }
+
+                                // thread1 can be left over from an earlier run. In that case the
+                                // same Thread object is started again, which throws
+                                // ThreadStateException into the outer catch.
+                                if (thread1 != null)
+                                {
+                                    // The destination is switched to the grid text, so that
+                                    // pressing Next during or after the run only brings up the
+                                    // memory question.
+                                    txtBoxDestPath.Text = "(NONE) - Display in Grid";
+                                    btnBrowseDest.Enabled = false;
+                                    btnBack.Enabled = false;
+                                    btnClose.Enabled = false;
+                                    thread1.Start();
+                                }
+                            }
+                            else if (strOutputType == "File")
+                            {
+                                // On a file target only options 0 and 23 choose a routine. Other
+                                // indexes leave thread1 as it was.
+                                if (intMaxMB == 0)
+                                    thread1 = new Thread(new ThreadStart(RunConversion0));
+                                else if (intMaxMB == 23)
+                                    thread1 = new Thread(new ThreadStart(RunConversion23));
+
+                                if (thread1 != null)
+                                {
+                                    txtBoxDestPath.Text = "(NONE) - Display in Grid";
+                                    btnBack.Enabled = false;
+                                    btnClose.Enabled = false;
+                                    thread1.Start();
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // An empty save folder stops the step. RestoreControls runs before the
+                            // warning.
+                            RestoreControls();
+                            string strMsgText = "Please select a destination folder.";
+                            MessageBoxButtons buttons7 = MessageBoxButtons.OK;
+                            DialogResult result7 = MessageBox.Show(strMsgText, strAppName, buttons7,
+                                MessageBoxIcon.Warning);
+                            return;
+                        }
+                    }
+                }
+                catch (Exception ez)
+                {
+
+                    // Any exception not handled above, from directory creation or from starting a
+                    // thread or worker, is shown as its full text and the step ends.
+                    DialogResult result3 = MessageBox.Show (ez.ToString ());
+                }
+
+                return;
+            }
+
+            iCurrentIndex = iCurrentIndex + 1;
+            pageInitialization(iCurrentIndex);
+
+            // Entering page 3 resets the source and destination trees and the folder list, then
+            // rescans in the background. Page 4 relies on lstsrcdir being rebuilt from scratch.
+            if (iCurrentIndex == 3)
+            {
+                blnSrcMBOX = false;
+                if (tvSourceFiles != null)
+                    tvSourceFiles.Nodes.Clear();
+                if (trvDestinationFolder != null)
+                    trvDestinationFolder.Nodes.Clear();
+
+                lstsrcdir.Clear();
+
+                pbLoadingSource.Visible = true;
+
+                lblLoadingSource.Visible = true;
+                // RunWorkerAsync throws if the scan from an earlier visit is still running.
+                // Nothing here catches that.
+                bwLoadingSring.RunWorkerAsync();
+            }
+        }
+
+    }
+}

@@ -1,0 +1,696 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+namespace MSGConverter
+{
+	public partial class MainWindow : System.Windows.Forms.Form
+	{
+		/// <summary>
+		/// Converts every file in srcMboxFiles to e-mail format. Each output folder mirrors the
+		/// file's source folder under the chosen output folder. Then it logs the result, reports
+		/// completion or cancellation, and opens the log and the output path.
+		/// </summary>
+		private void c5fcfaa916b8815030d2edee5c90ff862()
+		{
+			try
+			{
+				int sourceLength = strSourceDirectory.Length;
+				string previousFolder = string.Empty;
+				int fileIndex = 0;
+				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				{
+					try
+					{
+						// The cancel flag is checked before each file, so a cancel stops at the
+						// next file boundary. Files already converted are kept, and the summary
+						// then reports a cancellation.
+						if (c441df04933d112de36c8d03cbd1b380c)
+						{
+							break;
+						}
+						try
+						{
+							// The source root is worked out again for every file only when this
+							// value is empty. Otherwise the strSourceDirectory set beforehand is
+							// used for all files.
+							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							{
+								// The search starts at index 3 to skip a drive prefix such as
+								// "C:\". For "C:\Mail\Box\a.mbox" the first later separator is at
+								// 7, giving a root of "C:\Mail". With no further separator the
+								// root is the drive itself, "C:\", of length 3.
+								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								if (rootSeparator != -1)
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									sourceLength = strSourceDirectory.Length;
+								}
+								else
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									sourceLength = strSourceDirectory.Length;
+								}
+							}
+						}
+						catch { }
+						string fileName = string.Empty;
+						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							// Keeps only the last 40 characters of a long folder path, behind
+							// "...", so the displayed path is at most 43 characters long.
+							if (shortPath.Length > 40)
+							{
+								shortPath = shortPath.Remove(0, shortPath.Length - 40);
+								shortPath = "..." + shortPath;
+							}
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							position = fileName.ToString().LastIndexOf('.');
+							if (position != -1)
+								fileName = fileName.ToString().Substring(0, position);
+						}
+
+						string outputFolder = string.Empty;
+						string sourceFolderName = string.Empty;
+						// The last segment of the source root becomes the top folder under the
+						// output folder. For "C:\Mail" that is "Mail". A root with no separator
+						// puts output directly in the output folder.
+						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
+							outputFolder = sourceFolderName;
+							try
+							{
+								outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + outputFolder;
+								if (!Directory.Exists(outputFolder))
+								{
+									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+								}
+							}
+							catch { }
+						}
+						else
+						{
+							outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+						}
+
+						// check length check... shifted string is 1 char longer
+						if (sourceLength == 3)
+							sourceLength = 2;
+						// The relative path starts at sourceLength + 1, just past the root's
+						// trailing separator. For the root "C:\Mail" (length 7) it starts at 8,
+						// after "C:\Mail\". A drive root "C:\" is lowered to 2 above, so it starts
+						// at 3 rather than 4.
+						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						{
+							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							if (position != -1)
+							{
+								// Each segment that ends in a separator becomes one nested output
+								// folder. The final segment, the file name, is never created as a
+								// folder. For "Box\Sub\a.mbox" this yields output\Mail\Box\Sub.
+								while (position != -1)
+								{
+									position = relativePath.IndexOf('\\');
+									if (position != -1)
+									{
+										string subFolder = relativePath.Substring(0, position);
+										if (!Directory.Exists(outputFolder + "\\" + subFolder))
+										{
+											outputFolder += "\\" + subFolder;
+											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+										}
+										else
+											outputFolder = outputFolder + "\\" + subFolder;
+										// Drops the segment just handled, so the next IndexOf
+										// finds the following folder level.
+										relativePath = relativePath.Remove(0, position + 1);
+									}
+									else
+									{
+										break;
+									}
+								}
+							}
+						}
+
+						string parentFolder = string.Empty;
+						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (lastSeparator != -1)
+						{
+							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							// fileIndex counts files within one parent folder: the first file is
+							// 1, and it resets to 1 when the folder changes. The count only runs
+							// on while files of a folder are adjacent in the list. A folder that
+							// comes back later starts again at 1.
+							if ((parentFolder == previousFolder) || (previousFolder.Length == 0))
+								fileIndex++;
+							else
+								fileIndex = 1;
+							previousFolder = parentFolder;
+						}
+						else
+							fileIndex = fileNumber;
+
+						// Each file sits in its own try block, so a failing file is skipped
+						// silently and the loop goes on to the next one.
+						ReadFolderStructure(fileIndex, Load.OutputFormat.Email, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+					}
+					catch
+					{
+					}
+				}
+				string message;
+				if (c441df04933d112de36c8d03cbd1b380c)
+					message = "Conversion canceled";
+				else
+					message = "Conversion complete";
+
+				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+				// The log is written before the message boxes, so it is complete by the time it is
+				// opened below.
+				try
+				{
+					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+					c764cbfe60a8f22e3a685913508d7bc16(logText);
+					if (c441df04933d112de36c8d03cbd1b380c)
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					else
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+				}
+				catch
+				{
+				}
+				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				cd8f1ca0080d8dc13f90a3cfc17504323();
+				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				// A second notice is shown only when this flag was set during conversion.
+				if (cd692522b1e42cfd62242cba1bf4e679d)
+				{
+					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
+					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				}
+
+				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				if (File.Exists(logFile))
+				{
+					Process logProcess = Process.Start("notepad.exe", logFile);
+				}
+
+				if (Directory.Exists(outputDirectory))
+				{
+					Process folderProcess = Process.Start("notepad.exe", outputDirectory);
+				}
+			}
+			catch (Exception ex)
+			{
+				DialogResult errorResult = MessageBox.Show(ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Builds an archive package under the output folder. Archive.opim sits at the top, a
+		/// "message" folder holds Info.plist and PkgInfo, and "message.io" holds the converted
+		/// files in the mirrored folder tree. Each item is recorded through RGE.WriteOPIM. The
+		/// package is then zipped to message.zip.
+		/// </summary>
+		private void c643478b8f886e247bffaefdeadf33d9c()
+		{
+			try
+			{
+				int sourceLength = strSourceDirectory.Length;
+				string previousFolder = string.Empty;
+				int fileIndex = 0;
+				string targetFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				string filePath;
+
+				// add collation files
+				if (!File.Exists(targetFolder + "\\" + "Archive.opim"))
+				{
+					StreamWriter sw = new StreamWriter(targetFolder + "\\" + "Archive.opim");
+					sw.Write(Resources.Archive);
+					sw.Flush();
+					sw.Close();
+
+					RGE.WriteOPIM(targetFolder + "\\" + "Archive.opim", OPIMType.Text);
+				}
+
+				// root folder
+				targetFolder += "\\" + "message";
+				if (!Directory.Exists(targetFolder))
+				{
+					DirectoryInfo rootFolder = Directory.CreateDirectory(targetFolder);
+
+					RGE.WriteOPIM(targetFolder, OPIMType.Directory);
+				}
+
+				// info
+				filePath = targetFolder + "\\" + "Info.plist";
+				if (!File.Exists(filePath))
+				{
+					FileStream fs = new FileStream(targetFolder + "\\" + "Info.plist", FileMode.Create, FileAccess.Write);
+					fs.Write(Resources.Info, 0, Resources.Info.Length);
+					fs.Close();
+
+					RGE.WriteOPIM(targetFolder + "\\" + "Info.plist", OPIMType.Info);
+				}
+				// pkginfo
+				filePath = targetFolder + "\\" + "PkgInfo";
+				if (!File.Exists(filePath))
+				{
+					FileStream fs = new FileStream(targetFolder + "\\" + "PkgInfo", FileMode.Create, FileAccess.Write);
+					fs.Write(Resources.PkgInfo, 0, Resources.PkgInfo.Length);
+					fs.Close();
+
+					RGE.WriteOPIM(targetFolder + "\\" + "PkgInfo", OPIMType.PkgInfo);
+				}
+
+				// io folder
+				targetFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				targetFolder += "\\" + "message.io";
+				if (!Directory.Exists(targetFolder))
+				{
+					DirectoryInfo ioFolder = Directory.CreateDirectory(targetFolder);
+
+					RGE.WriteOPIM(targetFolder, OPIMType.Directory);
+				}
+
+				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				{
+					try
+					{
+						if (c441df04933d112de36c8d03cbd1b380c)
+						{
+							break;
+						}
+
+						try
+						{
+							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							{
+								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								if (rootSeparator != -1)
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									sourceLength = strSourceDirectory.Length;
+								}
+								else
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									sourceLength = strSourceDirectory.Length;
+								}
+							}
+						}
+						catch { }
+						string fileName = string.Empty;
+						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							if (shortPath.Length > 40)
+							{
+								shortPath = shortPath.Remove(0, shortPath.Length - 40);
+								shortPath = "..." + shortPath;
+							}
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							position = fileName.ToString().LastIndexOf('.');
+							if (position != -1)
+								fileName = fileName.ToString().Substring(0, position);
+						}
+
+						string outputFolder = string.Empty;
+						string sourceFolderName = string.Empty;
+						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
+							outputFolder = sourceFolderName;
+							try
+							{
+								outputFolder = targetFolder + "\\" + outputFolder;
+								if (!Directory.Exists(outputFolder))
+								{
+									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+
+									// Only newly created folders are recorded, so folders that
+									// already existed are not added to the package again.
+									RGE.WriteOPIM(outputFolder, OPIMType.Directory);
+								}
+							}
+							catch { }
+						}
+						else
+						{
+							outputFolder = targetFolder;
+						}
+
+						// check length check... shifted string is 1 char longer
+						if (sourceLength == 3)
+							sourceLength = 2;
+						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						{
+							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							if (position != -1)
+							{
+								while (position != -1)
+								{
+									position = relativePath.IndexOf('\\');
+									if (position != -1)
+									{
+										string subFolder = relativePath.Substring(0, position);
+										if (!Directory.Exists(outputFolder + "\\" + subFolder))
+										{
+											outputFolder += "\\" + subFolder;
+
+											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+
+											RGE.WriteOPIM(outputFolder, OPIMType.Directory);
+										}
+										else
+											outputFolder = outputFolder + "\\" + subFolder;
+										relativePath = relativePath.Remove(0, position + 1);
+									}
+									else
+									{
+										break;
+									}
+								}
+							}
+						}
+
+						string parentFolder = string.Empty;
+						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (lastSeparator != -1)
+						{
+							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							if ((parentFolder == previousFolder) || (previousFolder.Length == 0))
+								fileIndex++;
+							else
+								fileIndex = 1;
+							previousFolder = parentFolder;
+						}
+						else
+							fileIndex = fileNumber;
+
+						// Same per-file steps as the e-mail conversion, with the IO output format.
+						ReadFolderStructure(fileIndex, Load.OutputFormat.IO, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+					}
+					catch
+					{
+					}
+				}
+
+				// compress io folder
+				bool compressed = false;
+				// The zip is written next to message.io inside the output folder.
+				string zipPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\message.zip";
+				try
+				{
+					ccdeea572e47377915d4acfb3f3a9a436(-1);
+
+					Chilkat.Zip zip = new Chilkat.Zip();
+					bool success = zip.UnlockComponent("Anything for 30-day trial");
+					if (success)
+					{
+						success = zip.NewZip(zipPath);
+						if (success)
+						{
+							bool recurse = true;
+							string ioFolderPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\message.io";
+							success = zip.AppendFiles(ioFolderPath, recurse);
+							if (success)
+							{
+								// compressed becomes true only when NewZip and AppendFiles both
+								// succeed. WriteZipAndClose still runs whenever the unlock
+								// succeeded.
+								compressed = true;
+							}
+						}
+						success = zip.WriteZipAndClose();
+						if (compressed)
+						{
+							ccdeea572e47377915d4acfb3f3a9a436(-2);
+							try
+							{
+								Directory.Delete(c2257d791565144e3e7df4e0cc0e5a3d5.Text, true);
+							}
+							catch { }
+						}
+					}
+				}
+				catch
+				{
+					DialogResult compressResult = MessageBox.Show(@"Failed to compress the folder");
+				}
+
+				string message;
+				if (c441df04933d112de36c8d03cbd1b380c)
+					message = "Conversion canceled";
+				else
+					message = "Conversion complete";
+
+				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+				string resultFolder = string.Empty;
+				// After compression the reported folder is the parent of the output folder, with
+				// its trailing separator. For "D:\Out\Pkg" that is "D:\Out\". If the output path
+				// has no separator it stays empty, the existence check fails, and nothing is
+				// opened.
+				if (compressed)
+				{
+					int separator = c2257d791565144e3e7df4e0cc0e5a3d5.Text.LastIndexOf('\\');
+					if (separator != -1)
+					{
+						resultFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Substring(0);
+						resultFolder = resultFolder.Remove(separator + 1);
+					}
+				}
+				else
+				{
+					resultFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				}
+				try
+				{
+					string logText = "Converted from file: " + resultFolder;
+					c764cbfe60a8f22e3a685913508d7bc16(logText);
+					if (c441df04933d112de36c8d03cbd1b380c)
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					else
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+				}
+				catch
+				{
+				}
+				cd8f1ca0080d8dc13f90a3cfc17504323();
+				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				if (cd692522b1e42cfd62242cba1bf4e679d)
+				{
+					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
+					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				}
+
+				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				if (File.Exists(logFile))
+				{
+					Process logProcess = Process.Start("notepad.exe", logFile);
+				}
+
+				if (Directory.Exists(resultFolder))
+					Process.Start("notepad.exe", resultFolder);
+			}
+			catch (Exception ex)
+			{
+				DialogResult errorResult = MessageBox.Show(ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Same flow as the e-mail conversion, but each file is converted to journal format.
+		/// </summary>
+		private void c224847dd9cb5968bbe04689f6de009ab()
+		{
+			try
+			{
+				int sourceLength = strSourceDirectory.Length;
+				string previousFolder = string.Empty;
+				int fileIndex = 0;
+				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				{
+					try
+					{
+						// Cancellation is checked per file, as in the other conversions.
+						if (c441df04933d112de36c8d03cbd1b380c)
+						{
+							break;
+						}
+						try
+						{
+							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							{
+								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								if (rootSeparator != -1)
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									sourceLength = strSourceDirectory.Length;
+								}
+								else
+								{
+									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									sourceLength = strSourceDirectory.Length;
+								}
+							}
+						}
+						catch { }
+						string fileName = string.Empty;
+						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							if (shortPath.Length > 40)
+							{
+								shortPath = shortPath.Remove(0, shortPath.Length - 40);
+								shortPath = "..." + shortPath;
+							}
+							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							position = fileName.ToString().LastIndexOf('.');
+							if (position != -1)
+								fileName = fileName.ToString().Substring(0, position);
+						}
+
+						string outputFolder = string.Empty;
+						string sourceFolderName = string.Empty;
+						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						if (position != -1)
+						{
+							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
+							outputFolder = sourceFolderName;
+							try
+							{
+								outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + outputFolder;
+								if (!Directory.Exists(outputFolder))
+								{
+									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+								}
+							}
+							catch { }
+						}
+						else
+						{
+							outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+						}
+
+						// check length check... shifted string is 1 char longer
+						if (sourceLength == 3)
+							sourceLength = 2;
+						// The offset rules match the e-mail conversion: a drive root of length 3
+						// starts the relative path at index 3.
+						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						{
+							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							if (position != -1)
+							{
+								while (position != -1)
+								{
+									position = relativePath.IndexOf('\\');
+									if (position != -1)
+									{
+										string subFolder = relativePath.Substring(0, position);
+										if (!Directory.Exists(outputFolder + "\\" + subFolder))
+										{
+											outputFolder += "\\" + subFolder;
+											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+										}
+										else
+											outputFolder = outputFolder + "\\" + subFolder;
+										relativePath = relativePath.Remove(0, position + 1);
+									}
+									else
+									{
+										break;
+									}
+								}
+							}
+						}
+
+						string parentFolder = string.Empty;
+						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						if (lastSeparator != -1)
+						{
+							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							// Per-folder numbering, reset to 1 whenever the parent folder changes
+							// between adjacent files.
+							if ((parentFolder == previousFolder) || (previousFolder.Length == 0))
+								fileIndex++;
+							else
+								fileIndex = 1;
+							previousFolder = parentFolder;
+						}
+						else
+							fileIndex = fileNumber;
+
+						// Each failing file is skipped without stopping the batch.
+						ReadFolderStructure(fileIndex, Load.OutputFormat.Journal, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+					}
+					catch
+					{
+					}
+				}
+				string message;
+				if (c441df04933d112de36c8d03cbd1b380c)
+					message = "Conversion canceled";
+				else
+					message = "Conversion complete";
+
+				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+
+				try
+				{
+					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+					c764cbfe60a8f22e3a685913508d7bc16(logText);
+					if (c441df04933d112de36c8d03cbd1b380c)
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					else
+						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+				}
+				catch
+				{
+				}
+				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				cd8f1ca0080d8dc13f90a3cfc17504323();
+				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				if (cd692522b1e42cfd62242cba1bf4e679d)
+				{
+					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
+					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				}
+
+				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				if (File.Exists(logFile))
+				{
+					Process logProcess = Process.Start("notepad.exe", logFile);
+				}
+
+				if (Directory.Exists(outputDirectory))
+				{
+					Process folderProcess = Process.Start("notepad.exe", outputDirectory);
+				}
+			}
+			catch (Exception ex)
+			{
+				DialogResult errorResult = MessageBox.Show(ex.Message);
+			}
+		}
+	}
+}

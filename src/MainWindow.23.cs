@@ -1,0 +1,977 @@
+namespace MSGConverter
+{
+    using System;
+    using System.IO;
+    using System.Windows.Forms;
+    using System.Diagnostics;
+
+    public partial class MainWindow : Form
+    {
+        /// <summary>
+        /// Rebuilds the source folder tree under the output folder, feeds each source file to
+        /// ReadFolderStructure, and opens a combined mailbox writer for each newly created folder.
+        /// It then reports, logs, and opens the log and output folder.
+        /// </summary>
+        private void startMbox2PST()
+        {
+            try
+            {
+                int posSI = this.strSourceDirectory.Length;
+                string previous_dir = string.Empty;
+                int file_name_index = 0;
+                int mbox_file_index = 0;
+
+                while (mbox_file_index < this.srcMboxFiles.Count)
+                {
+                    try
+                    {
+                        // The stop flag is checked before each file, so a file already in progress
+                        // finishes before the loop ends. The same flag picks the cancelled or
+                        // completed wording afterwards.
+                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+
+
+                        try
+                        {
+                            // When that field is empty, the source root is taken again from each
+                            // file's own path: up to the first separator found from index 3 on, or
+                            // the first three characters if there is none. A failure here is
+                            // ignored and the earlier root is kept.
+                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                int pos2 = this.srcMboxFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
+                                if (pos2 != -1)
+                                {
+                                    string str = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, pos2);
+                                    this.strSourceDirectory = str;
+                                    posSI = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+
+                                    this.strSourceDirectory = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, 3);
+                                    posSI = this.strSourceDirectory.Length;
+
+                                }
+                            }
+                        }
+                        catch (System.Exception ex)
+                        {
+
+                        }
+
+
+
+                        //Getting Sub
+                        string strSubject = string.Empty;
+                        int length = this.srcMboxFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+                            strSubject = this.srcMboxFiles[mbox_file_index].ToString().Substring(length + 1);
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, length);
+                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            // Only the last 40 characters of the folder path are kept, with
+                            // Letters.S20 in front. A 55-character path loses its first 15
+                            // characters.
+                            if (tmp.Length > 40)
+                            {
+                                tmp = tmp.Remove(0, tmp.Length - 40);
+                                tmp = Letters.S20 + tmp;
+                            }
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            // The text after the last dot is removed, so "inbox.mbox" becomes
+                            // "inbox". A name with no dot is kept whole.
+                            length = strSubject.ToString().LastIndexOf('.');
+                            if (length != -1)
+                                strSubject = strSubject.ToString().Substring(0, length);
+                        }
+
+                        string dirname = string.Empty;
+                        string dirname2 = string.Empty;
+                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+
+                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
+                            dirname = dirname2;
+                            try
+                            {
+                                // The folder name gets Letters.S5 appended, but the combined
+                                // mailbox file made below uses the plain name, so the file and the
+                                // folder sit side by side under the output folder without
+                                // clashing.
+                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname + Letters.S5;
+                                if (!System.IO.Directory.Exists(dirname))
+                                {
+                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                    // A combined mailbox is only opened when its folder was just
+                                    // created and no file of that name exists yet. Files already
+                                    // on disk are never reopened here.
+                                    this.c1b1b6bb32ea551488f0a140aec873927 = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname2;
+                                    if (!System.IO.File.Exists(this.c1b1b6bb32ea551488f0a140aec873927))
+                                    {
+                                        // Only one combined writer is open at a time. The previous
+                                        // one is disposed before a new one replaces it, so its
+                                        // file is closed first.
+                                        if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                                        {
+                                            this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
+                                            this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                                        }
+                                        this.cae8f2a8c6c45f2df344820a8835e188a =
+                                            new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.c1b1b6bb32ea551488f0a140aec873927, false);
+                                    }
+                                }
+                            }
+                            catch (System.Exception ex)
+                            {
+                                // Ignore
+                            }
+                        }
+                        else
+                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                        // For a drive root such as "C:\" the length is 3, so it drops to 2. The
+                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
+                        if (posSI == 3)
+                            posSI = 2;
+
+                        //Folder to Folder Structure
+                        if (posSI + 1 < this.srcMboxFiles[mbox_file_index].ToString().Length)
+                        {
+                            // Each remaining path segment before a backslash becomes an output
+                            // subfolder. The segment after the last backslash is the file name
+                            // itself, so it ends the loop without making a folder.
+                            string remainder = this.srcMboxFiles[mbox_file_index].ToString().Substring(posSI + 1);
+                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (length != -1)
+                            {
+                                while (length != -1)
+                                {
+
+                                    length = remainder.IndexOf('\\');
+
+                                    if (length != -1)
+                                    {
+                                        string tmp = remainder.Substring(0, length);
+
+
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        {
+
+                                            // curDirectory has no Letters.S5 suffix, so the
+                                            // mailbox file for this subfolder lands next to the
+                                            // created folder rather than inside it.
+                                            string curDirectory = (dirname + Letters.BS + tmp);
+                                            // dirname carries the suffix forward, so deeper
+                                            // subfolders are nested inside the suffixed folder.
+                                            dirname = dirname + Letters.BS + tmp + Letters.S5;
+                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+
+                                            this.c1b1b6bb32ea551488f0a140aec873927 = curDirectory;
+                                            if (!System.IO.File.Exists(this.c1b1b6bb32ea551488f0a140aec873927))
+                                            {
+                                                // The previous writer is closed before this
+                                                // subfolder gets its own writer, so messages from
+                                                // later files go to the newest mailbox.
+                                                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                                                {
+                                                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
+                                                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                                                }
+                                                this.cae8f2a8c6c45f2df344820a8835e188a =
+                                                    new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.c1b1b6bb32ea551488f0a140aec873927, false);
+
+                                            }
+                                        }
+                                        else
+                                            dirname = dirname + Letters.BS + tmp;
+
+                                        // The segment and its backslash are dropped: "a\b\c.mbox"
+                                        // becomes "b\c.mbox", then "c.mbox".
+                                        remainder = remainder.Remove(0, length + 1);
+
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+
+                        string previous_dir2 = string.Empty;
+                        int a = this.srcMboxFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        if (a != -1)
+                        {
+                            previous_dir2 = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, a);
+                            // This is a per-folder counter. Three files in one folder get 1, 2, 3,
+                            // and the first file of the next folder restarts at 1. The very first
+                            // file goes from 0 to 1 because no previous folder is set.
+                            if (previous_dir2 == previous_dir || previous_dir.Length == 0)
+                                file_name_index++;
+                            else
+                                file_name_index = 1;
+
+                            previous_dir = previous_dir2;
+                        }
+                        else
+                            file_name_index = mbox_file_index;
+
+                        // Across the four loops in this file, the second argument is the only
+                        // value passed here that differs.
+                        ReadFolderStructure(file_name_index, 12, null, dirname, this.srcMboxFiles[mbox_file_index].ToString(), "", null, null, null, null);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        //Ignore Error
+                    }
+                    // The increment sits outside the per-file try block, so a file that throws is
+                    // skipped and the batch still moves on.
+                    mbox_file_index++;
+                }
+
+                // The last writer is disposed after the loop so its file is closed before the
+                // summary and the opened log and folder. It is set to null so a later run does not
+                // reuse it.
+                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                {
+                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
+                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                }
+
+
+                string status = string.Empty;
+                if (this.c441df04933d112de36c8d03cbd1b380c)
+                    status = Letters.S80;
+                else
+                    status = Letters.S81;
+
+                string destination = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+
+                // Only the value 26 selects the Letters.S82 wording. Every other value uses
+                // Letters.S83. The other three methods always use S82.
+                if (this.c1d6f526f93436318489ccaad05700662 == 26)
+                    status = status + Letters.S82 + destination;
+                else
+                    status = status + Letters.S83 + destination;
+
+                //Add to footer to log if logging is enabled
+                try
+                {
+                    // Logging failures are swallowed so the summary message and the opening of the
+                    // log and folder still happen.
+                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    this.LogMessage(strLogMessage);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        LogMessage(Letters.S85);
+                    else
+                        LogMessage(Letters.S86);
+                }
+                catch { }
+                // The output path is captured before the controls are reset and is then used to
+                // open the folder.
+                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                ResetUIControls();
+                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                // A second notice is shown only when this flag is set, after the first message box
+                // has been closed.
+                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    status = Letters.S87;
+                    DialogResult result3 = MainWindow.TopMostMessageBox.Show(status,
+                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                // The log is opened only if the file exists, and the output folder only if it
+                // exists, so a missing path starts no process.
+                if (System.IO.File.Exists(pathToLog))
+                {
+                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                }
+
+                if (System.IO.Directory.Exists(dest))
+                    Process.Start(Letters.S89, dest);
+            }
+            catch (System.Exception ex)
+            {
+                // Anything escaping the per-file handling, including the reporting steps, ends up
+                // in a plain message box.
+                DialogResult result = MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Works the same way as startMbox2PST, but without combined mailbox writers. Only the
+        /// folder tree is recreated.
+        /// </summary>
+        private void startMsg2MSG()
+        {
+            try
+            {
+                int posSI = this.strSourceDirectory.Length;
+                string prevFolder = string.Empty;
+                int PointNumber = 0;
+                int PointNumber1 = 0;
+
+                while (PointNumber1 < this.srcMboxFiles.Count)
+                {
+                    try
+                    {
+                        // The stop flag is checked before each file, so a file already in progress
+                        // finishes before the loop ends.
+                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+
+                        try
+                        {
+                            // When that field is empty, the source root is taken again from each
+                            // file's own path. Any error here leaves the previous root in place.
+                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                if (pos2 != -1)
+                                {
+                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    this.strSourceDirectory = str;
+                                    posSI = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+
+                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    posSI = this.strSourceDirectory.Length;
+
+                                }
+                            }
+                        }
+                        catch (System.Exception ex)
+                        {
+
+                        }
+
+
+
+                        //Getting Sub
+                        string strSubject = string.Empty;
+                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            // Only the last 40 characters of the folder path are kept, with
+                            // Letters.S20 in front.
+                            if (tmp.Length > 40)
+                            {
+                                tmp = tmp.Remove(0, tmp.Length - 40);
+                                tmp = Letters.S20 + tmp;
+                            }
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            length = strSubject.ToString().LastIndexOf('.');
+                            if (length != -1)
+                                strSubject = strSubject.ToString().Substring(0, length);
+                        }
+
+                        string dirname = string.Empty;
+                        string dirname2 = string.Empty;
+                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+
+                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
+                            dirname = dirname2;
+                            try
+                            {
+                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                if (!System.IO.Directory.Exists(dirname))
+                                {
+                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                }
+                            }
+                            catch (System.Exception ex)
+                            {
+                                // Ignore
+                            }
+                        }
+                        else
+                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                        // For a drive root such as "C:\" the length is 3, so it drops to 2. The
+                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
+                        if (posSI == 3)
+                            posSI = 2;
+
+                        //Folder to Folder Structure
+                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        {
+                            // Each remaining path segment before a backslash becomes an output
+                            // subfolder. The file name segment ends the loop.
+                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (length != -1)
+                            {
+                                while (length != -1)
+                                {
+
+                                    length = remainder.IndexOf('\\');
+
+                                    if (length != -1)
+                                    {
+                                        string tmp = remainder.Substring(0, length);
+
+
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        {
+                                            dirname = dirname + Letters.BS + tmp;
+                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                        }
+                                        else
+                                            dirname = dirname + Letters.BS + tmp;
+
+                                        remainder = remainder.Remove(0, length + 1);
+
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+
+                        string previous_dir2 = string.Empty;
+                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (a != -1)
+                        {
+                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            // This is a per-folder counter. Files in one folder count 1, 2, 3, and
+                            // a new folder restarts at 1.
+                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
+                                PointNumber++;
+                            else
+                                PointNumber = 1;
+
+                            prevFolder = previous_dir2;
+                        }
+                        else
+                            PointNumber = PointNumber1;
+
+                        ReadFolderStructure(PointNumber, 4, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                            "", null, null, null, null);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        //Ignore Error
+                    }
+                    // The increment sits outside the per-file try block, so a failing file is
+                    // skipped rather than retried forever.
+                    PointNumber1++;
+                }
+                // Any writer left open is disposed and cleared before reporting. This method never
+                // creates one itself.
+                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                {
+                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
+                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                }
+
+                string status = string.Empty;
+                if (this.c441df04933d112de36c8d03cbd1b380c)
+                    status = Letters.S80;
+                else
+                    status = Letters.S81;
+
+                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                //Add to footer to log if logging is enabled
+                try
+                {
+                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    this.LogMessage(strLogMessage);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        LogMessage(Letters.S85);
+                    else
+                        LogMessage(Letters.S86);
+                }
+                catch { }
+                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                ResetUIControls();
+                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    status = Letters.S87;
+                    DialogResult result2 =
+                        MainWindow.TopMostMessageBox.Show(status,
+                        ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                if (System.IO.File.Exists(pathToLog))
+                {
+                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                }
+
+                if (System.IO.Directory.Exists(dest))
+                {
+                    Process Proc2 = Process.Start(Letters.S89, dest);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Works the same way as startMsg2MSG, with a different mode value for ReadFolderStructure
+        /// and no writer cleanup afterwards.
+        /// </summary>
+        private void startMbox2MBOX()
+        {
+            try
+            {
+
+
+
+                int posSI = this.strSourceDirectory.Length;
+                string prevFolder = string.Empty;
+                int PointNumber = 0;
+                int PointNumber1 = 0;
+
+                while (PointNumber1 < this.srcMboxFiles.Count)
+                {
+                    try
+                    {
+                        // The stop flag is checked before each file, so a file already in progress
+                        // finishes before the loop ends.
+                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+
+                        try
+                        {
+                            // When that field is empty, the source root is taken again from each
+                            // file's own path. Any error here leaves the previous root in place.
+                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                if (pos2 != -1)
+                                {
+                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    this.strSourceDirectory = str;
+                                    posSI = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+
+                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    posSI = this.strSourceDirectory.Length;
+
+                                }
+                            }
+                        }
+                        catch (System.Exception ex)
+                        {
+
+                        }
+
+
+
+                        //Getting Sub
+                        string strSubject = string.Empty;
+                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            // Only the last 40 characters of the folder path are kept, with
+                            // Letters.S20 in front.
+                            if (tmp.Length > 40)
+                            {
+                                tmp = tmp.Remove(0, tmp.Length - 40);
+                                tmp = Letters.S20 + tmp;
+                            }
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            length = strSubject.ToString().LastIndexOf('.');
+                            if (length != -1)
+                                strSubject = strSubject.ToString().Substring(0, length);
+                        }
+
+                        string dirname = string.Empty;
+                        string dirname2 = string.Empty;
+                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+
+                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
+                            dirname = dirname2;
+                            try
+                            {
+                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                if (!System.IO.Directory.Exists(dirname))
+                                {
+                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                }
+                            }
+                            catch (System.Exception ex)
+                            {
+                                // Ignore
+                            }
+                        }
+                        else
+                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                        // For a drive root such as "C:\" the length is 3, so it drops to 2. The
+                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
+                        if (posSI == 3)
+                            posSI = 2;
+
+                        //Folder to Folder Structure
+                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        {
+                            // Each remaining path segment before a backslash becomes an output
+                            // subfolder. The file name segment ends the loop.
+                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (length != -1)
+                            {
+                                while (length != -1)
+                                {
+
+                                    length = remainder.IndexOf('\\');
+
+                                    if (length != -1)
+                                    {
+                                        string tmp = remainder.Substring(0, length);
+
+
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        {
+                                            dirname = dirname + Letters.BS + tmp;
+                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                        }
+                                        else
+                                            dirname = dirname + Letters.BS + tmp;
+
+                                        remainder = remainder.Remove(0, length + 1);
+
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+
+                        string previous_dir2 = string.Empty;
+                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (a != -1)
+                        {
+                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            // This is a per-folder counter. Files in one folder count 1, 2, 3, and
+                            // a new folder restarts at 1.
+                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
+                                PointNumber++;
+                            else
+                                PointNumber = 1;
+
+                            prevFolder = previous_dir2;
+                        }
+                        else
+                            PointNumber = PointNumber1;
+
+                        ReadFolderStructure(PointNumber, 8, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                            "", null, null, null, null);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        //Ignore Error
+                    }
+                    // The increment sits outside the per-file try block, so a failing file is
+                    // skipped rather than retried forever.
+                    PointNumber1++;
+                }
+
+
+
+                string status = string.Empty;
+                if (this.c441df04933d112de36c8d03cbd1b380c)
+                    status = Letters.S80;
+                else
+                    status = Letters.S81;
+
+                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                //Add to footer to log if logging is enabled
+                try
+                {
+                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    this.LogMessage(strLogMessage);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        LogMessage(Letters.S85);
+                    else
+                        LogMessage(Letters.S86);
+                }
+                catch { }
+                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                ResetUIControls();
+                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    status = Letters.S87;
+                    DialogResult result2 =
+                        MainWindow.TopMostMessageBox.Show(status,
+                        ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                if (System.IO.File.Exists(pathToLog))
+                {
+                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                }
+
+                if (System.IO.Directory.Exists(dest))
+                {
+                    Process Proc2 = Process.Start(Letters.S89, dest);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+      
+        /// <summary>
+        /// Works the same way as startMbox2MBOX, with a different mode value for
+        /// ReadFolderStructure.
+        /// </summary>
+        private void startMbox2EML()
+        {
+            try
+            {
+        
+                int posSI = this.strSourceDirectory.Length;
+                string prevFolder = string.Empty;
+                int PointNumber = 0;
+                int PointNumber1 = 0;
+
+                while (PointNumber1 < this.srcMboxFiles.Count)
+                {
+                    try
+                    {
+                        // The stop flag is checked before each file, so a file already in progress
+                        // finishes before the loop ends.
+                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                            break;
+
+
+                        try
+                        {
+                            // When that field is empty, the source root is taken again from each
+                            // file's own path. Any error here leaves the previous root in place.
+                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                if (pos2 != -1)
+                                {
+                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    this.strSourceDirectory = str;
+                                    posSI = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+
+                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    posSI = this.strSourceDirectory.Length;
+
+                                }
+                            }
+                        }
+                        catch (System.Exception ex)
+                        {
+
+                        }
+
+
+
+                        //Getting Sub
+                        string strSubject = string.Empty;
+                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            // Only the last 40 characters of the folder path are kept, with
+                            // Letters.S20 in front.
+                            if (tmp.Length > 40)
+                            {
+                                tmp = tmp.Remove(0, tmp.Length - 40);
+                                tmp = Letters.S20 + tmp;
+                            }
+                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            length = strSubject.ToString().LastIndexOf('.');
+                            if (length != -1)
+                                strSubject = strSubject.ToString().Substring(0, length);
+                        }
+
+                        string dirname = string.Empty;
+                        string dirname2 = string.Empty;
+                        
+                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (length != -1)
+                        {
+
+                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
+                            dirname = dirname2;
+                            try
+                            {
+                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                if (!System.IO.Directory.Exists(dirname))
+                                {
+                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                }
+                            }
+                            catch (System.Exception ex)
+                            {
+                                // Ignore
+                            }
+                        }
+                        else
+                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                        // For a drive root such as "C:\" the length is 3, so it drops to 2. The
+                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
+                        if (posSI == 3)
+                            posSI = 2;
+
+                        //Folder to Folder Structure
+                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        {
+                            // Each remaining path segment before a backslash becomes an output
+                            // subfolder. The file name segment ends the loop.
+                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (length != -1)
+                            {
+                                while (length != -1)
+                                {
+
+                                    length = remainder.IndexOf('\\');
+
+                                    if (length != -1)
+                                    {
+                                        string tmp = remainder.Substring(0, length);
+
+
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        {
+                                            dirname = dirname + Letters.BS + tmp;
+                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                        }
+                                        else
+                                            dirname = dirname + Letters.BS + tmp;
+
+                                        remainder = remainder.Remove(0, length + 1);
+
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+
+                        string previous_dir2 = string.Empty;
+                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        if (a != -1)
+                        {
+                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            // This is a per-folder counter. Files in one folder count 1, 2, 3, and
+                            // a new folder restarts at 1.
+                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
+                                PointNumber++;
+                            else
+                                PointNumber = 1;
+
+                            prevFolder = previous_dir2;
+                        }
+                        else
+                            PointNumber = PointNumber1;
+
+                        ReadFolderStructure(PointNumber, 20, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                            "", null, null, null, null);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        //Ignore Error
+                    }
+                    // The increment sits outside the per-file try block, so a failing file is
+                    // skipped rather than retried forever.
+                    PointNumber1++;
+                }
+
+
+                string status = string.Empty;
+                if (this.c441df04933d112de36c8d03cbd1b380c)
+                    status = Letters.S80;
+                else
+                    status = Letters.S81;
+
+                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+
+                //Add to footer to log if logging is enabled
+                try
+                {
+                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    this.LogMessage(strLogMessage);
+                    if (c441df04933d112de36c8d03cbd1b380c)
+                        LogMessage(Letters.S85);
+                    else
+                        LogMessage(Letters.S86);
+                }
+                catch { }
+                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                ResetUIControls();
+                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                   ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    status = Letters.S87;
+                    DialogResult result2 =
+                    MainWindow.TopMostMessageBox.Show(status,
+                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                if (System.IO.File.Exists(pathToLog))
+                {
+                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                }
+
+                if (System.IO.Directory.Exists(dest))
+                {
+                    Process Proc2 = Process.Start(Letters.S89, dest);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+
+
+
+
+    }
+}

@@ -1,0 +1,805 @@
+namespace MSGConverter
+{
+    using System;
+    using System.IO;
+    using System.Text;
+    using System.Collections;
+    using System.Windows.Forms;
+
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        private void ConvertMboxFiles()
+        {
+            try
+            {
+                int ySave;
+                ySave = strSourceDirectory.Length;
+                string strSourceDirectoryPrev;
+                strSourceDirectoryPrev = string.Empty;
+                int iSourceDirectory;
+                iSourceDirectory = 0;
+                string htmlFolder;
+                string strOutputDirectory2;
+                string confiUploadPath;
+                int iolk;
+                for (iolk = 0; (iolk <= (srcMboxFiles.Count - 1)); iolk++)
+                {
+                    try
+                    {
+                        // Cancellation is checked once per file, before any work, so the file
+                        // being read always finishes first.
+                        if (cancelRequested)
+                        {
+                            break;
+                        }
+                        try
+                        {
+                            if (rootPrefix.Length == 0)
+                            {
+                                int it;
+                                // The search starts at index 3 to skip the separator after the
+                                // drive letter. For "C:\Mail\Inbox\a.msg" it finds index 7, so the
+                                // source directory becomes "C:\Mail" and ySave is 7. With no later
+                                // backslash, as in "C:\a.msg", the drive root "C:\" is used.
+                                it = srcMboxFiles[iolk].ToString().IndexOf(@"\", 3);
+                                if (!(it == -1))
+                                {
+                                    string chj;
+                                    chj = srcMboxFiles[iolk].ToString().Substring(0, it);
+                                    strSourceDirectory = chj;
+                                    ySave = strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    strSourceDirectory = srcMboxFiles[iolk].ToString().Substring(0, 3);
+                                    ySave = strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+
+                        string ho;
+                        ho = string.Empty;
+                        int htm;
+                        htm = srcMboxFiles[iolk].ToString().LastIndexOf('\\');
+                        if (htm != -1)
+                        {
+                            ho = srcMboxFiles[iolk].ToString().Substring(htm + 1);
+                            currentFolderPath = srcMboxFiles[iolk].ToString().Substring(0, htm);
+                            string biv;
+                            biv = currentFolderPath;
+                            // Shortens the shown folder to its last 40 characters with a ".."
+                            // prefix. A 55-character path becomes 42 characters.
+                            if (biv.Length > 40)
+                            {
+                                biv = biv.Remove(0, biv.Length - 40);
+                                biv = ".." + biv;
+                            }
+                            currentFolderPath = biv;
+                            htm = ho.ToString().LastIndexOf('.');
+                            if (htm != -1)
+                                ho = ho.ToString().Substring(0, htm);
+                        }
+                        string outpf;
+                        outpf = string.Empty;
+                        string bid;
+                        bid = string.Empty;
+                        // The output root is the output folder plus the last segment of the source
+                        // directory. "C:\Mail" writes under <output>\Mail. Creation errors are
+                        // ignored, so later steps run even if the folder is missing.
+                        htm = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (htm != -1)
+                        {
+                            bid = strSourceDirectory.ToString().Substring(htm + 1);
+                            outpf = bid;
+                            try
+                            {
+                                outpf = logTextBox.Text + @"\" + outpf;
+                                if (!System.IO.Directory.Exists(outpf))
+                                {
+                                    System.IO.DirectoryInfo di;
+                                    di = System.IO.Directory.CreateDirectory(outpf);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            outpf = logTextBox.Text;
+                        }
+
+                        // For a drive root such as "C:\" the length 3 already counts the trailing
+                        // backslash, so it drops to 2 to make the +1 below land just past it. With
+                        // "C:\Sub\a.msg" and ySave 2, Substring(3) gives "Sub\a.msg"; with
+                        // "C:\Mail" and ySave 7, Substring(8) also drops "C:\Mail\".
+                        if (ySave == 3)
+                            ySave = 2;
+                        if (ySave + 1 < srcMboxFiles[iolk].ToString().Length)
+                        {
+                            string srcFile;
+                            srcFile = srcMboxFiles[iolk].ToString().Substring(ySave + 1);
+                            htm = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (htm != -1)
+                            {
+                                // The source directory's own backslash position is tested only to
+                                // enter the loop. Inside, htm is reused for the relative path, so
+                                // each leading segment gets a folder under outpf. The file name,
+                                // having no backslash, ends the loop. "Inbox\Old\a.msg" creates
+                                // outpf\Inbox and then outpf\Inbox\Old.
+                                while ((htm != -1))
+                                {
+                                    htm = srcFile.IndexOf('\\');
+                                    if (htm != -1)
+                                    {
+                                        string bsm;
+                                        bsm = srcFile.Substring(0, htm);
+                                        if (!System.IO.Directory.Exists(outpf + @"\" + bsm))
+                                        {
+                                            outpf = outpf + @"\" + bsm;
+                                            System.IO.DirectoryInfo di;
+                                            di = System.IO.Directory.CreateDirectory(outpf);
+                                        }
+                                        else
+                                            outpf = outpf + @"\" + bsm;
+                                        srcFile = srcFile.Remove(0, htm + 1);
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                        string strFileDirectory;
+                        strFileDirectory = string.Empty;
+                        int ibx;
+                        ibx = srcMboxFiles[iolk].ToString().LastIndexOf('\\');
+                        if (ibx != -1)
+                        {
+                            strFileDirectory = srcMboxFiles[iolk].ToString().Substring(0, ibx);
+                            // This counts files one after another in the same folder and restarts
+                            // at 1 when the folder changes. For A\1, A\2, B\1 it gives 1, 2, 1.
+                            // The count is only consistent if srcMboxFiles keeps each folder's
+                            // files together.
+                            if (strFileDirectory == strSourceDirectoryPrev || strSourceDirectoryPrev.Length == 0)
+                                iSourceDirectory++;
+                            else
+                                iSourceDirectory = 1;
+                            strSourceDirectoryPrev = strFileDirectory;
+                        }
+                        else
+                            iSourceDirectory = iolk;
+                        // Each file's failure is caught inside the loop, so one bad file never
+                        // stops the remaining ones.
+                        ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMboxFiles[iolk].ToString(), "", null, null, null, null);
+                    }
+                    catch
+                    {
+                    }
+                }
+                if (cancelRequested)
+                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction as terminated by User";
+                else
+                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
+                strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + logTextBox.Text.Trim();
+
+                try
+                {
+                    // The upload path line is written before the status line. A failure here is
+                    // swallowed so the completion message is still shown.
+                    confiUploadPath = StringResources.StringLookup.GetString(23518) + logTextBox.Text.Trim();
+                    WriteIni(confiUploadPath);
+                    // Exactly one of EXPORTSTOPPED or EXPORTCOMPLETED is written, matching the
+                    // message text chosen above.
+                    if (cancelRequested)
+                        WriteIni("EXPORTSTOPPED");
+                    else
+                        WriteIni("EXPORTCOMPLETED");
+                }
+                catch
+                {
+                }
+                // The output folder is read before ResetUi runs and is used below to open
+                // Explorer.
+                htmlFolder = logTextBox.Text;
+                ResetUi();
+                MainWindow.TopMostMessageBox.Show(strOutputDirectory2, appTitle);
+                if (isPreviewLimited)
+                {
+                    strOutputDirectory2 = "Target output folder beneath Source folder";
+                    MainWindow.TopMostMessageBox.Show(strOutputDirectory2, appTitle);
+                }
+                string stat1;
+                // The CSV list is opened only if it exists. The output folder is opened next only
+                // if that exists.
+                stat1 = reportFolder + @"\MsgFolderList.csv";
+                if (File.Exists(stat1))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", stat1);
+                }
+                if (System.IO.Directory.Exists(htmlFolder))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", htmlFolder);
+                }
+            }
+            catch (System.Exception excep)
+            {
+                System.Windows.Forms.MessageBox.Show(excep.Message);
+            }
+        }
+        private string GetParentPath(string BrowseFile)
+        {
+            string S;
+            int Ps;
+            Ps = BrowseFile.LastIndexOf("\\");
+            S = Ps != -1 ? BrowseFile.Substring(0, Ps) : BrowseFile;
+            return S;
+        }
+        private void HandleFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        {
+            string strAlert;
+            System.Windows.Forms.MessageBoxButtons iButton;
+            try
+            {
+                try
+                {
+                    // The extraction thread is paused only while the alert is up and is resumed
+                    // before returning. Closing is refused while it is still alive.
+                    if ((worker != null) && (worker.IsAlive))
+                    {
+                        if (worker != null) worker.Suspend();
+                        strAlert = "A data extraction is still in progress...please wait until it's completed.";
+                        iButton = System.Windows.Forms.MessageBoxButtons.OK;
+                        System.Windows.Forms.MessageBox.Show(strAlert, appTitle, iButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        if (worker != null) worker.Resume();
+
+                        e.Cancel = true;
+                        return;
+                    }
+                }
+                catch
+                {
+                }
+
+                string strMsg;
+                strMsg = "Do you want to close the ObleRa Exchange Converter";
+                System.Windows.Forms.MessageBoxButtons msgButton;
+                msgButton = System.Windows.Forms.MessageBoxButtons.YesNo;
+                System.Windows.Forms.DialogResult msgResult;
+                msgResult = System.Windows.Forms.MessageBox.Show(strMsg, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
+                if (msgResult == System.Windows.Forms.DialogResult.Yes)
+                {
+                    try
+                    {
+                        // The temporary folder is removed before the process ends. A failed delete
+                        // does not block closing.
+                        Directory.Delete(tempDirectory, true);
+                    }
+                    catch
+                    {
+                    }
+                    // Killing the process ends it at once, so no further closing or shutdown code
+                    // runs after this line.
+                    System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                else
+                {
+                    // Answering No keeps the window open.
+                    e.Cancel = true;
+                }
+            }
+            catch
+            {
+            }
+        }
+        private void HandleIdleEvent(object sender, System.EventArgs e)
+        {
+        }
+        private void HandleNoopEvent(object sender, System.EventArgs e)
+        {
+        }
+        private void HandleBlankEvent(object sender, System.EventArgs e)
+        {
+        }
+        private void HandleSameFolderCheckChanged(object sender, System.EventArgs e)
+        {
+            if (sameFolderCheckBox.Visible)
+            {
+                if (sameFolderCheckBox.Checked)
+                {
+
+                    //Get source directory name and modify output field to beneath source directory
+                    int ipos;
+
+                    // Checked puts output in the source directory's parent. "C:\Mail\Inbox" gives
+                    // "C:\Mail". A source with no backslash is used as is.
+                    ipos = strSourceDirectory.ToString().LastIndexOf('\\');
+                    if (ipos != -1)
+                    {
+                        logTextBox.Text = strSourceDirectory.Substring(0, ipos);
+                    }
+                    else
+                        logTextBox.Text = strSourceDirectory;
+                    outputSuffix = StringResources.StringLookup.GetString(3458);
+                    connectButton.Enabled = false;
+                }
+                else
+                {
+                    string fDat;
+                    System.DateTime CDate = System.DateTime.Now;
+                    // The millisecond timestamp is appended only for "Lotus Notes". It gives each
+                    // new output folder name a distinct suffix.
+                    fDat = CDate.ToString("yyyy-MM-dd-HH-mm-ss-fff");
+                    string strFolderDate = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    if (outputFolderName != "Lotus Notes")
+                        strFolderDate = strFolderDate + @"\" + outputFolderName;
+                    else
+                        strFolderDate = strFolderDate + @"\" + outputFolderName + @"_" + fDat;
+                    logTextBox.Text = strFolderDate;
+                    outputSuffix = StringResources.StringLookup.GetString(3458);
+                    connectButton.Enabled = true;
+                }
+            }
+        }
+        private void RunToolAndVerify(object sender, System.EventArgs e)
+        {
+            try
+            {
+                // The relative name resolves against the current working directory.
+                if (File.Exists("Logs.exe"))
+                {
+                    System.Diagnostics.Process p;
+                    p = System.Diagnostics.Process.Start("Logs.exe", toolArguments);
+                    // Waits for the tool to exit before generating the log and checking, so both
+                    // see its finished output. This blocks the calling thread meanwhile.
+                    p.WaitForExit();
+                    bool Rst;
+                    Rst = generateLogFile();
+                    bool cp;
+                    cp = CheckMissing();
+                }
+            }
+            catch
+            {
+            }
+        }
+        private void OpenHelp(object sender, System.EventArgs e)
+        {
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.oblera.example"));
+        }
+        private void BrowseFiles(object sender, System.EventArgs e)
+        {
+            try
+            {
+                System.Windows.Forms.DialogResult fdResult = openFileDialog.ShowDialog();
+                if (!(fdResult == DialogResult.Cancel))
+                {
+                    // Marks the source as a file list, so FillTree takes its per-file branch
+                    // instead of scanning a folder.
+                    sourceIsDefault = true;
+                    var strFileNames = openFileDialog.FileNames;
+                    int imargin;
+                    imargin = strFileNames.Length;
+                    if (imargin > 0)
+                    {
+                        int iRejCount2;
+                        // The source box shows the folder of the first selected file only.
+                        iRejCount2 = strFileNames[0].ToString().LastIndexOf('\\');
+                        if (!(iRejCount2 == -1))
+                        {
+                            string fgh;
+                            fgh = strFileNames[0].Substring(0, iRejCount2);
+                            sourceDirectoryTextBox.Text = fgh;
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                loadingGroup.Visible = false;
+            }
+        }
+        private void ConfirmStop(object sender, System.EventArgs e)
+        {
+            string strResult;
+            strResult = "Do you want to generate file name's using From, To, Date and Subject fields";
+            System.Windows.Forms.MessageBoxButtons msgButton;
+            msgButton = System.Windows.Forms.MessageBoxButtons.YesNo;
+            System.Windows.Forms.DialogResult msgResult;
+            msgResult = System.Windows.Forms.MessageBox.Show(strResult, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
+            // Yes sets the flag that the scanning loops in FillTree and ScanFolderTree test. No
+            // clears it.
+            if (msgResult == System.Windows.Forms.DialogResult.Yes)
+                isCancelRequested = true;
+            else
+                isCancelRequested = false;
+        }
+        /// <summary>
+        /// Runs on the UI thread via Invoke. Callers read lastAddedNode right after Invoke returns
+        /// to get the new node. treeNodes may be null only while the tree is empty.
+        /// </summary>
+        public void Add1(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        {
+            statusLabel.Text = strSource + " - Source File";
+
+            if (folderTree.Nodes.Count == 0)
+            {
+                // The first node added becomes the root and is selected.
+                lastAddedNode = folderTree.Nodes.Add(strSource, strSource, iImage, yImage);
+                folderTree.SelectedNode = folderTree.Nodes[0];
+                folderTree.Focus();
+            }
+            else
+            {
+                lastAddedNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+            }
+            folderTree.ExpandAll();
+        }
+        /// <summary>
+        /// Recursively adds subfolders under PNode. A folder is shown only if it or any folder
+        /// below it holds a .msg file. Its count covers only the .msg files directly inside it: a
+        /// folder with none of its own but a child with 3 shows "(0)", and the child shows "(3)".
+        /// </summary>
+        private void ScanFolderTree(string strBrowseFolder, System.Windows.Forms.TreeNode PNode)
+        {
+            try
+            {
+                string strBrowseFile;
+                strBrowseFile = string.Empty;
+                strBrowseFile = string.Empty;
+                string[] strDirs = Directory.GetDirectories(strBrowseFolder, "*", SearchOption.TopDirectoryOnly);
+                int iChild;
+                for (iChild = 0; iChild < strDirs.Length; iChild++)
+                {
+                    if (isCancelRequested)
+                    {
+                        break;
+                    }
+                    strBrowseFile = strDirs[iChild];
+                    //Get only child directory
+                    string strChild;
+                    strChild = string.Empty;
+                    int iIndex;
+                    iIndex = strBrowseFile.ToString().LastIndexOf('\\');
+                    if (iIndex != -1)
+                    {
+                        strChild = strBrowseFile.ToString().Substring(iIndex + 1);
+                    }
+                    try
+                    {
+                        int iMsgFiles;
+                        // The deep search only decides whether the folder appears. The matching is
+                        // case-insensitive through ToLower.
+                        string[] GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.AllDirectories);
+                        if (GetFiels.Length != 0)
+                        {
+                            bool IsMsgFile;
+                            IsMsgFile = false;
+                            int ibb;
+                            for (ibb = 0; ibb < GetFiels.Length; ibb++)
+                            {
+                                if (isCancelRequested)
+                                {
+                                    break;
+                                }
+                                string strAttachName;
+                                strAttachName = GetFiels[ibb];
+                                if (strAttachName.ToLower().EndsWith(".msg"))
+                                {
+                                    IsMsgFile = true;
+                                    break;
+                                }
+                            }
+                            if (IsMsgFile)
+                            {
+                                int iMcount;
+                                iMcount = 0;
+                                // The count is redone on the top level only.
+                                GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.TopDirectoryOnly);
+                                for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                                {
+                                    if (isCancelRequested)
+                                    {
+                                        break;
+                                    }
+                                    string strAttachName;
+                                    strAttachName = GetFiels[iMsgFiles];
+                                    if (strAttachName.ToLower().EndsWith(".msg"))
+                                    {
+                                        iMcount = iMcount + 1;
+                                    }
+                                }
+                                string fdgd;
+                                fdgd = strChild + " (" + iMcount.ToString() + ")";
+                                object fgg = folderTree.Invoke(new Add(Add1), new object[]{PNode,
+                                                        fdgd, 2, 2});
+                                TreeNode Child;
+                                Child = lastAddedNode;
+                                // Child tags end with a backslash. The source node's tag in
+                                // FillTree does not.
+                                Child.Tag = strBrowseFile + @"\";
+                                ScanFolderTree(strBrowseFile, Child);
+                            }
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+        /// <summary>
+        /// Called from the background worker, so every tree change goes through folderTree.Invoke.
+        /// </summary>
+        public void FillTree()
+        {
+            try
+            {
+                if (sourceIsDefault == false)
+                {
+                    object gf = folderTree.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                                        0, 0});
+                    TreeNode Parent;
+                    Parent = lastAddedNode;
+                    string dgd;
+                    dgd = string.Empty;
+                    try
+                    {
+                        int iMcount;
+                        iMcount = 0;
+                        // The source node's count covers only .msg files directly in the source
+                        // directory. If listing fails, the node shows the bare path.
+                        string[] GetFiels = Directory.GetFiles(strSourceDirectory, "*", SearchOption.TopDirectoryOnly);
+                        int iMsgFiles;
+                        for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                        {
+                            if (isCancelRequested)
+                            {
+                                break;
+                            }
+                            string strAttachName;
+                            strAttachName = GetFiels[iMsgFiles];
+                            if (strAttachName.ToLower().EndsWith(".msg"))
+                            {
+                                iMcount = iMcount + 1;
+                            }
+                        }
+                        dgd = strSourceDirectory + " (" + iMcount.ToString() + ")";
+                    }
+                    catch
+                    {
+                        dgd = strSourceDirectory;
+                    }
+                    folderTree.Invoke(new Add(Add1), new object[]{Parent,
+                                    dgd, 2, 2});
+                    Parent = lastAddedNode;
+                    Parent.Tag = strSourceDirectory;
+                    // The scan starts from the text box path, while the node label and tag use
+                    // strSourceDirectory.
+                    ScanFolderTree(sourceDirectoryTextBox.Text, Parent);
+                    RefreshTreeView();
+
+                }
+                else
+                {
+                    string strBrowse;
+                    strBrowse = string.Empty;
+                    var strFileNames = openFileDialog.FileNames;
+                    int imcount;
+                    imcount = strFileNames.Length;
+                    if (strFileNames.Length != 0)
+                    {
+                        string Path;
+                        Path = string.Empty;
+                        int iFound;
+                        iFound = strFileNames[0].ToString().LastIndexOf('\\');
+                        if (!(iFound == -1))
+                        {
+                            Path = strFileNames[0].ToString().Substring(0, iFound + 1);
+                            strSourceDirectory = strFileNames[0].ToString().Substring(0, iFound);
+                            object fgh = folderTree.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                                        0, 0});
+                            TreeNode strSource;
+                            strSource = lastAddedNode;
+                            folderTree.Invoke(new Add(Add1), new object[]{strSource,
+                                    strSourceDirectory, 2, 2});
+                            strSource = lastAddedNode;
+                            strSource.Tag = strSourceDirectory;
+                            if (isPreviewLimited)
+                            {
+                                // Preview mode lists at most the first 25 selected files.
+                                if (imcount > 25)
+                                {
+                                    imcount = 25;
+                                }
+                            }
+
+                            int icon;
+                            for (icon = 0; icon < imcount; icon++)
+                            {
+                                strBrowse = strFileNames[icon];
+                                string strBrowseFile;
+                                strBrowseFile = string.Empty;
+                                int ibb;
+                                ibb = strBrowse.ToString().LastIndexOf('\\');
+                                if (!(ibb == -1))
+                                {
+                                    strBrowseFile = strBrowse.ToString().Substring(ibb + 1);
+                                }
+                                // ".html" is dropped from the shown name only. The tag keeps the
+                                // full path.
+                                if (strBrowseFile.Length > 5)
+                                {
+                                    string res1;
+                                    res1 = strBrowseFile.Substring(strBrowseFile.Length-5, 5);
+                                    if (res1 == ".html")
+                                        strBrowseFile = strBrowseFile.Replace(".html", "");
+                                }
+                                folderTree.Invoke(new Add(Add1), new object[]{strSource,
+                                        strBrowseFile, 23, 23});
+                                TreeNode tFiles;
+                                tFiles = lastAddedNode;
+                                tFiles.Tag = strBrowse;
+                            }
+                        }
+                        // The first selected file is kept as the dialog's file name and the
+                        // selected path.
+                        openFileDialog.FileName = strFileNames[0];
+                        selectedNodePath = openFileDialog.FileName;
+                        RefreshTreeView();
+                    }
+                }
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+        /// <summary>
+        /// Report completed process
+        /// </summary>
+        private void RefreshTreeView()
+        {
+            try
+            {
+                // Marshals to the UI thread when called from the worker.
+                if (folderTree.InvokeRequired == false)
+                {
+                    cancelButton.Visible = false;
+                    // Clears the cancel flag so the next scan does not stop at once.
+                    isCancelRequested = false;
+                    loadingGroup.Visible = false;
+                    folderTree.Sort();
+                    if (folderTree.Nodes.Count > 0)
+                    {                        
+                        // After sorting, the root node is selected. With an empty tree, the source
+                        // directory is used as the selected path.
+                        selectedNodePath = folderTree.Nodes[0].FullPath;
+                        folderTree.ExpandAll();
+                        folderTree.SelectedNode = folderTree.Nodes[0];
+                        folderTree.Focus();
+                    }
+                    else
+                    {
+                        selectedNodePath = strSourceDirectory;
+                        folderTree.ExpandAll();
+                        folderTree.Focus();
+                    }
+                }
+                else
+                {
+                    CloseHandler g = new CloseHandler(RefreshTreeView);
+                    object jj = Invoke(g);
+                }
+            }
+            catch
+            {
+            }
+        }
+        private void HandleDoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        {
+            try
+            {
+                FillTree();
+            }
+            catch
+            {
+            }
+        }
+        private void HandleCellClick(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
+        {
+            // Row -1 is the header, so only data cells in column 2 open the menu. The row index is
+            // kept in the menu's Tag for its handlers.
+            if (e.RowIndex >= 0 && e.ColumnIndex == 2)
+            {
+                rowContextMenu.Tag = e.RowIndex;
+                rowContextMenu.Show(System.Windows.Forms.Cursor.Position);
+            }
+        }
+        private void ValidateGridEntries(object sender, System.EventArgs e)
+        {
+            bool CheckNums;
+            CheckNums = true;
+            // gridPaths is rebuilt from scratch on every check, one entry per readable row.
+            gridPaths.Clear();
+            var enumerator = ((System.Collections.IEnumerable)this.fileGrid.Rows).GetEnumerator();
+            try
+            {
+                while (enumerator.MoveNext())
+                {
+                    var dgCol = (DataGridViewRow)enumerator.Current;
+                    try
+                    {
+                        string strStatus;
+                        strStatus = dgCol.Cells[1].Value.ToString();
+                        try
+                        {
+                            int iLoc;
+                            // Keeps only the text from the " (" onward, with "Created PST" and ")"
+                            // removed. Text without " (" is kept whole.
+                            iLoc = strStatus.IndexOf(" (", 0);
+                            if (!(iLoc == -1))
+                            {
+                                strStatus = strStatus.Remove(0, iLoc + 1);
+                                strStatus = strStatus.Replace("Created PST", "");
+
+                                strStatus = strStatus.Replace(")", "");
+
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        gridPaths.Add(strStatus);
+                        // CheckNums stays true only if every readable row reduces to exactly "..".
+                        // Rows whose cell cannot be read are skipped. An empty grid also leaves it
+                        // true and shows the message.
+                        if (strStatus != "..")
+                        {
+                            CheckNums = false;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                // Dispose enumerator if supported.
+                var disposable = enumerator as IDisposable;
+                if (disposable != null) disposable.Dispose();
+            }
+            if (CheckNums)
+            {
+                string msg;
+                msg = "This export has already been run, please see file list in the grid above";
+                System.Windows.Forms.MessageBoxButtons msgButton;
+                msgButton = System.Windows.Forms.MessageBoxButtons.OK;
+                System.Windows.Forms.DialogResult msgResult;
+                msgResult = System.Windows.Forms.MessageBox.Show(msg, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+            }
+            else
+            {
+                actionButton.Enabled = false;
+                mainTabs.SelectedIndex = 0;
+                // Only steps 31, 32 and 33 start work here.
+                if (currentStep == 31)
+                {
+                    StartWorker();
+                }
+                else if (currentStep == 32 || currentStep == 33)
+                {
+                    StartLoading();
+                }
+            }
+
+        }
+    }
+}

@@ -1,0 +1,789 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Security.Cryptography;
+using System.Net.Mail;
+using Microsoft.Win32;
+using System.Collections.Generic;
+
+namespace MSGConverter
+{
+    public partial class MainWindow : Form
+    {
+        #region Misc Methods
+		    // Misc methods grouped together
+
+        // Misc Method
+        private void cb_fileType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Reset all format dependent options
+            tb_Extension.Text = ".txt";
+            // Every format-dependent control is reset to its hidden, unchecked default before the
+            // branch for the chosen index runs. Each branch then only has to turn on what it
+            // needs, and nothing stays visible from the previously selected format.
+            lbl_HeaderText.Visible = false;
+            tb_HeaderText.Visible = false;
+            lbl_FooterText.Visible = false;
+            tb_FooterText.Visible = false;
+            lbl_UseExtension.Visible = false;
+            chb_UseExtension.Visible = false;
+            // The destination is cleared here, so a branch that never assigns it leaves it empty.
+            // Index 26 without a found Jet folder and index 27 without a Jet\Temp folder both end
+            // this way.
+            tb_Destination.Text = "";
+            lbl_Password.Text = "Password";
+            tb_Password.UseSystemPasswordChar = true;
+            chb_DefaultImage.Visible = false;
+            // Unchecking here matters because indexes 14 and 34 read chb_DefaultImage.Checked
+            // later in the same call. Every other index reaches the image and password checks
+            // below with it false.
+            chb_DefaultImage.Checked = false;
+            chb_RemoveImage.Visible = false;
+            b_DestinationBrowse.Enabled = true;
+            lbl_SubFolderHint.Visible = false;
+            // Index 22 overwrites these two captions, so they are restored here each time another
+            // format is picked.
+            chb_Folder1.Text = "My Documents";
+            chb_Folder6.Text = "Sub folder(s)";
+            chb_Folder1.Visible = false;
+            chb_Folder2.Visible = false;
+            chb_Folder3.Visible = false;
+            chb_Folder4.Visible = false;
+            chb_Folder5.Visible = false;
+            chb_Folder6.Visible = false;
+            chb_Folder7.Visible = false;
+            chb_Folder1.Checked = false;
+            chb_Folder2.Checked = false;
+            chb_Folder3.Checked = false;
+            chb_Folder4.Checked = false;
+            chb_Folder5.Checked = false;
+            chb_Folder6.Checked = false;
+            chb_Folder7.Checked = false;
+            chb_SameAsSource.Checked = false;
+            gb_ImageSelect.Visible = false;
+            gb_Attachments.Visible = false;
+            chb_KeepAttachments.Visible = false;
+            chb_EmbedAttachments.Visible = false;
+            chb_KeepAttachments.Enabled = false;
+            chb_EmbedAttachments.Enabled = false;
+            chb_NoCrLf.Visible = false;
+            b_BlankImage.Visible = false;
+            b_SelectImage.Visible = false;
+
+            // Indexes 14, 15 and 34 change these button captions, so the defaults are put back on
+            // every selection change.
+            b_SelectImage.Text = "Select image for blank row";
+            b_BlankImage.Text = "Blank Image";
+
+            // Hide Page
+            tabControlMain.TabPages.Remove(tabPageInjectText);
+
+            // Begin switch on format as
+            idx_cbFormatAs = cb_fileType.SelectedIndex;
+            // These locals are only assigned inside some branches. Each one is given a value
+            // before it is read on every path that uses it.
+            string startTextFile;
+            string strTime;
+            string strFile;
+            DateTime dt;
+
+            // Index 0 is the only format that shows gb_MsgOptions. It offers a save dialog
+            // filtered to .msg and .l2m files.
+            if (idx_cbFormatAs == 0)
+            {
+                // .msg, .l2m
+                gb_Destination.Visible = true;
+                tb_Destination.Visible = true;
+                b_DestinationBrowse.Visible = true;
+                lbl_FormatQuestion.Visible = false;
+                tb_FormatInput.Visible = false;
+                lbl_Password.Visible = false;
+                tb_Password.Visible = false;
+                lbl_HeaderText.Visible = false;
+                lbl_FooterText.Visible = false;
+                tb_HeaderText.Visible = false;
+                tb_FooterText.Visible = false;
+
+                gb_MsgOptions.Visible = true;
+                chb_SameAsSource.Visible = false;
+                rb_CidOrder.Enabled = false;
+                rb_CidOrder.Visible = false;
+                lbl_CidOrder.Visible = false;
+                // The Desktop path is written first so the dialog's InitialDirectory can be taken
+                // from it. The file name is then appended to the same text box.
+                tb_Destination.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                b_SourceDirBrowse.InitialDirectory = tb_Destination.Text;
+                strErrorMsg = "";// String.Empty;
+                dt = DateTime.Now;
+                strTime = dt.ToString("yyyy.MM.dd.HH.mm");      // Use current time
+                strFile = string.Empty;
+                // When strSaveAS_txtbx still holds the literal "saveAs...", a timestamp is
+                // appended so each run gets a distinct name. For example, 14:05 on 3 March 2024
+                // gives "saveAs....2024.03.03.14.05". Any other value is used exactly as entered.
+                if (strSaveAS_txtbx != "saveAs...") { strFile = strSaveAS_txtbx; }
+                else { strFile = strSaveAS_txtbx + "." + strTime; }
+                b_SourceDirBrowse.FileName = strFile;
+                b_SourceDirBrowse.Filter = "MAPI Message (*.msg) |*.msg" + "|Log MAPI Message (*.l2m) |*.l2m";
+                // The destination shown has a space before the extension, for example Desktop\name
+                // .txt. It also keeps ".txt" even though the dialog filter offers .msg and .l2m.
+                tb_Destination.Text = tb_Destination.Text + "\\" + strFile + " .txt";
+            }
+            else
+            {
+                // Every non-zero index hides the .msg options and starts with the attachment boxes
+                // hidden and disabled. Individual branches then re-enable them.
+                gb_MsgOptions.Visible = false;
+                chb_KeepAttachments.Visible = false;
+                chb_EmbedAttachments.Visible = false;
+                chb_KeepAttachments.Enabled = false;
+                chb_EmbedAttachments.Enabled = false;
+
+                // These indexes form the "format this field" group. They show the format question
+                // and input, hide the destination controls, and overwrite the destination text
+                // with a bare timestamp.
+                if (idx_cbFormatAs == 14 ||
+                    idx_cbFormatAs == 15 ||
+                    idx_cbFormatAs == 30 ||
+                    idx_cbFormatAs == 31 ||
+                    idx_cbFormatAs == 32 ||
+                    idx_cbFormatAs == 33 ||
+                    idx_cbFormatAs == 34 ||
+                    idx_cbFormatAs == 35 ||
+                    idx_cbFormatAs == 36 ||
+                    idx_cbFormatAs == 37
+                    )
+                {
+                    if (idx_cbFormatAs == 14)
+                    {
+                        b_BlankImage.Visible = true;
+                        b_SelectImage.Visible = true;
+                        chb_DefaultImage.Visible = true;
+                        chb_DefaultImage.Checked = true;
+                        // Formats the hr tag for OCR support
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        // Embedding is only offered while keeping attachments is checked. The same
+                        // pairing of chb_EmbedAttachments.Enabled to chb_KeepAttachments is
+                        // repeated in every branch below that shows the attachment group.
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+                        lbl_FormatQuestion.Text = "Format this Field for hr tag with radio button image?";
+                        // chb_DefaultImage was set to true just above, so only the first branch
+                        // runs on this path. The else branch takes effect only if that assignment
+                        // is removed.
+                        if (chb_DefaultImage.Checked == true)
+                        {
+                            gb_ImageSelect.Visible = false;
+                            lbl_Password.Visible = false;
+                            tb_Password.Visible = false;
+                            b_SelectImage.Visible = false;
+                            b_BlankImage.Visible = false;
+                            chb_RemoveImage.Visible = true;
+                        }
+                        else
+                        {
+                            chb_RemoveImage.Visible = false;
+                            b_SelectImage.Text = "Select image for first row";
+                            b_BlankImage.Visible = true;
+                            b_BlankImage.Text = "Blank Image";
+                        }
+                    }
+                    else if (idx_cbFormatAs == 15)
+                    {
+                        // hr with row number
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        { 
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+                        b_BlankImage.Visible = true;
+                        b_SelectImage.Visible = true;
+                        b_SelectImage.Text = "Image for second row";
+                        b_BlankImage.Text = "Blank Image";
+                        lbl_FormatQuestion.Text = "Format this Field for hr tag with radio button image and row number?";
+                    }
+                    else if (idx_cbFormatAs == 30)
+                    {
+                        lbl_FormatQuestion.Text = "Format this Field for image as direct link?";
+                        // img as direct link
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+                    }
+                    else if (idx_cbFormatAs == 31)
+                    {
+                        // location of img for styled string input
+                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
+                        // Indexes 31, 32 and 33 set the inject-text captions. tabPageInjectText
+                        // was removed from the tab control at the start of this method and is not
+                        // added back here.
+                        lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
+
+                        lbl_FormatQuestion.Text = "Insert image with injecting string embedded in source string?";
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+
+                        chb_UseExtension.Visible = true;
+                        lbl_UseExtension.Visible = true;
+                        lbl_UseExtension.Text = "Use after msg file ";
+                        // ".pdf" replaces the ".txt" reset only when chb_UseExtension is already
+                        // checked. The choice survives a format change because the reset hides
+                        // that checkbox but does not clear it.
+                        if (chb_UseExtension.Checked == true)
+                        {
+                            tb_Extension.Text = ".pdf";
+                        }
+                    }
+                    else if (idx_cbFormatAs == 32)
+                    {
+                        // location of img for styled string no input
+                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
+                        lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
+
+                        lbl_FormatQuestion.Text = "Insert image with injecting string and image filename embedded?";
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+
+                        chb_UseExtension.Visible = true;
+                        lbl_UseExtension.Visible = true;
+                        lbl_UseExtension.Text = "Use before page no.";
+                        if (chb_UseExtension.Checked == true) { tb_Extension.Text = ".pdf"; }
+                    }
+                    else if (idx_cbFormatAs == 33)
+                    {
+                        // location of img for MIS styled string no input
+                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
+                        lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
+                        lbl_FormatQuestion.Text = "Insert image with injecting string and image filename embedded?";
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+
+                        chb_UseExtension.Visible = true;
+                        lbl_UseExtension.Visible = true;
+                        lbl_UseExtension.Text = "Use before page no.";
+                        if (chb_UseExtension.Checked == true) { tb_Extension.Text = ".pdf"; }
+                    }
+                    else if (idx_cbFormatAs == 34)
+                    {
+                        // import html form field to IMS
+                        b_BlankImage.Visible = true;
+                        b_SelectImage.Visible = true;
+                        chb_DefaultImage.Visible = true;
+                        chb_DefaultImage.Checked = true;
+                        // Formats the hr tag for OCR support
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+                        lbl_FormatQuestion.Text = "Format this Field for direct html form field?";
+                        // As with index 14, chb_DefaultImage was just set to true, so the
+                        // default-image path is always the one taken here.
+                        if (chb_DefaultImage.Checked == true)
+                        {
+                            gb_ImageSelect.Visible = false;
+                            lbl_Password.Visible = false;
+                            tb_Password.Visible = false;
+                            b_SelectImage.Visible = false;
+                            b_BlankImage.Visible = false;
+                            chb_RemoveImage.Visible = true;
+                        }
+                        else
+                        {
+                            chb_RemoveImage.Visible = false;
+                            b_SelectImage.Text = "Select html form field image";
+                            b_BlankImage.Visible = true;
+                            b_BlankImage.Text = "Blank Image";
+                        }
+                    }
+                    else if (idx_cbFormatAs == 35)
+                    {
+                        // Special Stripping of IMS form field
+                        lbl_FormatQuestion.Text = "Strip special special Form?";
+                    }
+                    else if (idx_cbFormatAs == 36)
+                    {
+                        // Special Stripping of IMS form field format 1
+                        lbl_FormatQuestion.Text = "Strip special special Form?";
+                    }
+                    else if (idx_cbFormatAs == 37)
+                    {
+                        // img for radio button default, no inputs required
+                        lbl_FormatQuestion.Text = "Should all radio buttons images be reformated?";
+                    }
+
+                    strErrorMsg = "";
+                    chb_SameAsSource.Visible = false;
+                    rb_CidOrder.Enabled = false;
+                    rb_CidOrder.Visible = false;
+                    lbl_CidOrder.Visible = false;
+
+                    // Indexes 30–33 never use the image picker. The other indexes in this group
+                    // show it only when the default image is not in use, which means indexes 15,
+                    // 35, 36 and 37, where chb_DefaultImage stays false after the reset.
+                    if (!(idx_cbFormatAs == 30 || idx_cbFormatAs == 31 ||
+                        idx_cbFormatAs == 32 || idx_cbFormatAs == 33))
+                    { 
+                        if (!(chb_DefaultImage.Checked == true)) 
+                        { 
+                            gb_ImageSelect.Visible = true; 
+                        }
+                    }
+                    else {gb_ImageSelect.Visible = false;}
+                    // The destination controls are hidden for the whole field-format group, so the
+                    // timestamp assigned to tb_Destination below is not shown to the user.
+                    gb_Destination.Visible = false;
+                    tb_Destination.Visible = false;
+                    b_DestinationBrowse.Visible = false;
+                    lbl_FormatQuestion.Visible = true;
+                    tb_FormatInput.Visible = true;
+                    // Index 31 never asks for a password. The other indexes show it only when no
+                    // default image is checked, so it is shown for 15, 30, 32, 33, 35, 36 and 37.
+                    if (idx_cbFormatAs == 31)
+                    {
+                        lbl_Password.Visible = false;
+                        tb_Password.Visible = false;
+                    }
+                    else
+                    {
+                        if (!(chb_DefaultImage.Checked == true))
+                        {
+                            lbl_Password.Visible = true;
+                            tb_Password.Visible = true;
+                        }
+                    }
+                    
+
+                    dt = DateTime.Now;
+                    strTime = dt.ToString("yyyy.MM.dd.HH.mm");
+                    // The destination becomes only the current time, for example
+                    // "2024.03.03.14.05", with no folder or extension.
+                    tb_Destination.Text = strTime;
+
+                    // chb_UseExtension is enabled only for indexes 31–33, the ones that also make
+                    // it visible above.
+                    if (idx_cbFormatAs == 31)
+                    {
+                        chb_UseExtension.Enabled = true;
+                    }
+                    else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
+                    {
+                        lbl_HeaderText.Visible = true;
+                        lbl_HeaderText.Text = "Text before image filename";
+                        tb_HeaderText.Visible = true;
+                        lbl_FooterText.Visible = false;
+                        tb_FooterText.Visible = false;
+                        chb_UseExtension.Enabled = true;
+                    }
+                    else if (idx_cbFormatAs == 37)
+                    {
+                        // Index 37 shows the attachment group here, after the common block,
+                        // instead of in its earlier branch. The combined-page header and footer
+                        // text boxes are shown alongside it.
+                        gb_Attachments.Visible = true;
+                        chb_KeepAttachments.Visible = true;
+                        chb_EmbedAttachments.Visible = true;
+                        chb_KeepAttachments.Enabled = true;
+                        if (chb_KeepAttachments.Checked == true)
+                        {
+                            chb_EmbedAttachments.Enabled = true;
+                        }
+                        else
+                        {
+                            chb_EmbedAttachments.Enabled = false;
+                        }
+
+                        lbl_HeaderText.Visible = true;
+                        lbl_HeaderText.Text = "Header for each combined page";
+                        lbl_FooterText.Visible = true;
+                        tb_HeaderText.Visible = true;
+                        tb_FooterText.Visible = true;
+                    }
+                    else
+                    {
+                        lbl_HeaderText.Visible = false;
+                        lbl_FooterText.Visible = false;
+                        tb_HeaderText.Visible = false;
+                        tb_FooterText.Visible = false;
+                    }
+                    // Could have used switch, but I wanted to see the notation on IF vs SWITCH 
+                }
+                else if (idx_cbFormatAs == 23)
+                {
+                    // .html
+                    gb_Destination.Visible = true;
+                    tb_Destination.Visible = true;
+                    b_DestinationBrowse.Visible = true;
+                    lbl_FormatQuestion.Visible = false;
+                    tb_FormatInput.Visible = false;
+                    lbl_Password.Visible = false;
+                    tb_Password.Visible = false;
+                    lbl_HeaderText.Visible = false;
+                    lbl_FooterText.Visible = false;
+                    tb_HeaderText.Visible = false;
+                    tb_FooterText.Visible = false;
+
+                    chb_SameAsSource.Visible = false;
+                    rb_CidOrder.Enabled = false;
+                    rb_CidOrder.Visible = false;
+                    lbl_CidOrder.Visible = false;
+                    tb_Destination.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    b_SourceDirBrowse.InitialDirectory = tb_Destination.Text;
+                    strErrorMsg = "";// String.Empty;
+                    dt = DateTime.Now;
+                    strTime = dt.ToString("yyyy.MM.dd.HH.mm");      // Use current time
+                    strFile = string.Empty;
+                    if (strSaveAS_txtbx != "saveAs...") { strFile = strSaveAS_txtbx; }
+                    else { strFile = strSaveAS_txtbx + "." + strTime; }
+                    b_SourceDirBrowse.FileName = strFile;
+                    b_SourceDirBrowse.Filter = "Internet (*.html) |*.html";
+                    tb_Destination.Text = tb_Destination.Text + "\\" + strFile + " .html";
+                }
+                else
+                {
+                    // Every remaining index starts with the CID order option shown and enabled.
+                    // Narrower branches below hide it again.
+                    rb_CidOrder.Enabled = true;
+                    rb_CidOrder.Visible = true;
+                    lbl_CidOrder.Visible = true;
+                    gb_Destination.Visible = true;
+                    tb_Destination.Visible = true;
+                    b_DestinationBrowse.Visible = true;
+                    lbl_FormatQuestion.Visible = false;
+                    tb_FormatInput.Visible = false;
+                    lbl_Password.Visible = false;
+                    tb_Password.Visible = false;
+                    lbl_HeaderText.Visible = false;
+                    lbl_FooterText.Visible = false;
+                    tb_HeaderText.Visible = false;
+                    tb_FooterText.Visible = false;
+
+                    // Formats that need previous page(s) name
+                    if (idx_cbFormatAs == 21)
+                    {
+                        chb_Folder1.Visible = true;
+                        chb_Folder2.Visible = true;
+                        chb_Folder3.Visible = true;
+                        chb_Folder4.Visible = true;
+                        chb_Folder5.Visible = true;
+                        chb_Folder6.Visible = true;
+                        chb_Folder1.Checked = true;
+                        chb_Folder2.Checked = true;
+                        chb_Folder3.Checked = true;
+                        chb_Folder4.Checked = true;
+                        chb_Folder5.Checked = true;
+                        chb_Folder6.Checked = true;
+
+                        rb_CidOrder.Enabled = false;
+                        chb_SameAsSource.Visible = false;
+                        lbl_CidOrder.Visible = false;
+                        rb_CidOrder.Visible = false;
+
+                        dt = DateTime.Now;
+                        strTime = dt.ToString("yyyy.MM.dd.HH.mm");
+                        startTextFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+
+                        // The same "saveAs..." rule applies: the placeholder gets
+                        // ".yyyy.MM.dd.HH.mm" appended, and any other name is used as is.
+                        if (strSaveAS_txtbx != "saveAs...") { startTextFile = startTextFile + "\\" + strSaveAS_txtbx; }
+                        else { startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "." + strTime; }
+                        tb_Destination.Text = startTextFile;
+                        strErrorMsg = "";// String.Empty;
+                    }
+                    else if (idx_cbFormatAs == 26)
+                    {
+                        // jet1 .template
+                        chb_SameAsSource.Visible = false;
+                        // isJetDirExists is cleared first and set true only once a Jet folder is
+                        // located. Any exit without finding one leaves it false.
+                        isJetDirExists = false;
+                        rb_CidOrder.Enabled = false;
+                        rb_CidOrder.Visible = false;
+                        lbl_CidOrder.Visible = false;
+                        string dirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+                        dirPath += @"\Jet";
+                        string errMsg;
+                        MessageBoxButtons buttons;
+                        DialogResult result;
+                        if (!Directory.Exists(dirPath))
+                        {
+                            // Jet Home Dir not found, send error message.
+                            errMsg = "Error in finding Jet Home Directory! Exiting...";
+                            buttons = MessageBoxButtons.OK;
+                            //  Displays the MessageBox.
+                            result = MessageBox.Show(errMsg, caption, buttons, MessageBoxIcon.Warning);
+                        }
+                        else
+                        {
+
+                            // Jet Home found, get subkey
+                            string strKey = string.Empty;
+                            try
+                            {
+                                string dirPath1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+                                dirPath1 = dirPath1 + @"\Jet\Settings\JetSettings.xml";
+                                // The second line of JetSettings.xml is read as the key, with its
+                                // opening tag stripped. Any read failure is swallowed and leaves
+                                // strKey empty, and the folder search below then handles that
+                                // case.
+                                using (System.IO.StreamReader file = new System.IO.StreamReader(dirPath1))
+                                {
+                                    String fisrtLine = file.ReadLine();
+                                    strKey = file.ReadLine();
+                                    // If the file has fewer than two lines, ReadLine returns null
+                                    // and Replace throws. The empty catch turns that into an empty
+                                    // key.
+                                    strKey = strKey.Replace("<user_setting_frameNumsKey>", "");
+                                }
+                            }
+                            catch { }
+
+                            // Have Jet Home and subkey
+                            strErrorMsg = "";// String.Empty;
+                            DirectoryInfo directoryInfo = new DirectoryInfo(dirPath);
+
+                            string guessedJetKeyPath = string.Empty;
+                            // Directory.Exists is evaluated before the length check. With an empty
+                            // key it tests the Jet folder path with a trailing separator, and the
+                            // length check then rejects the result.
+                            if (Directory.Exists(dirPath + @"\" + strKey) && strKey.Length > 0)
+                            {
+                                guessedJetKeyPath = dirPath + @"\" + strKey;
+                            }
+                            else
+                            {
+                                foreach (var dir in directoryInfo.EnumerateDirectories())
+                                {
+
+                                    // DirectoryInfo.Name holds no path separator, so a name ending
+                                    // in "\CsTemplate" does not match. This loop therefore leaves
+                                    // guessedJetKeyPath empty.
+                                    if (dir.Name.EndsWith(@"\CsTemplate"))
+                                    {
+                                        guessedJetKeyPath = dir.FullName;
+                                        break;
+                                    }
+                                }
+                            }
+                            
+                            // found
+                            if (guessedJetKeyPath.Length > 0)
+                            {
+                                isJetDirExists = true;
+                                // The destination is the Temp folder under the located key folder.
+                                // Whether that Temp folder exists is not checked here.
+                                guessedJetKeyPath += @"\Temp";
+                                strJetDirectory = guessedJetKeyPath;
+                                tb_Destination.Text = strJetDirectory;
+                            }
+                            else
+                            {
+                                // Did not find Installed Jet, give error message
+                                string errMsg1 = "Did not find Installed Jet! Exiting...";
+                                MessageBoxButtons buttons1 = MessageBoxButtons.OK;
+                                DialogResult result1 = MessageBox.Show(errMsg1, caption, buttons1, MessageBoxIcon.Warning);
+                            }
+                        }
+
+                    }
+                    else if (idx_cbFormatAs == 27)
+                    {
+                        chb_SameAsSource.Visible = false;
+                        isJetDirExists = false;
+                        rb_CidOrder.Enabled = false;
+                        rb_CidOrder.Visible = false;
+                        lbl_CidOrder.Visible = false;
+                        string dirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                        dirPath += @"\Jet";
+                        // Index 27 looks under LocalApplicationData, not ApplicationData as index
+                        // 26 does. It only accepts the path when both Jet and Jet\Temp exist, and
+                        // it shows no message on failure.
+                        if (Directory.Exists(dirPath))
+                        {
+                            strErrorMsg = "";// String.Empty;
+                            dirPath += @"\Temp";
+                            if (Directory.Exists(dirPath))
+                            {
+                                isJetDirExists = true;
+                                strJetDirectory = dirPath;
+                                tb_Destination.Text = strJetDirectory;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // Indexes 26 and 27 are handled by the branches above, so within this else
+                        // block their entries in this test are never reached.
+                        if (
+                            idx_cbFormatAs == 5 ||
+                            idx_cbFormatAs == 12 ||
+                            idx_cbFormatAs == 13 ||
+                            idx_cbFormatAs == 24 ||
+                            idx_cbFormatAs == 26 ||
+                            idx_cbFormatAs == 27
+                            )
+                        {
+                            rb_CidOrder.Enabled = false;
+                            rb_CidOrder.Visible = false;
+                            chb_SameAsSource.Visible = false;
+                            lbl_CidOrder.Visible = false;
+                            // chb_SameAsSource is hidden twice in this block. For these indexes it
+                            // stays visible only if it was shown earlier, and it never is.
+                            chb_SameAsSource.Visible = false;
+
+                            if (idx_cbFormatAs == 13)
+                            {
+                                // txt
+                                chb_NoCrLf.Visible = true;
+                            }
+                        }
+                        else
+                        {
+                            rb_CidOrder.Enabled = true;
+                            rb_CidOrder.Visible = true;
+                            chb_SameAsSource.Visible = true;
+                            lbl_CidOrder.Visible = true;
+                        }
+
+                        // Last set in group
+                        if (idx_cbFormatAs == 25)
+                        {
+                            // xml
+                            chb_SameAsSource.Visible = false;
+                        }
+
+                        // The tiff folder choices are shown but not checked. chb_Folder7 is
+                        // visible only for this format.
+                        if (idx_cbFormatAs == 22)
+                        {
+                            // tiff
+                            chb_Folder1.Text = "Users/your profile/My Documents";
+                            chb_Folder1.Visible = true;
+                            chb_Folder2.Visible = true;
+                            chb_Folder3.Visible = true;
+                            chb_Folder4.Visible = true;
+                            chb_Folder5.Visible = true;
+                            chb_Folder6.Visible = true;
+                            chb_Folder6.Text = "this is a sub folder(s) below Email Crawler";
+                            chb_Folder7.Visible = true;
+                            lbl_SubFolderHint.Visible = true;
+                        }
+
+                        // chb_SameAsSource.Checked was reset to false at the start of this method,
+                        // so on a format change this branch does not run and the Desktop default
+                        // below is always used.
+                        if (chb_SameAsSource.Checked == true)
+                        {
+                            // This branch takes the part of strSourceDirectory before its last
+                            // backslash. For example, "C:\Mail\inbox" gives "C:\Mail", and a path
+                            // with no backslash is used whole.
+                            int idx = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (!(idx == -1))
+                            {
+                                tb_Destination.Text = strSourceDirectory.Substring(0, idx);
+                            }
+                            else tb_Destination.Text = strSourceDirectory;
+
+                            strErrorMsg = "";//String.Empty;
+                            b_DestinationBrowse.Enabled = false;
+                        }
+                        else
+                        {
+                            dt = DateTime.Now;
+                            strTime = dt.ToString("yyyy.MM.dd.HH.mm");
+                            startTextFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                            // For zip, the destination is a file named zipped_files.zip inside a
+                            // folder named after the save-as name, for example
+                            // Desktop\name\zipped_files.zip.
+                            if (idx_cbFormatAs == 28)
+                            {
+                                // zip
+                                if (strSaveAS_txtbx != "saveAs...")
+                                {
+                                    startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "\\zipped_files.zip";
+                                }
+                                else
+                                {
+                                    startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "." + strTime;
+                                    startTextFile = startTextFile + "\\zipped_files.zip";
+                                }
+                            }
+                            else
+                            {
+                                if (strSaveAS_txtbx != "saveAs...") { startTextFile = startTextFile + "\\" + strSaveAS_txtbx; }
+                                else { startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "." + strTime; }
+                            }
+                            tb_Destination.Text = startTextFile;
+                            strErrorMsg = "";//String.Empty;
+                        }
+                    }
+                }
+            }
+            return;   // End switch on format as
+        }
+
+        #endregion
+    }
+}

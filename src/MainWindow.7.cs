@@ -1,0 +1,396 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email.Clients.Imap;
+using System.Text;
+using System.Drawing.Printing;
+using System.Net.Security;
+using System.Threading;
+using Microsoft.Identity.Client;
+using System.Net;
+using Aspose.Email.Storage;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Google;
+
+namespace MSGConverter
+{
+	public partial class MainWindow : System.Windows.Forms.Form
+	{
+		/// <summary>
+		/// Returns the form to its idle state. Worker threads call this too, so it re-enters itself
+		/// through Invoke on the UI thread. Every exception is swallowed.
+		/// </summary>
+		private void ResetUi()
+		{
+			try
+			{
+				if (hostPanel.InvokeRequired)
+				{
+					MainWindow.ResetHandler m = new MainWindow.ResetHandler(ResetUi);
+					this.Invoke(m);
+				}
+				else
+				{
+					worker = null;
+					statusText = "";
+					actionButton2.Enabled = true;
+					progressBar.Visible = false;
+					statusLabel2.Visible = false;
+					actionButton2.Text = CommonResourceManager.GetString("SAVE_MBX_TO_PST_TEXT");
+					cancelRequested = false;
+					serverComboBox.Enabled = true;
+					// This overrides the caption set a few lines above, so it must stay after that
+					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
+					// all" caption.
+					if ((currentStep == 31) || (currentStep == 32) || (currentStep == 33))
+					{
+						if (getMailboxesCheckBox.Checked)
+						{
+							actionButton2.Text = CommonResourceManager.GetString("SAVE_ALL_MBX_TO_PST_TEXT");
+						}
+					}
+					if (
+						(currentStep == 0)
+						||
+						(currentStep == 5)
+						||
+						(currentStep == 12)
+						||
+						(currentStep == 13)
+						||
+						(currentStep == 21)
+						||
+						(currentStep == 23)
+						||
+						(currentStep == 24)
+						||
+						(currentStep == 26)
+						||
+						(currentStep == 27)
+						||
+						(currentStep == 28)
+						||
+						(currentStep == 29))
+					{
+						accountComboBox.Enabled = false;
+						accountComboBox.Visible = false;
+						optionLabel.Visible = false;
+					}
+					else
+					{
+						accountComboBox.Visible = true;
+						optionLabel.Visible = true;
+						accountComboBox.Enabled = true;
+					}
+					// Steps 14, 15 and 30 to 37 drop the server client and bring back the
+					// credential inputs for a new sign-in.
+					if (
+						(currentStep == 14)
+						||
+						(currentStep == 15)
+						||
+						(currentStep >= 30 && currentStep <= 37))
+					{
+						// A failing Dispose is ignored so that Client is always cleared and the
+						// rest of the reset still runs.
+						try
+						{
+							Client.Dispose();
+						}
+						catch
+						{
+						}
+						Client = null;
+						outputSuffix = StringResources.StringLookup.GetString(3458);
+
+						accountComboBox.Enabled = false;
+						accountComboBox.Visible = false;
+						optionLabel.Visible = false;
+
+						serverLabel.Visible = false;
+						logTextBox.Visible = false;
+						connectButton.Visible = false;
+
+						userNameLabel.Visible = true;
+						credentialsTextBox.Visible = true;
+						// Step 31 always hides the password field. Other steps show it only when
+						// the hide box is unchecked. When it is checked, the field keeps its
+						// current visibility.
+						if (currentStep == 31)
+						{
+							passwordLabel.Visible = false;
+							passwordTextBox.Visible = false;
+						}
+						else if (!hidePasswordCheckBox.Checked)
+						{
+							passwordLabel.Visible = true;
+							passwordTextBox.Visible = true;
+						}
+						credentialsTextBox.Enabled = true;
+						passwordTextBox.Enabled = true;
+						exchangeUrlTextBox.Enabled = true;
+						emailTextBox.Enabled = true;
+					}
+					logTextBox.Enabled = true;
+					connectButton.Enabled = true;
+
+					logTextBox.Text = "";
+					isLoaded = false;
+				}
+			}
+			catch
+			{
+			}
+		}
+		/// <summary>
+		/// The row index in rowContextMenu.Tag must be an int, or the cast throws. Column 1
+		/// receives the item's text, or an empty string for the clear item.
+		/// </summary>
+		private void ContextMenuItemClick(object sender, EventArgs e)
+		{
+			if (!(sender is ToolStripItem))
+			{
+				return;
+			}
+			ToolStripItem item = (ToolStripItem)sender;
+
+			if (item.Text == CommonResourceManager.GetString("CLEAR_HEADER_TEXT"))
+			{
+				fileGrid.Rows[(int)rowContextMenu.Tag].Cells[1].Value = "";
+			}
+			else
+				fileGrid.Rows[(int)rowContextMenu.Tag].Cells[1].Value = item.Text;
+
+		}
+
+		/// <summary>
+		/// Locks the connect button and the credential inputs, then runs ExportMailboxes on a new
+		/// thread. Any failure to start resets the form.
+		/// </summary>
+		private void StartWorker()
+		{
+			try
+			{
+				if (hostPanel.InvokeRequired)
+				{
+					MainWindow.StartHandler m = new MainWindow.StartHandler(StartWorker);
+					this.Invoke(m);
+				}
+				else
+				{
+					actionButton2.Enabled = true;
+					worker = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxes));
+					if (worker != null)
+					{
+						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
+						connectButton.Enabled = false;
+						credentialsTextBox.Enabled = false;
+						passwordTextBox.Enabled = false;
+					}
+
+					worker.Start();
+				}
+			}
+			catch
+			{
+				ResetUi();
+			}
+		}
+
+		public void ExchangeServerOption()
+		{
+			try
+			{
+				// Input made only of whitespace counts as empty.
+				if (
+					credentialsTextBox.Text.Trim() == string.Empty ||
+					passwordTextBox.Text.Trim() == string.Empty ||
+					exchangeUrlTextBox.Text.Trim() == string.Empty
+					)
+				{
+
+					String Message = CommonResourceManager.GetString("EXCH_FIELDS_EMPTY_TEXT");
+					String Caption = appTitle;
+					MessageBoxButtons Buttons = MessageBoxButtons.OK;
+					DialogResult Result;
+
+					// Displays the MessageBox.
+
+					Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+
+					ResetUi();
+					return;
+				}
+
+
+				try
+				{
+					if (getMailboxesCheckBox.Checked)
+						UpdateLoadState(0);
+					else
+						UpdateStatus(-1);
+
+					// A value of 0 is SystemDefault, which is left as it is; any other setting is
+					// replaced by TLS 1.2 alone for this connection.
+					int prevSecurityProtocol = (int)ServicePointManager.SecurityProtocol;
+					try
+					{
+						if (prevSecurityProtocol != 0)
+						{
+							ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+						}
+
+					}
+					catch { }
+
+					string MailBoxInfo = "https://outlook.office365.com/EWS/Exchange.ASMX/" + exchangeUrlTextBox.Text + "/mapi/nspi/?mailboxDn=/o=";
+
+					// The text is split at the first '@', or at the first '\' if there is no '@'.
+					// For example, "ab@cd" gives "ab" before the separator and "cd" after it. Text
+					// with neither separator goes whole into password, and usrname stays empty.
+					int pos = credentialsTextBox.Text.IndexOf("@");
+					if (pos == -1)
+					{
+						pos = credentialsTextBox.Text.IndexOf("\\");
+					}
+
+					string password = string.Empty;
+					string usrname = string.Empty;
+
+					if (pos != -1)
+					{
+						usrname = credentialsTextBox.Text.Substring(0, pos);
+						password = credentialsTextBox.Text.Substring(pos + 1);
+
+					}
+					else
+					{
+						password = credentialsTextBox.Text;
+					}
+
+					try
+					{
+						usrname = usrname.Trim();
+						password = password.Trim();
+					}
+					catch
+					{
+					}
+					Client = EWSClient.GetEWSClient(MailBoxInfo, password, passwordTextBox.Text, usrname);
+
+					Client.UseSlashAsFolderSeparator = true;
+					mailboxInfo = Client.GetMailboxInfo();
+
+					if (Client == null)
+					{
+						String Message = "Connection Failed. Please re-check repository url, user name, and password";
+						String Caption = appTitle;
+						MessageBoxButtons Buttons = MessageBoxButtons.OK;
+						DialogResult Result;
+
+						// Displays the MessageBox.
+
+						Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+						ResetUi();
+						return;
+					}
+					savedMailboxInfo = mailboxInfo;
+					if (getMailboxesCheckBox.Checked)
+					{
+						// If GetMailboxes throws, the mailbox list is skipped and execution falls
+						// through to StartLoading.
+						try
+						{
+							contacts = Client.GetMailboxes();
+							hasMailboxes = true;
+							UpdateLoadState(1);
+							return;
+						}
+						catch
+						{
+						}
+					}
+					else
+						hasMailboxes = false;
+				}
+				catch (Exception)
+				{
+					if (Client == null)
+					{
+						String Message = "Connection Failed. Please re-check repository url, user name, and password";
+						String Caption = appTitle;
+						MessageBoxButtons Buttons = MessageBoxButtons.OK;
+						DialogResult Result;
+
+						// Displays the MessageBox.
+
+						Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+						ResetUi();
+						return;
+					}
+
+				}
+
+
+
+				StartLoading();
+			}
+			catch (Exception)
+			{
+
+				String Message = "Connection Failed. Please re-check the connectton settings";
+				String Caption = appTitle;
+				MessageBoxButtons Buttons = MessageBoxButtons.OK;
+				DialogResult Result;
+
+				// Displays the MessageBox.
+
+				Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+
+				ResetUi();
+				return;
+			}
+
+		}
+
+		/// <summary>
+		/// Works like StartWorker, but it runs ExportMailboxesToMessageStream and also locks the
+		/// server address box.
+		/// </summary>
+		private void StartLoading()
+		{
+			try
+			{
+				if (hostPanel.InvokeRequired)
+				{
+					MainWindow.RefreshHandler m = new MainWindow.RefreshHandler(StartLoading);
+					this.Invoke(m);
+				}
+				else
+				{
+					actionButton2.Enabled = true;
+					worker = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxesToMessageStream));
+					if (worker != null)
+					{
+						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
+						connectButton.Enabled = false;
+						credentialsTextBox.Enabled = false;
+						passwordTextBox.Enabled = false;
+						exchangeUrlTextBox.Enabled = false;
+					}
+
+					worker.Start();
+				}
+			}
+			catch
+			{
+				ResetUi();
+			}
+		}
+
+	}
+}

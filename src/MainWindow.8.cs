@@ -1,0 +1,619 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+using Chilkat;
+
+namespace MSGConverter
+{
+	public partial class MainWindow : System.Windows.Forms.Form
+	{
+        #region Imap Destination Option
+        /// <summary>
+        /// Checks that the credentials log in to the destination IMAP server for the selected
+        /// provider value, trying fallback hosts for value 36, and loads the destination folders
+        /// only when a login succeeds. Every early exit calls enableControl() so the form stays
+        /// usable, except the two component-lock failures.
+        /// </summary>
+        public void IMAPOption()
+        {
+            try
+            {
+                // Cleared at the start of every check so no value is carried over from an earlier
+                // run.
+                cfb7476eb26df125dee9611acebbed81c = "";
+                if (ccb9891ff6f0829199446c7a670eca5c2.Text.Trim() == string.Empty || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
+                {
+                    string msg = string.Empty;
+                    // The message depends on the provider value. Any value not listed here shows
+                    // an empty warning text.
+                    if (c1d6f526f93436318489ccaad05700662 == 14)
+                        msg = "Enter domain username and password";
+                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                        msg = "Enter email account username and password";
+                    else if (c1d6f526f93436318489ccaad05700662 == 34)
+                        msg = "Enter email account username and password";
+                    else if (c1d6f526f93436318489ccaad05700662 == 35)
+                        msg = "Enter email account username and password";
+                    else if (c1d6f526f93436318489ccaad05700662 == 36)
+                        msg = "Enter email account username and password";
+                    else if (c1d6f526f93436318489ccaad05700662 == 37)
+                        msg = "Enter email account username and password";
+
+                    DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+                    enableControl();
+                    return;
+                }
+
+                #region Chilkat Component Lock
+
+                Imap imap;
+                bool success;
+                try
+                {
+                    imap = new Imap();
+                    // The component must be unlocked before any Connect call on this object. Both
+                    // a false return and an exception end the method without calling
+                    // enableControl.
+                    success = imap.UnlockComponent("CHILKAT_UNLOCK_CODE");
+                    if (success != true)
+                    {
+
+                        DialogResult dlgResult = MessageBox.Show("Failed in Component Lock. Please inform to Obrira support team for fast troubleshooting.", 
+                            ce696c4d9e6669b469bfa0dd1dce0ab7b, 
+                            MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+                        return;
+                    }
+                }
+                catch
+                {
+                    DialogResult dlgResult = MessageBox.Show("Failed in Component Lock. Please inform to Obrira support team for fast troubleshooting.", 
+                        ce696c4d9e6669b469bfa0dd1dce0ab7b, 
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+                    return;
+                }
+
+                #endregion
+
+                try
+                {
+                    SetImpersonation(-1);
+
+                    string serverInfo = string.Empty;
+                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                    {
+                        serverInfo = "@partnerhost.example";
+                        c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
+                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    {
+                        serverInfo = "@gmail.com";
+                        c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
+                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 35)
+                    {
+                        serverInfo = "";
+                        c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
+                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 36)
+                    {
+                        serverInfo = "";
+                        c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
+                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 37)
+                    {
+                        // Value 37 takes its server and port from the user, so both fields are
+                        // required before connecting. When both are empty, the server message
+                        // takes precedence.
+                        if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty || ce8f90020326d8e1efd2ce700693e25fe.Text.Trim() == string.Empty)
+                        {
+                            string msg = string.Empty;
+                            if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty)
+                                msg = "Enter Destination IMAP server";
+                            else
+                                msg = "Enter Destination IMAP port";
+
+                            DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                                MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            enableControl();
+                            return;
+                        }
+                        serverInfo = "";
+                        c3063db0f4140325c24d10dfabfda8ccb = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                        // If the port text is not a valid integer, TryParse sets the port to 0.
+                        // The connect then fails and leads to the failure message.
+                        int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out c13d6441c547af7d0f7bb413c6ef44874);
+                    }
+                    // The fields are refreshed from the text boxes on every run, so later steps
+                    // use the current input rather than an earlier one.
+                    c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                    c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
+                    string login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                    // SSL is always on, including the port the user types for value 37.
+                    imap.Ssl = true;
+                    imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
+                    bool bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                    bool bLogin = true;
+                    if (bConnected)
+                    {
+                        bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        if (bLogin)
+                        {
+                            // Disconnect is called only after a successful login. This check only
+                            // proves the credentials; the folder work happens in
+                            // loadDestinationFolders.
+                            bool retVal = imap.Disconnect();
+                        }
+                    }
+                    // For value 36, three hosts are tried in order: the first configured host,
+                    // then line 141, then line 159. The user sees a failure message only after all
+                    // three fail. For other values, a failure shows the message at once with no
+                    // fallback.
+                    if ((bConnected != true) || (bLogin != true))
+                    {
+                        if (c1d6f526f93436318489ccaad05700662 == 36)
+                        {
+                            serverInfo = "";
+                            c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
+                            c13d6441c547af7d0f7bb413c6ef44874 = 993;
+
+                            c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                            c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
+                            login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                            imap.Ssl = true;
+                            imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
+                            bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                            bLogin = true;
+                            if (bConnected)
+                            {
+                                bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                                // Here Disconnect runs after any successful connect, whether or
+                                // not the login worked, so the same Imap object can connect to the
+                                // next host.
+                                bool retVal = imap.Disconnect();
+                            }
+                            if ((bConnected != true) || (bLogin != true))
+                            {
+                                serverInfo = "";
+                                c3063db0f4140325c24d10dfabfda8ccb = "mail.hostedmail.example";
+                                c13d6441c547af7d0f7bb413c6ef44874 = 993;
+
+                                c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                                c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
+                                login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                                imap.Ssl = true;
+                                imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
+                                bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                                bLogin = true;
+                                if (bConnected)
+                                {
+                                    bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                                    imap.Disconnect();
+                                }
+                                if ((bConnected != true) || (bLogin != true))
+                                {
+                                    MessageBoxButtons bt = MessageBoxButtons.OK;
+
+                                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                                    {
+                                        string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
+                                            + Environment.NewLine + Environment.NewLine
+                                            + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
+                                            + Environment.NewLine + Environment.NewLine
+                                            + "Click Yes to visit our support page that explains how to update your settings.";
+                                        DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                        // The help page opens after the dialog closes, whatever
+                                        // the user clicks, because the only button shown is OK.
+                                        System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                                    }
+                                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                                    {
+                                        DialogResult dr = MessageBox.Show(
+                                            "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
+                                            ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                        System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
+                                    }
+                                    else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                                    {
+                                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                    }
+
+                                    enableControl();
+                                    return;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            MessageBoxButtons bt = MessageBoxButtons.OK;
+
+                            if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                            {
+                                string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
+                                + Environment.NewLine + Environment.NewLine
+                                + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
+                                + Environment.NewLine + Environment.NewLine
+                                + "Click Yes to visit our support page that explains how to update your settings.";
+                                DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                            }
+                            else if (c1d6f526f93436318489ccaad05700662 == 15)
+                            {
+                                DialogResult dr = MessageBox.Show(
+                                    "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
+                                    ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
+                            }
+                            else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                            {
+                                DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                            }
+
+                            enableControl();
+                            return;
+                        }
+                    }
+                    else
+                        c2e05a0a8640e7fa3dba6985c2a258fad = login;
+                }
+                catch (Exception)
+                {
+                    MessageBoxButtons bt = MessageBoxButtons.OK;
+
+                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                    {
+                        string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
+                                + Environment.NewLine + Environment.NewLine
+                                + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
+                                + Environment.NewLine + Environment.NewLine
+                                + "Click Yes to visit our support page that explains how to update your settings.";
+
+                        DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                        System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    {
+                        DialogResult dr = MessageBox.Show(
+                            "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
+                            ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                        System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
+                    }
+                    else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                    {
+                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                    }
+
+                    enableControl();
+                    return;
+                }
+
+                // Reached only after a successful login on one of the tried hosts. Every failure
+                // path returns before this line.
+                loadDestinationFolders();
+
+            }
+            catch (Exception)
+            {
+                // Catches anything raised outside the inner handlers, such as a failure inside
+                // loadDestinationFolders, and shows the generic failure message.
+                string strMsg = "Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting."; 
+                DialogResult dlgResult = MessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                enableControl();
+            }
+        }
+        #endregion IMAP overview
+
+        #region Mailbee Connection For Outlook Destination Mapping
+        /// <summary>
+        /// Logs in with MailBee and makes sure the destination folder named in the text box exists,
+        /// creating it when it is missing. It returns false on any unresolved failure, and a
+        /// message is shown only when the credentials are empty or a value-37 server or port is
+        /// missing. On success, the shared username field holds the login that worked, including
+        /// any added domain suffix.
+        /// </summary>
+        private bool mailbeeConnection()
+        {
+            MailBee.ImapMail.Imap mailbee = null;
+            bool error = false;
+
+            if (ccb9891ff6f0829199446c7a670eca5c2.Text.Trim() == string.Empty
+                || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
+            {
+                string msg = string.Empty;
+                if (c1d6f526f93436318489ccaad05700662 == 14)
+                    msg = "Enter domain username and password";
+                else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    msg = "Enter email account username and password";
+                else if (c1d6f526f93436318489ccaad05700662 == 34)
+                    msg = "Enter email account username and password";
+                else if (c1d6f526f93436318489ccaad05700662 == 35)
+                    msg = "Enter email account username and password";
+                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                    msg = "Enter email account username and password";
+                else if (c1d6f526f93436318489ccaad05700662 == 37)
+                    msg = "Enter email account username and password";
+
+                DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+                enableControl();
+                return false;
+            }
+
+            // Read once here. The fallback passes read it again from the text box because this
+            // pass may have prefixed it.
+            string folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+            try
+            {
+                SetImpersonation(-1);
+                string serverInfo = string.Empty;
+                if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                {
+                    serverInfo = "@partnerhost.example";
+                    c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+                else if (c1d6f526f93436318489ccaad05700662 == 15)
+                {
+                    serverInfo = "@gmail.com";
+                    c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+                else if (c1d6f526f93436318489ccaad05700662 == 35)
+                {
+                    serverInfo = "";
+                    c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                {
+                    serverInfo = "";
+                    c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+                else if (c1d6f526f93436318489ccaad05700662 == 37)
+                {
+                    if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty || ce8f90020326d8e1efd2ce700693e25fe.Text.Trim() == string.Empty)
+                    {
+                        string msg = string.Empty;
+                        if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty)
+                            msg = "Enter Destination IMAP server";
+                        else
+                            msg = "Enter Destination IMAP port";
+
+                        DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                            MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        enableControl();
+                        return false;
+                    }
+                    serverInfo = "";
+                    c3063db0f4140325c24d10dfabfda8ccb = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                    // An unparsable port becomes 0, and the connect below is then expected to
+                    // fail.
+                    int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out c13d6441c547af7d0f7bb413c6ef44874);
+                }
+                c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
+
+                string login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                mailbee = new MailBee.ImapMail.Imap();
+                // If the connect fails, error stays false and the method returns true without
+                // logging in.
+                if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                {
+                    bool logon = false;
+                    if (c2e05a0a8640e7fa3dba6985c2a258fad.ToLower().Trim().Contains(serverInfo))
+                        logon = mailbee.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                    else
+                    {
+                        logon = mailbee.Login(login + serverInfo, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        // The suffix is added to the local copy only after the attempt. Line 397
+                        // writes it back to the shared field only if the whole pass ended without
+                        // error.
+                        login += serverInfo;
+                    }
+
+                    if (logon)
+                    {
+                        // The selection result is not checked, so a failure here does not stop the
+                        // folder lookup.
+                        bool successBaseFolder = mailbee.SelectFolder("INBOX");
+                        bool successFolder = true;
+                        MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
+                        // An empty result means no folder matched the name, so creation is
+                        // attempted. An existing folder is used without change.
+                        if (foldersColl.Count == 0)
+                        {
+                            if (mailbee.CreateFolder(folderName) == false)
+                            {
+                                error = true;
+                            }
+                            // Some servers accept new folders only under INBOX, so creation is
+                            // retried with the name nested as "INBOX." plus the name, using a dot
+                            // separator. If this also fails, error stays true.
+                            if (error == true)
+                            {
+                                folderName = "INBOX." + folderName;
+                                if (mailbee.CreateFolder(folderName) == true)
+                                {
+                                    error = false;
+                                    // CreateNewFolder runs and the flag is set only when the
+                                    // nested name was created. A plain top-level create, or a
+                                    // folder that already existed, leaves both untouched.
+                                    CreateNewFolder(folderName);
+                                    c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                }
+                            }
+                        }
+                        if (error == false)
+                            c2e05a0a8640e7fa3dba6985c2a258fad = login;
+                    }
+                    else
+                    {
+                        error = true;
+                    }
+                    // Runs after both a successful and a failed login so the connection is closed
+                    // before any fallback pass.
+                    bool bRetVal = mailbee.Disconnect();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = true;
+                // Nested creation is retried here only when the exception text matches the .NET
+                // null-reference message. Any other exception goes straight to the fallback pass.
+                if (ex.Message.IndexOf("Object reference not set to an instance of an object") != -1)
+                {
+                    folderName = "INBOX." + folderName;
+                    if (mailbee.CreateFolder(folderName) == true)
+                    {
+                        error = false;
+                        CreateNewFolder(folderName);
+                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                    }
+                }
+            }
+
+            // Fallback pass for a failed connect, login, folder step or exception. It logs in with
+            // the shared username field, which still holds the raw typed text unless the first
+            // pass succeeded, so no domain suffix is added here. For values other than 35 and 36
+            // the host stays the same, so this pass retries the same server.
+            if (error == true)
+            {
+                if (c1d6f526f93436318489ccaad05700662 == 35)
+                {
+                    c3063db0f4140325c24d10dfabfda8ccb = "imap.hostedmail.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                {
+                    c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+
+                // Cleared so the outcome of this attempt alone decides the result.
+                error = false;
+                try
+                {
+                    // folderName may already carry an "INBOX." prefix from the failed pass.
+                    // Restoring it from the text box stops the prefix from being doubled to
+                    // "INBOX.INBOX.name".
+                    folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    mailbee = new MailBee.ImapMail.Imap();
+                    if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                    {
+                        bool logon = false;
+                        logon = mailbee.Login(c2e05a0a8640e7fa3dba6985c2a258fad, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+
+                        if (logon)
+                        {
+                            bool successBaseFolder = mailbee.SelectFolder("INBOX");
+                            bool successFolder = true;
+                            MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
+                            if (foldersColl.Count == 0)
+                            {
+                                if (mailbee.CreateFolder(folderName) == false)
+                                {
+                                    error = true;
+                                }
+                                if (error == true)
+                                {
+                                    folderName = "INBOX." + folderName;
+                                    if (mailbee.CreateFolder(folderName) == true)
+                                    {
+                                        error = false;
+                                        CreateNewFolder(folderName);
+                                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            error = true;
+                        }
+                        mailbee.Disconnect();
+                    }
+                }
+                catch
+                {
+                    error = true;
+                }
+            }
+
+            // Only value 36 gets a third server. For every other value, a failure on the second
+            // pass is final.
+            if (error == true && c1d6f526f93436318489ccaad05700662 == 36)
+            {
+                if (c1d6f526f93436318489ccaad05700662 == 36)
+                {
+                    c3063db0f4140325c24d10dfabfda8ccb = "mail.hostedmail.example";
+                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                }
+
+                // Cleared so the third server's result replaces the second's.
+                error = false;
+                try
+                {
+                    folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    mailbee = new MailBee.ImapMail.Imap();
+                    if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                    {
+                        bool logon = false;
+                        logon = mailbee.Login(c2e05a0a8640e7fa3dba6985c2a258fad, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+
+                        if (logon)
+                        {
+                            bool successBaseFolder = mailbee.SelectFolder("INBOX");
+                            bool successFolder = true;
+                            MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
+                            if (foldersColl.Count == 0)
+                            {
+                                if (mailbee.CreateFolder(folderName) == false)
+                                {
+                                    error = true;
+                                }
+                                if (error == true)
+                                {
+                                    folderName = "INBOX." + folderName;
+                                    if (mailbee.CreateFolder(folderName) == true)
+                                    {
+                                        error = false;
+                                        CreateNewFolder(folderName);
+                                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            error = true;
+                        }
+                        mailbee.Disconnect();
+                    }
+                }
+                catch
+                {
+                    error = true;
+                }
+            }
+            if (error == true)
+            {
+
+                return false;
+
+            }
+
+            return true;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,612 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing.Printing;
+
+using Aspose.Pdf;
+
+using AsposeEmail = Aspose.Email;
+
+using Google.Apis.Auth.OAuth2;
+using Google.Apis.Gmail.v1;
+using Google.Apis.Services;
+using gContact = Google.Apis.PeopleService.v1;
+using static Google.Apis.PeopleService.v1.PeopleServiceService;
+using Google.Apis.Util.Store;
+using static Google.Apis.Gmail.v1.UsersResource.LabelsResource.ListRequest;
+
+
+using Microsoft.Identity.Client;
+
+namespace MSGConverter
+{
+    public partial class MainWindow : Form
+    {
+        //Threads and thread manipulation methodsv
+        private void startTask()
+        {
+            try
+            {
+                // When called off the UI thread, the method re-enters itself through Invoke, so
+                // the controls and the worker thread are always touched from the thread that owns
+                // the form.
+                if (this.sidePanel.InvokeRequired == false)
+                {
+                    convertButton.Enabled = true;
+                    workerThread = new Thread(new ThreadStart(performWork));
+
+                    if (workerThread != null)
+                    {
+                        convertButton.Text = "Stop";
+
+                        browseButton.Enabled = false;
+                        emailTextBox.Enabled = false;
+                        passwordTextBox.Enabled = false;
+                        serverTextBox.Enabled = false;
+                        portTextBox.Enabled = false;
+                    }
+
+                    workerThread.Start();
+                }
+                else
+                {
+                    // Invoke blocks until the UI thread has run startTask, so the worker has been
+                    // created and started by the time this call returns.
+                    MethodInvoker starterDelegate = new MethodInvoker(startTask);
+                    this.Invoke(starterDelegate);
+                }
+            }
+            catch
+            {
+                // Any failure while creating or starting the thread goes to stopper, so the form
+                // is not left showing "Stop" with its inputs disabled.
+                stopper();
+            }
+        }
+
+        /// <summary>
+        /// Same steps as startTask: marshal to the UI thread, lock the login and path inputs, then
+        /// run performWork on a new thread. The convert button stays enabled so it can act as
+        /// "Stop".
+        /// </summary>
+        private void performTask()
+        {
+            try
+            {
+                if (this.sidePanel.InvokeRequired == false)
+                {
+                    convertButton.Enabled = true;
+                    workerThread = new Thread(new ThreadStart(performWork));
+
+                    if (workerThread != null)
+                    {
+                        convertButton.Text = "Stop";
+
+                        browseButton.Enabled = false;
+                        emailTextBox.Enabled = false;
+                        passwordTextBox.Enabled = false;
+                        serverTextBox.Enabled = false;
+                        portTextBox.Enabled = false;
+                    }
+
+                    workerThread.Start();
+                }
+
+                else
+                {
+                    MethodInvoker performerDelegate = new MethodInvoker(performTask);
+                    // The return value of Invoke is not used; the call only waits until the UI
+                    // thread has started the worker.
+                    object ret = this.Invoke(performerDelegate);
+                }
+            }
+            catch
+            {
+                stopper();
+            }
+        }
+		/// <summary>
+		/// Checks the login for the selected provider and prepares the target before the work
+		/// starts. Options 14 and 34 with saveToGmailCheckBox ticked go through Google
+		/// authorization. OAuth logins start at once. All other options are tested over IMAP and
+		/// the target folder is created if it is missing. Every validation failure calls stopper
+		/// and returns without calling performTask.
+		/// </summary>
+		public void GmailOption(){
+            // Google authorization needs only the account name, so this branch does not check the
+            // password box.
+            if ((connectionOption == 14 || connectionOption == 34) && saveToGmailCheckBox.Checked == true)
+            {
+                //If gmail
+                try
+                {
+                    //creating initial credential
+                    pathFiles.Clear();
+                    if (this.emailTextBox.Text.Trim() == string.Empty)
+                    {
+                        string warning = string.Empty;
+                        if (connectionOption == 14)
+                        {
+                            warning = "Please fill all required textbox!";
+                        }
+                        else if (connectionOption == 34)
+                        {
+                            warning = "Please fill all required textbox!";
+                        }
+                        MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                        DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+
+                        stopper();
+                        return;
+                    }
+
+                    //Initializing thread status
+                    threadCancelRequested(-1);
+                    string userCertificate = string.Empty;
+
+                    //creating credential folder for gmail user profile
+                    if ((!Directory.Exists(gmailTargetDir + "\\.credentials")))
+                    {
+                        DirectoryInfo credential = Directory.CreateDirectory(gmailTargetDir + "\\.credentials");
+                    }
+
+                    //start authorization by google
+                    gmailService = implementator.authorize(gmailClientID, gmailClientSsc, gmailAuthURI, gmailTokenURI,
+                        this.emailTextBox.Text, gmailAppName1, gmailAppName2,
+                        ref userCertificate, ref credential, gmailTargetDir + "\\.credentials");
+
+                    //check if authorization succeed
+                    if (userCertificate.Length > 0)
+                    {
+                        gmailUserProfile = userCertificate;
+                        String user = this.emailTextBox.Text;
+
+                        if (user.IndexOf('@') == -1)
+                        {
+                            pathFiles.Add(this.emailTextBox.Text + "@gmail.com");
+                            imapAccount = this.emailTextBox.Text + "@gmail.com";
+                        }
+                        else
+                        {
+                            pathFiles.Add(this.emailTextBox.Text);
+                            imapAccount = this.emailTextBox.Text;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+
+                //Performing task
+                performTask();
+            }
+            else {
+                errorMessage = "";
+                if (isOAuthLoginSelected())
+                {
+                    // The OAuth path sets connectionStatus to 1 and skips the password and IMAP
+                    // checks below.
+                    connectionStatus = 1;
+                    performTask();
+
+                    return;
+                }
+                else {
+                    Aspose.Email.Clients.Imap.ImapClient imap = null;
+                    connectionStatus = 0;
+
+                    try {
+                        if (this.emailTextBox.Text.Trim() == string.Empty ||
+                            this.passwordTextBox.Text.Trim() == string.Empty)
+                        {
+                            string warning = string.Empty;
+                            if (connectionOption == 14)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            else if (connectionOption == 15)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            else if (connectionOption == 34)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            else if (connectionOption == 35)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            else if (connectionOption == 36)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            else if (connectionOption == 37)
+                            {
+                                warning = "Please fill all required textbox!";
+                            }
+                            MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                            DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                            stopper();
+                            return;
+                        }
+                        // The target folder name comes from targetFolderPathTextBox. Each retry
+                        // below reads it again, because an earlier attempt may have prefixed it
+                        // with "INBOX.".
+                        string targetFolder = targetFolderPathTextBox.Text;
+                        try
+                        {
+                            //Initializing thread status
+                            threadCancelRequested(-1);
+
+                            string domain = string.Empty;
+                            // Known providers fix the server and use port 993. Only option 37
+                            // takes the server and port from the text boxes.
+                            if (connectionOption == 14 || connectionOption == 34)
+                            {
+                                domain = "@gmail.com";
+                                imapServer = "imap.gmail.com";
+                                portNumber = 993;
+                            }
+                            else if (connectionOption == 15)
+                            {
+                                domain = "@yahoo.com";
+                                imapServer = "imap.mail.yahoo.com";
+                                portNumber = 993;
+                            }
+                            else if (connectionOption == 35)
+                            {
+                                domain = "";
+                                imapServer = "imap.mail.ru";
+                                portNumber = 993;
+                            }
+                            else if (connectionOption == 36)
+                            {
+                                domain = "";
+                                imapServer = "imap.qq.com";
+                                portNumber = 993;
+                            }
+                            else if (connectionOption == 37)
+                            {
+                                if (this.serverTextBox.Text.Trim() == string.Empty ||
+                                    this.portTextBox.Text.Trim() == string.Empty)
+                                {
+
+                                    string warning = string.Empty;
+                                    if (this.serverTextBox.Text.Trim() == string.Empty)
+                                    {
+                                        warning = "Please fill server connection textbox!";
+                                    }
+                                    else {
+                                        warning = "Please fill port connection textbox!";
+                                    }
+                                    MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                                    DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                    stopper();
+                                    return;
+                                }
+
+                                domain = "";
+                                imapServer = serverTextBox.Text;
+                                // If the port text does not parse, TryParse leaves portNumber at 0
+                                // and the connection attempt below will fail.
+                                Int32.TryParse(portTextBox.Text, out portNumber);
+                            }
+
+                            imapAccount = this.emailTextBox.Text;
+                            imapPassword = this.passwordTextBox.Text;
+
+                            string usernameImap = imapAccount;
+                            if (imapAccount.ToLower().Trim().Contains(domain))
+                            {
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, usernameImap, imapPassword);
+                            }
+                            else
+                            {
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, usernameImap + domain, imapPassword);
+                                usernameImap += domain;
+                            }
+                            // The first attempt allows 40 seconds (the timeout is in
+                            // milliseconds). The retries use 15 seconds.
+                            imap.Timeout = 40000;
+                            // Reading INBOX fails early if the login or connection is bad, before
+                            // the target folder is touched.
+                            Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+
+                            if (imap.ExistFolder(targetFolder) == false)
+                            {
+                                try
+                                {
+                                    // If the plain name is refused, the folder is created as a
+                                    // child of INBOX as "INBOX.<name>". That name is saved through
+                                    // checkandwriteTargetFolderDataConfig, and targetFolderFlag
+                                    // records that the prefix was used.
+                                    imap.CreateFolder(targetFolder);
+                                }
+                                catch
+                                {
+                                    targetFolder = "INBOX." + targetFolder;
+                                    imap.CreateFolder(targetFolder);
+                                    checkandwriteTargetFolderDataConfig(targetFolder);
+                                    targetFolderFlag = true;
+                                }
+                            }
+                            imap.Dispose();
+                            // imapAccount takes the name with the domain appended, so the worker
+                            // logs in with the same name that succeeded here.
+                            imapAccount = usernameImap;
+
+                        }
+                        catch (System.Exception err)
+                        {
+                            // The retry runs with imapAccount as typed. It has no domain appended,
+                            // because the assignment to usernameImap is skipped when the first
+                            // attempt throws. Options 35 and 36 are both sent to imap.mail.ru on
+                            // this retry.
+                            if (connectionOption == 35)
+                            {
+                                imapServer = "imap.mail.ru";
+                                portNumber = 993;
+                            }
+                            else if (connectionOption == 36)
+                            {
+                                imapServer = "imap.mail.ru";
+                                portNumber = 993;
+                            }
+                            try
+                            {
+                                targetFolder = targetFolderPathTextBox.Text;
+                                // imap can still be null here if the constructor threw. In that
+                                // case Dispose throws, and control goes to the catch below.
+                                imap.Dispose();
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, imapAccount, imapPassword);
+                                imap.Timeout = 15000;
+                                Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+                                if (imap.ExistFolder(targetFolder) == false)
+                                {
+                                    try
+                                    {
+                                        imap.CreateFolder(targetFolder);
+                                    }
+                                    catch
+                                    {
+                                        targetFolder = "INBOX." + targetFolder;
+                                        imap.CreateFolder(targetFolder);
+                                        checkandwriteTargetFolderDataConfig(targetFolder);
+                                        targetFolderFlag = true;
+                                    }
+                                }
+                                imap.Dispose();
+                            }
+                            catch
+                            {
+                                // Only option 36 gets a third attempt, against imap.qq.com,
+                                // repeating the same folder checks.
+                                if (connectionOption == 36)
+                                {
+                                    imapServer = "imap.qq.com";
+                                    portNumber = 993;
+                                    try
+                                    {
+                                        targetFolder = targetFolderPathTextBox.Text;
+                                        imap.Dispose();
+                                        imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, imapAccount, imapPassword);
+                                        imap.Timeout = 15000;
+                                        Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+                                        if (imap.ExistFolder(targetFolder) == false)
+                                        {
+                                            try
+                                            {
+                                                imap.CreateFolder(targetFolder);
+                                            }
+                                            catch
+                                            {
+                                                targetFolder = "INBOX." + targetFolder;
+                                                imap.CreateFolder(targetFolder);
+                                                checkandwriteTargetFolderDataConfig(targetFolder);
+                                                targetFolderFlag = true;
+                                            }
+                                        }
+                                        imap.Dispose();
+                                    }
+                                    catch
+                                    {
+                                        MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                                        // Gmail and Yahoo failures open the provider's account
+                                        // security page in the default browser, after the warning
+                                        // is shown.
+                                        if (connectionOption == 14 || connectionOption == 34)
+                                        {
+                                            string warning2 = "Your machine not support IMAP TLS security";
+                                            MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
+                                        }
+                                        else if (connectionOption == 15)
+                                        {
+                                            DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            Process.Start("https://login.yahoo.com/account/security");
+                                        }
+                                        else if (connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                                        {
+                                            DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        }
+                                        stopper();
+                                        return;
+                                    }
+                                }
+                                else
+                                {
+                                    MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                                    if (connectionOption == 14 || connectionOption == 34)
+                                    {
+                                        string warning2 = "Your machine not support IMAP TLS security";
+                                        MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
+                                    }
+                                    else if (connectionOption == 15)
+                                    {
+                                        DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        Process.Start("https://login.yahoo.com/account/security");
+                                    }
+                                    else if (connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                                    {
+                                        DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                    }
+                                    stopper();
+                                    return;
+                                }
+                            }
+
+                        }
+
+                        // Reached only after one of the IMAP attempts succeeded; every failure
+                        // path above returns first.
+                        performTask();
+                    }
+                    catch (System.Exception err)
+                    {
+                        // Catches failures outside the connection retries, such as errors while
+                        // showing the dialogs, and reports them as invalid login data.
+                        string warning2 = "Please make sure your login data is valid!";
+                        MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
+                        MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                        stopper();
+                    }
+                }
+            }
+        }
+		/// <summary>
+		/// Runs on the background worker and picks the login routine for connectionOption. Any
+		/// option not listed here does nothing. All exceptions are swallowed, so a failure in a
+		/// routine that does not call stopper itself leaves no message.
+		/// </summary>
+		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+		{
+            try
+            {
+                if (connectionOption == 14 || connectionOption == 15 || connectionOption == 34 || connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                {
+                    // For the IMAP-capable providers, imapCheckBox chooses IMAPOption over the
+                    // provider-specific path in GmailOption.
+                    if (imapCheckBox.Checked == false)
+                    {
+                        GmailOption();
+                    }
+                    else
+                    {
+                        IMAPOption();
+                    }
+                }
+                else {
+                    if (connectionOption == 30 || connectionOption == 31)
+                    {
+                        Office365Option();
+                    }
+                    else if (connectionOption == 32 || connectionOption == 33)
+                    {
+                        ExchangeServerOption();
+                    }
+                }
+            }catch{
+            	//do nothing
+            }            
+		}
+		/// <summary>
+		/// Lets the user choose where output goes. Options 0 and 23 ask for a single file. Every
+		/// other option asks for a folder.
+		/// </summary>
+		private void browseButton_Click(object sender, EventArgs e)
+		{
+            string dt;
+            string fullPath;
+
+            if (connectionOption != 0 &&
+                    connectionOption != 23)
+            {
+                if (saveFileDialog2.ShowDialog() == DialogResult.OK) {
+                	DateTime now = DateTime.Now;
+                	// The timestamp has the form "(dd-MM-yy-HH-mm-ss)", for example
+                	// "(05-03-24-14-07-09)". It has no closing bracket, so the name it builds
+                	// becomes "saved((05-03-24-14-07-09)".
+                	dt = now.ToString("(dd-MM-yy-HH-mm-ss)");
+                	
+                    fullPath = saveFileDialog2.SelectedPath;
+                    // A name other than "saved" is used as it is. Only "saved" gets the timestamp,
+                    // which keeps repeated runs from reusing the same folder.
+                    if (saveFileDialog2Name != "saved") {
+                    	fullPath = fullPath + "\\" + saveFileDialog2Name;
+	            	}else {
+	            		fullPath = fullPath + "\\" + saveFileDialog2Name + "(" + dt;
+	            	}
+	                
+	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
+	            	// and the path is also stored in targetDirPath.
+	            	if (connectionOption == 26 || connectionOption == 27)
+	            	{
+                        fullPath = saveFileDialog2.SelectedPath;
+	            		targetFolderPathTextBox.Text = fullPath;
+                        targetDirPath = fullPath;
+	                } else {	                	
+                        // Creates the subfolder right away, so the path shown in the text box
+                        // already exists. CreateDirectory does not fail if the folder already
+                        // exists.
+                        DirectoryInfo credential = Directory.CreateDirectory(fullPath);
+	                	targetFolderPathTextBox.Text = fullPath;
+	            	}
+	            	// saveFileDialogFilter is set to "saved" only when the user confirms the
+	            	// dialog. A cancelled dialog changes nothing.
+	            	saveFileDialogFilter = "saved";
+                }
+            }
+            else if (connectionOption == 0) {
+                DateTime now = DateTime.Now;
+                string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
+                string fullPathFile = string.Empty;
+                if (saveFileDialog2Name != "saved")
+                {
+                    fullPathFile = string.Concat(saveFileDialog2Name);
+                }
+                else
+                {
+                    fullPathFile = saveFileDialog2Name + "(" + dtb;
+                }
+                // The suggested file name is built the same way as the folder name above, with
+                // "saved" getting the open-bracket timestamp.
+                saveFileDialog1.FileName = fullPathFile;
+                if (saveFileDialog1.ShowDialog() == DialogResult.OK) {
+                    targetFolderPathTextBox.Text = saveFileDialog1.FileName;
+                    saveFileDialogFilter = "saved";
+                    // Resets the dialog's file name to the suggested name, so that opening it
+                    // again does not start from the full path that was just chosen.
+                    saveFileDialog1.FileName = fullPathFile;
+                }
+            }
+            else if (connectionOption == 23)
+            {
+                DateTime now = DateTime.Now;
+                string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
+                string fullPathFile = string.Empty;
+                if (saveFileDialog2Name != "saved")
+                {
+                    fullPathFile = string.Concat(saveFileDialog2Name);
+                }
+                else
+                {
+                    fullPathFile = saveFileDialog2Name + "(" + dtb;
+                }
+                saveFileDialog1.FileName = fullPathFile;
+                // For option 23 the dialog is limited to HTML and NSF output. This filter stays on
+                // saveFileDialog1 after the dialog closes.
+                saveFileDialog1.Filter = "HTML files|*.html|DOMINO Archive File|*.nsf";
+                if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+                {
+                    targetFolderPathTextBox.Text = saveFileDialog1.FileName;
+                    saveFileDialogFilter = "saved";
+                }
+            }
+        }
+    }
+}

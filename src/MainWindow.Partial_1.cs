@@ -1,0 +1,527 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
+
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email;
+using Aspose.Email.Mime;
+using System.Collections.Generic;
+
+
+using Google.Apis.Gmail.v1.Data;
+
+namespace MSGConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        #region ContainsPreviousInitCode
+        private bool ApplyInit()
+        {
+            try
+            {
+                c01f03ee8150b2415dc30e14886483b56 = "MSGConverter_Logs";
+
+                if (cb97ba50c7a4e942faa87ac0e4099c52b.Checked)
+                {
+                    if (c26d5821da64f5d02c732773c9c278b33.Checked)
+                    {
+                        if (cb29a40ab10cdd386fd2a0b194deb1aa6.Text.Length > 0)
+                        {
+                            c01f03ee8150b2415dc30e14886483b56 = cb29a40ab10cdd386fd2a0b194deb1aa6.Text;
+                        }
+                    }
+                }
+
+                ce2c2ce4841cbbae47a292f63d7530eea.SelectedIndex = 0;
+                cda8b9585375db59edade5ca69ec237ec = 0;
+                c1babdef7deb173cffc2e14b299f09ee0.SelectedIndex = 0;
+                cc3279ee15eacdaf2fd075bd9e18da15e.SelectedIndex = 0;
+                c1d6f526f93436318489ccaad05700662 = 0;
+
+                c1babdef7deb173cffc2e14b299f09ee0.Enabled = false;
+                c2257d791565144e3e7df4e0cc0e5a3d5.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                c5354a34bb5c6bc77529b4febbf89b556.InitialDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                ca40c6b06b1fe3ddfc32893bedfc9aef6 = "Export";
+
+
+                string strFormattedDT;
+                DateTime dtgFileName = System.DateTime.Now;
+                strFormattedDT = dtgFileName.ToString("yyyyMMdd_HHmmss");
+                string strFileName = string.Empty;
+                // A custom log name is used as typed. The default name gets a "." and a timestamp
+                // in the form yyyyMMdd_HHmmss, so runs never share a folder.
+                if(c01f03ee8150b2415dc30e14886483b56 != "MSGConverter_Logs")
+                    strFileName = c01f03ee8150b2415dc30e14886483b56;
+                else strFileName = c01f03ee8150b2415dc30e14886483b56 + "." + strFormattedDT;
+
+                c5354a34bb5c6bc77529b4febbf89b556.FileName = strFileName;
+                // The output path becomes Desktop\<log name>\Export. It is built after FileName is
+                // set, so both use the same strFileName.
+                c2257d791565144e3e7df4e0cc0e5a3d5.Text = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + strFileName + "\\Export";
+
+
+                if ((cb829b219024956c038df0a50ff42cc43) && (!cd00b20f591d9caf5555e01061f387009))
+                {
+                    // RemoveAt at a fixed index takes out consecutive items, because later items
+                    // shift down after each removal. Seven calls remove original items 31 to 37.
+                    // The seventeen calls below remove original items 21 to 37. The list must hold
+                    // at least 38 items, or the first out-of-range call ends the method's work.
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                }
+                else if (!cb829b219024956c038df0a50ff42cc43)
+                    {
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                }
+                
+
+            }
+            catch
+            {
+                
+            }
+            // This always returns true. Any exception above is swallowed, and initialization may
+            // stop partway without any signal.
+            return true;
+        }
+        #endregion ContainsPreviousInitCode
+
+        private string GetFileName(MapiMessage oMapiMessage, MailMessage oMapiMessage2, int MsgCount, string strCompleteFileName)
+        {
+            string strFileName = string.Empty;
+            string strSubject = string.Empty;
+
+            string strFrom = string.Empty;
+
+            string strDay = string.Empty;
+            string strMonth = string.Empty;
+            string strYear1 = string.Empty;
+
+            string strHour = string.Empty;
+            string strMin = string.Empty;
+            string strSec = string.Empty;
+
+
+            //Processing Subject
+            try
+            {
+                // If Subject is null, the call throws and the catch leaves strSubject empty. The
+                // replacements turn characters that Windows forbids in file names, plus tab and
+                // line breaks, into "_".
+                if (oMapiMessage2.Subject.ToString().Length > 0)
+                {
+                    strSubject = oMapiMessage2.Subject.ToString();
+                    strSubject.Trim();
+                    strSubject = strSubject.Replace(@":", "_");
+                    strSubject = strSubject.Replace(@"*", "_");
+                    strSubject = strSubject.Replace(@"?", "_");
+                    strSubject = strSubject.Replace(@">", "_");
+                    strSubject = strSubject.Replace(@"<", "_");
+                    strSubject = strSubject.Replace(@"|", "_");
+                    strSubject = strSubject.Replace(@"""", "_");
+                    strSubject = strSubject.Replace(@"\", "_");
+                    strSubject = strSubject.Replace("/", "_");
+                    strSubject = strSubject.Replace(@"	", "_");
+                    strSubject = strSubject.Replace("\n", "_");
+                    strSubject = strSubject.Replace("\r", "_");
+                    
+                }
+            }
+            catch
+            {
+            }
+            
+            //Processing From
+            try
+            {
+                // If From is null, strFrom stays empty. The same character replacement applies, so
+                // the sender text can be used inside a file name.
+                if (oMapiMessage2.From.ToString().Length > 0)
+                {
+                    strFrom = oMapiMessage2.From.ToString();
+
+                    strFrom.Trim();
+                    strFrom = strFrom.Replace(@":", "_");
+                    strFrom = strFrom.Replace(@"*", "_");
+                    strFrom = strFrom.Replace(@"?", "_");
+                    strFrom = strFrom.Replace(@">", "_");
+                    strFrom = strFrom.Replace(@"<", "_");
+                    strFrom = strFrom.Replace(@"|", "_");
+                    strFrom = strFrom.Replace(@"""", "_");
+                    strFrom = strFrom.Replace(@"\", "_");
+                    strFrom = strFrom.Replace(@"/", "_");
+                    strFrom = strFrom.Replace(@"	", "_");
+                    strFrom = strFrom.Replace("\n", "_");
+                }
+            }
+            catch
+            {
+            }
+
+            // ClientSubmitTime is used first. Any exception switches to the MailMessage Date. The
+            // fallback has no catch of its own, so an exception there reaches the caller.
+            try
+            {
+                strDay = oMapiMessage.ClientSubmitTime.Day.ToString();
+                strMonth = oMapiMessage.ClientSubmitTime.Month.ToString();
+                // Single digits are padded to two, so 7 becomes "07". This keeps year-first names
+                // sorting in date order.
+                if (strDay.Length == 1)
+                    strDay = "0" + strDay;
+                if (strMonth.Length == 1)
+                    strMonth = "0" + strMonth;
+
+                strYear1 = oMapiMessage.ClientSubmitTime.Year.ToString();
+
+                strHour = oMapiMessage.ClientSubmitTime.Hour.ToString();
+                if (strHour.Length == 1)
+                    strHour = "0" + strHour;
+
+                strMin = oMapiMessage.ClientSubmitTime.Minute.ToString();
+                if (strMin.Length == 1)
+                    strMin = "0" + strMin;
+
+                strSec = oMapiMessage.ClientSubmitTime.Second.ToString();
+                if (strSec.Length == 1)
+                    strSec = "0" + strSec;
+
+
+            }
+            catch
+            {
+                strDay = oMapiMessage2.Date.Day.ToString();
+                strMonth = oMapiMessage2.Date.Month.ToString();
+                if (strDay.Length == 1)
+                    strDay = "0" + strDay;
+                if (strMonth.Length == 1)
+                    strMonth = "0" + strMonth;
+
+                strYear1 = oMapiMessage2.Date.Year.ToString();
+
+
+                strHour = oMapiMessage2.Date.Hour.ToString();
+                if (strHour.Length == 1)
+                    strHour = "0" + strHour;
+
+                strMin = oMapiMessage2.Date.Minute.ToString();
+                if (strMin.Length == 1)
+                    strMin = "0" + strMin;
+
+                strSec = oMapiMessage2.Date.Second.ToString();
+                if (strSec.Length == 1)
+                    strSec = "0" + strSec;
+
+
+
+            }
+
+
+
+            // Each value of cda8b9585375db59edade5ca69ec237ec selects one naming pattern. Any
+            // value outside 0 to 10 returns an empty string.
+            if (cda8b9585375db59edade5ca69ec237ec == 0)
+            {
+                string strTempFileName = string.Empty;
+            
+
+                // Pattern 0 keeps the source file name without its last extension, so
+                // "C:\a\report.v2.msg" gives "report.v2". A path with no backslash gives an empty
+                // name.
+                int iSubStr2 = strCompleteFileName.LastIndexOf('\\');
+                if (iSubStr2 != -1)
+                {
+                    strTempFileName = strCompleteFileName.Substring(iSubStr2 + 1);
+                    int IndexDomain = strTempFileName.ToString().LastIndexOf('.');
+                    if (IndexDomain != -1)
+                        strTempFileName = strTempFileName.ToString().Substring(0, IndexDomain);
+                }
+
+                strFileName = strTempFileName;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 1)
+            {          
+                    strFileName = strSubject + "." + strDay + @"-" + strMonth + @"-" + strYear1;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 2)
+            {
+                strFileName = strFrom + "." + strSubject + "." + strYear1 + @"-" + strMonth + @"-" + strDay;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 3)
+            {
+                strFileName = strFrom + "." + strSubject + "." + strDay + @"-" + strMonth + @"-" + strYear1;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 4)
+            {
+                strFileName = strDay + @"-" + strMonth + @"-" + strYear1 + "." + strFrom + "." + strSubject;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 5)
+            {
+                strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + "." + strHour + "." + strMin + "." + strSec + "." + strFrom + "." + strSubject;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 6)
+            {
+                // Patterns 6 and 7 stop at the minute, so two messages sent in the same minute get
+                // the same name.
+                strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + @"-" + strHour + strMin;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 7)
+            {
+                strFileName = strFrom + "." + strYear1 + @"-" + strMonth + @"-" + strDay + @"-" + strHour + strMin;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 8)
+            {
+                strFileName = strMonth + @"-" + strDay + @"-" + strYear1 + "." + strSubject + "." + strFrom;
+            }
+            else
+            if (cda8b9585375db59edade5ca69ec237ec == 9)
+            {
+                strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + "." + strFrom + "." + strSubject;
+            }
+            else
+                if (cda8b9585375db59edade5ca69ec237ec == 10)
+            {
+                // Pattern 10 uses the caller's MsgCount alone, so the name is only unique if the
+                // caller passes unique counts.
+                strFileName = MsgCount.ToString();
+                
+            }
+
+
+            return strFileName;
+        }
+
+        private void Convert()
+        {
+            try
+            {
+                int iLength = strSourceDirectory.Length;
+                string sParent = string.Empty;
+                int iFolderCount = 0;
+                string strExceptionString;
+                string strBackUpDirPath;
+                string strLogFilePath;
+
+                for(int iFileCount=0; iFileCount < srcMboxFiles.Count; iFileCount++)
+                {
+                    try
+                    {
+                        
+                        // The stop flag is checked only before each file starts, so a file already
+                        // being read finishes first.
+                        if(c441df04933d112de36c8d03cbd1b380c==true)
+                        {
+                            break;
+                        }
+
+                        try
+                        {
+                            // The source directory is worked out from each file only when
+                            // c2efa57589b6d929faa97570299effd78 is empty. Otherwise the
+                            // strSourceDirectory already set is kept for every file.
+                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            {
+                                // The search starts at index 3 to step past a drive prefix like
+                                // "C:\". For "C:\Mail\x\y.msg" the source directory becomes
+                                // "C:\Mail". When there is no further backslash, the 3-character
+                                // drive root is used instead.
+                                int iSubStr3 = srcMboxFiles[iFileCount].ToString().IndexOf("\\", 3);
+                                if (iSubStr3 != -1)
+                                {
+                                    string sStr = srcMboxFiles[iFileCount].ToString().Substring(0, iSubStr3);
+                                    strSourceDirectory = sStr;
+                                    iLength = strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    strSourceDirectory = srcMboxFiles[iFileCount].ToString().Substring(0, 3);
+                                    iLength = strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+
+                        int iIndex = srcMboxFiles[iFileCount].ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
+                        {
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[iFileCount].ToString().Substring(0, iIndex);
+                            string strPskPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+
+                            // Long paths keep only their last 40 characters behind "...", so the
+                            // stored text is at most 43 characters.
+                            if (strPskPath.Length > 40)
+                            {
+                                strPskPath = strPskPath.Remove(0, strPskPath.Length - 40);
+                                strPskPath = "..." + strPskPath;
+                            }
+
+                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = strPskPath;
+                        }
+
+                        string strDestinationFolder = string.Empty;
+                        // With a backslash, the last segment of the source directory becomes a
+                        // subfolder of the output folder, so "C:\Mail" exports into
+                        // "<output>\Mail". Without one, files go straight into the output folder.
+                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
+                        {
+                            strDestinationFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
+
+                            try
+                            {
+                                strDestinationFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + strDestinationFolder;
+                                if (!Directory.Exists(strDestinationFolder))
+                                    Directory.CreateDirectory(strDestinationFolder);
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                            strDestinationFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                        // A drive root such as "C:\" is three characters long. Dropping the length
+                        // to 2 makes Substring(iLength + 1) start just after that backslash. For
+                        // example, "C:\a\b.msg" gives "a\b.msg", not "\b.msg".
+                        if (iLength == 3)
+                            iLength = 2;
+
+                        // Each folder segment of the path below the source directory is recreated
+                        // under the destination, one level per pass. The last segment is the file
+                        // name, has no backslash, and is not turned into a folder.
+                        if (iLength + 1 < srcMboxFiles[iFileCount].ToString().Length)
+                        {
+                            string strRelativePath = srcMboxFiles[iFileCount].ToString().Substring(iLength + 1);
+                            iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                            while (iIndex != -1)
+                            {
+                                iIndex = strRelativePath.IndexOf('\\');
+                                if (iIndex != -1)
+                                {
+                                    strDestinationFolder = strDestinationFolder + "\\" + strRelativePath.Substring(0, iIndex);
+                                    if (!Directory.Exists(strDestinationFolder))
+                                        Directory.CreateDirectory(strDestinationFolder);
+                                    strRelativePath = strRelativePath.Remove(0, iIndex + 1);
+                                }
+                            }
+                        }
+
+                        string strParent = string.Empty;
+                        int iIndexOfSlash = srcMboxFiles[iFileCount].ToString().LastIndexOf('\\');
+                        if (iIndexOfSlash != -1)
+                        {
+                            strParent = srcMboxFiles[iFileCount].ToString().Substring(0, iIndexOfSlash);
+                            // The counter goes up while files come from the same parent folder as
+                            // the previous file, and goes back to 1 when the parent changes. It
+                            // only counts per folder correctly if srcMboxFiles is grouped by
+                            // folder.
+                            if (strParent == sParent || sParent.Length == 0)
+                                iFolderCount = iFolderCount + 1;
+                            else
+                                iFolderCount = 1;
+                            sParent = strParent;
+                        }
+                        else
+                            iFolderCount = iFileCount;
+
+                        ReadFolderStructure(iFolderCount, 25, null, strDestinationFolder, srcMboxFiles[iFileCount].ToString(), string.Empty, null, null, null, null);
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                // The same flag that ended the loop decides whether the summary reports a stop or
+                // a completion.
+                if (c441df04933d112de36c8d03cbd1b380c)
+                    strExceptionString = "Conversion was stopped.";
+                else
+                    strExceptionString = "Conversion completed successfully.";
+
+                strExceptionString = strExceptionString + "\nOutput folder: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+
+                try
+                {
+                    string strMainFolderPath = "Output folder: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    SetAttributes(strMainFolderPath);
+                    
+                    if(c441df04933d112de36c8d03cbd1b380c)
+                        SetAttributes("Status: Stopped");
+                    else
+                        SetAttributes("Status: Completed");
+                    
+                }
+                catch
+                {
+                }
+
+                strBackUpDirPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+
+                // CheckProcessing runs before the message box, which blocks until the user closes
+                // it. The log and the output folder only open after that.
+                CheckProcessing();
+                MainWindow.TopMostMessageBox.Show(strExceptionString, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+
+                if (cd692522b1e42cfd62242cba1bf4e679d)
+                {
+                    strExceptionString = "File conversion finished.";
+                    DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strExceptionString, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                }
+
+                // The log file is opened only if it exists, so a run that logged nothing opens
+                // just the output folder.
+                strLogFilePath = c7aaa220b6d0addc73ea61761d8a3597c + "\\Exc.txt";
+                if (File.Exists(strLogFilePath))
+                    Process.Start("explorer.exe", "\"" + strLogFilePath + "\"");
+
+                // strBackUpDirPath was copied from the output path text before the dialogs, so
+                // this opens the folder the run wrote to.
+                if (Directory.Exists(strBackUpDirPath))
+                    Process.Start("explorer.exe", "\"" + strBackUpDirPath + "\"");
+            }
+            catch (Exception ex)
+            {
+                // Only errors outside the per-file loop reach this point. The user sees just the
+                // exception message.
+                DialogResult dialogResult = MessageBox.Show(ex.Message);
+            }
+        }
+    }
+}
