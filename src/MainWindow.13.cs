@@ -38,7 +38,6 @@ namespace MSGConverter
         private string m_desktopPath;
         private List<string> _strImpersonateWithEmails = new List<string>();
         private List<string> _strDomainsToImpersonate = new List<string>();
-        public ArrayList srcMboxFiles;
         private string g_strDomain = string.Empty;
         private string g_strUtil = string.Empty;
         private string g_strUser = string.Empty;
@@ -46,7 +45,6 @@ namespace MSGConverter
         private string zAcc_strImpersonator = string.Empty;
 
         #region WebServiceClient
-        public Aspose.Email.Clients.Exchange.WebService.IEWSClient Client { get; set; }
         #endregion
 
         #region Copy Mailbox

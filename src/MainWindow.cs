@@ -71,7 +71,6 @@ namespace MSGConverter
 
         private int ProcessedCount = 0;
 
-        public string strSourceDirectory;
         bool isSelectAccountHandler = false;
         Thread FastusingNeo4j;
         String sFolderToBeLoad;

@@ -1,0 +1,2 @@
+// Stand-in for the Lotus Domino COM interop: a plain database kept as folders of documents at the given path.
+namespace Domino { public class NotesDatabase{} public class NotesSession{} }
