@@ -1,2 +1,2 @@
 // Stand-in for the Lotus Domino COM interop: a plain database kept as folders of documents at the given path.
-namespace Domino { public class NotesDatabase{} public class NotesSession{} }
+namespace Domino { public partial class NotesDatabase{} public partial class NotesSession{} }
