@@ -23,12 +23,12 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if (c441df04933d112de36c8d03cbd1b380c)
+                        if (isCancelled)
                             break;
 
                         try
                         {
-                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 // Searching from index 3 skips the drive prefix. For
                                 // "C:\Mail\Inbox\a.msg" the separator is at 7, so the source root
@@ -54,8 +54,8 @@ namespace MSGConverter
                         if (nSeperator != -1)
                         {
                             strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[i].ToString().Substring(0, nSeperator);
-                            string tempCurrentMailDir = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            string tempCurrentMailDir = currentFolderPath;
                             // Display text only. Longer paths keep their last 40 characters behind
                             // "...", giving at most 43 characters.
                             if (tempCurrentMailDir.Length > 40)
@@ -63,7 +63,7 @@ namespace MSGConverter
                                 tempCurrentMailDir = tempCurrentMailDir.Remove(0, tempCurrentMailDir.Length - 40);
                                 tempCurrentMailDir = @"..." + tempCurrentMailDir;
                             }
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tempCurrentMailDir;
+                            currentFolderPath = tempCurrentMailDir;
                             // The extension is stripped from the file name; a name without a dot
                             // is kept whole.
                             nSeperator = strmboxfilename.ToString().LastIndexOf('.');
@@ -169,7 +169,7 @@ namespace MSGConverter
                 try
                 {
                     string sArchiveFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-                    UpdateProgressState(-1);
+                    ShowErrorStatus(-1);
                     Chilkat.Tar tar = new Chilkat.Tar();
                     bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");
                     if (success)
@@ -182,7 +182,7 @@ namespace MSGConverter
                             success = tar.WriteTarGz(c5240ec55c36392b86f83bc0540170528);
                             if (success)
                             {
-                                UpdateProgressState(-2);
+                                ShowErrorStatus(-2);
                                 // The tree is deleted only after the archive was written
                                 // successfully. A failed unlock, add or write leaves the folders
                                 // on disk.
@@ -194,7 +194,7 @@ namespace MSGConverter
                 catch { }
 
                 string results;
-                if (c441df04933d112de36c8d03cbd1b380c)
+                if (isCancelled)
                     results = _resources.GetString("MessageSummaryCancelled");
                 else
                     results = _resources.GetString("MessageSummary");
@@ -214,26 +214,26 @@ namespace MSGConverter
                 try
                 {
                     string logLine = _resources.GetString("LogDestination") + directoryName;
-                    WriteToLog(logLine);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        WriteToLog(_resources.GetString("LogCancelled"));
+                    LogText(logLine);
+                    if (isCancelled)
+                        LogText(_resources.GetString("LogCancelled"));
                     else
-                        WriteToLog(_resources.GetString("LogCompleted"));
+                        LogText(_resources.GetString("LogCompleted"));
                 }
                 catch { }
 
                 // The window is reset before the summary dialogs, which block until dismissed.
-                cleanWindow();
+                ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
-                if (cd692522b1e42cfd62242cba1bf4e679d)
+                DialogResult result = MainWindow.TopMostMessageBox.Show(results, windowTitle);
+                if (isDemoVersion)
                 {
                     results = _resources.GetString("MessageHeader");
-                    MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    MainWindow.TopMostMessageBox.Show(results, windowTitle);
                 }
 
                 // The log is opened only if it exists, since logging failures above are swallowed.
-                string thFile = c7aaa220b6d0addc73ea61761d8a3597c + ".log";
+                string thFile = strLogFolder + ".log";
                 if (File.Exists(thFile))
                 {
                     System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", thFile);
@@ -277,8 +277,8 @@ namespace MSGConverter
                 catch (Exception)
                 {
                     // A failed session stops the export before any database is created.
-                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26016"), ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK);
-                    cleanWindow();
+                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26016"), windowTitle, MessageBoxButtons.OK);
+                    ResetUi();
                     return;
                 }
 
@@ -300,8 +300,8 @@ namespace MSGConverter
                 }
                 catch
                 {
-                    MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26567"), ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK);
-                    cleanWindow();
+                    MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26567"), windowTitle, MessageBoxButtons.OK);
+                    ResetUi();
                     return;
                 }
 
@@ -315,7 +315,7 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if (c441df04933d112de36c8d03cbd1b380c)
+                        if (isCancelled)
                             break;
 
                         string strmboxfilename = string.Empty;
@@ -323,14 +323,14 @@ namespace MSGConverter
                         if (nSeperator != -1)
                         {
                             strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[i].ToString().Substring(0, nSeperator);
-                            string tempCurrentMailDir = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            string tempCurrentMailDir = currentFolderPath;
                             if (tempCurrentMailDir.Length > 40)
                             {
                                 tempCurrentMailDir = tempCurrentMailDir.Remove(0, tempCurrentMailDir.Length - 40);
                                 tempCurrentMailDir = @"..." + tempCurrentMailDir;
                             }
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tempCurrentMailDir;
+                            currentFolderPath = tempCurrentMailDir;
                             nSeperator = strmboxfilename.ToString().LastIndexOf('.');
                             if (nSeperator != -1)
                                 strmboxfilename = strmboxfilename.ToString().Substring(0, nSeperator);
@@ -407,7 +407,7 @@ namespace MSGConverter
                 }
 
                 string results;
-                if (c441df04933d112de36c8d03cbd1b380c)
+                if (isCancelled)
                     results = _resources.GetString("MessageSummaryCancelled");
                 else
                     results = _resources.GetString("MessageSummary");
@@ -418,11 +418,11 @@ namespace MSGConverter
                 try
                 {
                     string logLine = _resources.GetString("LogDestination") + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    WriteToLog(logLine);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        WriteToLog(_resources.GetString("LogCancelled"));
+                    LogText(logLine);
+                    if (isCancelled)
+                        LogText(_resources.GetString("LogCancelled"));
                     else
-                        WriteToLog(_resources.GetString("LogCompleted"));
+                        LogText(_resources.GetString("LogCompleted"));
                 }
                 catch { }
 
@@ -436,17 +436,17 @@ namespace MSGConverter
                     directoryName = directoryName.Remove(index + 1);
                 }
 
-                cleanWindow();
+                ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                DialogResult result = MainWindow.TopMostMessageBox.Show(results, windowTitle);
 
-                if (cd692522b1e42cfd62242cba1bf4e679d)
+                if (isDemoVersion)
                 {
                     results = _resources.GetString("MessageHeader");
-                    DialogResult resultsMessage = MainWindow.TopMostMessageBox.Show(results, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    DialogResult resultsMessage = MainWindow.TopMostMessageBox.Show(results, windowTitle);
                 }
 
-                string logFileName = c7aaa220b6d0addc73ea61761d8a3597c + ".log";
+                string logFileName = strLogFolder + ".log";
                 if (File.Exists(logFileName))
                     System.Diagnostics.Process.Start("explorer.exe", logFileName);
 
@@ -459,7 +459,7 @@ namespace MSGConverter
             {
                 // Any unexpected error is shown, and the window is still reset.
                 MessageBox.Show(sExp.Message);
-                cleanWindow();
+                ResetUi();
             }
         }
     }

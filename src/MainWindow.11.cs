@@ -65,7 +65,7 @@ namespace MSGConverter
 
 
 				//Added this condition to check last zimbra source through WS
-				if((m_nMailServerType == 14 || m_nMailServerType == 34) && chkZimbraSource.Checked == true)
+				if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && chkZimbraSource.Checked == true)
 				{
 					
 				}
@@ -86,7 +86,7 @@ namespace MSGConverter
 					{
 						MessageBoxButtons buttons2 = MessageBoxButtons.OK;
 						DialogResult res2 = MessageBox.Show(MSGConverter.Languages.GetLanguageValue(20949),
-							strProductName, buttons2,
+							windowTitle, buttons2,
 							MessageBoxIcon.Error);
 					
 						return;
@@ -310,7 +310,7 @@ namespace MSGConverter
 
 
 
-										if((m_nMailServerType == 14 || m_nMailServerType == 34) && chkZimbraSource.Checked == true) //Added this condition to check last zimbra source through WS
+										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && chkZimbraSource.Checked == true) //Added this condition to check last zimbra source through WS
 										{
 											strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
 											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose,null, null,null);
@@ -324,7 +324,7 @@ namespace MSGConverter
 													// Checked once for each file, so a stop request
 													// takes effect between files, not in the middle of
 													// one.
-													if(m_bStopCopying == true)
+													if(isCancelled == true)
 													{
 														break;
 													}
@@ -346,7 +346,7 @@ namespace MSGConverter
 											else
 											{
 												
-												if(m_bStopCopying == true)
+												if(isCancelled == true)
 												{
 													break;
 												}
@@ -457,43 +457,43 @@ namespace MSGConverter
 								{
 									// In inbox mode the summary leaves out the folder name.
 									imp = "";
-									if(m_bStopCopying)
+									if(isCancelled)
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23343);
 									else
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 
 									
-									if(m_nMailServerType == 14)
+									if(idx_cbFormatAs == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + imp;
-									else if(m_nMailServerType == 15)
+									else if(idx_cbFormatAs == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + imp;
-									else if(m_nMailServerType == 34)
+									else if(idx_cbFormatAs == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + imp;
-									else if(m_nMailServerType == 35)
+									else if(idx_cbFormatAs == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + imp;
-									else if(m_nMailServerType == 36)
+									else if(idx_cbFormatAs == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + imp;
-									else if(m_nMailServerType == 37)
+									else if(idx_cbFormatAs == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + imp;
 								}
 								else
 								{
-									if(m_bStopCopying)
+									if(isCancelled)
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23343);
 									else
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 				
-									if(m_nMailServerType == 14)
+									if(idx_cbFormatAs == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + imp;
-									else if(m_nMailServerType == 15)
+									else if(idx_cbFormatAs == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + imp;
-									else if(m_nMailServerType == 34)
+									else if(idx_cbFormatAs == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + imp;
-									else if(m_nMailServerType == 35)
+									else if(idx_cbFormatAs == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + imp;
-									else if(m_nMailServerType == 36)
+									else if(idx_cbFormatAs == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + imp;
-									else if(m_nMailServerType == 37)
+									else if(idx_cbFormatAs == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + imp;
 								}
 
@@ -502,17 +502,17 @@ namespace MSGConverter
 									//Added to update this status only inside destination account creation
 									string strDestDetails = string.Empty;
 
-									if(m_nMailServerType == 14)
+									if(idx_cbFormatAs == 14)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + imp;
-									else if(m_nMailServerType == 15)
+									else if(idx_cbFormatAs == 15)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + imp;
-									else if(m_nMailServerType == 34)
+									else if(idx_cbFormatAs == 34)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + imp;
-									else if(m_nMailServerType == 35)
+									else if(idx_cbFormatAs == 35)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + imp;
-									else if(m_nMailServerType == 36)
+									else if(idx_cbFormatAs == 36)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + imp;
-									else if(m_nMailServerType == 37)
+									else if(idx_cbFormatAs == 37)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + imp;
 
 
@@ -520,7 +520,7 @@ namespace MSGConverter
 									// task status. Failures here do not block the summary dialog.
 									try_process_task(strDestDetails);
 
-									if(m_bStopCopying == false)
+									if(isCancelled == false)
 									{
 										try_process_task(MSGConverter.Languages.GetLanguageValue(23612));
 									}
@@ -536,13 +536,13 @@ namespace MSGConverter
 								// the finished state while they are open.
 								SetProcessStatus();
 
-								DialogResult dr = TopMostMessageBox.Show(strMsg2, strProductName);
+								DialogResult dr = TopMostMessageBox.Show(strMsg2, windowTitle);
 
 								//Red and Green status for messages
 								if(bOutputGreenRed == true) 
 								{
 									strMsg2 = MSGConverter.Languages.GetLanguageValue(26338);
-									TopMostMessageBox.Show(strMsg2, strProductName);
+									TopMostMessageBox.Show(strMsg2, windowTitle);
 								}
 
 								//Open the log file after migration

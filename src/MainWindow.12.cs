@@ -131,12 +131,12 @@ namespace MSGConverter
                                 {
                                     // Two kinds of failure get a reconnect before the single
                                     // retry: messages containing resource 26622, or messages
-                                    // containing 26701 while c1d6f526f93436318489ccaad05700662
+                                    // containing 26701 while idx_cbFormatAs
                                     // equals 31. Any other failure waits 5 seconds and retries
                                     // once. If the retry also throws, the catch at line 146 skips
                                     // this file's import.
                                     if (objException.Message.IndexOf(StringResources.Get(26622), 0) != -1 ||
-                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && c1d6f526f93436318489ccaad05700662 == 31))
+                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && idx_cbFormatAs == 31))
                                     {
                                         RefreshExchangeConnection();
                                     }
@@ -163,9 +163,9 @@ namespace MSGConverter
                                         try
                                         {
                                             string strStatus = StringResources.Get(26708) + StringResources.Get(16119) + strUserFolder;
-                                            AddXmlLog(strStatus);
+                                            LogText(strStatus);
                                             strStatus = StringResources.Get(26749) + StringResources.Get(16119) + strCurrentMailbox;
-                                            AddXmlLog(strStatus);
+                                            LogText(strStatus);
                                         }
                                         catch { }
                                     }
@@ -203,19 +203,19 @@ namespace MSGConverter
                     {
                         // This flag is checked before each file, so a stop takes effect between
                         // files and never during an import.
-                        if (c441df04933d112de36c8d03cbd1b380c)
+                        if (isCancelled)
                             break;
 
                         string strFile = srcMboxFiles[iFile].ToString();
 
                         try
                         {
-                            // When c2efa57589b6d929faa97570299effd78 is empty, the source
+                            // When strTempDir is empty, the source
                             // directory is re-derived from each file. It becomes everything before
                             // the first separator found after index 3, or the first 3 characters
                             // (a drive root such as "C:\") if there is none. This replaces
                             // strSourceDirectory for the rest of the loop.
-                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int iSlash = strFile.IndexOf(StringResources.Get(3452), 3);
                                 if (iSlash != -1)
@@ -244,7 +244,7 @@ namespace MSGConverter
                             strDisplayFolder = strDisplayFolder.Remove(0, strDisplayFolder.Length - 40);
                             strDisplayFolder = StringResources.Get(3980) + strDisplayFolder;
                         }
-                        c39ae7d86b6bdcdd2b5ae53adfbdf53ab = strDisplayFolder;
+                        currentFolderPath = strDisplayFolder;
 
                         // count the files of the current folder
                         if (iLastSlash != -1)
@@ -482,7 +482,7 @@ namespace MSGConverter
                 }
 
                 string strMsg = string.Empty;
-                if (c441df04933d112de36c8d03cbd1b380c)
+                if (isCancelled)
                     strMsg = StringResources.Get(23343);
                 else
                     strMsg = StringResources.Get(23382);
@@ -497,26 +497,26 @@ namespace MSGConverter
                 try
                 {
                     string strStatus = StringResources.Get(27373) + strTargetName;
-                    AddXmlLog(strStatus);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        AddXmlLog(StringResources.Get(23557));
+                    LogText(strStatus);
+                    if (isCancelled)
+                        LogText(StringResources.Get(23557));
                     else
-                        AddXmlLog(StringResources.Get(23612));
+                        LogText(StringResources.Get(23612));
                 }
                 catch { }
 
-                cProgConversionDone();
-                TopMostMessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                ResetUi();
+                TopMostMessageBox.Show(strMsg, windowTitle);
                 // An extra notice is shown after the summary when the flag at line 417 is set.
-                if (cd692522b1e42cfd62242cba1bf4e679d)
+                if (isDemoVersion)
                 {
                     strMsg = StringResources.Get(23697);
-                    TopMostMessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    TopMostMessageBox.Show(strMsg, windowTitle);
                 }
 
                 // The results file is opened only if it exists. It is started through resource
                 // 23921, with its path in quotes so that paths containing spaces still work.
-                string strMessage = c7aaa220b6d0addc73ea61761d8a3597c + StringResources.Get(1479);
+                string strMessage = strLogFolder + StringResources.Get(1479);
                 if (System.IO.File.Exists(strMessage))
                 {
                     System.Diagnostics.Process Proc1 = System.Diagnostics.Process.Start(StringResources.Get(23921), "\"" + strMessage + "\"");
@@ -525,9 +525,9 @@ namespace MSGConverter
             catch (Exception objException)
             {
                 // Any failure that escapes the inner catches ends the whole run.
-                // cProgConversionDone is still called so the window leaves its running state.
+                // ResetUi is still called so the window leaves its running state.
                 System.Windows.Forms.MessageBox.Show(objException.Message);
-                cProgConversionDone();
+                ResetUi();
             }
         }
     }

@@ -195,10 +195,10 @@ namespace MSGConverter
                                             {
                                                 string strText = string.Empty;
                                                 strText = "Impersonating impersonator " + _strImpersonateEmail;
-                                                LogTrx(strText);
+                                                LogText(strText);
 
                                                 strText = "Succesfully impersonated pattern " + _strUser;
-                                                LogTrx(strText);
+                                                LogText(strText);
                                             }
                                             catch
                                             {
@@ -721,12 +721,12 @@ namespace MSGConverter
                 try
                 {
                     string	strLog = "###Finished export to " + _strTemp;
-                    LogTrx(strLog);
+                    LogText(strLog);
 
                     if (isSkipRestIfNoMatch)
-                        LogTrx("          Entire mailbox"); 
+                        LogText("          Entire mailbox"); 
                     else
-                        LogTrx("          Folder only");
+                        LogText("          Folder only");
                 }
                 catch
                 {

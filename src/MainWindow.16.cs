@@ -46,7 +46,7 @@ namespace MSGConverter
 					{
 						// Cancellation is checked only between files, so the current file always
 						// finishes.
-						if (m_bCancel)
+						if (isCancelled)
 						{
 							break;
 						}
@@ -54,7 +54,7 @@ namespace MSGConverter
 						{
 							// The source directory is derived from the first file path only when
 							// none was chosen.
-							if (m_strSourceDirectory.Length == 0)
+							if (strTempDir.Length == 0)
 							{
 								// The search starts at index 3 to skip a drive prefix such as
 								// "C:\". For "C:\Mail\a.mbx" the source directory becomes
@@ -129,7 +129,7 @@ namespace MSGConverter
 									{
 										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
 									}
-									pst = PersonalStorage.Create(textBoxFileName.Text.Trim() + "\\" + dirName + "\\" + m_strAppName, FileFormatVersion.Unicode);
+									pst = PersonalStorage.Create(textBoxFileName.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
 									pst.Store.ChangeDisplayName(saveFileDialog1.FileName);
 									lastIndex = strSourceDirectory.Length;
 								}
@@ -354,7 +354,7 @@ namespace MSGConverter
 				pst.Dispose();
 
 				string strReadyMsg = string.Empty;
-				if (m_bCancel == true)
+				if (isCancelled == true)
 					strReadyMsg = "Conversion cancel!";
 				else
 					strReadyMsg = "Conversion completed!";
@@ -374,7 +374,7 @@ namespace MSGConverter
 					// completion message.
 					string strPath = "file://" + textBoxFileName.Text.Trim();
 					OpenURL(strPath);
-					if (m_bCancel)
+					if (isCancelled)
 						OpenURL("https://msgconverter.example/cancelled");
 					else
 						OpenURL("file://" + textBoxFileName.Text.Trim() + "\\" + "Logs");
@@ -400,11 +400,11 @@ namespace MSGConverter
 
 				progressbarStatus();
 
-				DialogResult dlgRes = TopMostMessageBox.Show(strReadyMsg, m_strAppName);
+				DialogResult dlgRes = TopMostMessageBox.Show(strReadyMsg, windowTitle);
 				if (m_bStoreCompressed)
 				{
 					strReadyMsg = "MBoxConverter writes data to container with compression enabled. Decompression could slow down application. Would you like to copy data to destination with no compression?";
-					DialogResult dlgNew = TopMostMessageBox.Show(strReadyMsg, m_strAppName);
+					DialogResult dlgNew = TopMostMessageBox.Show(strReadyMsg, windowTitle);
 				}
 
 				// The temporary archive is shown in Explorer only if it exists.

@@ -36,7 +36,7 @@ namespace MSGConverter
 
                 if (iSavingType == 21)
                 {
-                    bool bGmailTarget = (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked;
+                    bool bGmailTarget = (idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked;
 
                     if (bGmailTarget)
                     {
@@ -48,7 +48,7 @@ namespace MSGConverter
                             strGoogle_UserEmailAddress = textBox_TargetEmail.Text;
                     }
 
-                    if ((iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                    if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
                     {
                         gmailService = gmailService_Global;
 
@@ -80,7 +80,7 @@ namespace MSGConverter
 
                                 strSegment_ForGoogle = strSegment_ForGoogle.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
                                 {
                                     if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -128,7 +128,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (iSaveFormat_Radio == 32)
+                                        if (idx_cbFormatAs == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_ForGoogle;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_ForGoogle;
@@ -189,7 +189,7 @@ namespace MSGConverter
 
                                 strSegment_AsRead = strSegment_AsRead.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
                                 {
                                     if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -238,7 +238,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (iSaveFormat_Radio == 32)
+                                        if (idx_cbFormatAs == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_AsRead;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_AsRead;
@@ -757,7 +757,7 @@ namespace MSGConverter
                                     if (strTemp_Category.Length > 0)
                                         strSegment_ForImap = strTemp_Category;      //strTemp_Category is either destination email, or category name
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
                                     {
                                         if (strSegment_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -898,7 +898,7 @@ namespace MSGConverter
                                     if (strCategory_Name.Length > 0)
                                         strPathTemp_ForImap = strCategory_Name;
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
                                     {
                                         if (strPathTemp_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -1033,7 +1033,7 @@ namespace MSGConverter
                     }
                 }
 
-                if ((iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
                 {
                     listRequest = gmailService.Users.Messages.List(strGoogle_UserEmailAddress);
                     listRequest.LabelIds = strGoogle_UserEmailAddress_Category;
@@ -1062,13 +1062,13 @@ namespace MSGConverter
 
                         if (!File.Exists(strMbox_FileName))
                         {
-                            if (this.MBoxStorageWriter != null)
+                            if (this.mboxWriter != null)
                             {
-                                this.MBoxStorageWriter.Dispose();
-                                this.MBoxStorageWriter = null;
+                                this.mboxWriter.Dispose();
+                                this.mboxWriter = null;
                             }
 
-                            this.MBoxStorageWriter = new MboxrdStorageWriter(strMbox_FileName, false);
+                            this.mboxWriter = new MboxrdStorageWriter(strMbox_FileName, false);
                         }
                     }
                 }
@@ -1177,7 +1177,7 @@ namespace MSGConverter
                                         break;
                                     }
 
-                                    if (bDemoMode_Global && num >= 25)
+                                    if (isDemoVersion && num >= 25)
                                         break;
 
                                     if (iRound > 1)
@@ -1231,7 +1231,7 @@ namespace MSGConverter
                                                 string strFileSave = string.Empty;
                                                 string strFullPath_Save = string.Empty;
 
-                                                strFileSave = GetGeneratedTestingFileName(mapiMessage, mailMessage, num, strTreePath);
+                                                strFileSave = GetFileName(mapiMessage, mailMessage, num, strTreePath);
 
                                                 strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_MSG_Dot_LowerCase;
 
@@ -1271,12 +1271,12 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 3)      //MHT
                                             {
-                                                if (iSaveFormat_Radio == 7)
+                                                if (idx_cbFormatAs == 7)
                                                 {
                                                     string strFileSave = string.Empty;
                                                     string strFullPath_Save = string.Empty;
 
-                                                    strFileSave = GetGeneratedTestingFileName(mapiMessage, mailMessage, num, strTreePath);
+                                                    strFileSave = GetFileName(mapiMessage, mailMessage, num, strTreePath);
 
                                                     strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_MHTML;
 
@@ -1322,7 +1322,7 @@ namespace MSGConverter
                                                         string strFileSave = string.Empty;
                                                         string strFullPath_Save = string.Empty;
 
-                                                        strFileSave = GetGeneratedTestingFileName(mapiMessage, mailMessage, num, strTreePath);
+                                                        strFileSave = GetFileName(mapiMessage, mailMessage, num, strTreePath);
 
                                                         strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_HTML;
 
@@ -1509,7 +1509,7 @@ namespace MSGConverter
                                                 string strFileSave = string.Empty;
                                                 string strFileEML = string.Empty;
 
-                                                strFileSave = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                 strFileEML = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_EML;
 
@@ -1540,7 +1540,7 @@ namespace MSGConverter
                                                     strFileEML = strTemp;
                                                 }
 
-                                                if (iSaveFormat_Radio == 3)
+                                                if (idx_cbFormatAs == 3)
                                                 {
                                                     strFileEML = strFileEML + LocalizedStrings.strExt_EMLX_Suffix;
                                                 }
@@ -1550,7 +1550,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 4)      //MBOX
                                             {
-                                                string strUniqueID_Mbox = this.MBoxStorageWriter.WriteMessage(m);
+                                                string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 5)      //PDF
@@ -1722,7 +1722,7 @@ namespace MSGConverter
 
                                                     string strAspose = string.Empty;
                                                     string strPdfFilePath = string.Empty;
-                                                    strAspose = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strAspose = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strPdfFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strAspose + LocalizedStrings.strExt_PDF;
 
@@ -1864,7 +1864,7 @@ namespace MSGConverter
                                                     }
 
                                                     //add the watermark
-                                                    if (bDemoMode_Global)
+                                                    if (isDemoVersion)
                                                     {
                                                         for (int xx = 1; xx <= pdfReader.NumberOfPages; xx++)
                                                         {
@@ -2057,7 +2057,7 @@ namespace MSGConverter
                                                     string strFilenameFormed = string.Empty;
                                                     string strMessageFilePath = string.Empty;
 
-                                                    strFilenameFormed = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFilenameFormed = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFilenameFormed + LocalizedStrings.strExt_Print;
 
@@ -2251,7 +2251,7 @@ namespace MSGConverter
                                                     string strFilenameFormed = string.Empty;
                                                     string strMessageFilePath = string.Empty;
 
-                                                    strFilenameFormed = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFilenameFormed = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFilenameFormed + LocalizedStrings.strExt_RTF;
 
@@ -2463,7 +2463,7 @@ namespace MSGConverter
                                                     string strFilenameFormed = string.Empty;
                                                     string strMessageFilePath = string.Empty;
 
-                                                    strFilenameFormed = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFilenameFormed = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFilenameFormed + LocalizedStrings.strExt_DOC;
 
@@ -2511,7 +2511,7 @@ namespace MSGConverter
                                                 string strFileSave = string.Empty;
                                                 string strFileEML = string.Empty;
 
-                                                strFileSave = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                 strFileEML = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_EML;
 
@@ -2817,7 +2817,7 @@ namespace MSGConverter
 
                                                     if (Ex.Message.IndexOf(LocalizedStrings.strExc_Google_FailCommunication, 0) == -1)
                                                     {
-                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && iSaveFormat_Radio == 31;
+                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && idx_cbFormatAs == 31;
                                                     }
                                                     else
                                                         bRequeue = true;
@@ -2901,7 +2901,7 @@ namespace MSGConverter
                                                     strBody = strTemp;
                                                     m.Body = strBody;
                                                 }
-                                                string strUniqueID_Mbox = this.MBoxStorageWriter.WriteMessage(m);
+                                                string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 13)     //OPIM
@@ -2933,7 +2933,7 @@ namespace MSGConverter
 
                                                     string strFileSave = string.Empty;
                                                     string strFullPath_Save = string.Empty;
-                                                    strFileSave = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strPathSeparator_Alternate + strFileSave + LocalizedStrings.strPathSeparator_Alternate + strSourceName + LocalizedStrings.strSizeSeparator + lngFileSize.ToString() + LocalizedStrings.strExt_SizedEml;
 
@@ -3009,7 +3009,7 @@ namespace MSGConverter
                                                     catch
                                                     {
                                                         string strLog = LocalizedStrings.strLogFailed + strTreePath;
-                                                        LogMessage(strLog);
+                                                        LogText(strLog);
                                                     }
                                                 }
                                             }
@@ -3065,7 +3065,7 @@ namespace MSGConverter
                                                 catch
                                                 {
                                                     string strLog = LocalizedStrings.strLogFailed + strTreePath;
-                                                    LogMessage(strLog);
+                                                    LogText(strLog);
                                                 }
                                             }
                                             else if (iSavingType == 20)     //Text
@@ -3238,7 +3238,7 @@ namespace MSGConverter
                                                     string strFilenameFormed = string.Empty;
                                                     string strMessageFilePath = string.Empty;
 
-                                                    strFilenameFormed = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFilenameFormed = GetFileName(mapiMessage, m, num, strTreePath);
 
                                                     strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFilenameFormed + LocalizedStrings.strExt_TXT;
 
@@ -3282,7 +3282,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 21)     //Gmail and IMAP
                                             {
-                                                if ((iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                                                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
                                                     string strUploadFilePath = strTempPath;
@@ -3290,7 +3290,7 @@ namespace MSGConverter
 
                                                     try
                                                     {
-                                                        if (iSaveFormat_Radio == 14 || iSaveFormat_Radio == 34)
+                                                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                                                         {
                                                             strUploadFilePath = strUploadFilePath + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_EML;
                                                             m.Save(strUploadFilePath, SaveOptions.DefaultEml);
@@ -3698,10 +3698,10 @@ namespace MSGConverter
                                                     string strMbox_TempFile = strTempPath;
                                                     strMbox_TempFile = strMbox_TempFile + LocalizedStrings.strPdfAttachmentSaveFilename + num.ToString() + LocalizedStrings.strExt_OPIM;
 
-                                                    this.MBoxStorageWriter = new MboxrdStorageWriter(strMbox_TempFile, false);
-                                                    string strUniqueID_Mbox = this.MBoxStorageWriter.WriteMessage(m);
-                                                    this.MBoxStorageWriter.Dispose();
-                                                    this.MBoxStorageWriter = null;
+                                                    this.mboxWriter = new MboxrdStorageWriter(strMbox_TempFile, false);
+                                                    string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
+                                                    this.mboxWriter.Dispose();
+                                                    this.mboxWriter = null;
 
                                                     string strMbox_FileName = folderPath + LocalizedStrings.strSegmentPathSeparator + strCurrentFolder2 + LocalizedStrings.strExt_OPIM;
                                                     FileStream fs = null;
@@ -3812,32 +3812,32 @@ namespace MSGConverter
 
                                                     strHtmlTempPath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_HTML;
 
-                                                    strFileSave = GetGeneratedTestingFileName(mapiMessage, m, num, strTreePath);
+                                                    strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
-                                                    if (iSaveFormat_Radio == 16)
+                                                    if (idx_cbFormatAs == 16)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_JPG;
-                                                    else if (iSaveFormat_Radio == 17)
+                                                    else if (idx_cbFormatAs == 17)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_GIF;
-                                                    else if (iSaveFormat_Radio == 18)
+                                                    else if (idx_cbFormatAs == 18)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_TIF;
-                                                    else if (iSaveFormat_Radio == 19)
+                                                    else if (idx_cbFormatAs == 19)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_BMP;
-                                                    else if (iSaveFormat_Radio == 20)
+                                                    else if (idx_cbFormatAs == 20)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_PNG;
 
                                                     if (File.Exists(strImageFilePath))
                                                     {
                                                         strImageFilePath = string.Empty;
 
-                                                        if (iSaveFormat_Radio == 16)
+                                                        if (idx_cbFormatAs == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (iSaveFormat_Radio == 17)
+                                                        else if (idx_cbFormatAs == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (iSaveFormat_Radio == 18)
+                                                        else if (idx_cbFormatAs == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (iSaveFormat_Radio == 19)
+                                                        else if (idx_cbFormatAs == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (iSaveFormat_Radio == 20)
+                                                        else if (idx_cbFormatAs == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -3858,15 +3858,15 @@ namespace MSGConverter
                                                     }
                                                     else
                                                     {
-                                                        if (iSaveFormat_Radio == 16)
+                                                        if (idx_cbFormatAs == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (iSaveFormat_Radio == 17)
+                                                        else if (idx_cbFormatAs == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (iSaveFormat_Radio == 18)
+                                                        else if (idx_cbFormatAs == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (iSaveFormat_Radio == 19)
+                                                        else if (idx_cbFormatAs == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (iSaveFormat_Radio == 20)
+                                                        else if (idx_cbFormatAs == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -4019,7 +4019,7 @@ namespace MSGConverter
 
                                                     System.IO.File.WriteAllBytes(strFullPath_Save_Intermediate, System.Text.Encoding.UTF8.GetBytes(strFinalHtmlCode));
 
-                                                    if (iSaveFormat_Radio == 16)       //JPG
+                                                    if (idx_cbFormatAs == 16)       //JPG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4027,7 +4027,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (iSaveFormat_Radio == 17)       //GIF
+                                                    else if (idx_cbFormatAs == 17)       //GIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4035,7 +4035,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (iSaveFormat_Radio == 18)       //TIF
+                                                    else if (idx_cbFormatAs == 18)       //TIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4043,7 +4043,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (iSaveFormat_Radio == 19)       //BMP
+                                                    else if (idx_cbFormatAs == 19)       //BMP
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4051,7 +4051,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (iSaveFormat_Radio == 20)       //PNG
+                                                    else if (idx_cbFormatAs == 20)       //PNG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4137,7 +4137,7 @@ namespace MSGConverter
                         }
 
                         string strLog = LocalizedStrings.strLogCompletedFolder + strSegmentLog;
-                        LogMessage(strLog);
+                        LogText(strLog);
 
                         if (iSavingType == 26)
                         {
@@ -4147,7 +4147,7 @@ namespace MSGConverter
                         {
                             strLog = LocalizedStrings.strLogCreated + LocalizedStrings.strColon + iIndex.ToString() + LocalizedStrings.strPathSeparator + iFilesCount.ToString();
                         }
-                        LogMessage(strLog);
+                        LogText(strLog);
                     }
                     catch
                     {

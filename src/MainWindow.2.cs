@@ -9,7 +9,7 @@ namespace MSGConverter
     public partial class MainWindow : Form
     {
         /// <summary>
-        /// Advances the wizard one page. The step is always taken as iCurrentIndex + 1, so each
+        /// Advances the wizard one page. The step is always taken as currentStep + 1, so each
         /// check below tests the page being entered, not the page on screen. Pages 3 and 4 validate
         /// and fall through to the increment; page 5 and beyond never advance and always return
         /// after starting work.
@@ -18,25 +18,25 @@ namespace MSGConverter
         {
             // The import path must be set before page 3, because entering page 3 starts the
             // background scan of that path into tvSourceFiles.
-            if (iCurrentIndex + 1 == 3 && (txtBoxImportPath.Text.Length == 0))
+            if (currentStep + 1 == 3 && (txtBoxImportPath.Text.Length == 0))
             {
                 tabc.SelectedTab.Text = "Warning";
                 string strMsgText = "SubsValuePath is required field.";
                 MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                DialogResult result1 = MessageBox.Show(strMsgText, strAppName, buttons1,
+                DialogResult result1 = MessageBox.Show(strMsgText, windowTitle, buttons1,
                     MessageBoxIcon.Warning);
                 return;
             }
             // Page 4 turns the checked tree nodes into the list of source files and the list of
             // distinct top-level subfolders under the source directory.
-            if (iCurrentIndex + 1 == 4)
+            if (currentStep + 1 == 4)
             {
                 List<string> lstSelectedPath = GetListCheck(tvSourceFiles.Nodes);
                 if (lstSelectedPath.Count == 0)
                 {
                     string strMsgText = "Please check the *.mbx file(s) to continue.";
                     MessageBoxButtons buttons3 = MessageBoxButtons.OK;
-                    DialogResult result3 = MessageBox.Show(strMsgText, strAppName, buttons3,
+                    DialogResult result3 = MessageBox.Show(strMsgText, windowTitle, buttons3,
                         MessageBoxIcon.Warning);
                     return;
                 }
@@ -92,7 +92,7 @@ namespace MSGConverter
                     catch { }
                 }
             }
-            else if (iCurrentIndex + 1 >= 5)
+            else if (currentStep + 1 >= 5)
             {
                 try
                 {            
@@ -100,7 +100,7 @@ namespace MSGConverter
                     // here, and the flag only records the answer.
                     if (txtBoxDestPath.Text == "(NONE) - Display in Grid")
                     {
-                        // The worker is paused so that it cannot run on while the modal question
+                        // The thread1 is paused so that it cannot run on while the modal question
                         // is open. Thread.Suspend and Resume act on a thread that is running.
                         if (thread1 != null)
                             thread1.Suspend();
@@ -109,7 +109,7 @@ namespace MSGConverter
                             "you have limited memory this may not be an option.  Most modern machines will have no trouble " +
                             "displaying this information in the grid.  Would you like to continue?";
                         MessageBoxButtons buttons = MessageBoxButtons.YesNo;
-                        DialogResult result = MessageBox.Show(strMsgText, strAppName, buttons,
+                        DialogResult result = MessageBox.Show(strMsgText, windowTitle, buttons,
                             MessageBoxIcon.Question);
                         if (result == DialogResult.Yes)
                             blnGaveMemoryWarning = true;
@@ -133,7 +133,7 @@ namespace MSGConverter
                         {
                             string strMsgText = "Please select *.mbx file(s) to proceed.";
                             MessageBoxButtons buttons3 = MessageBoxButtons.OK;
-                            MessageBox.Show(strMsgText, strAppName, buttons3,
+                            MessageBox.Show(strMsgText, windowTitle, buttons3,
                                 MessageBoxIcon.Warning);
 
                             return;
@@ -155,7 +155,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Auxiliary domain is required field.";
                                     MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                                    MessageBox.Show(strMsgText, strAppName, buttons1,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons1,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -167,7 +167,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Database Value Field is required field.";
                                     MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-                                    DialogResult result2 = MessageBox.Show(strMsgText, strAppName, buttons2,
+                                    DialogResult result2 = MessageBox.Show(strMsgText, windowTitle, buttons2,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -179,7 +179,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "SubsValuePath is required field.";
                                     MessageBoxButtons buttons3 = MessageBoxButtons.OK;
-                                    MessageBox.Show(strMsgText, strAppName, buttons3,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons3,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -191,7 +191,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Database Value Field is required field.";
                                     MessageBoxButtons buttons4 = MessageBoxButtons.OK;
-                                    MessageBox.Show(strMsgText, strAppName, buttons4,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons4,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -203,7 +203,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Database Value Field is required field.";
                                     MessageBoxButtons buttons5 = MessageBoxButtons.OK;
-                                    MessageBox.Show(strMsgText, strAppName, buttons5,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons5,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -215,7 +215,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Value field is a required field.";
                                     MessageBoxButtons buttons6 = MessageBoxButtons.OK;
-                                    MessageBox.Show(strMsgText, strAppName, buttons6,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons6,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -245,84 +245,84 @@ namespace MSGConverter
                             LogText("----------------------------------------");
                             LogText(strStartLine);
                             LogText("----------------------------------------");
-                            // intMaxMB is an option index, not a size in MB. The same index
+                            // idx_cbFormatAs is an option index, not a size in MB. The same index
                             // selects the conversion routine below, so the log text and the
                             // dispatch must change together.
-                            if (intMaxMB == 0)
+                            if (idx_cbFormatAs == 0)
                                 LogText("Split file into multiple files, no size limit");
-                            else if (intMaxMB == 1)
+                            else if (idx_cbFormatAs == 1)
                                 LogText("Split file into multiple files, file size limit = 500MB");
-                            else if (intMaxMB == 2)
+                            else if (idx_cbFormatAs == 2)
                                 LogText("Split file into multiple files, file size limit = 1GB");
-                            else if (intMaxMB == 3)
+                            else if (idx_cbFormatAs == 3)
                                 LogText("Split file into multiple files, file size limit = 2GB");
-                            else if (intMaxMB == 4)
+                            else if (idx_cbFormatAs == 4)
                                 LogText("Split file into multiple files, file size limit = 5GB");
-                            else if (intMaxMB == 5)
+                            else if (idx_cbFormatAs == 5)
                                 LogText("Split file into multiple files, file size limit =10GB");
-                            else if (intMaxMB == 6)
+                            else if (idx_cbFormatAs == 6)
                                 LogText("Split file into multiple files, file size limit = 20GB");
-                            else if (intMaxMB == 7)
+                            else if (idx_cbFormatAs == 7)
                                 LogText("Split file into multiple files, file size limit = 30GB");
-                            else if (intMaxMB == 8)
+                            else if (idx_cbFormatAs == 8)
                                 LogText("Split file into multiple files, file size limit = 35GB");
-                            else if (intMaxMB == 9)
+                            else if (idx_cbFormatAs == 9)
                                 LogText("Split file into multiple files, file size limit = 40GB");
-                            else if (intMaxMB == 10)
+                            else if (idx_cbFormatAs == 10)
                                 LogText("Split file into multiple files, file size limit = 45GB");
-                            else if (intMaxMB == 11)
+                            else if (idx_cbFormatAs == 11)
                                 LogText("Split file into multiple files, file size limit = 50GB");
-                            else if (intMaxMB == 12)
+                            else if (idx_cbFormatAs == 12)
                                 LogText("Split file into multiple files, file size limit = 60GB");
-                            else if (intMaxMB == 13)
+                            else if (idx_cbFormatAs == 13)
                                 LogText("Split file into multiple files, file size limit = 100GB");
-                            else if (intMaxMB == 14)
+                            else if (idx_cbFormatAs == 14)
                                 LogText("Split file into multiple files, file size limit = 150GB");
-                            else if (intMaxMB == 15)
+                            else if (idx_cbFormatAs == 15)
                                 LogText("Split file into multiple files, file size limit = 200GB");
-                            else if (intMaxMB == 16)
+                            else if (idx_cbFormatAs == 16)
                                 LogText("Split file into multiple files, file size limit = 250GB");
-                            else if (intMaxMB == 17)
+                            else if (idx_cbFormatAs == 17)
                                 LogText("Split file into multiple files, file size limit = 300GB");
-                            else if (intMaxMB == 18)
+                            else if (idx_cbFormatAs == 18)
                                 LogText("Split file into multiple files, file size limit = 350GB");
-                            else if (intMaxMB == 19)
+                            else if (idx_cbFormatAs == 19)
                                 LogText("Split file into multiple files, file size limit = 400GB");
-                            else if (intMaxMB == 20)
+                            else if (idx_cbFormatAs == 20)
                                 LogText("Split file into multiple files, file size limit = 500GB");
-                            else if (intMaxMB == 21)
+                            else if (idx_cbFormatAs == 21)
                                 LogText("Split file into multiple files, file size limit = 600GB");
-                            else if (intMaxMB == 22)
+                            else if (idx_cbFormatAs == 22)
                                 LogText("Split file into multiple files, file size limit = 700GB");
-                            else if (intMaxMB == 23)
+                            else if (idx_cbFormatAs == 23)
                                 LogText("Split file into multiple files, file size limit = 800GB");
-                            else if (intMaxMB == 24)
+                            else if (idx_cbFormatAs == 24)
                                 LogText("Split file into multiple files, file size limit = 850GB");
-                            else if (intMaxMB == 25)
+                            else if (idx_cbFormatAs == 25)
                                 LogText("Split file into multiple files, file size limit = 900GB");
-                            else if (intMaxMB == 26)
+                            else if (idx_cbFormatAs == 26)
                                 LogText("Split file into multiple files, file size limit = 950GB");
-                            else if (intMaxMB == 27)
+                            else if (idx_cbFormatAs == 27)
                                 LogText("Split file into multiple files, file size limit = 1TB");
-                            else if (intMaxMB == 28)
+                            else if (idx_cbFormatAs == 28)
                                 LogText("Split file into multiple files, file size limit = 2.5TB");
-                            else if (intMaxMB == 29)
+                            else if (idx_cbFormatAs == 29)
                                 LogText("Split file into multiple files, file size limit = 5TB");
-                            else if (intMaxMB == 30)
+                            else if (idx_cbFormatAs == 30)
                                 LogText("Split file into multiple files, file size limit = 7.5TB");
-                            else if (intMaxMB == 31)
+                            else if (idx_cbFormatAs == 31)
                                 LogText("Split file into multiple files, file size limit = 10TB");
-                            else if (intMaxMB == 32)
+                            else if (idx_cbFormatAs == 32)
                                 LogText("Split file into multiple files, file size limit = 12.5TB");
-                            else if (intMaxMB == 33)
+                            else if (idx_cbFormatAs == 33)
                                 LogText("Split file into multiple files, file size limit = 15TB");
-                            else if (intMaxMB == 34)
+                            else if (idx_cbFormatAs == 34)
                                 LogText("Split file into multiple files, file size limit = 17.5TB");
-                            else if (intMaxMB == 35)
+                            else if (idx_cbFormatAs == 35)
                                 LogText("Split file into multiple files, file size limit = 20TB");
-                            else if (intMaxMB == 36)
+                            else if (idx_cbFormatAs == 36)
                                 LogText("Split file into multiple files, file size limit = 25TB");
-                            else if (intMaxMB == 37)
+                            else if (idx_cbFormatAs == 37)
                                 LogText("Split file into multiple files, file size limit = 30TB");
 
                         }
@@ -342,9 +342,9 @@ namespace MSGConverter
 
                         // These option indexes skip the folder and file branches. They run
                         // bwProcess instead and do not use thread1.
-                        if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 30 || intMaxMB == 31 ||
-                            intMaxMB == 32 || intMaxMB == 33 || intMaxMB == 34 || intMaxMB == 35 ||
-                            intMaxMB == 36 || intMaxMB == 37)
+                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 15 || idx_cbFormatAs == 30 || idx_cbFormatAs == 31 ||
+                            idx_cbFormatAs == 32 || idx_cbFormatAs == 33 || idx_cbFormatAs == 34 || idx_cbFormatAs == 35 ||
+                            idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                         {
                             string strCloudTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
                             if (strFilenameBase != "ASPOSE_MBOX_")
@@ -356,8 +356,8 @@ namespace MSGConverter
                             txtBoxDestPath.Text = "(NONE) - Display in Grid";
                             txtBoxUserName.Enabled = false;
                             txtBoxPassword.Enabled = false;
-                            // Client is cleared before the worker runs. The user name and password
-                            // fields are disabled and trimmed, so the worker reads fixed values.
+                            // Client is cleared before the thread1 runs. The user name and password
+                            // fields are disabled and trimmed, so the thread1 reads fixed values.
                             Client = null;
                             try
                             {
@@ -365,7 +365,7 @@ namespace MSGConverter
                                 txtBoxPassword.Text = txtBoxPassword.Text.Trim();
                             }
                             catch { }
-                            // RunWorkerAsync throws InvalidOperationException while the worker is
+                            // RunWorkerAsync throws InvalidOperationException while the thread1 is
                             // busy. The outer catch then shows the exception text.
                             bwProcess.RunWorkerAsync();
                         }
@@ -375,7 +375,7 @@ namespace MSGConverter
                             {
                                 // Option 26 builds its own folder under strExportRoot, so
                                 // tbSaveDir is not created for it.
-                                if (!Directory.Exists(tbSaveDir.Text) && intMaxMB != 26)
+                                if (!Directory.Exists(tbSaveDir.Text) && idx_cbFormatAs != 26)
                                     Directory.CreateDirectory(tbSaveDir.Text);
 
                                 // Option 11 is tested in a second, separate if chain below. Any
@@ -383,66 +383,66 @@ namespace MSGConverter
                                 // If no branch matches, as for option 0 on a folder target,
                                 // thread1 keeps its value from an earlier run and may be started
                                 // again.
-                                if (intMaxMB == 2 || intMaxMB == 3)
+                                if (idx_cbFormatAs == 2 || idx_cbFormatAs == 3)
                                 {
                                     // Options 2 and 3 share one routine, and so do 6 and 7.
                                     thread1 = new Thread(new ThreadStart(RunConversion2));
                                 }
-                                else if (intMaxMB == 1)
+                                else if (idx_cbFormatAs == 1)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion1));
                                 }
-                                else if (intMaxMB == 4)
+                                else if (idx_cbFormatAs == 4)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion4));
                                 }
-                                else if (intMaxMB == 5)
+                                else if (idx_cbFormatAs == 5)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion5));
                                 }
-                                else if (intMaxMB == 6 || intMaxMB == 7)
+                                else if (idx_cbFormatAs == 6 || idx_cbFormatAs == 7)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion6));
                                 }
-                                else if (intMaxMB == 8)
+                                else if (idx_cbFormatAs == 8)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion8));
                                 }
-                                else if (intMaxMB == 9)
+                                else if (idx_cbFormatAs == 9)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion9));
                                 }
-                                else if (intMaxMB == 10)
+                                else if (idx_cbFormatAs == 10)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion10));
                                 }
 
                                 // Option 11 also uses RunConversion2.
-                                if (intMaxMB == 11)
+                                if (idx_cbFormatAs == 11)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion2));
                                 }
-                                else if (intMaxMB == 12)
+                                else if (idx_cbFormatAs == 12)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion12));
                                 }
-                                else if (intMaxMB == 13)
+                                else if (idx_cbFormatAs == 13)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion13));
                                 }
-                                else if (intMaxMB >= 16 && intMaxMB <= 20)
+                                else if (idx_cbFormatAs >= 16 && idx_cbFormatAs <= 20)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion16));
                                 }
-                                else if (intMaxMB == 21)
+                                else if (idx_cbFormatAs == 21)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion21));
                                 }
-                                else if (intMaxMB == 22)
+                                else if (idx_cbFormatAs == 22)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion22));
                                 }
-                                else if (intMaxMB == 24)
+                                else if (idx_cbFormatAs == 24)
                                 {
                                     // The report file sits in the chosen folder, and the output
                                     // goes to an Output subfolder made here. For "D:\out" this
@@ -454,11 +454,11 @@ namespace MSGConverter
                                     Directory.CreateDirectory(tbSaveDir.Text);
                                     thread1 = new Thread(new ThreadStart(RunConversion24));
                                 }
-                                else if (intMaxMB == 25)
+                                else if (idx_cbFormatAs == 25)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion25));
                                 }
-                                else if (intMaxMB == 26 || intMaxMB == 27)
+                                else if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
                                 {
                                     // Back is disabled at once, because this branch makes files on
                                     // disk before the thread starts.
@@ -487,11 +487,11 @@ namespace MSGConverter
                                     tbSaveDir.Text = strExportPath;
                                     thread1 = new Thread(new ThreadStart(RunConversion26));
                                 }
-                                else if (intMaxMB == 28)
+                                else if (idx_cbFormatAs == 28)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion28));
                                 }
-                                else if (intMaxMB == 29)
+                                else if (idx_cbFormatAs == 29)
                                 {
                                     thread1 = new Thread(new ThreadStart(RunConversion29));
                                 }
@@ -515,9 +515,9 @@ namespace MSGConverter
                             {
                                 // On a file target only options 0 and 23 choose a routine. Other
                                 // indexes leave thread1 as it was.
-                                if (intMaxMB == 0)
+                                if (idx_cbFormatAs == 0)
                                     thread1 = new Thread(new ThreadStart(RunConversion0));
-                                else if (intMaxMB == 23)
+                                else if (idx_cbFormatAs == 23)
                                     thread1 = new Thread(new ThreadStart(RunConversion23));
 
                                 if (thread1 != null)
@@ -531,12 +531,12 @@ namespace MSGConverter
                         }
                         else
                         {
-                            // An empty save folder stops the step. RestoreControls runs before the
+                            // An empty save folder stops the step. ResetUi runs before the
                             // warning.
-                            RestoreControls();
+                            ResetUi();
                             string strMsgText = "Please select a destination folder.";
                             MessageBoxButtons buttons7 = MessageBoxButtons.OK;
-                            DialogResult result7 = MessageBox.Show(strMsgText, strAppName, buttons7,
+                            DialogResult result7 = MessageBox.Show(strMsgText, windowTitle, buttons7,
                                 MessageBoxIcon.Warning);
                             return;
                         }
@@ -546,19 +546,19 @@ namespace MSGConverter
                 {
 
                     // Any exception not handled above, from directory creation or from starting a
-                    // thread or worker, is shown as its full text and the step ends.
+                    // thread or thread1, is shown as its full text and the step ends.
                     DialogResult result3 = MessageBox.Show (ez.ToString ());
                 }
 
                 return;
             }
 
-            iCurrentIndex = iCurrentIndex + 1;
-            pageInitialization(iCurrentIndex);
+            currentStep = currentStep + 1;
+            pageInitialization(currentStep);
 
             // Entering page 3 resets the source and destination trees and the folder list, then
             // rescans in the background. Page 4 relies on lstsrcdir being rebuilt from scratch.
-            if (iCurrentIndex == 3)
+            if (currentStep == 3)
             {
                 blnSrcMBOX = false;
                 if (tvSourceFiles != null)

@@ -26,7 +26,7 @@ namespace MSGConverter
 						// The cancel flag is checked before each file, so a cancel stops at the
 						// next file boundary. Files already converted are kept, and the summary
 						// then reports a cancellation.
-						if (c441df04933d112de36c8d03cbd1b380c)
+						if (isCancelled)
 						{
 							break;
 						}
@@ -35,7 +35,7 @@ namespace MSGConverter
 							// The source root is worked out again for every file only when this
 							// value is empty. Otherwise the strSourceDirectory set beforehand is
 							// used for all files.
-							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							if (strTempDir.Length == 0)
 							{
 								// The search starts at index 3 to skip a drive prefix such as
 								// "C:\". For "C:\Mail\Box\a.mbox" the first later separator is at
@@ -60,8 +60,8 @@ namespace MSGConverter
 						if (position != -1)
 						{
 							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
-							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = currentFolderPath;
 							// Keeps only the last 40 characters of a long folder path, behind
 							// "...", so the displayed path is at most 43 characters long.
 							if (shortPath.Length > 40)
@@ -69,7 +69,7 @@ namespace MSGConverter
 								shortPath = shortPath.Remove(0, shortPath.Length - 40);
 								shortPath = "..." + shortPath;
 							}
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							currentFolderPath = shortPath;
 							position = fileName.ToString().LastIndexOf('.');
 							if (position != -1)
 								fileName = fileName.ToString().Substring(0, position);
@@ -168,7 +168,7 @@ namespace MSGConverter
 					}
 				}
 				string message;
-				if (c441df04933d112de36c8d03cbd1b380c)
+				if (isCancelled)
 					message = "Conversion canceled";
 				else
 					message = "Conversion complete";
@@ -179,26 +179,26 @@ namespace MSGConverter
 				try
 				{
 					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-					c764cbfe60a8f22e3a685913508d7bc16(logText);
-					if (c441df04933d112de36c8d03cbd1b380c)
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					LogText(logText);
+					if (isCancelled)
+						LogText("Conversion was canceled");
 					else
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+						LogText("Conversion status: OK");
 				}
 				catch
 				{
 				}
 				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-				cd8f1ca0080d8dc13f90a3cfc17504323();
-				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+				ResetUi();
+				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
 				// A second notice is shown only when this flag was set during conversion.
-				if (cd692522b1e42cfd62242cba1bf4e679d)
+				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				string logFile = strLogFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);
@@ -286,14 +286,14 @@ namespace MSGConverter
 				{
 					try
 					{
-						if (c441df04933d112de36c8d03cbd1b380c)
+						if (isCancelled)
 						{
 							break;
 						}
 
 						try
 						{
-							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							if (strTempDir.Length == 0)
 							{
 								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
@@ -314,14 +314,14 @@ namespace MSGConverter
 						if (position != -1)
 						{
 							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
-							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = currentFolderPath;
 							if (shortPath.Length > 40)
 							{
 								shortPath = shortPath.Remove(0, shortPath.Length - 40);
 								shortPath = "..." + shortPath;
 							}
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							currentFolderPath = shortPath;
 							position = fileName.ToString().LastIndexOf('.');
 							if (position != -1)
 								fileName = fileName.ToString().Substring(0, position);
@@ -416,7 +416,7 @@ namespace MSGConverter
 				string zipPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\message.zip";
 				try
 				{
-					ccdeea572e47377915d4acfb3f3a9a436(-1);
+					ShowErrorStatus(-1);
 
 					Chilkat.Zip zip = new Chilkat.Zip();
 					bool success = zip.UnlockComponent("Anything for 30-day trial");
@@ -439,7 +439,7 @@ namespace MSGConverter
 						success = zip.WriteZipAndClose();
 						if (compressed)
 						{
-							ccdeea572e47377915d4acfb3f3a9a436(-2);
+							ShowErrorStatus(-2);
 							try
 							{
 								Directory.Delete(c2257d791565144e3e7df4e0cc0e5a3d5.Text, true);
@@ -454,7 +454,7 @@ namespace MSGConverter
 				}
 
 				string message;
-				if (c441df04933d112de36c8d03cbd1b380c)
+				if (isCancelled)
 					message = "Conversion canceled";
 				else
 					message = "Conversion complete";
@@ -481,24 +481,24 @@ namespace MSGConverter
 				try
 				{
 					string logText = "Converted from file: " + resultFolder;
-					c764cbfe60a8f22e3a685913508d7bc16(logText);
-					if (c441df04933d112de36c8d03cbd1b380c)
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					LogText(logText);
+					if (isCancelled)
+						LogText("Conversion was canceled");
 					else
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+						LogText("Conversion status: OK");
 				}
 				catch
 				{
 				}
-				cd8f1ca0080d8dc13f90a3cfc17504323();
-				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
-				if (cd692522b1e42cfd62242cba1bf4e679d)
+				ResetUi();
+				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
+				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				string logFile = strLogFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);
@@ -528,13 +528,13 @@ namespace MSGConverter
 					try
 					{
 						// Cancellation is checked per file, as in the other conversions.
-						if (c441df04933d112de36c8d03cbd1b380c)
+						if (isCancelled)
 						{
 							break;
 						}
 						try
 						{
-							if (c2efa57589b6d929faa97570299effd78.Length == 0)
+							if (strTempDir.Length == 0)
 							{
 								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
@@ -555,14 +555,14 @@ namespace MSGConverter
 						if (position != -1)
 						{
 							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[fileNumber].ToString().Substring(0, position);
-							string shortPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							string shortPath = currentFolderPath;
 							if (shortPath.Length > 40)
 							{
 								shortPath = shortPath.Remove(0, shortPath.Length - 40);
 								shortPath = "..." + shortPath;
 							}
-							c39ae7d86b6bdcdd2b5ae53adfbdf53ab = shortPath;
+							currentFolderPath = shortPath;
 							position = fileName.ToString().LastIndexOf('.');
 							if (position != -1)
 								fileName = fileName.ToString().Substring(0, position);
@@ -648,7 +648,7 @@ namespace MSGConverter
 					}
 				}
 				string message;
-				if (c441df04933d112de36c8d03cbd1b380c)
+				if (isCancelled)
 					message = "Conversion canceled";
 				else
 					message = "Conversion complete";
@@ -658,25 +658,25 @@ namespace MSGConverter
 				try
 				{
 					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-					c764cbfe60a8f22e3a685913508d7bc16(logText);
-					if (c441df04933d112de36c8d03cbd1b380c)
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion was canceled");
+					LogText(logText);
+					if (isCancelled)
+						LogText("Conversion was canceled");
 					else
-						c764cbfe60a8f22e3a685913508d7bc16("Conversion status: OK");
+						LogText("Conversion status: OK");
 				}
 				catch
 				{
 				}
 				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-				cd8f1ca0080d8dc13f90a3cfc17504323();
-				DialogResult result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
-				if (cd692522b1e42cfd62242cba1bf4e679d)
+				ResetUi();
+				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
+				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = c7aaa220b6d0addc73ea61761d8a3597c + @"\log_file.txt";
+				string logFile = strLogFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);

@@ -40,19 +40,19 @@ namespace MSGConverter
 
                         // Cancellation is checked here once per file, before any work on it. After
                         // a break, the summary, the log entries and the folder opening still run.
-                        if (cancelRequested == true)
+                        if (isCancelled == true)
                         {
                             break;
                         }
 
                         try
                         {
-                            // The source root is recomputed for every file only while rootPrefix
+                            // The source root is recomputed for every file only while strTempDir
                             // is empty. Otherwise strSourceDirectory and length keep the values
                             // they had before the loop. If this block throws, for example on a
                             // path shorter than three characters, the empty catch leaves the
                             // previous file's root in place.
-                            if (rootPrefix.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 // The search starts at index 3 to step past a drive prefix like
                                 // "C:\". The slash it finds ends the first-level folder, so
@@ -208,7 +208,7 @@ namespace MSGConverter
                     catch { }
                 }
                 // This summary runs both after a cancel and after the last file.
-                if (cancelRequested)
+                if (isCancelled)
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
@@ -216,24 +216,24 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
-                    WriteERRLog(strLogMessage);
-                    if (cancelRequested)
-                        WriteERRLog(StringResources.StringLookup.GetString(23557));
+                    LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(StringResources.StringLookup.GetString(23557));
                     else
-                        WriteERRLog(StringResources.StringLookup.GetString(23612));
+                        LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
                 // The text is read before ResetUi runs, so the folder opened is the output root as
                 // it stood during the run.
                 strToOpen = logTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, appTitle);
-                if (isPreviewLimited)
+                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    dlg = TopMostMessageBox.Show(strMessage, appTitle);
+                    dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
                 // Each open is guarded by an existence check, so a missing report or output folder
                 // is simply not opened.
                 if (File.Exists(strReportPath))
@@ -269,7 +269,7 @@ namespace MSGConverter
                     {
 
 
-                        if (cancelRequested == true)
+                        if (isCancelled == true)
                         {
                             break;
                         }
@@ -277,7 +277,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (rootPrefix.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -389,7 +389,7 @@ namespace MSGConverter
                     catch { }
                 }
 
-                if (cancelRequested)
+                if (isCancelled)
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
@@ -397,22 +397,22 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
-                    WriteERRLog(strLogMessage);
-                    if (cancelRequested)
-                        WriteERRLog(StringResources.StringLookup.GetString(23557));
+                    LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(StringResources.StringLookup.GetString(23557));
                     else
-                        WriteERRLog(StringResources.StringLookup.GetString(23612));
+                        LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
                 strToOpen = logTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, appTitle);
-                if (isPreviewLimited)
+                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    dlg = TopMostMessageBox.Show(strMessage, appTitle);
+                    dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))
@@ -446,14 +446,14 @@ namespace MSGConverter
                     {
 
 
-                        if (cancelRequested == true)
+                        if (isCancelled == true)
                         {
                             break;
                         }
 
                         try
                         {
-                            if (rootPrefix.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -588,7 +588,7 @@ namespace MSGConverter
                     Directory.Delete(strDirPath, true);
                 }
                 catch { }
-                if (cancelRequested)
+                if (isCancelled)
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
@@ -596,22 +596,22 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
-                    WriteERRLog(strLogMessage);
-                    if (cancelRequested)
-                        WriteERRLog(StringResources.StringLookup.GetString(23557));
+                    LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(StringResources.StringLookup.GetString(23557));
                     else
-                        WriteERRLog(StringResources.StringLookup.GetString(23612));
+                        LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
                 strToOpen = logTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, appTitle);
-                if (isPreviewLimited)
+                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    TopMostMessageBox.Show(strMessage, appTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))
@@ -644,7 +644,7 @@ namespace MSGConverter
                     {
 
 
-                        if (cancelRequested == true)
+                        if (isCancelled == true)
                         {
                             break;
                         }
@@ -652,7 +652,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (rootPrefix.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -764,7 +764,7 @@ namespace MSGConverter
                     }
                     catch { }
                 }
-                if (cancelRequested)
+                if (isCancelled)
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
@@ -772,22 +772,22 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
-                    WriteERRLog(strLogMessage);
-                    if (cancelRequested)
-                        WriteERRLog(StringResources.StringLookup.GetString(23557));
+                    LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(StringResources.StringLookup.GetString(23557));
                     else
-                        WriteERRLog(StringResources.StringLookup.GetString(23612));
+                        LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
                 strToOpen = logTextBox.Text;
                 ResetUi();
-                TopMostMessageBox.Show(strMessage, appTitle);
-                if (isPreviewLimited)
+                TopMostMessageBox.Show(strMessage, windowTitle);
+                if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    DialogResult dlg = TopMostMessageBox.Show(strMessage, appTitle);
+                    DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))

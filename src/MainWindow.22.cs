@@ -19,7 +19,7 @@ namespace MSGConverter
             try
             {
 
-                // Offset of the part of each path to mirror. When rootPrefix is not empty, it
+                // Offset of the part of each path to mirror. When strTempDir is not empty, it
                 // stays at the length of the preset strSourceDirectory for the whole run.
                 int intPrevSourceLen = strSourceDirectory.Length;
                 string strPrevFileParent = "";
@@ -33,7 +33,7 @@ namespace MSGConverter
                     {
                         // Cancel is only seen between files; a file already passed to
                         // ReadFolderStructure finishes first.
-                        if(cancelRequested == true)
+                        if(isCancelled == true)
                             break;
 
                         // A path shorter than three characters makes IndexOf or Substring throw
@@ -41,11 +41,11 @@ namespace MSGConverter
                         // the previous file set them.
                         try
                         {
-                            // With no rootPrefix, the mirrored root is taken from each file: the
+                            // With no strTempDir, the mirrored root is taken from each file: the
                             // path up to the first backslash after the drive.
                             // "C:\Mail\Inbox\a.mbox" gives "C:\Mail" (length 7), and "C:\a.mbox"
                             // gives "C:\". Searching from index 3 skips the backslash of "C:\".
-                            if(rootPrefix.Length == 0)
+                            if(strTempDir.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -117,7 +117,7 @@ namespace MSGConverter
                         // A drive root already ends in a backslash, so its length of 3 is cut to 2
                         // before 1 is added for the separator. The remainder then starts at index
                         // 3, so "C:\a.mbox" gives "a.mbox", just as "C:\Mail\Inbox\a.mbox" with
-                        // length 7 gives "Inbox\a.mbox". When rootPrefix is set, the change lasts
+                        // length 7 gives "Inbox\a.mbox". When strTempDir is set, the change lasts
                         // for the rest of the run.
                         if(intPrevSourceLen == 3)
                             intPrevSourceLen = 2;
@@ -191,7 +191,7 @@ namespace MSGConverter
                 // The message says canceled only when cancel was requested; a run in which every
                 // file failed inside the swallowed catch still says "is over".
                 string strMessage;
-                if(cancelRequested)
+                if(isCancelled)
                     strMessage = "Conversion process has been canceled.";
                 else
                     strMessage = "Conversion process is over.";
@@ -204,11 +204,11 @@ namespace MSGConverter
                     // line. A failure while writing is ignored so the dialogs and the opening
                     // still happen.
                     string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
-                    WritetoAppLog(strWPLogMessage);
-                    if(cancelRequested == true)
-                        WritetoAppLog("Conversion process has been canceled.");
+                    LogText(strWPLogMessage);
+                    if(isCancelled == true)
+                        LogText("Conversion process has been canceled.");
                     else
-                        WritetoAppLog("Conversion process is over.");
+                        LogText("Conversion process is over.");
                 }
                 catch
                 {
@@ -218,18 +218,18 @@ namespace MSGConverter
                 // one this run used, even if the reset changes the box.
                 string strLogDir = logTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, appTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
                 // Preview-limited runs get a second dialog after the summary.
-                if(isPreviewLimited == true)
+                if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    TopMostMessageBox.Show(strMessage, appTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
                 // The log file is opened only if it exists. Both paths are wrapped in quotes so a
                 // path with spaces reaches WORDPAD as one argument.
-                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
@@ -264,14 +264,14 @@ namespace MSGConverter
                     try
                     {
                         // Checked only between files, as in mode 26.
-                        if(cancelRequested == true)
+                        if(isCancelled == true)
                             break;
 
                         try
                         {
-                            // Each file sets its own root when rootPrefix is empty; a path shorter
+                            // Each file sets its own root when strTempDir is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(rootPrefix.Length == 0)
+                            if(strTempDir.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -392,7 +392,7 @@ namespace MSGConverter
                 }
 
                 string strMessage;
-                if(cancelRequested == true)
+                if(isCancelled == true)
                     strMessage = "Conversion process has been canceled.";
                 else
                     strMessage = "Conversion process is over.";
@@ -401,11 +401,11 @@ namespace MSGConverter
                 try
                 {
                     string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
-                    WritetoAppLog(strWPLogMessage);
-                    if(cancelRequested == true)
-                        WritetoAppLog("Conversion process has been canceled.");
+                    LogText(strWPLogMessage);
+                    if(isCancelled == true)
+                        LogText("Conversion process has been canceled.");
                     else
-                        WritetoAppLog("Conversion process is over.");
+                        LogText("Conversion process is over.");
                 }
                 catch
                 {
@@ -414,15 +414,15 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = logTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, appTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
-                if(isPreviewLimited == true)
+                if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    dsRes = TopMostMessageBox.Show(strMessage, appTitle);
+                    dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                     System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
 
@@ -451,16 +451,16 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(cancelRequested == true)
+                        if(isCancelled == true)
                         {
                             break;
                         }
 
                         try
                         {
-                            // Each file sets its own root when rootPrefix is empty; a path shorter
+                            // Each file sets its own root when strTempDir is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(rootPrefix.Length == 0)
+                            if(strTempDir.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -580,7 +580,7 @@ namespace MSGConverter
                 }
 
                 string strMessage;
-                if(cancelRequested)
+                if(isCancelled)
                     strMessage = "Conversion process has been canceled.";
                 else
                     strMessage = "Conversion process is over.";
@@ -590,11 +590,11 @@ namespace MSGConverter
                 try
                 {
                     string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
-                    WritetoAppLog(strWPLogMessage);
-                    if(cancelRequested == true)
-                        WritetoAppLog("Conversion process has been canceled.");
+                    LogText(strWPLogMessage);
+                    if(isCancelled == true)
+                        LogText("Conversion process has been canceled.");
                     else
-                        WritetoAppLog("Conversion process is over.");
+                        LogText("Conversion process is over.");
                 }
                 catch
                 {
@@ -603,15 +603,15 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = logTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, appTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
-                if(isPreviewLimited == true)
+                if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    TopMostMessageBox.Show(strMessage, appTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
@@ -643,16 +643,16 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(cancelRequested == true)
+                        if(isCancelled == true)
                         {
                             break;
                         }
 
                         try
                         {
-                            // Each file sets its own root when rootPrefix is empty; a path shorter
+                            // Each file sets its own root when strTempDir is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(rootPrefix.Length == 0)
+                            if(strTempDir.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -772,7 +772,7 @@ namespace MSGConverter
                 }
 
                 string strMessage;
-                if(cancelRequested)
+                if(isCancelled)
                     strMessage = "Conversion process has been canceled.";
                 else
                     strMessage = "Conversion process is over.";
@@ -782,11 +782,11 @@ namespace MSGConverter
                 try
                 {
                     string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
-                    WritetoAppLog(strWPLogMessage);
-                    if(cancelRequested == true)
-                        WritetoAppLog("Conversion process has been canceled.");
+                    LogText(strWPLogMessage);
+                    if(isCancelled == true)
+                        LogText("Conversion process has been canceled.");
                     else
-                        WritetoAppLog("Conversion process is over.");
+                        LogText("Conversion process is over.");
                 }
                 catch
                 {
@@ -795,15 +795,15 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = logTextBox.Text;
                 ResetUi();
-                TopMostMessageBox.Show(strMessage, appTitle);
+                TopMostMessageBox.Show(strMessage, windowTitle);
 
-                if(isPreviewLimited == true)
+                if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, appTitle);
+                    System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");

@@ -28,7 +28,7 @@ namespace MSGConverter
                         // The stop flag is checked before each file, so a file already in progress
                         // finishes before the loop ends. The same flag picks the cancelled or
                         // completed wording afterwards.
-                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                        if (this.isCancelled)
                             break;
 
 
@@ -39,7 +39,7 @@ namespace MSGConverter
                             // file's own path: up to the first separator found from index 3 on, or
                             // the first three characters if there is none. A failure here is
                             // ignored and the earlier root is kept.
-                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (this.strTempDir.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -70,8 +70,8 @@ namespace MSGConverter
                         if (length != -1)
                         {
                             strSubject = this.srcMboxFiles[mbox_file_index].ToString().Substring(length + 1);
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, length);
-                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            this.currentFolderPath = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, length);
+                            string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front. A 55-character path loses its first 15
                             // characters.
@@ -80,7 +80,7 @@ namespace MSGConverter
                                 tmp = tmp.Remove(0, tmp.Length - 40);
                                 tmp = Letters.S20 + tmp;
                             }
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            this.currentFolderPath = tmp;
                             // The text after the last dot is removed, so "inbox.mbox" becomes
                             // "inbox". A name with no dot is kept whole.
                             length = strSubject.ToString().LastIndexOf('.');
@@ -109,19 +109,19 @@ namespace MSGConverter
                                     // A combined mailbox is only opened when its folder was just
                                     // created and no file of that name exists yet. Files already
                                     // on disk are never reopened here.
-                                    this.c1b1b6bb32ea551488f0a140aec873927 = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname2;
-                                    if (!System.IO.File.Exists(this.c1b1b6bb32ea551488f0a140aec873927))
+                                    this.mboxOutputPath = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname2;
+                                    if (!System.IO.File.Exists(this.mboxOutputPath))
                                     {
                                         // Only one combined writer is open at a time. The previous
                                         // one is disposed before a new one replaces it, so its
                                         // file is closed first.
-                                        if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                                        if (this.mboxWriter != null)
                                         {
-                                            this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
-                                            this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                                            this.mboxWriter.Dispose();
+                                            this.mboxWriter = null;
                                         }
-                                        this.cae8f2a8c6c45f2df344820a8835e188a =
-                                            new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.c1b1b6bb32ea551488f0a140aec873927, false);
+                                        this.mboxWriter =
+                                            new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.mboxOutputPath, false);
                                     }
                                 }
                             }
@@ -171,19 +171,19 @@ namespace MSGConverter
                                             dirname = dirname + Letters.BS + tmp + Letters.S5;
                                             DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
 
-                                            this.c1b1b6bb32ea551488f0a140aec873927 = curDirectory;
-                                            if (!System.IO.File.Exists(this.c1b1b6bb32ea551488f0a140aec873927))
+                                            this.mboxOutputPath = curDirectory;
+                                            if (!System.IO.File.Exists(this.mboxOutputPath))
                                             {
                                                 // The previous writer is closed before this
                                                 // subfolder gets its own writer, so messages from
                                                 // later files go to the newest mailbox.
-                                                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                                                if (this.mboxWriter != null)
                                                 {
-                                                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
-                                                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                                                    this.mboxWriter.Dispose();
+                                                    this.mboxWriter = null;
                                                 }
-                                                this.cae8f2a8c6c45f2df344820a8835e188a =
-                                                    new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.c1b1b6bb32ea551488f0a140aec873927, false);
+                                                this.mboxWriter =
+                                                    new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.mboxOutputPath, false);
 
                                             }
                                         }
@@ -237,15 +237,15 @@ namespace MSGConverter
                 // The last writer is disposed after the loop so its file is closed before the
                 // summary and the opened log and folder. It is set to null so a later run does not
                 // reuse it.
-                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                if (this.mboxWriter != null)
                 {
-                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
-                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                    this.mboxWriter.Dispose();
+                    this.mboxWriter = null;
                 }
 
 
                 string status = string.Empty;
-                if (this.c441df04933d112de36c8d03cbd1b380c)
+                if (this.isCancelled)
                     status = Letters.S80;
                 else
                     status = Letters.S81;
@@ -254,7 +254,7 @@ namespace MSGConverter
 
                 // Only the value 26 selects the Letters.S82 wording. Every other value uses
                 // Letters.S83. The other three methods always use S82.
-                if (this.c1d6f526f93436318489ccaad05700662 == 26)
+                if (this.idx_cbFormatAs == 26)
                     status = status + Letters.S82 + destination;
                 else
                     status = status + Letters.S83 + destination;
@@ -265,28 +265,28 @@ namespace MSGConverter
                     // Logging failures are swallowed so the summary message and the opening of the
                     // log and folder still happen.
                     string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    this.LogMessage(strLogMessage);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        LogMessage(Letters.S85);
+                    this.LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(Letters.S85);
                     else
-                        LogMessage(Letters.S86);
+                        LogText(Letters.S86);
                 }
                 catch { }
                 // The output path is captured before the controls are reset and is then used to
                 // open the folder.
                 string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-                ResetUIControls();
+                ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
-                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    windowTitle);
                 // A second notice is shown only when this flag is set, after the first message box
                 // has been closed.
-                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                if (this.isDemoVersion)
                 {
                     status = Letters.S87;
                     DialogResult result3 = MainWindow.TopMostMessageBox.Show(status,
-                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    windowTitle);
                 }
-                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                string pathToLog = this.strLogFolder + Letters.S88;
                 // The log is opened only if the file exists, and the output folder only if it
                 // exists, so a missing path starts no process.
                 if (System.IO.File.Exists(pathToLog))
@@ -324,7 +324,7 @@ namespace MSGConverter
                     {
                         // The stop flag is checked before each file, so a file already in progress
                         // finishes before the loop ends.
-                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                        if (this.isCancelled)
                             break;
 
 
@@ -332,7 +332,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (this.strTempDir.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -363,8 +363,8 @@ namespace MSGConverter
                         if (length != -1)
                         {
                             strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
                             if (tmp.Length > 40)
@@ -372,7 +372,7 @@ namespace MSGConverter
                                 tmp = tmp.Remove(0, tmp.Length - 40);
                                 tmp = Letters.S20 + tmp;
                             }
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            this.currentFolderPath = tmp;
                             length = strSubject.ToString().LastIndexOf('.');
                             if (length != -1)
                                 strSubject = strSubject.ToString().Substring(0, length);
@@ -476,14 +476,14 @@ namespace MSGConverter
                 }
                 // Any writer left open is disposed and cleared before reporting. This method never
                 // creates one itself.
-                if (this.cae8f2a8c6c45f2df344820a8835e188a != null)
+                if (this.mboxWriter != null)
                 {
-                    this.cae8f2a8c6c45f2df344820a8835e188a.Dispose();
-                    this.cae8f2a8c6c45f2df344820a8835e188a = null;
+                    this.mboxWriter.Dispose();
+                    this.mboxWriter = null;
                 }
 
                 string status = string.Empty;
-                if (this.c441df04933d112de36c8d03cbd1b380c)
+                if (this.isCancelled)
                     status = Letters.S80;
                 else
                     status = Letters.S81;
@@ -493,25 +493,25 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    this.LogMessage(strLogMessage);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        LogMessage(Letters.S85);
+                    this.LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(Letters.S85);
                     else
-                        LogMessage(Letters.S86);
+                        LogText(Letters.S86);
                 }
                 catch { }
                 string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-                ResetUIControls();
+                ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
-                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
-                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                    windowTitle);
+                if (this.isDemoVersion)
                 {
                     status = Letters.S87;
                     DialogResult result2 =
                         MainWindow.TopMostMessageBox.Show(status,
-                        ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                        windowTitle);
                 }
-                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                string pathToLog = this.strLogFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);
@@ -550,7 +550,7 @@ namespace MSGConverter
                     {
                         // The stop flag is checked before each file, so a file already in progress
                         // finishes before the loop ends.
-                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                        if (this.isCancelled)
                             break;
 
 
@@ -558,7 +558,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (this.strTempDir.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -589,8 +589,8 @@ namespace MSGConverter
                         if (length != -1)
                         {
                             strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
                             if (tmp.Length > 40)
@@ -598,7 +598,7 @@ namespace MSGConverter
                                 tmp = tmp.Remove(0, tmp.Length - 40);
                                 tmp = Letters.S20 + tmp;
                             }
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            this.currentFolderPath = tmp;
                             length = strSubject.ToString().LastIndexOf('.');
                             if (length != -1)
                                 strSubject = strSubject.ToString().Substring(0, length);
@@ -704,7 +704,7 @@ namespace MSGConverter
 
 
                 string status = string.Empty;
-                if (this.c441df04933d112de36c8d03cbd1b380c)
+                if (this.isCancelled)
                     status = Letters.S80;
                 else
                     status = Letters.S81;
@@ -714,25 +714,25 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    this.LogMessage(strLogMessage);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        LogMessage(Letters.S85);
+                    this.LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(Letters.S85);
                     else
-                        LogMessage(Letters.S86);
+                        LogText(Letters.S86);
                 }
                 catch { }
                 string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-                ResetUIControls();
+                ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
-                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
-                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                    windowTitle);
+                if (this.isDemoVersion)
                 {
                     status = Letters.S87;
                     DialogResult result2 =
                         MainWindow.TopMostMessageBox.Show(status,
-                        ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                        windowTitle);
                 }
-                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                string pathToLog = this.strLogFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);
@@ -769,7 +769,7 @@ namespace MSGConverter
                     {
                         // The stop flag is checked before each file, so a file already in progress
                         // finishes before the loop ends.
-                        if (this.c441df04933d112de36c8d03cbd1b380c)
+                        if (this.isCancelled)
                             break;
 
 
@@ -777,7 +777,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (this.strTempDir.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -808,8 +808,8 @@ namespace MSGConverter
                         if (length != -1)
                         {
                             strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
                             if (tmp.Length > 40)
@@ -817,7 +817,7 @@ namespace MSGConverter
                                 tmp = tmp.Remove(0, tmp.Length - 40);
                                 tmp = Letters.S20 + tmp;
                             }
-                            this.c39ae7d86b6bdcdd2b5ae53adfbdf53ab = tmp;
+                            this.currentFolderPath = tmp;
                             length = strSubject.ToString().LastIndexOf('.');
                             if (length != -1)
                                 strSubject = strSubject.ToString().Substring(0, length);
@@ -923,7 +923,7 @@ namespace MSGConverter
 
 
                 string status = string.Empty;
-                if (this.c441df04933d112de36c8d03cbd1b380c)
+                if (this.isCancelled)
                     status = Letters.S80;
                 else
                     status = Letters.S81;
@@ -934,25 +934,25 @@ namespace MSGConverter
                 try
                 {
                     string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    this.LogMessage(strLogMessage);
-                    if (c441df04933d112de36c8d03cbd1b380c)
-                        LogMessage(Letters.S85);
+                    this.LogText(strLogMessage);
+                    if (isCancelled)
+                        LogText(Letters.S85);
                     else
-                        LogMessage(Letters.S86);
+                        LogText(Letters.S86);
                 }
                 catch { }
                 string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
-                ResetUIControls();
+                ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
-                   ce696c4d9e6669b469bfa0dd1dce0ab7b);
-                if (this.cd692522b1e42cfd62242cba1bf4e679d)
+                   windowTitle);
+                if (this.isDemoVersion)
                 {
                     status = Letters.S87;
                     DialogResult result2 =
                     MainWindow.TopMostMessageBox.Show(status,
-                    ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    windowTitle);
                 }
-                string pathToLog = this.c7aaa220b6d0addc73ea61761d8a3597c + Letters.S88;
+                string pathToLog = this.strLogFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);

@@ -28,13 +28,13 @@ namespace MSGConverter
                     {
                         // Cancellation is checked once per file, before any work, so the file
                         // being read always finishes first.
-                        if (cancelRequested)
+                        if (isCancelled)
                         {
                             break;
                         }
                         try
                         {
-                            if (rootPrefix.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int it;
                                 // The search starts at index 3 to skip the separator after the
@@ -181,7 +181,7 @@ namespace MSGConverter
                     {
                     }
                 }
-                if (cancelRequested)
+                if (isCancelled)
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction as terminated by User";
                 else
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
@@ -192,13 +192,13 @@ namespace MSGConverter
                     // The upload path line is written before the status line. A failure here is
                     // swallowed so the completion message is still shown.
                     confiUploadPath = StringResources.StringLookup.GetString(23518) + logTextBox.Text.Trim();
-                    WriteIni(confiUploadPath);
+                    LogText(confiUploadPath);
                     // Exactly one of EXPORTSTOPPED or EXPORTCOMPLETED is written, matching the
                     // message text chosen above.
-                    if (cancelRequested)
-                        WriteIni("EXPORTSTOPPED");
+                    if (isCancelled)
+                        LogText("EXPORTSTOPPED");
                     else
-                        WriteIni("EXPORTCOMPLETED");
+                        LogText("EXPORTCOMPLETED");
                 }
                 catch
                 {
@@ -207,16 +207,16 @@ namespace MSGConverter
                 // Explorer.
                 htmlFolder = logTextBox.Text;
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(strOutputDirectory2, appTitle);
-                if (isPreviewLimited)
+                MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
+                if (isDemoVersion)
                 {
                     strOutputDirectory2 = "Target output folder beneath Source folder";
-                    MainWindow.TopMostMessageBox.Show(strOutputDirectory2, appTitle);
+                    MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
                 }
                 string stat1;
                 // The CSV list is opened only if it exists. The output folder is opened next only
                 // if that exists.
-                stat1 = reportFolder + @"\MsgFolderList.csv";
+                stat1 = strLogFolder + @"\MsgFolderList.csv";
                 if (File.Exists(stat1))
                 {
                     System.Diagnostics.Process.Start("explorer.exe", stat1);
@@ -249,13 +249,13 @@ namespace MSGConverter
                 {
                     // The extraction thread is paused only while the alert is up and is resumed
                     // before returning. Closing is refused while it is still alive.
-                    if ((worker != null) && (worker.IsAlive))
+                    if ((thread1 != null) && (thread1.IsAlive))
                     {
-                        if (worker != null) worker.Suspend();
+                        if (thread1 != null) thread1.Suspend();
                         strAlert = "A data extraction is still in progress...please wait until it's completed.";
                         iButton = System.Windows.Forms.MessageBoxButtons.OK;
-                        System.Windows.Forms.MessageBox.Show(strAlert, appTitle, iButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
-                        if (worker != null) worker.Resume();
+                        System.Windows.Forms.MessageBox.Show(strAlert, windowTitle, iButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        if (thread1 != null) thread1.Resume();
 
                         e.Cancel = true;
                         return;
@@ -270,7 +270,7 @@ namespace MSGConverter
                 System.Windows.Forms.MessageBoxButtons msgButton;
                 msgButton = System.Windows.Forms.MessageBoxButtons.YesNo;
                 System.Windows.Forms.DialogResult msgResult;
-                msgResult = System.Windows.Forms.MessageBox.Show(strMsg, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
+                msgResult = System.Windows.Forms.MessageBox.Show(strMsg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
                 if (msgResult == System.Windows.Forms.DialogResult.Yes)
                 {
                     try
@@ -410,7 +410,7 @@ namespace MSGConverter
             System.Windows.Forms.MessageBoxButtons msgButton;
             msgButton = System.Windows.Forms.MessageBoxButtons.YesNo;
             System.Windows.Forms.DialogResult msgResult;
-            msgResult = System.Windows.Forms.MessageBox.Show(strResult, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
+            msgResult = System.Windows.Forms.MessageBox.Show(strResult, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Question);
             // Yes sets the flag that the scanning loops in FillTree and ScanFolderTree test. No
             // clears it.
             if (msgResult == System.Windows.Forms.DialogResult.Yes)
@@ -536,7 +536,7 @@ namespace MSGConverter
             }
         }
         /// <summary>
-        /// Called from the background worker, so every tree change goes through folderTree.Invoke.
+        /// Called from the background thread1, so every tree change goes through folderTree.Invoke.
         /// </summary>
         public void FillTree()
         {
@@ -612,7 +612,7 @@ namespace MSGConverter
                                     strSourceDirectory, 2, 2});
                             strSource = lastAddedNode;
                             strSource.Tag = strSourceDirectory;
-                            if (isPreviewLimited)
+                            if (isDemoVersion)
                             {
                                 // Preview mode lists at most the first 25 selected files.
                                 if (imcount > 25)
@@ -668,7 +668,7 @@ namespace MSGConverter
         {
             try
             {
-                // Marshals to the UI thread when called from the worker.
+                // Marshals to the UI thread when called from the thread1.
                 if (folderTree.InvokeRequired == false)
                 {
                     cancelButton.Visible = false;
@@ -783,18 +783,18 @@ namespace MSGConverter
                 System.Windows.Forms.MessageBoxButtons msgButton;
                 msgButton = System.Windows.Forms.MessageBoxButtons.OK;
                 System.Windows.Forms.DialogResult msgResult;
-                msgResult = System.Windows.Forms.MessageBox.Show(msg, appTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                msgResult = System.Windows.Forms.MessageBox.Show(msg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
             else
             {
                 actionButton.Enabled = false;
                 mainTabs.SelectedIndex = 0;
                 // Only steps 31, 32 and 33 start work here.
-                if (currentStep == 31)
+                if (idx_cbFormatAs == 31)
                 {
                     StartWorker();
                 }
-                else if (currentStep == 32 || currentStep == 33)
+                else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                 {
                     StartLoading();
                 }

@@ -70,14 +70,14 @@ namespace MSGConverter
             try
             {
                 // Exchange Login Check Begin
-                if (currentStep == 31)
+                if (idx_cbFormatAs == 31)
                 {
                     if (credentialsTextBox.Text.Trim() == string.Empty)
                     {
 
                         string strMsg = Message.GetString("C059");
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult resultQt = MessageBox.Show(strMsg, appTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         ResetUi();
                         return;
                     }
@@ -89,7 +89,7 @@ namespace MSGConverter
 
                         string strMsg = Message.GetString("C058");
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult resultQt = MessageBox.Show(strMsg, appTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         ResetUi();
                         return;
                     }
@@ -110,7 +110,7 @@ namespace MSGConverter
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
 
-                if (currentStep == 31)
+                if (idx_cbFormatAs == 31)
                 {
                     // The redirect URI must match one registered for this client ID, or sign-in
                     // fails.
@@ -145,7 +145,7 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(currentStep == 31) this.Client = EWSClient.GetEWSClient(strURL[i], oAuthConfig);
+                        if(idx_cbFormatAs == 31) this.Client = EWSClient.GetEWSClient(strURL[i], oAuthConfig);
                         else  this.Client = EWSClient.GetEWSClient(strURL[i], credential);
                             
                         strURLEW = strURL[i];
@@ -167,7 +167,7 @@ namespace MSGConverter
 
                     string strMsg = Message.GetString("C028");
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                    DialogResult resultQt = MessageBox.Show(strMsg, appTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                    DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     ResetUi();
                     return;
                 }
@@ -206,7 +206,7 @@ namespace MSGConverter
 
                     string strMsg = Message.GetString("C028");
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                    DialogResult resultQt = MessageBox.Show(strMsg, appTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                    DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     ResetUi();
                     return;
                 }
@@ -225,7 +225,7 @@ namespace MSGConverter
             {
                 string strMsg = Message.GetString("C029");
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult resultQt = MessageBox.Show(strMsg, appTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                 ResetUi();
             }
 

@@ -23,19 +23,19 @@ namespace MSGConverter
 			{
 				if (t != null)
 				{
-					if (t.IsAlive)
-						t.Suspend();
+					if (thread1.IsAlive)
+						thread1.Suspend();
 				}
 
 				message = A.StringTable.Get(3614);
 				btns = MessageBoxButtons.OK;
 				DialogResult result =
-					MessageBox.Show(message, AppName, btns, MessageBoxIcon.Warning);
+					MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Warning);
 
 				if (t != null)
 				{
-					if (t.IsAlive)
-						t.Resume();
+					if (thread1.IsAlive)
+						thread1.Resume();
 				}
 			}
 			else
@@ -43,7 +43,7 @@ namespace MSGConverter
 				message = A.StringTable.Get(3796);
 				btns = MessageBoxButtons.YesNo;
 				DialogResult result =
-					MessageBox.Show(message, AppName, btns, MessageBoxIcon.Question);
+					MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Question);
 				if (result == DialogResult.Yes)
 				{
 					// The counter is decremented before it is handed to ExitApplication.

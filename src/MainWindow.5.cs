@@ -573,7 +573,7 @@ namespace MSGConverter
                             errMsg = "Error in finding Jet Home Directory! Exiting...";
                             buttons = MessageBoxButtons.OK;
                             //  Displays the MessageBox.
-                            result = MessageBox.Show(errMsg, caption, buttons, MessageBoxIcon.Warning);
+                            result = MessageBox.Show(errMsg, windowTitle, buttons, MessageBoxIcon.Warning);
                         }
                         else
                         {
@@ -643,7 +643,7 @@ namespace MSGConverter
                                 // Did not find Installed Jet, give error message
                                 string errMsg1 = "Did not find Installed Jet! Exiting...";
                                 MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                                DialogResult result1 = MessageBox.Show(errMsg1, caption, buttons1, MessageBoxIcon.Warning);
+                                DialogResult result1 = MessageBox.Show(errMsg1, windowTitle, buttons1, MessageBoxIcon.Warning);
                             }
                         }
 

@@ -75,11 +75,11 @@ namespace MSGConverter
                             // The column header names what the files are merged with, depending on
                             // the current step: 31 uses a contacts file, 32 and 33 an address
                             // book.
-                            if (currentStep == 31)
+                            if (idx_cbFormatAs == 31)
                             {
                                 fileGrid.Columns[1].HeaderText = "Contacts file to merge with";
                             }
-                            else if (currentStep == 32 || currentStep == 33)
+                            else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                             {
                                 fileGrid.Columns[1].HeaderText = "Address Book to merge with";
                             }
@@ -93,13 +93,13 @@ namespace MSGConverter
                             // it, the full list below is built instead.
                             if (contacts.Length >= 100)
                             {
-                                SearchMails search = new SearchMails(contacts, currentStep);
+                                SearchMails search = new SearchMails(contacts, idx_cbFormatAs);
                                 // Failures setting these properties are ignored and the dialog is
                                 // still shown.
                                 try
                                 {
-                                    search.strMessageBoxCaption = appTitle;
-                                    search.iListViewSelectedIndex = currentStep;
+                                    search.strMessageBoxCaption = windowTitle;
+                                    search.iListViewSelectedIndex = idx_cbFormatAs;
                                 }
                                 catch
                                 {
@@ -279,7 +279,7 @@ namespace MSGConverter
                 }
                 else
                 {
-                    // Invoke blocks this worker thread until the UI thread has run the call again
+                    // Invoke blocks this thread1 thread until the UI thread has run the call again
                     // with the same code, where InvokeRequired is false. So a caller sees the grid
                     // and labels updated once this returns.
                     this.Invoke(new ProgressUpdateHandler(UpdateLoadState), new object[] { index });
@@ -408,7 +408,7 @@ namespace MSGConverter
             }
         }
         /// <summary>
-        /// Shows error codes -1, -2 and -3, whose wording depends on currentStep (28 and 29 have
+        /// Shows error codes -1, -2 and -3, whose wording depends on idx_cbFormatAs (28 and 29 have
         /// their own messages). Positive values advance the bar. The second block sets the same
         /// messages and adds the texts for 0, 1 and counts above 1.
         /// </summary>
@@ -421,7 +421,7 @@ namespace MSGConverter
                     if (index == -1)
                     {
                         statusLabel2.Visible = true;
-                        if (currentStep == 28)
+                        if (idx_cbFormatAs == 28)
                             statusLabel2.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                         else
                             statusLabel2.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
@@ -430,9 +430,9 @@ namespace MSGConverter
                     else if (index == -2)
                     {
                         statusLabel2.Visible = true;
-                        if (currentStep == 28)
+                        if (idx_cbFormatAs == 28)
                             statusLabel2.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
-                        else if (currentStep == 29)
+                        else if (idx_cbFormatAs == 29)
                             statusLabel2.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                         else
                             statusLabel2.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
@@ -473,7 +473,7 @@ namespace MSGConverter
                 else if (index == -1)
                 {
                     statusLabel2.Visible = true;
-                    if (currentStep == 28)
+                    if (idx_cbFormatAs == 28)
                         statusLabel2.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                     else
                         statusLabel2.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
@@ -482,9 +482,9 @@ namespace MSGConverter
                 else if (index == -2)
                 {
                     statusLabel2.Visible = true;
-                    if (currentStep == 28)
+                    if (idx_cbFormatAs == 28)
                         statusLabel2.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
-                    else if (currentStep == 29)
+                    else if (idx_cbFormatAs == 29)
                         statusLabel2.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                     else
                         statusLabel2.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";

@@ -35,18 +35,18 @@ namespace MSGConverter
 				}
 				else
 				{
-					worker = null;
+					thread1 = null;
 					statusText = "";
 					actionButton2.Enabled = true;
 					progressBar.Visible = false;
 					statusLabel2.Visible = false;
 					actionButton2.Text = CommonResourceManager.GetString("SAVE_MBX_TO_PST_TEXT");
-					cancelRequested = false;
+					isCancelled = false;
 					serverComboBox.Enabled = true;
-					// This overrides the caption set a few lines above, so it must stay after that
+					// This overrides the windowTitle set a few lines above, so it must stay after that
 					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
-					// all" caption.
-					if ((currentStep == 31) || (currentStep == 32) || (currentStep == 33))
+					// all" windowTitle.
+					if ((idx_cbFormatAs == 31) || (idx_cbFormatAs == 32) || (idx_cbFormatAs == 33))
 					{
 						if (getMailboxesCheckBox.Checked)
 						{
@@ -54,27 +54,27 @@ namespace MSGConverter
 						}
 					}
 					if (
-						(currentStep == 0)
+						(idx_cbFormatAs == 0)
 						||
-						(currentStep == 5)
+						(idx_cbFormatAs == 5)
 						||
-						(currentStep == 12)
+						(idx_cbFormatAs == 12)
 						||
-						(currentStep == 13)
+						(idx_cbFormatAs == 13)
 						||
-						(currentStep == 21)
+						(idx_cbFormatAs == 21)
 						||
-						(currentStep == 23)
+						(idx_cbFormatAs == 23)
 						||
-						(currentStep == 24)
+						(idx_cbFormatAs == 24)
 						||
-						(currentStep == 26)
+						(idx_cbFormatAs == 26)
 						||
-						(currentStep == 27)
+						(idx_cbFormatAs == 27)
 						||
-						(currentStep == 28)
+						(idx_cbFormatAs == 28)
 						||
-						(currentStep == 29))
+						(idx_cbFormatAs == 29))
 					{
 						accountComboBox.Enabled = false;
 						accountComboBox.Visible = false;
@@ -89,11 +89,11 @@ namespace MSGConverter
 					// Steps 14, 15 and 30 to 37 drop the server client and bring back the
 					// credential inputs for a new sign-in.
 					if (
-						(currentStep == 14)
+						(idx_cbFormatAs == 14)
 						||
-						(currentStep == 15)
+						(idx_cbFormatAs == 15)
 						||
-						(currentStep >= 30 && currentStep <= 37))
+						(idx_cbFormatAs >= 30 && idx_cbFormatAs <= 37))
 					{
 						// A failing Dispose is ignored so that Client is always cleared and the
 						// rest of the reset still runs.
@@ -120,7 +120,7 @@ namespace MSGConverter
 						// Step 31 always hides the password field. Other steps show it only when
 						// the hide box is unchecked. When it is checked, the field keeps its
 						// current visibility.
-						if (currentStep == 31)
+						if (idx_cbFormatAs == 31)
 						{
 							passwordLabel.Visible = false;
 							passwordTextBox.Visible = false;
@@ -183,8 +183,8 @@ namespace MSGConverter
 				else
 				{
 					actionButton2.Enabled = true;
-					worker = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxes));
-					if (worker != null)
+					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxes));
+					if (thread1 != null)
 					{
 						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
 						connectButton.Enabled = false;
@@ -192,7 +192,7 @@ namespace MSGConverter
 						passwordTextBox.Enabled = false;
 					}
 
-					worker.Start();
+					thread1.Start();
 				}
 			}
 			catch
@@ -214,7 +214,7 @@ namespace MSGConverter
 				{
 
 					String Message = CommonResourceManager.GetString("EXCH_FIELDS_EMPTY_TEXT");
-					String Caption = appTitle;
+					String Caption = windowTitle;
 					MessageBoxButtons Buttons = MessageBoxButtons.OK;
 					DialogResult Result;
 
@@ -288,7 +288,7 @@ namespace MSGConverter
 					if (Client == null)
 					{
 						String Message = "Connection Failed. Please re-check repository url, user name, and password";
-						String Caption = appTitle;
+						String Caption = windowTitle;
 						MessageBoxButtons Buttons = MessageBoxButtons.OK;
 						DialogResult Result;
 
@@ -322,7 +322,7 @@ namespace MSGConverter
 					if (Client == null)
 					{
 						String Message = "Connection Failed. Please re-check repository url, user name, and password";
-						String Caption = appTitle;
+						String Caption = windowTitle;
 						MessageBoxButtons Buttons = MessageBoxButtons.OK;
 						DialogResult Result;
 
@@ -343,7 +343,7 @@ namespace MSGConverter
 			{
 
 				String Message = "Connection Failed. Please re-check the connectton settings";
-				String Caption = appTitle;
+				String Caption = windowTitle;
 				MessageBoxButtons Buttons = MessageBoxButtons.OK;
 				DialogResult Result;
 
@@ -373,8 +373,8 @@ namespace MSGConverter
 				else
 				{
 					actionButton2.Enabled = true;
-					worker = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxesToMessageStream));
-					if (worker != null)
+					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxesToMessageStream));
+					if (thread1 != null)
 					{
 						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
 						connectButton.Enabled = false;
@@ -383,7 +383,7 @@ namespace MSGConverter
 						exchangeUrlTextBox.Enabled = false;
 					}
 
-					worker.Start();
+					thread1.Start();
 				}
 			}
 			catch

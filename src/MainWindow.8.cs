@@ -12,7 +12,7 @@ namespace MSGConverter
         /// <summary>
         /// Checks that the credentials log in to the destination IMAP server for the selected
         /// provider value, trying fallback hosts for value 36, and loads the destination folders
-        /// only when a login succeeds. Every early exit calls enableControl() so the form stays
+        /// only when a login succeeds. Every early exit calls ResetUi() so the form stays
         /// usable, except the two component-lock failures.
         /// </summary>
         public void IMAPOption()
@@ -27,23 +27,23 @@ namespace MSGConverter
                     string msg = string.Empty;
                     // The message depends on the provider value. Any value not listed here shows
                     // an empty warning text.
-                    if (c1d6f526f93436318489ccaad05700662 == 14)
+                    if (idx_cbFormatAs == 14)
                         msg = "Enter domain username and password";
-                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    else if (idx_cbFormatAs == 15)
                         msg = "Enter email account username and password";
-                    else if (c1d6f526f93436318489ccaad05700662 == 34)
+                    else if (idx_cbFormatAs == 34)
                         msg = "Enter email account username and password";
-                    else if (c1d6f526f93436318489ccaad05700662 == 35)
+                    else if (idx_cbFormatAs == 35)
                         msg = "Enter email account username and password";
-                    else if (c1d6f526f93436318489ccaad05700662 == 36)
+                    else if (idx_cbFormatAs == 36)
                         msg = "Enter email account username and password";
-                    else if (c1d6f526f93436318489ccaad05700662 == 37)
+                    else if (idx_cbFormatAs == 37)
                         msg = "Enter email account username and password";
 
-                    DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                    DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-                    enableControl();
+                    ResetUi();
                     return;
                 }
 
@@ -56,13 +56,13 @@ namespace MSGConverter
                     imap = new Imap();
                     // The component must be unlocked before any Connect call on this object. Both
                     // a false return and an exception end the method without calling
-                    // enableControl.
+                    // ResetUi.
                     success = imap.UnlockComponent("CHILKAT_UNLOCK_CODE");
                     if (success != true)
                     {
 
                         DialogResult dlgResult = MessageBox.Show("Failed in Component Lock. Please inform to Obrira support team for fast troubleshooting.", 
-                            ce696c4d9e6669b469bfa0dd1dce0ab7b, 
+                            windowTitle, 
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                         return;
@@ -71,7 +71,7 @@ namespace MSGConverter
                 catch
                 {
                     DialogResult dlgResult = MessageBox.Show("Failed in Component Lock. Please inform to Obrira support team for fast troubleshooting.", 
-                        ce696c4d9e6669b469bfa0dd1dce0ab7b, 
+                        windowTitle, 
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     return;
@@ -84,31 +84,31 @@ namespace MSGConverter
                     SetImpersonation(-1);
 
                     string serverInfo = string.Empty;
-                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                     {
                         serverInfo = "@partnerhost.example";
                         c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
                         c13d6441c547af7d0f7bb413c6ef44874 = 993;
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    else if (idx_cbFormatAs == 15)
                     {
                         serverInfo = "@gmail.com";
                         c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
                         c13d6441c547af7d0f7bb413c6ef44874 = 993;
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 35)
+                    else if (idx_cbFormatAs == 35)
                     {
                         serverInfo = "";
                         c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
                         c13d6441c547af7d0f7bb413c6ef44874 = 993;
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 36)
+                    else if (idx_cbFormatAs == 36)
                     {
                         serverInfo = "";
                         c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
                         c13d6441c547af7d0f7bb413c6ef44874 = 993;
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 37)
+                    else if (idx_cbFormatAs == 37)
                     {
                         // Value 37 takes its server and port from the user, so both fields are
                         // required before connecting. When both are empty, the server message
@@ -121,9 +121,9 @@ namespace MSGConverter
                             else
                                 msg = "Enter Destination IMAP port";
 
-                            DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                            DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
                                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            enableControl();
+                            ResetUi();
                             return;
                         }
                         serverInfo = "";
@@ -159,7 +159,7 @@ namespace MSGConverter
                     // fallback.
                     if ((bConnected != true) || (bLogin != true))
                     {
-                        if (c1d6f526f93436318489ccaad05700662 == 36)
+                        if (idx_cbFormatAs == 36)
                         {
                             serverInfo = "";
                             c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
@@ -202,31 +202,31 @@ namespace MSGConverter
                                 {
                                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                                     {
                                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                             + Environment.NewLine + Environment.NewLine
                                             + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
                                             + Environment.NewLine + Environment.NewLine
                                             + "Click Yes to visit our support page that explains how to update your settings.";
-                                        DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                        DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
                                         // The help page opens after the dialog closes, whatever
                                         // the user clicks, because the only button shown is OK.
                                         System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                                     }
-                                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                                    else if (idx_cbFormatAs == 15)
                                     {
                                         DialogResult dr = MessageBox.Show(
                                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
-                                            ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                            windowTitle, bt, MessageBoxIcon.Warning);
                                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                                     }
-                                    else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                                     {
-                                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                                     }
 
-                                    enableControl();
+                                    ResetUi();
                                     return;
                                 }
                             }
@@ -235,29 +235,29 @@ namespace MSGConverter
                         {
                             MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                            if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                            if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                             {
                                 string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
                                 + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
                                 + Environment.NewLine + Environment.NewLine
                                 + "Click Yes to visit our support page that explains how to update your settings.";
-                                DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                             }
-                            else if (c1d6f526f93436318489ccaad05700662 == 15)
+                            else if (idx_cbFormatAs == 15)
                             {
                                 DialogResult dr = MessageBox.Show(
                                     "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
-                                    ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                    windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                             }
-                            else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                            else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                             {
-                                DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                                DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                             }
 
-                            enableControl();
+                            ResetUi();
                             return;
                         }
                     }
@@ -268,7 +268,7 @@ namespace MSGConverter
                 {
                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                    if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                     {
                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
@@ -276,22 +276,22 @@ namespace MSGConverter
                                 + Environment.NewLine + Environment.NewLine
                                 + "Click Yes to visit our support page that explains how to update your settings.";
 
-                        DialogResult dr = MessageBox.Show(str, ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                        DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 15)
+                    else if (idx_cbFormatAs == 15)
                     {
                         DialogResult dr = MessageBox.Show(
                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
-                            ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                            windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                     }
-                    else if (c1d6f526f93436318489ccaad05700662 == 35 || c1d6f526f93436318489ccaad05700662 == 36 || c1d6f526f93436318489ccaad05700662 == 37)
+                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                     {
-                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", ce696c4d9e6669b469bfa0dd1dce0ab7b, bt, MessageBoxIcon.Warning);
+                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                     }
 
-                    enableControl();
+                    ResetUi();
                     return;
                 }
 
@@ -305,8 +305,8 @@ namespace MSGConverter
                 // Catches anything raised outside the inner handlers, such as a failure inside
                 // loadDestinationFolders, and shows the generic failure message.
                 string strMsg = "Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting."; 
-                DialogResult dlgResult = MessageBox.Show(strMsg, ce696c4d9e6669b469bfa0dd1dce0ab7b, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                enableControl();
+                DialogResult dlgResult = MessageBox.Show(strMsg, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                ResetUi();
             }
         }
         #endregion IMAP overview
@@ -328,23 +328,23 @@ namespace MSGConverter
                 || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
             {
                 string msg = string.Empty;
-                if (c1d6f526f93436318489ccaad05700662 == 14)
+                if (idx_cbFormatAs == 14)
                     msg = "Enter domain username and password";
-                else if (c1d6f526f93436318489ccaad05700662 == 15)
+                else if (idx_cbFormatAs == 15)
                     msg = "Enter email account username and password";
-                else if (c1d6f526f93436318489ccaad05700662 == 34)
+                else if (idx_cbFormatAs == 34)
                     msg = "Enter email account username and password";
-                else if (c1d6f526f93436318489ccaad05700662 == 35)
+                else if (idx_cbFormatAs == 35)
                     msg = "Enter email account username and password";
-                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                else if (idx_cbFormatAs == 36)
                     msg = "Enter email account username and password";
-                else if (c1d6f526f93436318489ccaad05700662 == 37)
+                else if (idx_cbFormatAs == 37)
                     msg = "Enter email account username and password";
 
-                DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-                enableControl();
+                ResetUi();
                 return false;
             }
 
@@ -355,31 +355,31 @@ namespace MSGConverter
             {
                 SetImpersonation(-1);
                 string serverInfo = string.Empty;
-                if (c1d6f526f93436318489ccaad05700662 == 14 || c1d6f526f93436318489ccaad05700662 == 34)
+                if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                 {
                     serverInfo = "@partnerhost.example";
                     c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
                 }
-                else if (c1d6f526f93436318489ccaad05700662 == 15)
+                else if (idx_cbFormatAs == 15)
                 {
                     serverInfo = "@gmail.com";
                     c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
                 }
-                else if (c1d6f526f93436318489ccaad05700662 == 35)
+                else if (idx_cbFormatAs == 35)
                 {
                     serverInfo = "";
                     c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
                 }
-                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                else if (idx_cbFormatAs == 36)
                 {
                     serverInfo = "";
                     c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
                 }
-                else if (c1d6f526f93436318489ccaad05700662 == 37)
+                else if (idx_cbFormatAs == 37)
                 {
                     if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty || ce8f90020326d8e1efd2ce700693e25fe.Text.Trim() == string.Empty)
                     {
@@ -389,9 +389,9 @@ namespace MSGConverter
                         else
                             msg = "Enter Destination IMAP port";
 
-                        DialogResult dlgResult = MessageBox.Show(msg, ce696c4d9e6669b469bfa0dd1dce0ab7b,
+                        DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        enableControl();
+                        ResetUi();
                         return false;
                     }
                     serverInfo = "";
@@ -488,12 +488,12 @@ namespace MSGConverter
             // the host stays the same, so this pass retries the same server.
             if (error == true)
             {
-                if (c1d6f526f93436318489ccaad05700662 == 35)
+                if (idx_cbFormatAs == 35)
                 {
                     c3063db0f4140325c24d10dfabfda8ccb = "imap.hostedmail.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
                 }
-                else if (c1d6f526f93436318489ccaad05700662 == 36)
+                else if (idx_cbFormatAs == 36)
                 {
                     c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;
@@ -551,9 +551,9 @@ namespace MSGConverter
 
             // Only value 36 gets a third server. For every other value, a failure on the second
             // pass is final.
-            if (error == true && c1d6f526f93436318489ccaad05700662 == 36)
+            if (error == true && idx_cbFormatAs == 36)
             {
-                if (c1d6f526f93436318489ccaad05700662 == 36)
+                if (idx_cbFormatAs == 36)
                 {
                     c3063db0f4140325c24d10dfabfda8ccb = "mail.hostedmail.example";
                     c13d6441c547af7d0f7bb413c6ef44874 = 993;

@@ -31,14 +31,14 @@ namespace MSGConverter
             try
             {
                 // When called off the UI thread, the method re-enters itself through Invoke, so
-                // the controls and the worker thread are always touched from the thread that owns
+                // the controls and the thread1 thread are always touched from the thread that owns
                 // the form.
                 if (this.sidePanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(performWork));
+                    thread1 = new Thread(new ThreadStart(performWork));
 
-                    if (workerThread != null)
+                    if (thread1 != null)
                     {
                         convertButton.Text = "Stop";
 
@@ -49,11 +49,11 @@ namespace MSGConverter
                         portTextBox.Enabled = false;
                     }
 
-                    workerThread.Start();
+                    thread1.Start();
                 }
                 else
                 {
-                    // Invoke blocks until the UI thread has run startTask, so the worker has been
+                    // Invoke blocks until the UI thread has run startTask, so the thread1 has been
                     // created and started by the time this call returns.
                     MethodInvoker starterDelegate = new MethodInvoker(startTask);
                     this.Invoke(starterDelegate);
@@ -61,9 +61,9 @@ namespace MSGConverter
             }
             catch
             {
-                // Any failure while creating or starting the thread goes to stopper, so the form
+                // Any failure while creating or starting the thread goes to ResetUi, so the form
                 // is not left showing "Stop" with its inputs disabled.
-                stopper();
+                ResetUi();
             }
         }
 
@@ -79,9 +79,9 @@ namespace MSGConverter
                 if (this.sidePanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(performWork));
+                    thread1 = new Thread(new ThreadStart(performWork));
 
-                    if (workerThread != null)
+                    if (thread1 != null)
                     {
                         convertButton.Text = "Stop";
 
@@ -92,33 +92,33 @@ namespace MSGConverter
                         portTextBox.Enabled = false;
                     }
 
-                    workerThread.Start();
+                    thread1.Start();
                 }
 
                 else
                 {
                     MethodInvoker performerDelegate = new MethodInvoker(performTask);
                     // The return value of Invoke is not used; the call only waits until the UI
-                    // thread has started the worker.
+                    // thread has started the thread1.
                     object ret = this.Invoke(performerDelegate);
                 }
             }
             catch
             {
-                stopper();
+                ResetUi();
             }
         }
 		/// <summary>
 		/// Checks the login for the selected provider and prepares the target before the work
 		/// starts. Options 14 and 34 with saveToGmailCheckBox ticked go through Google
 		/// authorization. OAuth logins start at once. All other options are tested over IMAP and
-		/// the target folder is created if it is missing. Every validation failure calls stopper
+		/// the target folder is created if it is missing. Every validation failure calls ResetUi
 		/// and returns without calling performTask.
 		/// </summary>
 		public void GmailOption(){
             // Google authorization needs only the account name, so this branch does not check the
             // password box.
-            if ((connectionOption == 14 || connectionOption == 34) && saveToGmailCheckBox.Checked == true)
+            if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true)
             {
                 //If gmail
                 try
@@ -128,18 +128,18 @@ namespace MSGConverter
                     if (this.emailTextBox.Text.Trim() == string.Empty)
                     {
                         string warning = string.Empty;
-                        if (connectionOption == 14)
+                        if (idx_cbFormatAs == 14)
                         {
                             warning = "Please fill all required textbox!";
                         }
-                        else if (connectionOption == 34)
+                        else if (idx_cbFormatAs == 34)
                         {
                             warning = "Please fill all required textbox!";
                         }
                         MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                        DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                        DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
 
-                        stopper();
+                        ResetUi();
                         return;
                     }
 
@@ -204,33 +204,33 @@ namespace MSGConverter
                             this.passwordTextBox.Text.Trim() == string.Empty)
                         {
                             string warning = string.Empty;
-                            if (connectionOption == 14)
+                            if (idx_cbFormatAs == 14)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (connectionOption == 15)
+                            else if (idx_cbFormatAs == 15)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (connectionOption == 34)
+                            else if (idx_cbFormatAs == 34)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (connectionOption == 35)
+                            else if (idx_cbFormatAs == 35)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (connectionOption == 36)
+                            else if (idx_cbFormatAs == 36)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (connectionOption == 37)
+                            else if (idx_cbFormatAs == 37)
                             {
                                 warning = "Please fill all required textbox!";
                             }
                             MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
-                            stopper();
+                            DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                            ResetUi();
                             return;
                         }
                         // The target folder name comes from targetFolderPathTextBox. Each retry
@@ -245,31 +245,31 @@ namespace MSGConverter
                             string domain = string.Empty;
                             // Known providers fix the server and use port 993. Only option 37
                             // takes the server and port from the text boxes.
-                            if (connectionOption == 14 || connectionOption == 34)
+                            if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                             {
                                 domain = "@gmail.com";
                                 imapServer = "imap.gmail.com";
                                 portNumber = 993;
                             }
-                            else if (connectionOption == 15)
+                            else if (idx_cbFormatAs == 15)
                             {
                                 domain = "@yahoo.com";
                                 imapServer = "imap.mail.yahoo.com";
                                 portNumber = 993;
                             }
-                            else if (connectionOption == 35)
+                            else if (idx_cbFormatAs == 35)
                             {
                                 domain = "";
                                 imapServer = "imap.mail.ru";
                                 portNumber = 993;
                             }
-                            else if (connectionOption == 36)
+                            else if (idx_cbFormatAs == 36)
                             {
                                 domain = "";
                                 imapServer = "imap.qq.com";
                                 portNumber = 993;
                             }
-                            else if (connectionOption == 37)
+                            else if (idx_cbFormatAs == 37)
                             {
                                 if (this.serverTextBox.Text.Trim() == string.Empty ||
                                     this.portTextBox.Text.Trim() == string.Empty)
@@ -284,8 +284,8 @@ namespace MSGConverter
                                         warning = "Please fill port connection textbox!";
                                     }
                                     MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warning, appTitle, msgboxbtn, MessageBoxIcon.Warning);
-                                    stopper();
+                                    DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                    ResetUi();
                                     return;
                                 }
 
@@ -335,7 +335,7 @@ namespace MSGConverter
                                 }
                             }
                             imap.Dispose();
-                            // imapAccount takes the name with the domain appended, so the worker
+                            // imapAccount takes the name with the domain appended, so the thread1
                             // logs in with the same name that succeeded here.
                             imapAccount = usernameImap;
 
@@ -346,12 +346,12 @@ namespace MSGConverter
                             // because the assignment to usernameImap is skipped when the first
                             // attempt throws. Options 35 and 36 are both sent to imap.mail.ru on
                             // this retry.
-                            if (connectionOption == 35)
+                            if (idx_cbFormatAs == 35)
                             {
                                 imapServer = "imap.mail.ru";
                                 portNumber = 993;
                             }
-                            else if (connectionOption == 36)
+                            else if (idx_cbFormatAs == 36)
                             {
                                 imapServer = "imap.mail.ru";
                                 portNumber = 993;
@@ -385,7 +385,7 @@ namespace MSGConverter
                             {
                                 // Only option 36 gets a third attempt, against imap.qq.com,
                                 // repeating the same folder checks.
-                                if (connectionOption == 36)
+                                if (idx_cbFormatAs == 36)
                                 {
                                     imapServer = "imap.qq.com";
                                     portNumber = 993;
@@ -418,44 +418,44 @@ namespace MSGConverter
                                         // Gmail and Yahoo failures open the provider's account
                                         // security page in the default browser, after the warning
                                         // is shown.
-                                        if (connectionOption == 14 || connectionOption == 34)
+                                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                                         {
                                             string warning2 = "Your machine not support IMAP TLS security";
-                                            MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                         }
-                                        else if (connectionOption == 15)
+                                        else if (idx_cbFormatAs == 15)
                                         {
-                                            DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start("https://login.yahoo.com/account/security");
                                         }
-                                        else if (connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                                        else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                                         {
-                                            DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         }
-                                        stopper();
+                                        ResetUi();
                                         return;
                                     }
                                 }
                                 else
                                 {
                                     MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                                    if (connectionOption == 14 || connectionOption == 34)
+                                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                                     {
                                         string warning2 = "Your machine not support IMAP TLS security";
-                                        MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                     }
-                                    else if (connectionOption == 15)
+                                    else if (idx_cbFormatAs == 15)
                                     {
-                                        DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start("https://login.yahoo.com/account/security");
                                     }
-                                    else if (connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                                     {
-                                        DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", appTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                     }
-                                    stopper();
+                                    ResetUi();
                                     return;
                                 }
                             }
@@ -472,22 +472,22 @@ namespace MSGConverter
                         // showing the dialogs, and reports them as invalid login data.
                         string warning2 = "Please make sure your login data is valid!";
                         MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                        MessageBox.Show(warning2, appTitle, msgboxbtn, MessageBoxIcon.Warning);
-                        stopper();
+                        MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                        ResetUi();
                     }
                 }
             }
         }
 		/// <summary>
-		/// Runs on the background worker and picks the login routine for connectionOption. Any
+		/// Runs on the background thread1 and picks the login routine for idx_cbFormatAs. Any
 		/// option not listed here does nothing. All exceptions are swallowed, so a failure in a
-		/// routine that does not call stopper itself leaves no message.
+		/// routine that does not call ResetUi itself leaves no message.
 		/// </summary>
 		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
 		{
             try
             {
-                if (connectionOption == 14 || connectionOption == 15 || connectionOption == 34 || connectionOption == 35 || connectionOption == 36 || connectionOption == 37)
+                if (idx_cbFormatAs == 14 || idx_cbFormatAs == 15 || idx_cbFormatAs == 34 || idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                 {
                     // For the IMAP-capable providers, imapCheckBox chooses IMAPOption over the
                     // provider-specific path in GmailOption.
@@ -501,11 +501,11 @@ namespace MSGConverter
                     }
                 }
                 else {
-                    if (connectionOption == 30 || connectionOption == 31)
+                    if (idx_cbFormatAs == 30 || idx_cbFormatAs == 31)
                     {
                         Office365Option();
                     }
-                    else if (connectionOption == 32 || connectionOption == 33)
+                    else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                     {
                         ExchangeServerOption();
                     }
@@ -523,8 +523,8 @@ namespace MSGConverter
             string dt;
             string fullPath;
 
-            if (connectionOption != 0 &&
-                    connectionOption != 23)
+            if (idx_cbFormatAs != 0 &&
+                    idx_cbFormatAs != 23)
             {
                 if (saveFileDialog2.ShowDialog() == DialogResult.OK) {
                 	DateTime now = DateTime.Now;
@@ -544,7 +544,7 @@ namespace MSGConverter
 	                
 	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
 	            	// and the path is also stored in targetDirPath.
-	            	if (connectionOption == 26 || connectionOption == 27)
+	            	if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
 	            	{
                         fullPath = saveFileDialog2.SelectedPath;
 	            		targetFolderPathTextBox.Text = fullPath;
@@ -561,7 +561,7 @@ namespace MSGConverter
 	            	saveFileDialogFilter = "saved";
                 }
             }
-            else if (connectionOption == 0) {
+            else if (idx_cbFormatAs == 0) {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 string fullPathFile = string.Empty;
@@ -584,7 +584,7 @@ namespace MSGConverter
                     saveFileDialog1.FileName = fullPathFile;
                 }
             }
-            else if (connectionOption == 23)
+            else if (idx_cbFormatAs == 23)
             {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");

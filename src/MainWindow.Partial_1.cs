@@ -41,7 +41,7 @@ namespace MSGConverter
                 cda8b9585375db59edade5ca69ec237ec = 0;
                 c1babdef7deb173cffc2e14b299f09ee0.SelectedIndex = 0;
                 cc3279ee15eacdaf2fd075bd9e18da15e.SelectedIndex = 0;
-                c1d6f526f93436318489ccaad05700662 = 0;
+                idx_cbFormatAs = 0;
 
                 c1babdef7deb173cffc2e14b299f09ee0.Enabled = false;
                 c2257d791565144e3e7df4e0cc0e5a3d5.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -66,7 +66,7 @@ namespace MSGConverter
                 c2257d791565144e3e7df4e0cc0e5a3d5.Text = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + strFileName + "\\Export";
 
 
-                if ((cb829b219024956c038df0a50ff42cc43) && (!cd00b20f591d9caf5555e01061f387009))
+                if ((isProLicense) && (!isEnterpriseLicense))
                 {
                     // RemoveAt at a fixed index takes out consecutive items, because later items
                     // shift down after each removal. Seven calls remove original items 31 to 37.
@@ -80,7 +80,7 @@ namespace MSGConverter
                     cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
                     cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
                 }
-                else if (!cb829b219024956c038df0a50ff42cc43)
+                else if (!isProLicense)
                     {
                     cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
                     cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
@@ -343,7 +343,7 @@ namespace MSGConverter
                         
                         // The stop flag is checked only before each file starts, so a file already
                         // being read finishes first.
-                        if(c441df04933d112de36c8d03cbd1b380c==true)
+                        if(isCancelled==true)
                         {
                             break;
                         }
@@ -351,9 +351,9 @@ namespace MSGConverter
                         try
                         {
                             // The source directory is worked out from each file only when
-                            // c2efa57589b6d929faa97570299effd78 is empty. Otherwise the
+                            // strTempDir is empty. Otherwise the
                             // strSourceDirectory already set is kept for every file.
-                            if (c2efa57589b6d929faa97570299effd78.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 // The search starts at index 3 to step past a drive prefix like
                                 // "C:\". For "C:\Mail\x\y.msg" the source directory becomes
@@ -381,8 +381,8 @@ namespace MSGConverter
                         int iIndex = srcMboxFiles[iFileCount].ToString().LastIndexOf('\\');
                         if (iIndex != -1)
                         {
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = srcMboxFiles[iFileCount].ToString().Substring(0, iIndex);
-                            string strPskPath = c39ae7d86b6bdcdd2b5ae53adfbdf53ab;
+                            currentFolderPath = srcMboxFiles[iFileCount].ToString().Substring(0, iIndex);
+                            string strPskPath = currentFolderPath;
 
                             // Long paths keep only their last 40 characters behind "...", so the
                             // stored text is at most 43 characters.
@@ -392,7 +392,7 @@ namespace MSGConverter
                                 strPskPath = "..." + strPskPath;
                             }
 
-                            c39ae7d86b6bdcdd2b5ae53adfbdf53ab = strPskPath;
+                            currentFolderPath = strPskPath;
                         }
 
                         string strDestinationFolder = string.Empty;
@@ -470,7 +470,7 @@ namespace MSGConverter
 
                 // The same flag that ended the loop decides whether the summary reports a stop or
                 // a completion.
-                if (c441df04933d112de36c8d03cbd1b380c)
+                if (isCancelled)
                     strExceptionString = "Conversion was stopped.";
                 else
                     strExceptionString = "Conversion completed successfully.";
@@ -480,12 +480,12 @@ namespace MSGConverter
                 try
                 {
                     string strMainFolderPath = "Output folder: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                    SetAttributes(strMainFolderPath);
+                    LogText(strMainFolderPath);
                     
-                    if(c441df04933d112de36c8d03cbd1b380c)
-                        SetAttributes("Status: Stopped");
+                    if(isCancelled)
+                        LogText("Status: Stopped");
                     else
-                        SetAttributes("Status: Completed");
+                        LogText("Status: Completed");
                     
                 }
                 catch
@@ -494,20 +494,20 @@ namespace MSGConverter
 
                 strBackUpDirPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
 
-                // CheckProcessing runs before the message box, which blocks until the user closes
+                // ResetUi runs before the message box, which blocks until the user closes
                 // it. The log and the output folder only open after that.
-                CheckProcessing();
-                MainWindow.TopMostMessageBox.Show(strExceptionString, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                ResetUi();
+                MainWindow.TopMostMessageBox.Show(strExceptionString, windowTitle);
 
-                if (cd692522b1e42cfd62242cba1bf4e679d)
+                if (isDemoVersion)
                 {
                     strExceptionString = "File conversion finished.";
-                    DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strExceptionString, ce696c4d9e6669b469bfa0dd1dce0ab7b);
+                    DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strExceptionString, windowTitle);
                 }
 
                 // The log file is opened only if it exists, so a run that logged nothing opens
                 // just the output folder.
-                strLogFilePath = c7aaa220b6d0addc73ea61761d8a3597c + "\\Exc.txt";
+                strLogFilePath = strLogFolder + "\\Exc.txt";
                 if (File.Exists(strLogFilePath))
                     Process.Start("explorer.exe", "\"" + strLogFilePath + "\"");
 

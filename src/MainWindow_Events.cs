@@ -24,9 +24,9 @@ namespace MSGConverter
             lbl3Intro.Visible = false;
             pnlPlstType.Visible = true;
             pnlDtType.Visible = true;
-            // With tabIndex 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
+            // With idx_cbFormatAs 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
             // them again later.
-            if (tabIndex == 31)
+            if (idx_cbFormatAs == 31)
             {
                 lbl1Type.Visible = false;
                 lbl2Type.Visible = false;
@@ -44,7 +44,7 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Acts only when the selected tab's trimmed caption equals the key text. Other tabs leave
+        /// Acts only when the selected tab's trimmed windowTitle equals the key text. Other tabs leave
         /// the status label as it is.
         /// </summary>
         private void TabControl_Main_SelectedIndexChanged(object sender, EventArgs e)
@@ -64,9 +64,9 @@ namespace MSGConverter
                 if (lblStatus.Text != xvb.KeyChain.GetKeyUnlocked(871))
                     lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(594);
 
-                // For tabIndex 31 to 33 with browse mode selected, the browse status text
+                // For idx_cbFormatAs 31 to 33 with browse mode selected, the browse status text
                 // overrides the one set just above.
-                if (tabIndex == 31 || tabIndex == 32 || tabIndex == 33)
+                if (idx_cbFormatAs == 31 || idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                 {
                     if (rdbBrowse.Checked)
                     {
@@ -175,7 +175,7 @@ namespace MSGConverter
                     if (str2.IndexOf(xvb.KeyChain.GetKeyUnlocked(38645), 0) == -1)
                     {
                         string message = xvb.KeyChain.GetKeyUnlocked(38674);
-                        DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, confWinCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                        DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
                     }
                     // The separator key is split into single characters, so any one of them ends a
@@ -301,12 +301,12 @@ namespace MSGConverter
                         optChkExcFilter.Checked = false;
                     }
                     var message2 = xvb.KeyChain.GetKeyUnlocked(38738);
-                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(message2, confWinCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(message2, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
                 catch
                 {
                     var message = xvb.KeyChain.GetKeyUnlocked(38674);
-                    DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, confWinCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 }
             }
         }
@@ -486,7 +486,7 @@ namespace MSGConverter
                     }
                     catch { }
                     var mesg1 = xvb.KeyChain.GetKeyUnlocked(38871);
-                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(mesg1, confWinCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(mesg1, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
             }
             catch
@@ -540,19 +540,19 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Opens a help page chosen by tabIndex. Tab 15 has its own page. Tabs 14 and 34 choose
+        /// Opens a help page chosen by idx_cbFormatAs. Tab 15 has its own page. Tabs 14 and 34 choose
         /// between two pages by folder mode. Every other tab opens a shared default page.
         /// </summary>
         private void SelOne_Click(object sender, EventArgs e)
         {
-            if (tabIndex == 15)
+            if (idx_cbFormatAs == 15)
             {
                 // Process.Start with a ProcessStartInfo built from a string alone uses the .NET
                 // Framework default of UseShellExecute true. The shell therefore opens the target
                 // with its associated handler.
                 _ = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(xvb.KeyChain.GetKeyUnlocked(22569)));
             }
-            else if (tabIndex == 14 || tabIndex == 34)
+            else if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
             {
                 if (chkSelFodlr.Checked)
                 {
@@ -617,14 +617,14 @@ namespace MSGConverter
                 lblFileMode.Visible = true;
                 lbl1Type.Visible = true;
                 lbl2Type.Visible = true;
-                // In file mode the first type label always gets this text, whatever tabIndex set
+                // In file mode the first type label always gets this text, whatever idx_cbFormatAs set
                 // before.
                 lbl1Type.Text = xvb.KeyChain.GetKeyUnlocked(7023);
                 chkSkipLogAll.Visible = true;
                 chkAddSkipLog2.Visible = true;
-                // Tab 34 uses its own caption for the skip-all box. All other tabs share one
-                // caption.
-                if (tabIndex == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
+                // Tab 34 uses its own windowTitle for the skip-all box. All other tabs share one
+                // windowTitle.
+                if (idx_cbFormatAs == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
                 else chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(13803);
                 chkAddSkipLog2.Visible = true;
                 chkAddSkipLog2.Text = xvb.KeyChain.GetKeyUnlocked(13910);
