@@ -408,7 +408,7 @@ namespace MSGConverter
 				}
 
 				// The temporary archive is shown in Explorer only if it exists.
-				string tempZipFileName = m_strTempDirectory + "_.sav";
+				string tempZipFileName = tempFolder + "_.sav";
 				if (File.Exists(tempZipFileName))
 				{
 					System.Diagnostics.Process pro = System.Diagnostics.Process.Start("explorer", tempZipFileName);

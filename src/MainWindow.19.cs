@@ -1799,8 +1799,8 @@ namespace MSGConverter
 
                                                     if (!File.Exists(strAttachmentSaveFullFileName))
                                                     {
-                                                        string strFrom = strTempPath + LocalizedStrings.strPdfAttachmentSaveFilename + LocalizedStrings.strExt_HTML;
-                                                        string strTo = strTempPath + LocalizedStrings.strPdfAttachmentSaveFilename + LocalizedStrings.strExt_PDF;
+                                                        string strFrom = tempFolder + LocalizedStrings.strPdfAttachmentSaveFilename + LocalizedStrings.strExt_HTML;
+                                                        string strTo = tempFolder + LocalizedStrings.strPdfAttachmentSaveFilename + LocalizedStrings.strExt_PDF;
 
                                                         if (File.Exists(strHtmlFinalPath_To_Remove))
                                                         {
@@ -2549,7 +2549,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 10)     //Lotus
                                             {
-                                                string strMbox_Filename_Temp = strTempPath;
+                                                string strMbox_Filename_Temp = tempFolder;
 
                                                 string strFileName_Lotus = strMbox_Filename_Temp + LocalizedStrings.strMailbox_Image + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
 
@@ -2571,7 +2571,7 @@ namespace MSGConverter
                                                             LinkedResourceCollection lres = m.LinkedResources;
                                                             ArrayList inlineatttractemove = new ArrayList();
 
-                                                            var lnpathtemp = strTempPath + @"\Data\1000\";
+                                                            var lnpathtemp = tempFolder + @"\Data\1000\";
                                                             if (!Directory.Exists(lnpathtemp))
                                                             {
                                                                 DirectoryInfo di = Directory.CreateDirectory(lnpathtemp);
@@ -2693,7 +2693,7 @@ namespace MSGConverter
                                                             }
                                                             try
                                                             {
-                                                                string tmpfiledirpath = strTempPath + LocalizedStrings.strMailbox_Data;
+                                                                string tmpfiledirpath = tempFolder + LocalizedStrings.strMailbox_Data;
                                                                 System.IO.Directory.Delete(tmpfiledirpath, true);
                                                             }
                                                             catch
@@ -2912,7 +2912,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 16)     //EML with size in the name
                                             {
-                                                string strEmlTempPath = strTempPath;
+                                                string strEmlTempPath = tempFolder;
                                                 strEmlTempPath = strEmlTempPath + num.ToString() + LocalizedStrings.strUnderscore + LocalizedStrings.strExt_EML_Temp;
                                                 if (File.Exists(strEmlTempPath))
                                                     File.Delete(strEmlTempPath);
@@ -3056,7 +3056,7 @@ namespace MSGConverter
                                                     else
                                                     {
                                                         string strCsvLine = string.Empty;
-                                                        strCsvLine = GetMessageCsvLine(mapiMessage, m, folderPath);
+                                                        strCsvLine = ExtractEmail(mapiMessage, m, folderPath);
                                                         File.AppendAllText(strCsvFilePath, LocalizedStrings.strTableBeginningFinal);
                                                         File.AppendAllText(strCsvFilePath, strCsvLine);
                                                         iIndex++;
@@ -3285,7 +3285,7 @@ namespace MSGConverter
                                                 if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
-                                                    string strUploadFilePath = strTempPath;
+                                                    string strUploadFilePath = tempFolder;
                                                     string strRaw_Base64 = string.Empty;
 
                                                     try
@@ -3346,7 +3346,7 @@ namespace MSGConverter
 
                                                     try
                                                     {
-                                                        strUploadFilePath = strTempPath;
+                                                        strUploadFilePath = tempFolder;
                                                         strUploadFilePath = strUploadFilePath + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_EML;
                                                         m.Save(strUploadFilePath, SaveOptions.DefaultEml);
 
@@ -3435,7 +3435,7 @@ namespace MSGConverter
 
                                                         try
                                                         {
-                                                            string strUploadFilePath = strTempPath;
+                                                            string strUploadFilePath = tempFolder;
                                                             strUploadFilePath = strUploadFilePath + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
                                                             m.Save(strUploadFilePath, SaveOptions.DefaultMsgUnicode);
 
@@ -3510,7 +3510,7 @@ namespace MSGConverter
                                                     else
                                                     {
                                                         bool bUpload_Allowed = false;
-                                                        string strUploadFilePath = strTempPath;
+                                                        string strUploadFilePath = tempFolder;
 
                                                         try
                                                         {
@@ -3695,7 +3695,7 @@ namespace MSGConverter
                                                         strCurrentFolder2 = folderPath.Substring(i4 + 1);
                                                     }
 
-                                                    string strMbox_TempFile = strTempPath;
+                                                    string strMbox_TempFile = tempFolder;
                                                     strMbox_TempFile = strMbox_TempFile + LocalizedStrings.strPdfAttachmentSaveFilename + num.ToString() + LocalizedStrings.strExt_OPIM;
 
                                                     this.mboxWriter = new MboxrdStorageWriter(strMbox_TempFile, false);

@@ -31,7 +31,7 @@ namespace MSGConverter
             // distinct top-level subfolders under the source directory.
             if (currentStep + 1 == 4)
             {
-                List<string> lstSelectedPath = GetListCheck(tvSourceFiles.Nodes);
+                List<string> lstSelectedPath = CrawlTreeView(tvSourceFiles.Nodes);
                 if (lstSelectedPath.Count == 0)
                 {
                     string strMsgText = "Please check the *.mbx file(s) to continue.";
@@ -42,7 +42,7 @@ namespace MSGConverter
                 }
                 // Both lists are cleared first so that going back and forward again does not add
                 // the same files twice.
-                lstsrcdir.Clear();
+                folderNames.Clear();
                 srcMboxFiles.Clear();
                 strSourceDirectory = txtBoxImportPath.Text;
                 ListSelectedPath = lstSelectedPath;
@@ -65,16 +65,16 @@ namespace MSGConverter
                             strPath = strPath.Substring(0, iIndex2);
                         }
                         bool bFound = false;
-                        for (int j = 0; j < lstsrcdir.Count; j++)
+                        for (int j = 0; j < folderNames.Count; j++)
                         {
                             try
                             {
                                 // This is a case-insensitive equality test: the match must start
                                 // at 0 and the lengths must be equal. So "A" and "a" count as one
                                 // folder, and "ab" is not taken for "a".
-                                if ((strPath.IndexOf(lstsrcdir[j], 0, strPath.Length,
+                                if ((strPath.IndexOf(folderNames[j], 0, strPath.Length,
                                     StringComparison.OrdinalIgnoreCase) == 0) &&
-                                    (lstsrcdir[j].Length == strPath.Length))
+                                    (folderNames[j].Length == strPath.Length))
                                 {
                                     bFound = true;
                                     break;
@@ -86,7 +86,7 @@ namespace MSGConverter
                         // folder.
                         if (!bFound && strPath.Length > 0)
                         {
-                            lstsrcdir.Add(strPath);
+                            folderNames.Add(strPath);
                         }
                     }
                     catch { }
@@ -386,49 +386,49 @@ namespace MSGConverter
                                 if (idx_cbFormatAs == 2 || idx_cbFormatAs == 3)
                                 {
                                     // Options 2 and 3 share one routine, and so do 6 and 7.
-                                    thread1 = new Thread(new ThreadStart(RunConversion2));
+                                    thread1 = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
                                 }
                                 else if (idx_cbFormatAs == 1)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion1));
+                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesSilently));
                                 }
                                 else if (idx_cbFormatAs == 4)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion4));
+                                    thread1 = new Thread(new ThreadStart(startMsg2MSG));
                                 }
                                 else if (idx_cbFormatAs == 5)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion5));
+                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode5));
                                 }
                                 else if (idx_cbFormatAs == 6 || idx_cbFormatAs == 7)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion6));
+                                    thread1 = new Thread(new ThreadStart(ConvertMboxFiles));
                                 }
                                 else if (idx_cbFormatAs == 8)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion8));
+                                    thread1 = new Thread(new ThreadStart(startMbox2MBOX));
                                 }
                                 else if (idx_cbFormatAs == 9)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion9));
+                                    thread1 = new Thread(new ThreadStart(ExportMessagestoTGZ));
                                 }
                                 else if (idx_cbFormatAs == 10)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion10));
+                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode6));
                                 }
 
                                 // Option 11 also uses RunConversion2.
                                 if (idx_cbFormatAs == 11)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion2));
+                                    thread1 = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
                                 }
                                 else if (idx_cbFormatAs == 12)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion12));
+                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode7));
                                 }
                                 else if (idx_cbFormatAs == 13)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion13));
+                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesWithTimestampedLog));
                                 }
                                 else if (idx_cbFormatAs >= 16 && idx_cbFormatAs <= 20)
                                 {
@@ -436,11 +436,11 @@ namespace MSGConverter
                                 }
                                 else if (idx_cbFormatAs == 21)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion21));
+                                    thread1 = new Thread(new ThreadStart(startMbox2EML));
                                 }
                                 else if (idx_cbFormatAs == 22)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion22));
+                                    thread1 = new Thread(new ThreadStart(c643478b8f886e247bffaefdeadf33d9c));
                                 }
                                 else if (idx_cbFormatAs == 24)
                                 {
@@ -452,11 +452,11 @@ namespace MSGConverter
                                     strReportFile = strReportFile + "\\" + strReportTime + ".txt";
                                     tbSaveDir.Text = tbSaveDir.Text + "\\Output";
                                     Directory.CreateDirectory(tbSaveDir.Text);
-                                    thread1 = new Thread(new ThreadStart(RunConversion24));
+                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode26));
                                 }
                                 else if (idx_cbFormatAs == 25)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion25));
+                                    thread1 = new Thread(new ThreadStart(c224847dd9cb5968bbe04689f6de009ab));
                                 }
                                 else if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
                                 {
@@ -485,15 +485,15 @@ namespace MSGConverter
                                     // tbSaveDir is pointed at the export folder so that the
                                     // conversion writes there.
                                     tbSaveDir.Text = strExportPath;
-                                    thread1 = new Thread(new ThreadStart(RunConversion26));
+                                    thread1 = new Thread(new ThreadStart(startMbox2PST));
                                 }
                                 else if (idx_cbFormatAs == 28)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion28));
+                                    thread1 = new Thread(new ThreadStart(ExtractMailboxes));
                                 }
                                 else if (idx_cbFormatAs == 29)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion29));
+                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesOpeningMessages));
                                 }
 
                                 // thread1 can be left over from an earlier run. In that case the
@@ -516,9 +516,9 @@ namespace MSGConverter
                                 // On a file target only options 0 and 23 choose a routine. Other
                                 // indexes leave thread1 as it was.
                                 if (idx_cbFormatAs == 0)
-                                    thread1 = new Thread(new ThreadStart(RunConversion0));
+                                    thread1 = new Thread(new ThreadStart(ImportEMail));
                                 else if (idx_cbFormatAs == 23)
-                                    thread1 = new Thread(new ThreadStart(RunConversion23));
+                                    thread1 = new Thread(new ThreadStart(ExportMessagestoNotesFormat));
 
                                 if (thread1 != null)
                                 {
@@ -557,16 +557,16 @@ namespace MSGConverter
             pageInitialization(currentStep);
 
             // Entering page 3 resets the source and destination trees and the folder list, then
-            // rescans in the background. Page 4 relies on lstsrcdir being rebuilt from scratch.
+            // rescans in the background. Page 4 relies on folderNames being rebuilt from scratch.
             if (currentStep == 3)
             {
-                blnSrcMBOX = false;
+                isMboxSelected = false;
                 if (tvSourceFiles != null)
                     tvSourceFiles.Nodes.Clear();
                 if (trvDestinationFolder != null)
                     trvDestinationFolder.Nodes.Clear();
 
-                lstsrcdir.Clear();
+                folderNames.Clear();
 
                 pbLoadingSource.Visible = true;
 

@@ -161,7 +161,7 @@ namespace MSGConverter
 
 						// Each file sits in its own try block, so a failing file is skipped
 						// silently and the loop goes on to the next one.
-						ReadFolderStructure(fileIndex, Load.OutputFormat.Email, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.Email, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch
 					{
@@ -403,7 +403,7 @@ namespace MSGConverter
 							fileIndex = fileNumber;
 
 						// Same per-file steps as the e-mail conversion, with the IO output format.
-						ReadFolderStructure(fileIndex, Load.OutputFormat.IO, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.IO, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch
 					{
@@ -641,7 +641,7 @@ namespace MSGConverter
 							fileIndex = fileNumber;
 
 						// Each failing file is skipped without stopping the batch.
-						ReadFolderStructure(fileIndex, Load.OutputFormat.Journal, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.Journal, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch
 					{

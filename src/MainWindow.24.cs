@@ -277,7 +277,7 @@ namespace MSGConverter
                     {
                         // The temporary folder is removed before the process ends. A failed delete
                         // does not block closing.
-                        Directory.Delete(tempDirectory, true);
+                        Directory.Delete(tempFolder, true);
                     }
                     catch
                     {

@@ -19,9 +19,9 @@ namespace MSGConverter
 
 			// While t is set, closing is refused: t is paused for the warning and resumed
 			// afterwards.
-			if (t != null)
+			if (thread1 != null)
 			{
-				if (t != null)
+				if (thread1 != null)
 				{
 					if (thread1.IsAlive)
 						thread1.Suspend();
@@ -32,7 +32,7 @@ namespace MSGConverter
 				DialogResult result =
 					MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Warning);
 
-				if (t != null)
+				if (thread1 != null)
 				{
 					if (thread1.IsAlive)
 						thread1.Resume();
@@ -64,17 +64,17 @@ namespace MSGConverter
 
 		private void CrawlDirectory()
 		{
-			rootnode = new TreeNode(Environment.MachineName, 0, 0);
+			rootNode = new TreeNode(Environment.MachineName, 0, 0);
 			TreeNode target = new TreeNode(txtDest.Text, 2, 2) { Tag = txtDest.Text };
 			target.Text = txtDest.Text;
 			// The placeholder child makes the target node show an expand glyph before its contents
 			// are loaded.
 			TreeNode dummy = target.Nodes.Add(A.StringTable.Get(3980));
-			rootnode.Nodes.Add(target);
+			rootNode.Nodes.Add(target);
 
 			// Invoke runs the tree view update on the UI thread, so this method may be called from
 			// another thread.
-			var dummy2 = this.Invoke(new MethodInvoker(AddRootNodeToTreeView));
+			var dummy2 = this.Invoke(new MethodInvoker(PopulateTree));
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace MSGConverter
 
 								// When sending e-mail only checked files count; otherwise only
 								// checked folders.
-								if (sendEmail)
+								if (sourceIsDefault)
 								{
 									if ((attr & FileAttributes.Directory) != FileAttributes.Directory)
 										treeViewSelectedPaths.Add(path);
@@ -200,41 +200,41 @@ namespace MSGConverter
 
 		private void MainWindow_Load(object sender, EventArgs e)
 		{
-			TempPath = Path.GetTempPath();
+			tempFolder = Path.GetTempPath();
 			try
 			{
 				string sDT;
 				DateTime dt = DateTime.Now;
 				sDT = dt.ToString(A.StringTable.Get(1508));
-				TempPath = TempPath + A.StringTable.Get(3994) + A.StringTable.Get(3455) + sDT;
+				tempFolder = tempFolder + A.StringTable.Get(3994) + A.StringTable.Get(3455) + sDT;
 				// Create the directory.
 				try
 				{
 					// An existing folder is deleted and recreated so each session starts empty;
 					// any failure is ignored.
-					if (!Directory.Exists(TempPath))
+					if (!Directory.Exists(tempFolder))
 					{
-						Directory.CreateDirectory(TempPath);
+						Directory.CreateDirectory(tempFolder);
 					}
 					else
 					{
-						Directory.Delete(TempPath, true);
-						DirectoryInfo di = Directory.CreateDirectory(TempPath);
+						Directory.Delete(tempFolder, true);
+						DirectoryInfo di = Directory.CreateDirectory(tempFolder);
 					}
 				}
 				catch
 				{
 				}
 				// The suffix is appended after the folder is created, so later code can join file
-				// names onto TempPath.
-				TempPath += A.StringTable.Get(3452);
+				// names onto tempFolder.
+				tempFolder += A.StringTable.Get(3452);
 			}
 			catch { }
 
 
 			// The temp folder is prepared before the tree view is built.
 			bool test = TestTheTempDir();
-			CreateTreeView();
+			CrawlDirectory();
 			BypassCertificateError();
 		}
 	}

@@ -325,7 +325,7 @@ namespace MSGConverter
             return strFileName;
         }
 
-        private void Convert()
+        private void RunConversion16()
         {
             try
             {

@@ -26,6 +26,8 @@ namespace MSGConverter
             // help tab text
             helpRichTextBox.Rtf = StringTable.Get(39348);
             LoadRegistrationInfo();
+            ApplyInit();
+            ApplyLicenses();
             // The step is shown after the registry is read, so that it starts from the
             // licence-dependent window state.
             ShowStep(currentStep);

@@ -1,0 +1,257 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+
+namespace MSGConverter
+{
+    /// <summary>
+    /// The state and helpers that the conversion workers share: the chosen list entry, the run's
+    /// paths and names, the log, and the per-message helpers that ReadFolderStructure calls.
+    /// </summary>
+    public partial class MainWindow : Form
+    {
+        // index 0 to 37 of the output list (cb_fileType)
+        private int idx_cbFormatAs = 0;
+        // the running conversion
+        private Thread thread1;
+        private bool bTerminateAction_Global = false;
+        private bool bVariablesShouldTerminate_Global = false;
+        private bool blnGaveMemoryWarning = false;
+        private int error_cout = 0;
+
+        // the source folder the user chose; empty means each file's own root is used
+        private string strTempDir = string.Empty;
+        // the shortened folder of the file being converted, for the status line
+        private string currentFolderPath = string.Empty;
+        // file-list mode (true) or folder mode (false) of the source tree
+        private bool sourceIsDefault = false;
+        private bool isCancelRequested = false;
+        private TreeNode lastAddedNode;
+        private TreeNode rootNode;
+        private string selectedNodePath = string.Empty;
+
+        // the run's log folder and names
+        private string strLogFolder = Path.GetTempPath();
+        private string strStartTime = string.Empty;
+        private string strReportFile = string.Empty;
+        private string strDesktopFolder = string.Empty;
+        private string strOutputType = "Folder";
+        private string strFilenameBase = "ASPOSE_MBOX_";
+        private string strSaveAS_txtbx = "saveAs...";
+        private string strErrorMsg = string.Empty;
+        private string strExportRoot = string.Empty;
+        private string strExportPath = string.Empty;
+        private bool isJetDirExists = false;
+        private string c01f03ee8150b2415dc30e14886483b56 = "MSGConverter_Logs";
+        private string ca40c6b06b1fe3ddfc32893bedfc9aef6 = string.Empty;
+        private string outputFolderName = "MSGConverter";
+        private string outputPrefix = "MSGConverter";
+        private string converkit = string.Empty;
+        private string c5240ec55c36392b86f83bc0540170528 = string.Empty;
+        private string m_strCurrentDirectory = string.Empty;
+        private bool m_bStoreCompressed = false;
+        private string strMessageConvertor = Path.GetTempPath();
+        private int txtMessageIDBase = 0;
+
+        // GetFileName: naming pattern 0 to 10; GetOutputExtension: naming option 1 to 8
+        private int cda8b9585375db59edade5ca69ec237ec = 0;
+        private int rbn_sel_margin_text_suffix = 0;
+
+        // ReadFolderStructure's per-folder list of message ids and its switches
+        private ArrayList arlMessageID = new ArrayList();
+        private bool bCkEnableLogging = true;
+        private bool bCheckBox_RemoveContactsFromBeginning_Processed_Global = false;
+        private List<string> ce81fb1ccc57bdf3824ac1c4ee2bd631c = new List<string>();
+
+        // the program that opens the log and the output folder
+        private const string WORDPAD = "xdg-open";
+
+        /// <summary>
+        /// Appends one line to the run's log, ASPOSE_LOG.txt in the log folder.
+        /// </summary>
+        private void LogText(string strLine)
+        {
+            try
+            {
+                lock (arlMessageID)
+                {
+                    File.AppendAllText(strLogFolder + "ASPOSE_LOG.txt", strLine + Environment.NewLine);
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// Puts the progress bar back to its start before a run.
+        /// </summary>
+        private void SetProgress(int index)
+        {
+            pbGenerationStatus.Value = 0;
+            pbGenerationStatus.Visible = true;
+        }
+
+        /// <summary>
+        /// Shows the running message number of the current folder on the status line.
+        /// </summary>
+        private void UpdateMessageCount(int num)
+        {
+            FolderCountUpdate(currentFolderPath + " (" + num.ToString() + ")", false);
+        }
+
+        private void FolderCountUpdate(string labelText, bool labelVis)
+        {
+            SetDetailText(labelText, labelVis);
+        }
+
+        /// <summary>
+        /// True when the temp folder can be written.
+        /// </summary>
+        private bool TestTheTempDir()
+        {
+            try
+            {
+                string strTest = Path.Combine(tempFolder, Path.GetRandomFileName());
+                File.WriteAllText(strTest, string.Empty);
+                File.Delete(strTest);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Removes the session's temp folder and ends the program with the given code.
+        /// </summary>
+        private void ExitApplication(int exitCode)
+        {
+            try
+            {
+                if (Directory.Exists(tempFolder))
+                    Directory.Delete(tempFolder, true);
+            }
+            catch { }
+            Environment.Exit(exitCode);
+        }
+
+        /// <summary>
+        /// The message filter: each filter that is switched on must match, the dates inclusive,
+        /// the texts as case-insensitive parts of the message's fields.
+        /// </summary>
+        private bool Check_DateFilter_Passing_FromAndDate(MapiMessage mapiMessage, string strFrom, DateTime date)
+        {
+            if (optChkDtFilter.Checked && (date < dtSince.Value.Date || date >= dtUntil.Value.Date.AddDays(1)))
+                return false;
+            if (optChkSenderFilter.Checked && !ContainsText(mapiMessage.SenderEmailAddress, txtSender.Text))
+                return false;
+            if (optChkFrFilter.Checked && !ContainsText(strFrom, txtFrom.Text))
+                return false;
+            if (optChkToFilter.Checked && !ContainsText(mapiMessage.DisplayTo, txtTo.Text))
+                return false;
+            if (optChkCcFilter.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
+                return false;
+            if (optChkFeedbackModal.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
+                return false;
+            if (optChkSbjctFilter.Checked && !ContainsText(mapiMessage.Subject, txtSubj.Text))
+                return false;
+            return true;
+        }
+
+        private static bool ContainsText(string strValue, string strFilter)
+        {
+            return (strValue ?? string.Empty).IndexOf(strFilter.Trim(), StringComparison.OrdinalIgnoreCase) != -1;
+        }
+
+        /// <summary>
+        /// One line of a contact CSV: name, e-mail, company, phone.
+        /// </summary>
+        private string GetContactCsvLine(MapiContact mapiContact)
+        {
+            return CsvLine(mapiContact.NameInfo.DisplayName, mapiContact.ElectronicAddresses.Email1.EmailAddress,
+                mapiContact.ProfessionalInfo.CompanyName, mapiContact.Telephones.BusinessTelephoneNumber);
+        }
+
+        /// <summary>
+        /// One line of a folder's message list: date, from, to, subject, attachment count, folder.
+        /// </summary>
+        private string GetMessageListLine(MapiMessage mapiMessage, MailMessage m, string folderPath)
+        {
+            return CsvLine(m.Date.ToString("yyyy-MM-dd HH:mm:ss"), m.From == null ? string.Empty : m.From.ToString(),
+                mapiMessage.DisplayTo, m.Subject, mapiMessage.Attachments.Count.ToString(), folderPath);
+        }
+
+        private static string CsvLine(params string[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+                values[i] = "\"" + (values[i] ?? string.Empty).Replace("\"", "\"\"") + "\"";
+            return string.Join(",", values) + Environment.NewLine;
+        }
+
+        /// <summary>
+        /// Saves one message of an OPIM conversion as a MIME file.
+        /// </summary>
+        private void SaveOpimMessage(MailMessage m, MapiMessage mapiMessage, string strOpimFilePath, string folderPath)
+        {
+            m.Save(strOpimFilePath, SaveOptions.DefaultEml);
+        }
+
+        /// <summary>
+        /// Builds one PST at strPstPath from the message files below strSourceFolder: a PST folder
+        /// for every source folder that holds messages.
+        /// </summary>
+        private void CreatePst(string strSourceFolder, string strPstPath)
+        {
+            using (PersonalStorage pst = PersonalStorage.Create(strPstPath, FileFormatVersion.Unicode))
+            {
+                FolderInfo root = pst.RootFolder;
+                foreach (string strFile in Directory.GetFiles(strSourceFolder, "*", SearchOption.AllDirectories))
+                {
+                    if (string.Equals(Path.GetFullPath(strFile), Path.GetFullPath(strPstPath), StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    try
+                    {
+                        string strFolder = Path.GetFileName(Path.GetDirectoryName(strFile));
+                        FolderInfo folder = root.GetSubFolder(strFolder) ?? root.AddSubFolder(strFolder);
+                        using (MailMessage m = MailMessage.Load(strFile))
+                            folder.AddMessage(MapiMessage.FromMailMessage(m, MapiConversionOptions.UnicodeFormat));
+                    }
+                    catch { }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The output types that the package and journal routines pass to ReadFolderStructure.
+    /// </summary>
+    public static class OutputFormat
+    {
+        public const int Email = 2;
+        public const int Journal = 16;
+        public const int IO = 22;
+    }
+
+    public enum OPIMType { Text, Directory, Info, PkgInfo, MBox }
+
+    /// <summary>
+    /// Writes the items of an OPIM package: folders are made, files that are not there yet are
+    /// made empty, so that later steps can append to them.
+    /// </summary>
+    public static class RGE
+    {
+        public static void WriteOPIM(string strPath, OPIMType type)
+        {
+            if (type == OPIMType.Directory)
+                Directory.CreateDirectory(strPath);
+            else if (!File.Exists(strPath))
+                File.Create(strPath).Close();
+        }
+    }
+}
