@@ -398,7 +398,7 @@ namespace MSGConverter
 					}
 				}
 
-				progressbarStatus();
+				ResetUi();
 
 				DialogResult dlgRes = TopMostMessageBox.Show(strReadyMsg, windowTitle);
 				if (m_bStoreCompressed)
@@ -422,7 +422,7 @@ namespace MSGConverter
 			catch (System.Exception ex)
 			{
 				System.Windows.Forms.MessageBox.Show(ex.Message);
-				progressbarStatus();
+				ResetUi();
 			}
 		}
 		#endregion

@@ -3388,7 +3388,7 @@ namespace MSGConverter
                                                         {
                                                             string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                             MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                            DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                            DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                             if (result == DialogResult.Abort)
                                                             {
@@ -3464,7 +3464,7 @@ namespace MSGConverter
                                                             {
                                                                 string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                                 MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                                 if (result == DialogResult.Abort)
                                                                 {
@@ -3591,7 +3591,7 @@ namespace MSGConverter
                                                             {
                                                                 string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                                 MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                                 if (result == DialogResult.Abort)
                                                                 {

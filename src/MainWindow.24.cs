@@ -324,7 +324,7 @@ namespace MSGConverter
                     }
                     else
                         logTextBox.Text = strSourceDirectory;
-                    outputSuffix = StringResources.StringLookup.GetString(3458);
+                    converkit = StringResources.StringLookup.GetString(3458);
                     connectButton.Enabled = false;
                 }
                 else
@@ -340,7 +340,7 @@ namespace MSGConverter
                     else
                         strFolderDate = strFolderDate + @"\" + outputFolderName + @"_" + fDat;
                     logTextBox.Text = strFolderDate;
-                    outputSuffix = StringResources.StringLookup.GetString(3458);
+                    converkit = StringResources.StringLookup.GetString(3458);
                     connectButton.Enabled = true;
                 }
             }

@@ -635,8 +635,8 @@ namespace MSGConverter
                                 // The destination is the Temp folder under the located key folder.
                                 // Whether that Temp folder exists is not checked here.
                                 guessedJetKeyPath += @"\Temp";
-                                strJetDirectory = guessedJetKeyPath;
-                                tb_Destination.Text = strJetDirectory;
+                                strExportRoot = guessedJetKeyPath;
+                                tb_Destination.Text = strExportRoot;
                             }
                             else
                             {
@@ -667,8 +667,8 @@ namespace MSGConverter
                             if (Directory.Exists(dirPath))
                             {
                                 isJetDirExists = true;
-                                strJetDirectory = dirPath;
-                                tb_Destination.Text = strJetDirectory;
+                                strExportRoot = dirPath;
+                                tb_Destination.Text = strExportRoot;
                             }
                         }
                     }

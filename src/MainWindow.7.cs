@@ -105,7 +105,7 @@ namespace MSGConverter
 						{
 						}
 						Client = null;
-						outputSuffix = StringResources.StringLookup.GetString(3458);
+						converkit = StringResources.StringLookup.GetString(3458);
 
 						accountComboBox.Enabled = false;
 						accountComboBox.Visible = false;

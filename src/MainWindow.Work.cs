@@ -71,6 +71,8 @@ namespace MSGConverter
 
         // the program that opens the log and the output folder
         private const string WORDPAD = "xdg-open";
+        // arguments of the external Logs.exe check
+        private string toolArguments = string.Empty;
 
         /// <summary>
         /// Appends one line to the run's log, ASPOSE_LOG.txt in the log folder.
@@ -225,6 +227,94 @@ namespace MSGConverter
                     catch { }
                 }
             }
+        }
+
+        /// <summary>
+        /// Opens a file, folder or web address in its registered program.
+        /// </summary>
+        private void OpenURL(string strUrl)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(strUrl));
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// Checks the filter settings before they are used: a date filter needs its start on or
+        /// before its end, a text filter needs a text. Shows what is wrong.
+        /// </summary>
+        private bool CheckBase64Configuration()
+        {
+            string strProblem = string.Empty;
+            if (optChkDtFilter.Checked && dtSince.Value.Date > dtUntil.Value.Date)
+                strProblem = "The start date of the filter is after its end date.";
+            else if ((optChkSenderFilter.Checked && txtSender.Text.Trim().Length == 0) || (optChkFrFilter.Checked && txtFrom.Text.Trim().Length == 0) ||
+                (optChkToFilter.Checked && txtTo.Text.Trim().Length == 0) || (optChkCcFilter.Checked && txtCc.Text.Trim().Length == 0) ||
+                (optChkFeedbackModal.Checked && txtbcc.Text.Trim().Length == 0) || (optChkSbjctFilter.Checked && txtSubj.Text.Trim().Length == 0))
+                strProblem = "A text filter that is switched on has no text.";
+            if (strProblem.Length == 0)
+                return true;
+            MessageBox.Show(strProblem, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
+        }
+
+        /// <summary>
+        /// The e-mail addresses written in a text, in their order, each once.
+        /// </summary>
+        private List<string> ExtractEmails(string strText)
+        {
+            List<string> lstEmails = new List<string>();
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(strText ?? string.Empty, @"[A-Za-z0-9._%+-]+@[A-Za-z0-9.-]+\.[A-Za-z]{2,}"))
+            {
+                if (!lstEmails.Contains(match.Value))
+                    lstEmails.Add(match.Value);
+            }
+            return lstEmails;
+        }
+
+        /// <summary>
+        /// After Logs.exe has run: notes the check in the run's log.
+        /// </summary>
+        private bool generateLogFile()
+        {
+            LogText("Logs.exe " + toolArguments);
+            return File.Exists(strLogFolder + "ASPOSE_LOG.txt");
+        }
+
+        /// <summary>
+        /// After Logs.exe has run: true when every selected source still exists.
+        /// </summary>
+        private bool CheckMissing()
+        {
+            foreach (object oPath in srcMboxFiles)
+            {
+                if (!File.Exists(oPath.ToString()) && !Directory.Exists(oPath.ToString()))
+                {
+                    LogText("Missing: " + oPath);
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// CRC-32 (IEEE 802.3) of a byte array.
+    /// </summary>
+    public static class Crc32
+    {
+        public static uint Calculate(byte[] bytes)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in bytes)
+            {
+                crc ^= b;
+                for (int i = 0; i < 8; i++)
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return ~crc;
         }
     }
 

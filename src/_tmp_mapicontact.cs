@@ -1,0 +1,1 @@
+namespace Aspose.Email.Mapi { public partial class MapiContact{} }
