@@ -2,7 +2,6 @@
 namespace Aspose.Email.Clients.Google {} namespace Aspose.Email.Clients.Graph {} namespace Aspose.Email.Clients.Pop3 {}
 namespace Aspose.Email.Mime {} 
 namespace Aspose.Pdf.Operators {} namespace Aspose.Words.Fields {} namespace Aspose.Words.Loading {} namespace Aspose.Words.ReportingEngine {} namespace Aspose.Words.Tables {}
-namespace C_sharp_generic_methods {} namespace ExchangeMailServices.OAuth {} namespace MSGConverter.Module.GoogleContacts {}
+namespace ExchangeMailServices.OAuth {} namespace MSGConverter.Module.GoogleContacts {}
 namespace MailBee.Mime {} namespace MailBee.SmtpMail {} namespace MailBee.Pop3Mail {} namespace NReco.PdfGenerator {} namespace iComToConvertPST {}
 namespace Google.Apis.Gmail.v1.Data {} namespace Google.Apis.PeopleService.v1.Data {} 
-namespace MSGConverter { public static class A {} }
