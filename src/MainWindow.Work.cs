@@ -172,28 +172,29 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// One line of a contact CSV: name, e-mail, company, phone.
+        /// One row of the contacts CSV, in the columns of its header.
         /// </summary>
         private string GetContactCsvLine(MapiContact mapiContact)
         {
             return CsvLine(mapiContact.NameInfo.DisplayName, mapiContact.ElectronicAddresses.Email1.EmailAddress,
-                mapiContact.ProfessionalInfo.CompanyName, mapiContact.Telephones.BusinessTelephoneNumber);
+                mapiContact.ProfessionalInfo.CompanyName, mapiContact.ProfessionalInfo.Title, mapiContact.Telephones.BusinessTelephoneNumber,
+                mapiContact.Telephones.HomeTelephoneNumber, mapiContact.Telephones.MobileTelephoneNumber);
         }
 
         /// <summary>
-        /// One line of a folder's message list: date, from, to, subject, attachment count, folder.
+        /// One line of a folder's message list, in the columns of its header.
         /// </summary>
         private string GetMessageListLine(MapiMessage mapiMessage, MailMessage m, string folderPath)
         {
-            return CsvLine(m.Date.ToString("yyyy-MM-dd HH:mm:ss"), m.From == null ? string.Empty : m.From.ToString(),
-                mapiMessage.DisplayTo, m.Subject, mapiMessage.Attachments.Count.ToString(), folderPath);
+            return CsvLine(m.MessageId, m.Date.ToString("yyyy-MM-dd HH:mm:ss"), m.From == null ? string.Empty : m.From.ToString(),
+                mapiMessage.DisplayTo, m.Subject, folderPath) + Environment.NewLine;
         }
 
         private static string CsvLine(params string[] values)
         {
             for (int i = 0; i < values.Length; i++)
                 values[i] = "\"" + (values[i] ?? string.Empty).Replace("\"", "\"\"") + "\"";
-            return string.Join(",", values) + Environment.NewLine;
+            return string.Join(",", values);
         }
 
         /// <summary>

@@ -130,7 +130,7 @@ namespace MSGConverter
         // CSV headers, written without a line end: each record is appended after
         // strTableBeginningFinal.
         public static readonly string strCsvHeader_Contacts = "Name,E-mail Address,Company,Job Title,Business Phone,Home Phone,Mobile Phone";
-        public static readonly string strCsvHeader_Messages = "Date,From,To,Cc,Bcc,Subject,Attachments,Folder";
+        public static readonly string strCsvHeader_Messages = "E-mail Addresses";
         public static readonly string strCsvHeader_List = "Message ID,Date,From,To,Subject,Folder";
 
         // Demo watermark on PDF pages.
