@@ -259,10 +259,10 @@ namespace MSGConverter
 
                 try
                 {
-                    SetNotesProgressState(-1);
-                    ca00f52511e5277acbe82fe0928c8b84d = new NotesSessionClass();
-                    ca00f52511e5277acbe82fe0928c8b84d.Initialize("");
-                    var notesVersion = ca00f52511e5277acbe82fe0928c8b84d.NotesVersion;
+                    ShowErrorStatus(-1);
+                    notesSession = new NotesSessionClass();
+                    notesSession.Initialize("");
+                    var notesVersion = notesSession.NotesVersion;
                     notesVersion = notesVersion.Replace("Release ", "");
                     // "Release 9.0.1" becomes "9.0" and then "90", selecting
                     // ODA_Mail_90_Export.NTF. A version string shorter than three characters
@@ -287,16 +287,16 @@ namespace MSGConverter
                 {
                     // These are cleared first so that a failed creation cannot leave a database
                     // from an earlier run in use.
-                    c6fc14219fb361f4a63a96a3153340f74 = null;
-                    cab165af105962cd04a1802c8a5306853 = null;
+                    journaldb = null;
+                    notesDatabase = null;
                     var fileName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
 
                     var sTemplate = @"ODA_Mail_" + nshVersion + @"_Export.NTF";
                     // The template is opened locally (empty server), and a new database is created
                     // at the destination path. The login gets reader access to it.
-                    db = ca00f52511e5277acbe82fe0928c8b84d.GetDatabase("", sTemplate, true);
-                    cab165af105962cd04a1802c8a5306853 = db.CreateFromTemplate("", fileName, true, 0);
-                    cab165af105962cd04a1802c8a5306853.GrantAccess(strMailLogin, ACLLEVEL.ACLLEVEL_READER);
+                    db = notesSession.GetDatabase("", sTemplate, true);
+                    notesDatabase = db.CreateFromTemplate("", fileName, true, 0);
+                    notesDatabase.GrantAccess(strMailLogin, ACLLEVEL.ACLLEVEL_READER);
                 }
                 catch
                 {
@@ -397,10 +397,10 @@ namespace MSGConverter
                 // reporting.
                 try
                 {
-                    c6fc14219fb361f4a63a96a3153340f74 = null;
-                    cab165af105962cd04a1802c8a5306853 = null;
+                    journaldb = null;
+                    notesDatabase = null;
                     db = null;
-                    ca00f52511e5277acbe82fe0928c8b84d = null;
+                    notesSession = null;
                 }
                 catch
                 {

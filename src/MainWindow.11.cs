@@ -93,25 +93,25 @@ namespace MSGConverter
 					}
 				
 					imap.Ssl=true;
-					imap.Port = iDestPort;
+					imap.Port = imapPort;
 				
-					hmm_val = imap.Connect(strDestinationServer);
+					hmm_val = imap.Connect(imapServer);
 
 					// success starts true, so a failed Connect with no Login call still leaves
 					// success true.
 					if (hmm_val == true) 
 					{
-						success = imap.Login(strDestinationUsername, strDestinationPassword);
+						success = imap.Login(imapUser, imapPassword);
 					}
 					if(success == true)
 					{
 						try
 						{
-							// The server's hierarchy separator replaces m_strDelimiter only when
+							// The server's hierarchy separator replaces strImapSeparator_Global only when
 							// the client reports one. Otherwise the current value stays.
 							if(imap.SeparatorChar != null)
 							{
-								m_strDelimiter = imap.SeparatorChar;
+								strImapSeparator_Global = imap.SeparatorChar;
 							}
 						}
 						catch{}
@@ -126,15 +126,15 @@ namespace MSGConverter
 				
 					if(m_destination_mail_server_type == 0)
 					{
-						aspiop = new ImapClient(strDestinationServer, iDestPort , strDestinationUsername, strDestinationPassword);
+						aspiop = new ImapClient(imapServer, imapPort , imapUser, imapPassword);
 						// The timeout is raised so long server responses do not end the session
 						// early.
-						aspiop.Timeout = Convert.ToInt32(400000); //Added on 23 Jan 2017 to wait till publish response comes before timeout
+						aspiop.Timeout = System.Convert.ToInt32(400000); //Added on 23 Jan 2017 to wait till publish response comes before timeout
 						try
 						{
 							if(aspiop.Delimiter != null)
 							{
-								m_strDelimiter = aspiop.Delimiter;
+								strImapSeparator_Global = aspiop.Delimiter;
 							}
 						}
 						catch{}
@@ -146,10 +146,10 @@ namespace MSGConverter
 						{
 							m_imap = new Imap();
 							 
-							if (m_imap.Connect(strDestinationServer, iDestPort))
+							if (m_imap.Connect(imapServer, imapPort))
 								{
 							        
-								 if (m_imap.Login(strDestinationUsername, strDestinationPassword) == true)
+								 if (m_imap.Login(imapUser, imapPassword) == true)
 							     {
 								   
 									
@@ -157,14 +157,14 @@ namespace MSGConverter
 									try
 									{
 										// The separator is taken from the first folder the server
-										// lists. With no folders, m_strDelimiter keeps its prior
+										// lists. With no folders, strImapSeparator_Global keeps its prior
 										// value.
 										FolderCollection fCol = m_imap.DownloadFolders(false, string.Empty, string.Empty);
 										if(fCol.Count > 0)
 										{
 											if(fCol[0].Delimiter != null)
 											{
-												m_strDelimiter = fCol[0].Delimiter;
+												strImapSeparator_Global = fCol[0].Delimiter;
 											}
 										}
 									}
@@ -173,10 +173,10 @@ namespace MSGConverter
 									{
 									    // The protocol log is capped at 5 * 1024 * 1024 =
 									    // 5,242,880 bytes.
-									    if( bm_logging == true ) 
+									    if( bCkEnableLogging == true ) 
 										{		        	
 											m_imap.Log.Enabled = true;
-											m_imap.Log.Filename = strDestinationLogsPath +  MSGConverter.Languages.GetLanguageValue(24279);
+											m_imap.Log.Filename = strLogFolder +  MSGConverter.Languages.GetLanguageValue(24279);
 											m_imap.Log.MaxSize = 5 * 1024 * 1024;
 										}	
 									}
@@ -210,9 +210,9 @@ namespace MSGConverter
 											currentdir = strSourceDirectory.ToString().Substring(nextslash + 1);
 											int slashloc = srcMboxFiles[i].ToString().LastIndexOf('\\');
 
-											str_lblcurrentfolder = srcMboxFiles[i].ToString().Substring(0, slashloc); //To view status in main window
+											currentFolderPath = srcMboxFiles[i].ToString().Substring(0, slashloc); //To view status in main window
 
-											obj = str_lblcurrentfolder;
+											obj = currentFolderPath;
 											
 
 											// Only the last 40 characters of a long source path
@@ -222,7 +222,7 @@ namespace MSGConverter
 												obj = obj.Remove(0, obj.Length - 40);
 												obj = MSGConverter.Languages.GetLanguageValue(3980) + obj;
 											}
-											str_lblcurrentfolder = obj;
+											currentFolderPath = obj;
 											
 											strSubpath = currentdir;
 										
@@ -313,7 +313,7 @@ namespace MSGConverter
 										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && chkZimbraSource.Checked == true) //Added this condition to check last zimbra source through WS
 										{
 											strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
-											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose,null, null,null);
+											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,null, null,null);
 										}
 										else 
 										{
@@ -335,9 +335,9 @@ namespace MSGConverter
 														if(success == true)
 														{
 											
-															imap_chilkat = imap;
+															this.imap = imap;
 															strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), ""); 
-															ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose, null, imap,null);  
+															ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy, null, imap,null);  
 
 														}
 													}
@@ -410,11 +410,11 @@ namespace MSGConverter
 												}
 
 												////call read folders here
-												imap_aspose = aspiop;
+												client = aspiop;
 												// Both the Aspose and the MailBee clients are passed
 												// in. Whichever was not set up is null, or is a
 												// MailBee object that was never connected.
-												ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", fiaspose,aspiop, null,m_imap);
+												ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,aspiop, null,m_imap);
 											}
 
 										}
@@ -422,7 +422,7 @@ namespace MSGConverter
 									catch(Exception io)
 									{
 										DialogResult rs = MessageBox.Show(io.Message);
-										SetProcessStatus();
+										ResetUi();
 										return;
 									}
 								}
@@ -518,15 +518,15 @@ namespace MSGConverter
 
 									// Records the destination details, then a completed or stopped
 									// task status. Failures here do not block the summary dialog.
-									try_process_task(strDestDetails);
+									LogText(strDestDetails);
 
 									if(isCancelled == false)
 									{
-										try_process_task(MSGConverter.Languages.GetLanguageValue(23612));
+										LogText(MSGConverter.Languages.GetLanguageValue(23612));
 									}
 									else
 									{
-										try_process_task(MSGConverter.Languages.GetLanguageValue(23557));
+										LogText(MSGConverter.Languages.GetLanguageValue(23557));
 
 									}
 								}
@@ -534,19 +534,19 @@ namespace MSGConverter
 								
 								// Status is reset before the blocking dialogs, so the window shows
 								// the finished state while they are open.
-								SetProcessStatus();
+								ResetUi();
 
 								DialogResult dr = TopMostMessageBox.Show(strMsg2, windowTitle);
 
 								//Red and Green status for messages
-								if(bOutputGreenRed == true) 
+								if(isDemoVersion == true) 
 								{
 									strMsg2 = MSGConverter.Languages.GetLanguageValue(26338);
 									TopMostMessageBox.Show(strMsg2, windowTitle);
 								}
 
 								//Open the log file after migration
-								strLogFilename =  strDestinationLogsPath + MSGConverter.Languages.GetLanguageValue(1479);
+								strLogFilename =  strLogFolder + MSGConverter.Languages.GetLanguageValue(1479);
 								// The log is opened only if the file exists, which avoids a start
 								// error on a missing path.
 								if (System.IO.File.Exists(strLogFilename))
@@ -559,7 +559,7 @@ namespace MSGConverter
 					catch(Exception e)
 					{
 						MessageBox.Show(e.Message);
-						SetProcessStatus();
+						ResetUi();
 					}
 		
 

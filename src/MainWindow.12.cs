@@ -40,7 +40,7 @@ namespace MSGConverter
             {
                 // The typed target name is joined to the last segment of the source directory,
                 // using resource 20099 as the separator. It is stored in
-                // cd6366883f0dea5131912b3b1e1baabbd because the per-file branch at line 382 builds
+                // strTargetURI because the per-file branch at line 382 builds
                 // its folder paths from that stored value.
                 string strTargetFolderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.ToString();
 
@@ -55,14 +55,14 @@ namespace MSGConverter
                 }
 
                 strTargetFolderName = strTargetFolderName + StringResources.Get(20099) + strSourceFolderName;
-                cd6366883f0dea5131912b3b1e1baabbd = strTargetFolderName;
+                strTargetURI = strTargetFolderName;
 
                 // The single target folder is only created here when the per-owner mode is off. In
                 // per-owner mode the folder is created later, inside each owner's mailbox, once
                 // impersonation has succeeded.
                 if (c2771968e54eb678a2c3c1368f47e52da.Checked == false)
                 {
-                    cef080159efdc8723ff9a43531964f1eb = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName);
+                    exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
                 }
 
                 string strPreviousSourceFolder = string.Empty;
@@ -97,7 +97,7 @@ namespace MSGConverter
                             if (strUserFolder == "")
                                 continue;
 
-                            for (int iOwner = 0; iOwner < c0adae1120e5ac014a8983006c4834e4d.Count; iOwner++)
+                            for (int iOwner = 0; iOwner < lstsrcdir.Count; iOwner++)
                             {
                                 try
                                 {
@@ -106,9 +106,9 @@ namespace MSGConverter
                                     // so list order decides which owner applies when several
                                     // entries share a prefix. If nothing matches, strMailboxOwner
                                     // stays empty.
-                                    if (strUserFolder.IndexOf(c0adae1120e5ac014a8983006c4834e4d[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                    if (strUserFolder.IndexOf(lstsrcdir[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        strMailboxOwner = cfd976da01fd1c2c70cfbf9c7f0273427[iOwner];
+                                        strMailboxOwner = gridPaths[iOwner];
                                         break;
                                     }
                                 }
@@ -125,7 +125,7 @@ namespace MSGConverter
                                 try
                                 {
                                     Client.ImpersonateUser(ItemChoice.SmtpAddress, strMailboxOwner);
-                                    c10b245438374041a43eb1d4ea2e546ae = strMailboxOwner;
+                                    g_strUser = strMailboxOwner;
                                 }
                                 catch (Exception objException)
                                 {
@@ -145,13 +145,13 @@ namespace MSGConverter
                                         System.Threading.Thread.Sleep(5000);
                                     }
                                     Client.ImpersonateUser(ItemChoice.SmtpAddress, strMailboxOwner);
-                                    c10b245438374041a43eb1d4ea2e546ae = strMailboxOwner;
+                                    g_strUser = strMailboxOwner;
                                 }
 
                                 // The mailbox info is fetched again for every file, even when the
                                 // owner has not changed. All the folder URIs used below come from
                                 // this object.
-                                ceb33dd994503dc11fbbae42eb8b50e1e = Client.GetMailboxInfo(strMailboxOwner);
+                                exchMailBoxForStructure = Client.GetMailboxInfo(strMailboxOwner);
                                 string strCurrentMailbox = strMailboxOwner;
                                 // The owner change is logged only when the mailbox differs from
                                 // the previous file's. This keeps the log to one entry per owner
@@ -170,7 +170,7 @@ namespace MSGConverter
                                         catch { }
                                     }
                                     // strPreviousSourceFolder is later copied into
-                                    // cff5b7ad1b9170bb7ca5160c4a7a0fa38 for every file, so it
+                                    // zAcc_strImpersonator for every file, so it
                                     // always holds the user folder of the most recent owner
                                     // change.
                                     strPreviousSourceFolder = strUserFolder;
@@ -187,13 +187,13 @@ namespace MSGConverter
                             // which is created if it does not exist yet.
                             if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
                             {
-                                cef080159efdc8723ff9a43531964f1eb = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri);
+                                exchFolder = Client.GetFolderInfo(exchMailBoxForStructure.RootUri);
                             }
                             else
                             {
-                                Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName, out cef080159efdc8723ff9a43531964f1eb);
-                                if (cef080159efdc8723ff9a43531964f1eb == null)
-                                    cef080159efdc8723ff9a43531964f1eb = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strTargetFolderName);
+                                Client.FolderExists(exchMailBoxForStructure.RootUri, strTargetFolderName, out exchFolder);
+                                if (exchFolder == null)
+                                    exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
                             }
                         }
                         catch { }
@@ -303,13 +303,13 @@ namespace MSGConverter
                             }
                         }
 
-                        c9691187b6f2a50d09143934422e3a855 = strFolderPath;
+                        strPrefix = strFolderPath;
                         // objTargetFolder starts as an empty instance rather than null. If every
                         // folder lookup below fails inside its empty catch, ReadFolderStructure
                         // still receives this blank object.
                         ExchangeFolderInfo objTargetFolder = new ExchangeFolderInfo();
-                        c24adf0b852b33b181f131cafe96993aa = strFolderPath;
-                        cff5b7ad1b9170bb7ca5160c4a7a0fa38 = strPreviousSourceFolder;
+                        zAcc_strRelativeFolder = strFolderPath;
+                        zAcc_strImpersonator = strPreviousSourceFolder;
 
                         try
                         {
@@ -344,21 +344,21 @@ namespace MSGConverter
                                     // "contains" match create a subfolder under the special
                                     // folder. The root is the last fallback.
                                     if (strLowerPath.EndsWith(StringResources.Get(26898)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.NotesUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26909)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.TasksUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(23296)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.InboxUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26790)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.DeletedItemsUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26830)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.DraftsUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26843)) || strLowerPath.EndsWith(StringResources.Get(26920)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.SentItemsUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26817)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.OutboxUri);
                                     else if (strLowerPath.EndsWith(StringResources.Get(26929)))
-                                        objTargetFolder = Client.GetFolderInfo(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri);
+                                        objTargetFolder = Client.GetFolderInfo(exchMailBoxForStructure.JournalUri);
                                     else if (strImportPath.IndexOf(StringResources.Get(26944), StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         // The matched resource prefix is removed from the path.
@@ -369,17 +369,17 @@ namespace MSGConverter
                                         // below follow the same pattern.
                                         strImportPath = strImportPath.Replace(StringResources.Get(26957), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.NotesUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.NotesUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.NotesUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(26970), StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         strImportPath = strImportPath.Replace(StringResources.Get(26983), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.TasksUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.TasksUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.TasksUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(26996), StringComparison.OrdinalIgnoreCase) != -1 ||
                                         strImportPath.IndexOf(strInbox + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -392,9 +392,9 @@ namespace MSGConverter
                                             strImportPath = strImportPath.Replace(strInbox + strSeparator, "");
                                         strImportPath = strImportPath.Replace(StringResources.Get(27009), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.InboxUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.InboxUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.InboxUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(27022), StringComparison.OrdinalIgnoreCase) != -1 ||
                                         strImportPath.IndexOf(strDeletedItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -403,9 +403,9 @@ namespace MSGConverter
                                             strImportPath = strImportPath.Replace(strDeletedItems + strSeparator, "");
                                         strImportPath = strImportPath.Replace(StringResources.Get(27051), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.DeletedItemsUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.DeletedItemsUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.DeletedItemsUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(27080), StringComparison.OrdinalIgnoreCase) != -1 ||
                                         strImportPath.IndexOf(strDrafts + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -414,9 +414,9 @@ namespace MSGConverter
                                             strImportPath = strImportPath.Replace(strDrafts + strSeparator, "");
                                         strImportPath = strImportPath.Replace(StringResources.Get(27095), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.DraftsUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.DraftsUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.DraftsUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(27110), StringComparison.OrdinalIgnoreCase) != -1 ||
                                         strImportPath.IndexOf(StringResources.Get(27133), StringComparison.OrdinalIgnoreCase) != -1 ||
@@ -426,34 +426,34 @@ namespace MSGConverter
                                             strImportPath = strImportPath.Replace(strSentItems + strSeparator, "");
                                         strImportPath = strImportPath.Replace(StringResources.Get(27144), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.SentItemsUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.SentItemsUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.SentItemsUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(27167), StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         strImportPath = strImportPath.Replace(StringResources.Get(27182), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.OutboxUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.OutboxUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.OutboxUri, strSubFolder);
                                     }
                                     else if (strImportPath.IndexOf(StringResources.Get(27197), StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         strImportPath = strImportPath.Replace(StringResources.Get(27214), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
-                                        Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri, strSubFolder, out objTargetFolder);
+                                        Client.FolderExists(exchMailBoxForStructure.JournalUri, strSubFolder, out objTargetFolder);
                                         if (objTargetFolder == null)
-                                            objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.JournalUri, strSubFolder);
+                                            objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.JournalUri, strSubFolder);
                                     }
                                     else
                                     {
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
                                         try
                                         {
-                                            Client.FolderExists(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strSubFolder, out objTargetFolder);
+                                            Client.FolderExists(exchMailBoxForStructure.RootUri, strSubFolder, out objTargetFolder);
                                             if (objTargetFolder == null)
-                                                objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strSubFolder);
+                                                objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strSubFolder);
                                         }
                                         catch { }
                                     }
@@ -467,8 +467,8 @@ namespace MSGConverter
                                 // CreateFolder is called for every file here, with no existence
                                 // check first.
                                 string strSubFolder = strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099));
-                                string strNewFolder = cd6366883f0dea5131912b3b1e1baabbd + StringResources.Get(20099) + strSubFolder;
-                                objTargetFolder = Client.CreateFolder(ceb33dd994503dc11fbbae42eb8b50e1e.RootUri, strNewFolder);
+                                string strNewFolder = strTargetURI + StringResources.Get(20099) + strSubFolder;
+                                objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strNewFolder);
                             }
                         }
                         catch { }

@@ -26,20 +26,11 @@ namespace MSGConverter
         private string strTargetURI;
         private ExchangeMailboxInfo exchMailBoxForStructure = null;
         private ExchangeFolderInfo exchFolder = null;
-        private int intCountItem = 0;
         public string strSourceDirectory = "";
-        private bool isSkipRestIfNoMatch;
-        private string zAcc_strFilePath = string.Empty;
-        private bool _bCorrupted;
         private TextBox txtDestFolder;
         private CheckBox chkEntireMailbox;
         private CheckBox chkFullPath;
         private CheckBox chkFromDelTag;
-        private string m_desktopPath;
-        private List<string> _strImpersonateWithEmails = new List<string>();
-        private List<string> _strDomainsToImpersonate = new List<string>();
-        private string g_strDomain = string.Empty;
-        private string g_strUtil = string.Empty;
         private string g_strUser = string.Empty;
         private string zAcc_strRelativeFolder = string.Empty;
         private string zAcc_strImpersonator = string.Empty;
@@ -88,7 +79,7 @@ namespace MSGConverter
 
                 // The file index i drives the whole upload. Every failure inside one iteration is
                 // swallowed or skipped, so one bad file never stops the remaining ones. The only
-                // exception is the isSkipRestIfNoMatch break.
+                // exception is the isCancelled break.
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
                     if (chkFullPath.Checked)
@@ -115,24 +106,24 @@ namespace MSGConverter
                             if (_strImpersonateEmail == "")
                                 continue;
 
-                            // _strImpersonateWithEmails and _strDomainsToImpersonate are parallel
+                            // lstsrcdir and gridPaths are parallel
                             // lists: entry j of one pairs with entry j of the other. A match means
                             // the mailbox name starts with the pattern, ignoring case. The first
                             // match in list order wins, so a more specific pattern must come
                             // before a shorter one that is a prefix of it.
-                            for (int j = 0; j < _strImpersonateWithEmails.Count; j++)
+                            for (int j = 0; j < lstsrcdir.Count; j++)
                             {
                                 // A pattern list longer than the address list throws on the index.
                                 // The empty catch just moves on to the next pattern.
                                 try
                                 {
                                     if (_strImpersonateEmail.IndexOf(
-                                        _strImpersonateWithEmails[j],
+                                        lstsrcdir[j],
                                         0,
                                         _strImpersonateEmail.Length,
                                         StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        _strDomain = _strDomainsToImpersonate[j];
+                                        _strDomain = gridPaths[j];
                                         break;
                                     }
                                 }
@@ -159,12 +150,12 @@ namespace MSGConverter
                                     catch (Exception exc)
                                     {
                                         // && binds tighter than ||, so the invalid-id message only
-                                        // counts when intCountItem is exactly 31. The conversion
+                                        // counts when idx_cbFormatAs is exactly 31. The conversion
                                         // message counts on its own.
                                         if ( (exc.Message.IndexOf( "Conversion failed when converting from a character string to uniqueidentifier.", 0) != -1) ||
-                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && intCountItem == 31)
+                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && idx_cbFormatAs == 31)
                                         {
-                                            LogIt_CEO();
+                                            RefreshExchangeConnection();
                                         }
                                         else
                                         {
@@ -296,20 +287,20 @@ namespace MSGConverter
                     // Begin read folder structure
                     try
                     {
-                        // Once isSkipRestIfNoMatch is set, the loop stops before this file, and
+                        // Once isCancelled is set, the loop stops before this file, and
                         // all remaining files are left unread.
-                        if (isSkipRestIfNoMatch)
+                        if (isCancelled)
                             break;
 
                         try
                         {
-                            // When g_strDomain is empty, the source directory is derived again
+                            // When strTempDir is empty, the source directory is derived again
                             // from each file. The search starts at index 3 so that a drive root
                             // like "C:\" is not taken as the end of the path. For example,
                             // "C:\Mail\x\a.msg" gives "C:\Mail". This overwrites
                             // strSourceDirectory, and later iterations use the new value when
                             // extracting the mailbox name.
-                            if (g_strDomain.Length == 0)
+                            if (strTempDir.Length == 0)
                             {
                                 int intPos = srcMboxFiles[i].ToString().IndexOf("\\", 3);
 
@@ -352,8 +343,8 @@ namespace MSGConverter
                                 strPrefix = _strPrefix;
 
                                 int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                zAcc_strFilePath = srcMboxFiles[i].ToString().Substring(0, intLen);
-                                string strTemp = zAcc_strFilePath;
+                                currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                                string strTemp = currentFolderPath;
                                 // The stored file path is shortened for display to its last 40
                                 // characters, with the marker in front. A 55-character directory
                                 // therefore drops its first 15 characters.
@@ -362,34 +353,34 @@ namespace MSGConverter
                                     strTemp = strTemp.Remove(0, (strTemp.Length - 40));
                                     strTemp = "XXX" + strTemp;
                                 }
-                                zAcc_strFilePath = strTemp;
+                                currentFolderPath = strTemp;
                             }
                             else
                             {
                                 // A file with no backslash makes LastIndexOf return -1, so
                                 // Substring throws. The outer catch then skips the file.
                                 int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                zAcc_strFilePath = srcMboxFiles[i].ToString().Substring(0, intLen);
-                                string strTemp = zAcc_strFilePath;
+                                currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                                string strTemp = currentFolderPath;
                                 if (strTemp.Length > 40)
                                 {
                                     strTemp = strTemp.Remove(0, (strTemp.Length - 40));
                                     strTemp = "XXX" + strTemp;
                                 }
-                                zAcc_strFilePath = strTemp;
+                                currentFolderPath = strTemp;
                             }
                         }
                         else
                         {
                             int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                            zAcc_strFilePath = srcMboxFiles[i].ToString().Substring(0, intLen);
-                            string strTemp = zAcc_strFilePath;
+                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                            string strTemp = currentFolderPath;
                             if (strTemp.Length > 40)
                             {
                                 strTemp = strTemp.Remove(0, (strTemp.Length - 40));
                                 strTemp = "XXX" + strTemp;
                             }
-                            zAcc_strFilePath = strTemp;
+                            currentFolderPath = strTemp;
                         }
 
                         // subjectLevel counts consecutive files in the same directory, starting at
@@ -491,7 +482,7 @@ namespace MSGConverter
                                 // matches below use the rewritten names.
                                 if (chkFromDelTag.Checked)
                                 {
-                                    FixLocationInArray(ref _arrStrLoc[0], 
+                                    TranslateFolderNames(ref _arrStrLoc[0], 
                                                        ref _arrStrLoc[1], 
                                                        ref _arrStrLoc[2], 
                                                        ref _arrStrLoc[3], 
@@ -703,9 +694,9 @@ namespace MSGConverter
                 }
 
                 string _strMessage = string.Empty;
-                // The closing message depends only on isSkipRestIfNoMatch, not on the checkbox
+                // The closing message depends only on isCancelled, not on the checkbox
                 // mode.
-                if (isSkipRestIfNoMatch)
+                if (isCancelled)
                     _strMessage = "###Finished entire mailbox export";
                 else
                     _strMessage = "###Finished export for mailbox folder";
@@ -723,7 +714,7 @@ namespace MSGConverter
                     string	strLog = "###Finished export to " + _strTemp;
                     LogText(strLog);
 
-                    if (isSkipRestIfNoMatch)
+                    if (isCancelled)
                         LogText("          Entire mailbox"); 
                     else
                         LogText("          Folder only");
@@ -732,25 +723,25 @@ namespace MSGConverter
                 {
                 }
 
-                // Missing message classes are reported on both the normal and the error path.
-                ShowMissingMessageClasses();
+                // The window is reset on both the normal and the error path.
+                ResetUi();
 
                 DialogResult result = TopMostMessageBox.Show(
                                                     _strMessage,
-                                                    g_strUtil);
+                                                    windowTitle);
 
-                if (_bCorrupted)
+                if (isDemoVersion)
                 {
-                    _strMessage = g_strLog_MSG_Corrupted;
+                    _strMessage = StringResources.Get(23697);
                     
                     DialogResult result2 = TopMostMessageBox.Show(
                                                     _strMessage,
-                                                    g_strUtil);
+                                                    windowTitle);
                 }
 
                 // The log is opened only when it exists on the desktop. A missing log is not
                 // reported.
-                string _strFilePath = m_desktopPath + "\\" + g_strLogFilename;
+                string _strFilePath = strLogFolder + "\\" + StringResources.Get(1479);
                 if (File.Exists(_strFilePath))
                 {
                     Process.Start("notepad.exe", _strFilePath);
@@ -762,7 +753,7 @@ namespace MSGConverter
                 // message box.
                 DialogResult result = MessageBox.Show(exc.Message);
 
-                ShowMissingMessageClasses();
+                ResetUi();
             }
         }
         #endregion

@@ -40,7 +40,7 @@ namespace MSGConverter
 
                     if (bGmailTarget)
                     {
-                        gmailService = gmailService_Global;
+                        gmailService = this.gmailService;
                         strGoogle_UserEmailAddress = textBox_TargetEmail.Text;
                         if (strGoogle_UserEmailAddress.IndexOf('@') == -1)
                             strGoogle_UserEmailAddress = textBox_TargetEmail.Text + "@gmail.com";
@@ -50,7 +50,7 @@ namespace MSGConverter
 
                     if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
                     {
-                        gmailService = gmailService_Global;
+                        gmailService = this.gmailService;
 
                         string strFolderPath_ForGoogle = folderPath;
                         string strPath_AsLeft_ForGoogle = folderPath;
@@ -137,7 +137,7 @@ namespace MSGConverter
 
                                 try
                                 {
-                                    if (!GmailFolderExists(gmailService, strGoogle_UserEmailAddress, folderPath + strToTest_ForGoogle, ref strGoogle_UserEmailAddress_Category))
+                                    if (!GetLabelid(gmailService, strGoogle_UserEmailAddress, folderPath + strToTest_ForGoogle, ref strGoogle_UserEmailAddress_Category))
                                     {
                                         folderPath = folderPath + strToTest_ForGoogle;
 
@@ -247,7 +247,7 @@ namespace MSGConverter
 
                                 try
                                 {
-                                    bool bFolder_Found = GmailFolderExists(gmailService, strGoogle_UserEmailAddress, folderPath + strToTest_ForGoogle, ref strGoogle_UserEmailAddress_Category);
+                                    bool bFolder_Found = GetLabelid(gmailService, strGoogle_UserEmailAddress, folderPath + strToTest_ForGoogle, ref strGoogle_UserEmailAddress_Category);
 
                                     if (!bFolder_Found)
                                     {
@@ -648,13 +648,13 @@ namespace MSGConverter
 
                                                                 try
                                                                 {
-                                                                    bool bConnected = clientImapTargetChilkat.Connect(textBox_IMAP_Server_Global);
+                                                                    bool bConnected = clientImapTargetChilkat.Connect(imapServer);
 
                                                                     bool bLoggedIn = true;
 
                                                                     if (bConnected == true)
                                                                     {
-                                                                        bLoggedIn = clientImapTargetChilkat.Login(textBox_To_Account_Global, textBox_To_Password_Global);
+                                                                        bLoggedIn = clientImapTargetChilkat.Login(imapUser, imapPassword);
                                                                     }
                                                                 }
                                                                 catch
@@ -693,7 +693,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            if (intUncAccessMode_Global == 1)
+                            if (m_destination_mail_server_type == 1)
                             {
                                 try
                                 {
@@ -703,9 +703,9 @@ namespace MSGConverter
                                         {
                                             clientImapTargetX = new MailBee.ImapMail.Imap();
 
-                                            if (clientImapTargetX.Connect(textBox_IMAP_Server_Global, intUncPortNum_Global))
+                                            if (clientImapTargetX.Connect(imapServer, imapPort))
                                             {
-                                                if (clientImapTargetX.Login(textBox_To_Account_Global, textBox_To_Password_Global))
+                                                if (clientImapTargetX.Login(imapUser, imapPassword))
                                                 {
                                                 }
                                             }
@@ -789,7 +789,7 @@ namespace MSGConverter
 
                                     try
                                     {
-                                        if (intUncAccessMode_Global == 0)
+                                        if (m_destination_mail_server_type == 0)
                                         {
                                             if (!clientImapTarget.ExistFolder(folderPath + strToAppendSegment))
                                             {
@@ -933,7 +933,7 @@ namespace MSGConverter
 
                                     try
                                     {
-                                        if (intUncAccessMode_Global == 0)
+                                        if (m_destination_mail_server_type == 0)
                                         {
                                             if (!clientImapTarget.ExistFolder(folderPath + strSegmentToAppend))
                                             {
@@ -1172,7 +1172,7 @@ namespace MSGConverter
 
                                 if (strTreePath.ToLower().EndsWith(LocalizedStrings.strExt_Msg))
                                 {
-                                    if (bTerminateAction_Global == true)
+                                    if (isCancelled == true)
                                     {
                                         break;
                                     }
@@ -2593,8 +2593,8 @@ namespace MSGConverter
                                                                 }
                                                             }
 
-                                                            Domino.NotesDocument docInt = Cab1.CreateDocument();
-                                                            Domino.NotesStream streamInt = Session1.CreateStream();
+                                                            Domino.NotesDocument docInt = notesDatabase.CreateDocument();
+                                                            Domino.NotesStream streamInt = notesSession.CreateStream();
 
                                                             if (mapiMessage.BodyHtml.Length == 0)
                                                             {
@@ -3298,7 +3298,7 @@ namespace MSGConverter
                                                             byte[] binData_Eml = File.ReadAllBytes(strUploadFilePath);
                                                             if (binData_Eml.Length != 0)
                                                             {
-                                                                strRaw_Base64 = Convert.ToBase64String(binData_Eml);
+                                                                strRaw_Base64 = System.Convert.ToBase64String(binData_Eml);
                                                             }
 
                                                             FileInfo finfo = new FileInfo(strUploadFilePath);
@@ -3388,11 +3388,11 @@ namespace MSGConverter
                                                         {
                                                             string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                             MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                            DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                            DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                             if (result == DialogResult.Abort)
                                                             {
-                                                                bTerminateAction_Global = true;
+                                                                isCancelled = true;
                                                                 break;
                                                             }
 
@@ -3408,11 +3408,11 @@ namespace MSGConverter
 
                                                                 try
                                                                 {
-                                                                    bool bConnected = clientImapTargetChilkat.Connect(textBox_IMAP_Server_Global);
+                                                                    bool bConnected = clientImapTargetChilkat.Connect(imapServer);
                                                                     bool bLoggedIn = true;
                                                                     if (bConnected)
                                                                     {
-                                                                        bLoggedIn = clientImapTargetChilkat.Login(textBox_To_Account_Global, textBox_To_Password_Global);
+                                                                        bLoggedIn = clientImapTargetChilkat.Login(imapUser, imapPassword);
                                                                     }
                                                                 }
                                                                 catch
@@ -3429,7 +3429,7 @@ namespace MSGConverter
                                                 }
                                                 else
                                                 {
-                                                    if (intUncAccessMode_Global == 0)
+                                                    if (m_destination_mail_server_type == 0)
                                                     {
                                                         bool repeat1 = false;
 
@@ -3464,11 +3464,11 @@ namespace MSGConverter
                                                             {
                                                                 string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                                 MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                                 if (result == DialogResult.Abort)
                                                                 {
-                                                                    bTerminateAction_Global = true;
+                                                                    isCancelled = true;
                                                                     break;
                                                                 }
 
@@ -3484,7 +3484,7 @@ namespace MSGConverter
 
                                                                     try
                                                                     {
-                                                                        clientImapTarget = new ImapClient(textBox_IMAP_Server_Global, intUncPortNum_Global, textBox_To_Account_Global, textBox_To_Password_Global);
+                                                                        clientImapTarget = new ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                                                         clientImapTarget.SecurityOptions = Aspose.Email.Clients.SecurityOptions.Auto;
                                                                         clientImapTarget.Timeout = 400000;
                                                                     }
@@ -3559,9 +3559,9 @@ namespace MSGConverter
                                                                         {
                                                                             clientImapTargetX = new MailBee.ImapMail.Imap();
 
-                                                                            if (clientImapTargetX.Connect(textBox_IMAP_Server_Global, intUncPortNum_Global))
+                                                                            if (clientImapTargetX.Connect(imapServer, imapPort))
                                                                             {
-                                                                                if (clientImapTargetX.Login(textBox_To_Account_Global, textBox_To_Password_Global))
+                                                                                if (clientImapTargetX.Login(imapUser, imapPassword))
                                                                                 {
                                                                                     clientImapTargetX.SelectFolder(folderPath);
                                                                                     try
@@ -3569,7 +3569,7 @@ namespace MSGConverter
                                                                                         if (bCkEnableLogging)
                                                                                         {
                                                                                             clientImapTargetX.Log.Enabled = true;
-                                                                                            clientImapTargetX.Log.Filename = str_CkLog_Abs + LocalizedStrings.strExt_Log;
+                                                                                            clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
                                                                                             clientImapTargetX.Log.MaxSize = 5242880;
                                                                                         }
                                                                                     }
@@ -3591,11 +3591,11 @@ namespace MSGConverter
                                                             {
                                                                 string strMessage2 = LocalizedStrings.strTryAgainMessage;
                                                                 MessageBoxButtons buttons = MessageBoxButtons.AbortRetryIgnore;
-                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, DialogBoxInfo, buttons);
+                                                                DialogResult result = MainWindow.TopMostMessageBox.Show(strMessage2, windowTitle, buttons);
 
                                                                 if (result == DialogResult.Abort)
                                                                 {
-                                                                    bTerminateAction_Global = true;
+                                                                    isCancelled = true;
                                                                     break;
                                                                 }
 
@@ -3613,9 +3613,9 @@ namespace MSGConverter
                                                                     {
                                                                         clientImapTargetX = new MailBee.ImapMail.Imap();
 
-                                                                        if (clientImapTargetX.Connect(textBox_IMAP_Server_Global, intUncPortNum_Global))
+                                                                        if (clientImapTargetX.Connect(imapServer, imapPort))
                                                                         {
-                                                                            if (clientImapTargetX.Login(textBox_To_Account_Global, textBox_To_Password_Global))
+                                                                            if (clientImapTargetX.Login(imapUser, imapPassword))
                                                                             {
                                                                                 bool b_status2 = clientImapTargetX.SelectFolder(folderPath);
                                                                                 try
@@ -3623,7 +3623,7 @@ namespace MSGConverter
                                                                                     if (bCkEnableLogging)
                                                                                     {
                                                                                         clientImapTargetX.Log.Enabled = true;
-                                                                                        clientImapTargetX.Log.Filename = str_CkLog_Abs + LocalizedStrings.strExt_Log;
+                                                                                        clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
                                                                                         clientImapTargetX.Log.MaxSize = 5242880;
                                                                                     }
                                                                                 }
@@ -3645,9 +3645,9 @@ namespace MSGConverter
                                                                         {
                                                                             clientImapTargetX = new MailBee.ImapMail.Imap();
 
-                                                                            if (clientImapTargetX.Connect(textBox_IMAP_Server_Global, intUncPortNum_Global))
+                                                                            if (clientImapTargetX.Connect(imapServer, imapPort))
                                                                             {
-                                                                                if (clientImapTargetX.Login(textBox_To_Account_Global, textBox_To_Password_Global))
+                                                                                if (clientImapTargetX.Login(imapUser, imapPassword))
                                                                                 {
                                                                                     bool b_status2 = clientImapTargetX.SelectFolder(folderPath);
                                                                                     try
@@ -3655,7 +3655,7 @@ namespace MSGConverter
                                                                                         if (bCkEnableLogging)
                                                                                         {
                                                                                             clientImapTargetX.Log.Enabled = true;
-                                                                                            clientImapTargetX.Log.Filename = str_CkLog_Abs + LocalizedStrings.strExt_Log;
+                                                                                            clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
                                                                                             clientImapTargetX.Log.MaxSize = 5242880;
                                                                                         }
                                                                                     }

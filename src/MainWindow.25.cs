@@ -122,9 +122,9 @@ namespace MSGConverter
                     AuthenticationResult authenticationResult2 = await App6.AcquireTokenInteractive(Scopes)
                         .ExecuteAsync();
                     string AccessToken2 = authenticationResult2.AccessToken;
-                    // The access token is wrapped as an EWS credential; the app is kept in _app.
-                    oAuthConfig = new OAuthNetworkCredential(AccessToken2);
-                    _app = App6;
+                    // The access token is wrapped as an EWS credential; the app is kept in publicClientApp.
+                    networkCredential = new OAuthNetworkCredential(AccessToken2);
+                    publicClientApp = App6;
                 }
                
                 else
@@ -145,10 +145,10 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(idx_cbFormatAs == 31) this.Client = EWSClient.GetEWSClient(strURL[i], oAuthConfig);
+                        if(idx_cbFormatAs == 31) this.Client = EWSClient.GetEWSClient(strURL[i], networkCredential);
                         else  this.Client = EWSClient.GetEWSClient(strURL[i], credential);
                             
-                        strURLEW = strURL[i];
+                        exchangeServerUrl = strURL[i];
                         break;
                     }
                     catch
@@ -160,7 +160,7 @@ namespace MSGConverter
                 this.Client.UseSlashAsFolderSeparator = true;
 
                 // Mailbox details are looked up by the address typed in the credentials box.
-                mailboxInfo = this.Client.GetMailboxInfo(credentialsTextBox.Text);
+                sharedMailboxMsg = this.Client.GetMailboxInfo(credentialsTextBox.Text);
 
                 if (this.Client == null)
                 {
@@ -171,7 +171,7 @@ namespace MSGConverter
                     ResetUi();
                     return;
                 }
-                savedMailboxInfo = mailboxInfo;
+                exchMailBoxForStructure = sharedMailboxMsg;
                 if (getMailboxesCheckBox.Checked)
                 {
                     try
@@ -179,7 +179,7 @@ namespace MSGConverter
                         // On success this returns before StartWorker and hands over through
                         // UpdateLoadState(1). If listing throws, the code falls through to
                         // conversion.
-                        contacts = this.Client.GetMailboxes();
+                        contactPersnal = this.Client.GetMailboxes();
                         this.hasMailboxes = true;
                         UpdateLoadState(1);
                         return;

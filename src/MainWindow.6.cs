@@ -33,7 +33,7 @@ namespace MSGConverter
         private void AccountComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Record the selected index
-            selectedIndex = accountComboBox.SelectedIndex;
+            MailboxSelectIndex = accountComboBox.SelectedIndex;
         }
 
 
@@ -91,9 +91,9 @@ namespace MSGConverter
                             // With 100 or more contacts the user picks accounts in a search dialog
                             // instead of getting every contact listed. If nothing is taken from
                             // it, the full list below is built instead.
-                            if (contacts.Length >= 100)
+                            if (contactPersnal.Length >= 100)
                             {
-                                SearchMails search = new SearchMails(contacts, idx_cbFormatAs);
+                                SearchMails search = new SearchMails(contactPersnal, idx_cbFormatAs);
                                 // Failures setting these properties are ignored and the dialog is
                                 // still shown.
                                 try
@@ -134,22 +134,22 @@ namespace MSGConverter
                             ToolStripMenuItem item;
                             if (gridPaths.Count == 0)
                             {
-                                for (int i = 0; i < contacts.Length; i++)
+                                for (int i = 0; i < contactPersnal.Length; i++)
                                 {
                                     try
                                     {
 
                                         // A contact with no e-mail address throws here and is left
                                         // out of the list.
-                                        String szAddr = ((Aspose.Email.MailAddress)contacts[i].EmailAddresses[0]).Address;
+                                        String szAddr = ((Aspose.Email.MailAddress)contactPersnal[i].EmailAddresses[0]).Address;
                                         // When the first address starts with this domain text and
                                         // a second address exists, the second one is shown
                                         // instead.
                                         if (szAddr.IndexOf("@lws.com", 0, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
-                                            if (contacts[i].EmailAddresses.Count > 1)
+                                            if (contactPersnal[i].EmailAddresses.Count > 1)
                                             {
-                                                szAddr = ((Aspose.Email.MailAddress)contacts[i].EmailAddresses[1]).Address;
+                                                szAddr = ((Aspose.Email.MailAddress)contactPersnal[i].EmailAddresses[1]).Address;
                                             }
                                         }
                                         string tempEmailAdd = szAddr;
@@ -157,7 +157,7 @@ namespace MSGConverter
                                         ListViewItem lvi = new ListViewItem();
                                         string[] items;
                                         items = tempEmailAdd.Split(',');
-                                        String Email = contacts[i].DisplayName + " (" + items[0] + ")";
+                                        String Email = contactPersnal[i].DisplayName + " (" + items[0] + ")";
 
                                         gridPaths.Add(Email);
                                     }
@@ -179,13 +179,13 @@ namespace MSGConverter
 
                             // Rows are addressed by i, which assumes the grid held no rows before
                             // this loop.
-                            for (int i = 0; i < userNames.Count; i++)
+                            for (int i = 0; i < lstsrcdir.Count; i++)
                             {
                                 try
                                 {
                                     
                                     fileGrid.Rows.Add();
-                                    fileGrid.Rows[i].Cells[0].Value = userNames[i];
+                                    fileGrid.Rows[i].Cells[0].Value = lstsrcdir[i];
                                     // This placeholder stays when no account entry matches the
                                     // file in the loop below.
                                     fileGrid.Rows[i].Cells[1].Value = "--Select Account--";
@@ -216,11 +216,11 @@ namespace MSGConverter
                             // (exact case, then ignoring case) is written into column 1. Later
                             // matches overwrite earlier ones, so the last matching entry in
                             // gridPaths wins.
-                            for (int iSA = 0; iSA < userNames.Count; iSA++)
+                            for (int iSA = 0; iSA < lstsrcdir.Count; iSA++)
                             {
                                 try
                                 {
-                                    string strSA = userNames[iSA];
+                                    string strSA = lstsrcdir[iSA];
                                     for (int iUN = 0; iUN < gridPaths.Count; iUN++)
                                     {
                                         try

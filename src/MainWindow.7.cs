@@ -168,7 +168,7 @@ namespace MSGConverter
 		}
 
 		/// <summary>
-		/// Locks the connect button and the credential inputs, then runs ExportMailboxes on a new
+		/// Locks the connect button and the credential inputs, then runs cmdStart_Click on a new
 		/// thread. Any failure to start resets the form.
 		/// </summary>
 		private void StartWorker()
@@ -183,7 +183,7 @@ namespace MSGConverter
 				else
 				{
 					actionButton2.Enabled = true;
-					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxes));
+					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(cmdStart_Click));
 					if (thread1 != null)
 					{
 						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
@@ -283,7 +283,7 @@ namespace MSGConverter
 					Client = EWSClient.GetEWSClient(MailBoxInfo, password, passwordTextBox.Text, usrname);
 
 					Client.UseSlashAsFolderSeparator = true;
-					mailboxInfo = Client.GetMailboxInfo();
+					sharedMailboxMsg = Client.GetMailboxInfo();
 
 					if (Client == null)
 					{
@@ -298,14 +298,14 @@ namespace MSGConverter
 						ResetUi();
 						return;
 					}
-					savedMailboxInfo = mailboxInfo;
+					exchMailBoxForStructure = sharedMailboxMsg;
 					if (getMailboxesCheckBox.Checked)
 					{
 						// If GetMailboxes throws, the mailbox list is skipped and execution falls
 						// through to StartLoading.
 						try
 						{
-							contacts = Client.GetMailboxes();
+							contactPersnal = Client.GetMailboxes();
 							hasMailboxes = true;
 							UpdateLoadState(1);
 							return;
@@ -358,7 +358,7 @@ namespace MSGConverter
 		}
 
 		/// <summary>
-		/// Works like StartWorker, but it runs ExportMailboxesToMessageStream and also locks the
+		/// Works like StartWorker, but it runs CopyMailbox and also locks the
 		/// server address box.
 		/// </summary>
 		private void StartLoading()
@@ -373,7 +373,7 @@ namespace MSGConverter
 				else
 				{
 					actionButton2.Enabled = true;
-					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(ExportMailboxesToMessageStream));
+					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(CopyMailbox));
 					if (thread1 != null)
 					{
 						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");

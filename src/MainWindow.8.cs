@@ -21,7 +21,7 @@ namespace MSGConverter
             {
                 // Cleared at the start of every check so no value is carried over from an earlier
                 // run.
-                cfb7476eb26df125dee9611acebbed81c = "";
+                errorMessage = "";
                 if (ccb9891ff6f0829199446c7a670eca5c2.Text.Trim() == string.Empty || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
                 {
                     string msg = string.Empty;
@@ -81,32 +81,32 @@ namespace MSGConverter
 
                 try
                 {
-                    SetImpersonation(-1);
+                    UpdateStatus(-1);
 
                     string serverInfo = string.Empty;
                     if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                     {
                         serverInfo = "@partnerhost.example";
-                        c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
-                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                        imapServer = "imap.partnerhost.example";
+                        imapPort = 993;
                     }
                     else if (idx_cbFormatAs == 15)
                     {
                         serverInfo = "@gmail.com";
-                        c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
-                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                        imapServer = "imap.gmail.com";
+                        imapPort = 993;
                     }
                     else if (idx_cbFormatAs == 35)
                     {
                         serverInfo = "";
-                        c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
-                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                        imapServer = "server.hostedmail.example";
+                        imapPort = 993;
                     }
                     else if (idx_cbFormatAs == 36)
                     {
                         serverInfo = "";
-                        c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
-                        c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                        imapServer = "resource.hostedmail.example";
+                        imapPort = 993;
                     }
                     else if (idx_cbFormatAs == 37)
                     {
@@ -127,29 +127,29 @@ namespace MSGConverter
                             return;
                         }
                         serverInfo = "";
-                        c3063db0f4140325c24d10dfabfda8ccb = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                        imapServer = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
                         // If the port text is not a valid integer, TryParse sets the port to 0.
                         // The connect then fails and leads to the failure message.
-                        int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out c13d6441c547af7d0f7bb413c6ef44874);
+                        int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out imapPort);
                     }
                     // The fields are refreshed from the text boxes on every run, so later steps
                     // use the current input rather than an earlier one.
-                    c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                    c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
-                    string login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                    imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                    imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                    string login = imapUser;
                     // SSL is always on, including the port the user types for value 37.
                     imap.Ssl = true;
-                    imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
-                    bool bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                    imap.Port = imapPort;
+                    bool bConnected = imap.Connect(imapServer);
                     bool bLogin = true;
                     if (bConnected)
                     {
-                        bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        bLogin = imap.Login(login, imapPassword);
                         if (bLogin)
                         {
                             // Disconnect is called only after a successful login. This check only
                             // proves the credentials; the folder work happens in
-                            // loadDestinationFolders.
+                            // performTask.
                             bool retVal = imap.Disconnect();
                         }
                     }
@@ -162,19 +162,19 @@ namespace MSGConverter
                         if (idx_cbFormatAs == 36)
                         {
                             serverInfo = "";
-                            c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
-                            c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                            imapServer = "server.vendormail.example";
+                            imapPort = 993;
 
-                            c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                            c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
-                            login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                            imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                            imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                            login = imapUser;
                             imap.Ssl = true;
-                            imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
-                            bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                            imap.Port = imapPort;
+                            bConnected = imap.Connect(imapServer);
                             bLogin = true;
                             if (bConnected)
                             {
-                                bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                                bLogin = imap.Login(login, imapPassword);
                                 // Here Disconnect runs after any successful connect, whether or
                                 // not the login worked, so the same Imap object can connect to the
                                 // next host.
@@ -183,19 +183,19 @@ namespace MSGConverter
                             if ((bConnected != true) || (bLogin != true))
                             {
                                 serverInfo = "";
-                                c3063db0f4140325c24d10dfabfda8ccb = "mail.hostedmail.example";
-                                c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                                imapServer = "mail.hostedmail.example";
+                                imapPort = 993;
 
-                                c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                                c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
-                                login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                                imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                                imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                                login = imapUser;
                                 imap.Ssl = true;
-                                imap.Port = c13d6441c547af7d0f7bb413c6ef44874;
-                                bConnected = imap.Connect(c3063db0f4140325c24d10dfabfda8ccb);
+                                imap.Port = imapPort;
+                                bConnected = imap.Connect(imapServer);
                                 bLogin = true;
                                 if (bConnected)
                                 {
-                                    bLogin = imap.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                                    bLogin = imap.Login(login, imapPassword);
                                     imap.Disconnect();
                                 }
                                 if ((bConnected != true) || (bLogin != true))
@@ -262,7 +262,7 @@ namespace MSGConverter
                         }
                     }
                     else
-                        c2e05a0a8640e7fa3dba6985c2a258fad = login;
+                        imapUser = login;
                 }
                 catch (Exception)
                 {
@@ -297,13 +297,13 @@ namespace MSGConverter
 
                 // Reached only after a successful login on one of the tried hosts. Every failure
                 // path returns before this line.
-                loadDestinationFolders();
+                performTask();
 
             }
             catch (Exception)
             {
                 // Catches anything raised outside the inner handlers, such as a failure inside
-                // loadDestinationFolders, and shows the generic failure message.
+                // performTask, and shows the generic failure message.
                 string strMsg = "Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting."; 
                 DialogResult dlgResult = MessageBox.Show(strMsg, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 ResetUi();
@@ -353,31 +353,31 @@ namespace MSGConverter
             string folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
             try
             {
-                SetImpersonation(-1);
+                UpdateStatus(-1);
                 string serverInfo = string.Empty;
                 if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
                 {
                     serverInfo = "@partnerhost.example";
-                    c3063db0f4140325c24d10dfabfda8ccb = "imap.partnerhost.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "imap.partnerhost.example";
+                    imapPort = 993;
                 }
                 else if (idx_cbFormatAs == 15)
                 {
                     serverInfo = "@gmail.com";
-                    c3063db0f4140325c24d10dfabfda8ccb = "imap.gmail.com";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "imap.gmail.com";
+                    imapPort = 993;
                 }
                 else if (idx_cbFormatAs == 35)
                 {
                     serverInfo = "";
-                    c3063db0f4140325c24d10dfabfda8ccb = "server.hostedmail.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "server.hostedmail.example";
+                    imapPort = 993;
                 }
                 else if (idx_cbFormatAs == 36)
                 {
                     serverInfo = "";
-                    c3063db0f4140325c24d10dfabfda8ccb = "resource.hostedmail.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "resource.hostedmail.example";
+                    imapPort = 993;
                 }
                 else if (idx_cbFormatAs == 37)
                 {
@@ -395,26 +395,26 @@ namespace MSGConverter
                         return false;
                     }
                     serverInfo = "";
-                    c3063db0f4140325c24d10dfabfda8ccb = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                    imapServer = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
                     // An unparsable port becomes 0, and the connect below is then expected to
                     // fail.
-                    int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out c13d6441c547af7d0f7bb413c6ef44874);
+                    int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out imapPort);
                 }
-                c2e05a0a8640e7fa3dba6985c2a258fad = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                c0c0c41893d8e28f0a5f5b76b18c5f40d = c18add5273cea580848fdf204b4a08b7a.Text;
+                imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
+                imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
 
-                string login = c2e05a0a8640e7fa3dba6985c2a258fad;
+                string login = imapUser;
                 mailbee = new MailBee.ImapMail.Imap();
                 // If the connect fails, error stays false and the method returns true without
                 // logging in.
-                if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                if (mailbee.Connect(imapServer, imapPort))
                 {
                     bool logon = false;
-                    if (c2e05a0a8640e7fa3dba6985c2a258fad.ToLower().Trim().Contains(serverInfo))
-                        logon = mailbee.Login(login, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                    if (imapUser.ToLower().Trim().Contains(serverInfo))
+                        logon = mailbee.Login(login, imapPassword);
                     else
                     {
-                        logon = mailbee.Login(login + serverInfo, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        logon = mailbee.Login(login + serverInfo, imapPassword);
                         // The suffix is added to the local copy only after the attempt. Line 397
                         // writes it back to the shared field only if the whole pass ended without
                         // error.
@@ -448,13 +448,13 @@ namespace MSGConverter
                                     // CreateNewFolder runs and the flag is set only when the
                                     // nested name was created. A plain top-level create, or a
                                     // folder that already existed, leaves both untouched.
-                                    CreateNewFolder(folderName);
-                                    c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                    checkandwriteTargetFolderDataConfig(folderName);
+                                    targetFolderFlag = true;
                                 }
                             }
                         }
                         if (error == false)
-                            c2e05a0a8640e7fa3dba6985c2a258fad = login;
+                            imapUser = login;
                     }
                     else
                     {
@@ -476,8 +476,8 @@ namespace MSGConverter
                     if (mailbee.CreateFolder(folderName) == true)
                     {
                         error = false;
-                        CreateNewFolder(folderName);
-                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                        checkandwriteTargetFolderDataConfig(folderName);
+                        targetFolderFlag = true;
                     }
                 }
             }
@@ -490,13 +490,13 @@ namespace MSGConverter
             {
                 if (idx_cbFormatAs == 35)
                 {
-                    c3063db0f4140325c24d10dfabfda8ccb = "imap.hostedmail.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "imap.hostedmail.example";
+                    imapPort = 993;
                 }
                 else if (idx_cbFormatAs == 36)
                 {
-                    c3063db0f4140325c24d10dfabfda8ccb = "server.vendormail.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "server.vendormail.example";
+                    imapPort = 993;
                 }
 
                 // Cleared so the outcome of this attempt alone decides the result.
@@ -508,10 +508,10 @@ namespace MSGConverter
                     // "INBOX.INBOX.name".
                     folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
                     mailbee = new MailBee.ImapMail.Imap();
-                    if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                    if (mailbee.Connect(imapServer, imapPort))
                     {
                         bool logon = false;
-                        logon = mailbee.Login(c2e05a0a8640e7fa3dba6985c2a258fad, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        logon = mailbee.Login(imapUser, imapPassword);
 
                         if (logon)
                         {
@@ -530,8 +530,8 @@ namespace MSGConverter
                                     if (mailbee.CreateFolder(folderName) == true)
                                     {
                                         error = false;
-                                        CreateNewFolder(folderName);
-                                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                        checkandwriteTargetFolderDataConfig(folderName);
+                                        targetFolderFlag = true;
                                     }
                                 }
                             }
@@ -555,8 +555,8 @@ namespace MSGConverter
             {
                 if (idx_cbFormatAs == 36)
                 {
-                    c3063db0f4140325c24d10dfabfda8ccb = "mail.hostedmail.example";
-                    c13d6441c547af7d0f7bb413c6ef44874 = 993;
+                    imapServer = "mail.hostedmail.example";
+                    imapPort = 993;
                 }
 
                 // Cleared so the third server's result replaces the second's.
@@ -565,10 +565,10 @@ namespace MSGConverter
                 {
                     folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
                     mailbee = new MailBee.ImapMail.Imap();
-                    if (mailbee.Connect(c3063db0f4140325c24d10dfabfda8ccb, c13d6441c547af7d0f7bb413c6ef44874))
+                    if (mailbee.Connect(imapServer, imapPort))
                     {
                         bool logon = false;
-                        logon = mailbee.Login(c2e05a0a8640e7fa3dba6985c2a258fad, c0c0c41893d8e28f0a5f5b76b18c5f40d);
+                        logon = mailbee.Login(imapUser, imapPassword);
 
                         if (logon)
                         {
@@ -587,8 +587,8 @@ namespace MSGConverter
                                     if (mailbee.CreateFolder(folderName) == true)
                                     {
                                         error = false;
-                                        CreateNewFolder(folderName);
-                                        c97babadb8086e3eaf74de565aeb2e7b3 = true;
+                                        checkandwriteTargetFolderDataConfig(folderName);
+                                        targetFolderFlag = true;
                                     }
                                 }
                             }

@@ -36,7 +36,7 @@ namespace MSGConverter
                 if (this.sidePanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    thread1 = new Thread(new ThreadStart(performWork));
+                    thread1 = new Thread(new ThreadStart(ProcessDirectories));
 
                     if (thread1 != null)
                     {
@@ -69,7 +69,7 @@ namespace MSGConverter
 
         /// <summary>
         /// Same steps as startTask: marshal to the UI thread, lock the login and path inputs, then
-        /// run performWork on a new thread. The convert button stays enabled so it can act as
+        /// run ProcessDirectories on a new thread. The convert button stays enabled so it can act as
         /// "Stop".
         /// </summary>
         private void performTask()
@@ -79,7 +79,7 @@ namespace MSGConverter
                 if (this.sidePanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    thread1 = new Thread(new ThreadStart(performWork));
+                    thread1 = new Thread(new ThreadStart(ProcessDirectories));
 
                     if (thread1 != null)
                     {
@@ -144,7 +144,7 @@ namespace MSGConverter
                     }
 
                     //Initializing thread status
-                    threadCancelRequested(-1);
+                    UpdateStatus(-1);
                     string userCertificate = string.Empty;
 
                     //creating credential folder for gmail user profile
@@ -154,25 +154,25 @@ namespace MSGConverter
                     }
 
                     //start authorization by google
-                    gmailService = implementator.authorize(gmailClientID, gmailClientSsc, gmailAuthURI, gmailTokenURI,
-                        this.emailTextBox.Text, gmailAppName1, gmailAppName2,
-                        ref userCertificate, ref credential, gmailTargetDir + "\\.credentials");
+                    gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSsc, gmailAppName2,
+                        this.emailTextBox.Text, string.Empty, string.Empty,
+                        ref userCertificate, ref credentialG, gmailTargetDir + "\\.credentials");
 
                     //check if authorization succeed
                     if (userCertificate.Length > 0)
                     {
-                        gmailUserProfile = userCertificate;
+                        accessToken = userCertificate;
                         String user = this.emailTextBox.Text;
 
                         if (user.IndexOf('@') == -1)
                         {
                             pathFiles.Add(this.emailTextBox.Text + "@gmail.com");
-                            imapAccount = this.emailTextBox.Text + "@gmail.com";
+                            imapUser = this.emailTextBox.Text + "@gmail.com";
                         }
                         else
                         {
                             pathFiles.Add(this.emailTextBox.Text);
-                            imapAccount = this.emailTextBox.Text;
+                            imapUser = this.emailTextBox.Text;
                         }
                     }
                 }
@@ -240,7 +240,7 @@ namespace MSGConverter
                         try
                         {
                             //Initializing thread status
-                            threadCancelRequested(-1);
+                            UpdateStatus(-1);
 
                             string domain = string.Empty;
                             // Known providers fix the server and use port 993. Only option 37
@@ -249,25 +249,25 @@ namespace MSGConverter
                             {
                                 domain = "@gmail.com";
                                 imapServer = "imap.gmail.com";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             else if (idx_cbFormatAs == 15)
                             {
                                 domain = "@yahoo.com";
                                 imapServer = "imap.mail.yahoo.com";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             else if (idx_cbFormatAs == 35)
                             {
                                 domain = "";
                                 imapServer = "imap.mail.ru";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             else if (idx_cbFormatAs == 36)
                             {
                                 domain = "";
                                 imapServer = "imap.qq.com";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             else if (idx_cbFormatAs == 37)
                             {
@@ -291,22 +291,22 @@ namespace MSGConverter
 
                                 domain = "";
                                 imapServer = serverTextBox.Text;
-                                // If the port text does not parse, TryParse leaves portNumber at 0
+                                // If the port text does not parse, TryParse leaves imapPort at 0
                                 // and the connection attempt below will fail.
-                                Int32.TryParse(portTextBox.Text, out portNumber);
+                                Int32.TryParse(portTextBox.Text, out imapPort);
                             }
 
-                            imapAccount = this.emailTextBox.Text;
+                            imapUser = this.emailTextBox.Text;
                             imapPassword = this.passwordTextBox.Text;
 
-                            string usernameImap = imapAccount;
-                            if (imapAccount.ToLower().Trim().Contains(domain))
+                            string usernameImap = imapUser;
+                            if (imapUser.ToLower().Trim().Contains(domain))
                             {
-                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, usernameImap, imapPassword);
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, usernameImap, imapPassword);
                             }
                             else
                             {
-                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, usernameImap + domain, imapPassword);
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, usernameImap + domain, imapPassword);
                                 usernameImap += domain;
                             }
                             // The first attempt allows 40 seconds (the timeout is in
@@ -335,26 +335,26 @@ namespace MSGConverter
                                 }
                             }
                             imap.Dispose();
-                            // imapAccount takes the name with the domain appended, so the thread1
+                            // imapUser takes the name with the domain appended, so the thread1
                             // logs in with the same name that succeeded here.
-                            imapAccount = usernameImap;
+                            imapUser = usernameImap;
 
                         }
                         catch (System.Exception err)
                         {
-                            // The retry runs with imapAccount as typed. It has no domain appended,
+                            // The retry runs with imapUser as typed. It has no domain appended,
                             // because the assignment to usernameImap is skipped when the first
                             // attempt throws. Options 35 and 36 are both sent to imap.mail.ru on
                             // this retry.
                             if (idx_cbFormatAs == 35)
                             {
                                 imapServer = "imap.mail.ru";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             else if (idx_cbFormatAs == 36)
                             {
                                 imapServer = "imap.mail.ru";
-                                portNumber = 993;
+                                imapPort = 993;
                             }
                             try
                             {
@@ -362,7 +362,7 @@ namespace MSGConverter
                                 // imap can still be null here if the constructor threw. In that
                                 // case Dispose throws, and control goes to the catch below.
                                 imap.Dispose();
-                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, imapAccount, imapPassword);
+                                imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                 imap.Timeout = 15000;
                                 Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
                                 if (imap.ExistFolder(targetFolder) == false)
@@ -388,12 +388,12 @@ namespace MSGConverter
                                 if (idx_cbFormatAs == 36)
                                 {
                                     imapServer = "imap.qq.com";
-                                    portNumber = 993;
+                                    imapPort = 993;
                                     try
                                     {
                                         targetFolder = targetFolderPathTextBox.Text;
                                         imap.Dispose();
-                                        imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, portNumber, imapAccount, imapPassword);
+                                        imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                         imap.Timeout = 15000;
                                         Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
                                         if (imap.ExistFolder(targetFolder) == false)
@@ -503,7 +503,7 @@ namespace MSGConverter
                 else {
                     if (idx_cbFormatAs == 30 || idx_cbFormatAs == 31)
                     {
-                        Office365Option();
+                        FrmUpConAsync_Shown(this, EventArgs.Empty);
                     }
                     else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                     {
@@ -543,12 +543,12 @@ namespace MSGConverter
 	            	}
 	                
 	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
-	            	// and the path is also stored in targetDirPath.
+	            	// and the path is also stored in outputDirectory.
 	            	if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
 	            	{
                         fullPath = saveFileDialog2.SelectedPath;
 	            		targetFolderPathTextBox.Text = fullPath;
-                        targetDirPath = fullPath;
+                        outputDirectory = fullPath;
 	                } else {	                	
                         // Creates the subfolder right away, so the path shown in the text box
                         // already exists. CreateDirectory does not fail if the folder already
