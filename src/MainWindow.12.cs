@@ -97,7 +97,7 @@ namespace MSGConverter
                             if (strUserFolder == "")
                                 continue;
 
-                            for (int iOwner = 0; iOwner < lstsrcdir.Count; iOwner++)
+                            for (int iOwner = 0; iOwner < folderNames.Count; iOwner++)
                             {
                                 try
                                 {
@@ -106,7 +106,7 @@ namespace MSGConverter
                                     // so list order decides which owner applies when several
                                     // entries share a prefix. If nothing matches, strMailboxOwner
                                     // stays empty.
-                                    if (strUserFolder.IndexOf(lstsrcdir[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                                    if (strUserFolder.IndexOf(folderNames[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                     {
                                         strMailboxOwner = gridPaths[iOwner];
                                         break;

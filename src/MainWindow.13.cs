@@ -106,19 +106,19 @@ namespace MSGConverter
                             if (_strImpersonateEmail == "")
                                 continue;
 
-                            // lstsrcdir and gridPaths are parallel
+                            // folderNames and gridPaths are parallel
                             // lists: entry j of one pairs with entry j of the other. A match means
                             // the mailbox name starts with the pattern, ignoring case. The first
                             // match in list order wins, so a more specific pattern must come
                             // before a shorter one that is a prefix of it.
-                            for (int j = 0; j < lstsrcdir.Count; j++)
+                            for (int j = 0; j < folderNames.Count; j++)
                             {
                                 // A pattern list longer than the address list throws on the index.
                                 // The empty catch just moves on to the next pattern.
                                 try
                                 {
                                     if (_strImpersonateEmail.IndexOf(
-                                        lstsrcdir[j],
+                                        folderNames[j],
                                         0,
                                         _strImpersonateEmail.Length,
                                         StringComparison.OrdinalIgnoreCase) == 0)

@@ -179,13 +179,13 @@ namespace MSGConverter
 
                             // Rows are addressed by i, which assumes the grid held no rows before
                             // this loop.
-                            for (int i = 0; i < lstsrcdir.Count; i++)
+                            for (int i = 0; i < folderNames.Count; i++)
                             {
                                 try
                                 {
                                     
                                     fileGrid.Rows.Add();
-                                    fileGrid.Rows[i].Cells[0].Value = lstsrcdir[i];
+                                    fileGrid.Rows[i].Cells[0].Value = folderNames[i];
                                     // This placeholder stays when no account entry matches the
                                     // file in the loop below.
                                     fileGrid.Rows[i].Cells[1].Value = "--Select Account--";
@@ -216,11 +216,11 @@ namespace MSGConverter
                             // (exact case, then ignoring case) is written into column 1. Later
                             // matches overwrite earlier ones, so the last matching entry in
                             // gridPaths wins.
-                            for (int iSA = 0; iSA < lstsrcdir.Count; iSA++)
+                            for (int iSA = 0; iSA < folderNames.Count; iSA++)
                             {
                                 try
                                 {
-                                    string strSA = lstsrcdir[iSA];
+                                    string strSA = folderNames[iSA];
                                     for (int iUN = 0; iUN < gridPaths.Count; iUN++)
                                     {
                                         try

@@ -161,11 +161,11 @@ namespace MSGConverter
         /// </summary>
         private string Substitute_EmailAddress_InPath(ref string strSegment)
         {
-            for (int j = 0; j < lstsrcdir.Count; j++)
+            for (int j = 0; j < folderNames.Count; j++)
             {
                 try
                 {
-                    if (strSegment.IndexOf(lstsrcdir[j], 0, strSegment.Length, StringComparison.OrdinalIgnoreCase) == 0)
+                    if (strSegment.IndexOf(folderNames[j], 0, strSegment.Length, StringComparison.OrdinalIgnoreCase) == 0)
                         return gridPaths[j];
                 }
                 catch

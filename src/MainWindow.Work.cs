@@ -20,7 +20,6 @@ namespace MSGConverter
         private int idx_cbFormatAs = 0;
         // the running conversion
         private Thread thread1;
-        private bool bTerminateAction_Global = false;
         private bool bVariablesShouldTerminate_Global = false;
         private bool blnGaveMemoryWarning = false;
         private int error_cout = 0;
@@ -53,7 +52,6 @@ namespace MSGConverter
         private string outputFolderName = "MSGConverter";
         private string outputPrefix = "MSGConverter";
         private string converkit = string.Empty;
-        private string c5240ec55c36392b86f83bc0540170528 = string.Empty;
         private string m_strCurrentDirectory = string.Empty;
         private bool m_bStoreCompressed = false;
         private string strMessageConvertor = Path.GetTempPath();
@@ -65,9 +63,6 @@ namespace MSGConverter
 
         // ReadFolderStructure's per-folder list of message ids and its switches
         private ArrayList arlMessageID = new ArrayList();
-        private bool bCkEnableLogging = true;
-        private bool bCheckBox_RemoveContactsFromBeginning_Processed_Global = false;
-        private List<string> ce81fb1ccc57bdf3824ac1c4ee2bd631c = new List<string>();
 
         // the program that opens the log and the output folder
         private const string WORDPAD = "xdg-open";
@@ -259,20 +254,6 @@ namespace MSGConverter
                 return true;
             MessageBox.Show(strProblem, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return false;
-        }
-
-        /// <summary>
-        /// The e-mail addresses written in a text, in their order, each once.
-        /// </summary>
-        private List<string> ExtractEmails(string strText)
-        {
-            List<string> lstEmails = new List<string>();
-            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(strText ?? string.Empty, @"[A-Za-z0-9._%+-]+@[A-Za-z0-9.-]+\.[A-Za-z]{2,}"))
-            {
-                if (!lstEmails.Contains(match.Value))
-                    lstEmails.Add(match.Value);
-            }
-            return lstEmails;
         }
 
         /// <summary>

@@ -1,1 +1,0 @@
-namespace Aspose.Email.Mapi { public partial class MapiContact{} }
