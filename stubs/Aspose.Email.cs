@@ -3,4 +3,3 @@ namespace Aspose.Email { public partial class MailMessage{} }
 namespace Aspose.Email.Mapi { public partial class MapiMessage{} }
 namespace Aspose.Email.Storage.Mbox { public partial class MboxrdStorageWriter{} }
 namespace Aspose.Email.Storage.Pst { public partial class FolderInfo{} }
-namespace Aspose.Email.PersonalInfo { public partial class Contact{} }
