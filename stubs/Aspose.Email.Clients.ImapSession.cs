@@ -40,7 +40,8 @@ namespace StandIns
         {
             try
             {
-                return client.GetFolder(path);
+                IMailFolder folder = client.GetFolder(path);
+                return folder.Exists ? folder : null;
             }
             catch (FolderNotFoundException)
             {
@@ -48,9 +49,11 @@ namespace StandIns
             }
         }
 
-        // Creates the folder; missing parents are created first, the last level always goes to the server.
+        // Creates the folder, and first its missing parents; a folder that exists already is refused, as IMAP servers do.
         internal IMailFolder Create(string path)
         {
+            if (Find(path) != null)
+                throw new InvalidOperationException("The folder " + path + " exists already.");
             char delimiter = Delimiter;
             string[] parts = path.Split(delimiter);
             IMailFolder parent = client.GetFolder(client.PersonalNamespaces[0]);

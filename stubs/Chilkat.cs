@@ -161,12 +161,14 @@ namespace Chilkat
         {
             TarEntry folder = TarEntry.CreateEntryFromFile(directory);
             folder.Name = name + "/";
+            folder.TarHeader.Mode = Convert.ToInt32("755", 8);
             tar.PutNextEntry(folder);
             tar.CloseEntry();
             foreach (string file in Directory.GetFiles(directory))
             {
                 TarEntry entry = TarEntry.CreateEntryFromFile(file);
                 entry.Name = name + "/" + Path.GetFileName(file);
+                entry.TarHeader.Mode = Convert.ToInt32("644", 8);
                 tar.PutNextEntry(entry);
                 using (FileStream input = File.OpenRead(file))
                     input.CopyTo(tar);
