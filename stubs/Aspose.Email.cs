@@ -1,4 +1,3 @@
-<<<<<<< HEAD
 // Stand-in for Aspose.Email (messages, addresses, attachments, save options, licence): the members MSGConverter calls.
 // .msg files are read through MsgReader and written through MsgKit; EML/MHT are read and written through MimeKit.
 using System;
@@ -504,10 +503,3 @@ namespace Aspose.Email.Mime
         }
     }
 }
-=======
-// Stand-in for Aspose.Email (messages, MAPI, storage, contacts): the members MSGConverter calls, working through MsgReader, MsgKit and MimeKit.
-namespace Aspose.Email { public partial class MailMessage{} }
-namespace Aspose.Email.Mapi { public partial class MapiMessage{} }
-namespace Aspose.Email.Storage.Mbox { public partial class MboxrdStorageWriter{} }
-namespace Aspose.Email.Storage.Pst { public partial class FolderInfo{} }
->>>>>>> h2
