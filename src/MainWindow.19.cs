@@ -1874,7 +1874,7 @@ namespace MSGConverter
                                                             PdfGState pdfFontState = new PdfGState();
                                                             pdfFontState.FillOpacity = 0.40f;
                                                             under.SetGState(pdfFontState);            //render opacity set, and color
-                                                            under.SetColorFill(BaseColor.BLUE);
+                                                            under.SetColorFill(BaseColor.Blue);
                                                             under.BeginText();
                                                             under.ShowTextAligned(Element.ALIGN_CENTER, LocalizedStrings.strTxtFont, pagesize.Width / 2, pagesize.Height / 2, 45);
                                                             under.EndText();

@@ -47,6 +47,7 @@ namespace Aspose.Email.Clients.Exchange
     public partial class ExchangeFolderInfo
     {
         public string Uri { get; internal set; }
+        public string DisplayName { get { return Uri.Substring(Uri.LastIndexOf('/') + 1); } }
     }
 
     public partial class ExchangeMailboxInfo

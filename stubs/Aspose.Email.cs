@@ -47,7 +47,7 @@ namespace Aspose.Email
         internal string HtmlBody { get { return _htmlBody; } set { _htmlBody = value; } }
         internal string PlainBody { get { return _body; } }
         internal string MessageClass = "IPM.Note";
-        internal string MessageId;
+        public string MessageId { get; internal set; }
         internal DateTime? DeliveryTime;
         internal Aspose.Email.Mapi.MapiContact Contact;
 
