@@ -83,7 +83,7 @@ namespace MSGConverter
                             strFolderDirectory = strmaindirectory;
                             try
                             {
-                                strFolderDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\" + strFolderDirectory;
+                                strFolderDirectory = outputPathTextBox.Text + @"\" + strFolderDirectory;
                                 if (!Directory.Exists(strFolderDirectory))
                                 {
                                     DirectoryInfo di = Directory.CreateDirectory(strFolderDirectory);
@@ -93,7 +93,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strFolderDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            strFolderDirectory = outputPathTextBox.Text;
                         }
 
                         // A drive root such as "C:\" already ends in a separator, so dropping to 2
@@ -168,7 +168,7 @@ namespace MSGConverter
 
                 try
                 {
-                    string sArchiveFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    string sArchiveFolder = outputPathTextBox.Text;
                     ShowErrorStatus(-1);
                     Chilkat.Tar tar = new Chilkat.Tar();
                     bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");
@@ -289,7 +289,7 @@ namespace MSGConverter
                     // from an earlier run in use.
                     journaldb = null;
                     notesDatabase = null;
-                    var fileName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    var fileName = outputPathTextBox.Text;
 
                     var sTemplate = @"ODA_Mail_" + nshVersion + @"_Export.NTF";
                     // The template is opened locally (empty server), and a new database is created
@@ -412,12 +412,12 @@ namespace MSGConverter
                 else
                     results = _resources.GetString("MessageSummary");
 
-                string sDestination = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                string sDestination = outputPathTextBox.Text.Trim();
                 results = results + @" " + sDestination;
 
                 try
                 {
-                    string logLine = _resources.GetString("LogDestination") + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string logLine = _resources.GetString("LogDestination") + outputPathTextBox.Text.Trim();
                     LogText(logLine);
                     if (isCancelled)
                         LogText(_resources.GetString("LogCancelled"));
@@ -429,10 +429,10 @@ namespace MSGConverter
                 string directoryName = string.Empty;
                 // The folder shown afterwards is the parent of the destination database, with its
                 // trailing backslash.
-                int index = c2257d791565144e3e7df4e0cc0e5a3d5.Text.LastIndexOf('\\');
+                int index = outputPathTextBox.Text.LastIndexOf('\\');
                 if (index != -1)
                 {
-                    directoryName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Substring(0);
+                    directoryName = outputPathTextBox.Text.Substring(0);
                     directoryName = directoryName.Remove(index + 1);
                 }
 

@@ -32,7 +32,7 @@ namespace MSGConverter
 	{
 		/// <summary>
 		/// Copies every file in srcMboxFiles to the destination account over one IMAP session. The
-		/// session is Chilkat when chkChilkat is checked, otherwise Aspose when
+		/// session is Chilkat when imapCheckBox is checked, otherwise Aspose when
 		/// m_destination_mail_server_type is 0, otherwise MailBee. It then reports the result,
 		/// records task status and opens the log. Any exception shows its message and resets the
 		/// process status.
@@ -65,11 +65,11 @@ namespace MSGConverter
 
 
 				//Added this condition to check last zimbra source through WS
-				if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && chkZimbraSource.Checked == true)
+				if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true)
 				{
 					
 				}
-				else if(chkChilkat.Checked == true)
+				else if(imapCheckBox.Checked == true)
 				{
 
 				////////////////chilkat
@@ -228,7 +228,7 @@ namespace MSGConverter
 										
 										try
 										{
-											strSubpath = txtDestinationMailFolder.Text + MSGConverter.Languages.GetLanguageValue(3452) + strSubpath;
+											strSubpath = outputPathTextBox.Text + MSGConverter.Languages.GetLanguageValue(3452) + strSubpath;
 											if(strSubpath.Length > 5)
 											{
 												// When the path ends with a fixed five-character
@@ -244,7 +244,7 @@ namespace MSGConverter
 										}
 										else
 										{
-											strSubpath = txtDestinationMailFolder.Text;
+											strSubpath = outputPathTextBox.Text;
 										}
 
 										// Inbox mode empties the target path, so no subfolders are
@@ -310,14 +310,14 @@ namespace MSGConverter
 
 
 
-										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && chkZimbraSource.Checked == true) //Added this condition to check last zimbra source through WS
+										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
 										{
 											strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
 											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,null, null,null);
 										}
 										else 
 										{
-											if(chkChilkat.Checked == true)
+											if(imapCheckBox.Checked == true)
 											{
 												if(success != false)
 												{
@@ -361,9 +361,9 @@ namespace MSGConverter
 															// The target folder is made to exist before copying.
 															// Failures are ignored, and ReadFolderStructure runs
 															// anyway.
-															if(aspiop.ExistFolder((txtDestinationMailFolder.Text).ToString()) == false)
+															if(aspiop.ExistFolder((outputPathTextBox.Text).ToString()) == false)
 															{
-																aspiop.CreateFolder(txtDestinationMailFolder.Text.ToString());
+																aspiop.CreateFolder(outputPathTextBox.Text.ToString());
 															}
 
 														}
@@ -373,11 +373,11 @@ namespace MSGConverter
 													{
 														try
 														{
-															FolderCollection imapFolders = m_imap.DownloadFolders(false, null, txtDestinationMailFolder.Text.ToString());
+															FolderCollection imapFolders = m_imap.DownloadFolders(false, null, outputPathTextBox.Text.ToString());
 												
 															if (imapFolders.Count == 0)
 															{
-																retval = m_imap.CreateFolder(txtDestinationMailFolder.Text.ToString());
+																retval = m_imap.CreateFolder(outputPathTextBox.Text.ToString());
 													                             
 															}
 														}
@@ -392,7 +392,7 @@ namespace MSGConverter
 													{
 														try
 														{	
-															aspiop.DeleteFolder(txtDestinationMailFolder.Text.ToString());
+															aspiop.DeleteFolder(outputPathTextBox.Text.ToString());
 														}
 														catch{}
 													}
@@ -400,7 +400,7 @@ namespace MSGConverter
 													{
 														try
 														{
-															success_rework = m_imap.DeleteFolder(txtDestinationMailFolder.Text.ToString());
+															success_rework = m_imap.DeleteFolder(outputPathTextBox.Text.ToString());
 														}
 														catch{}
 
@@ -428,7 +428,7 @@ namespace MSGConverter
 								}
 								// Runs after the loop, including when a stop request ended it
 								// early. Disconnect errors are ignored.
-								if(chkChilkat.Checked == true)
+								if(imapCheckBox.Checked == true)
 								{
 
 									try
@@ -450,7 +450,7 @@ namespace MSGConverter
 								}
 								
 								string imp;
-								imp = txtDestinationMailFolder.Text.Trim();
+								imp = outputPathTextBox.Text.Trim();
 
 								//To append in summary-To finish the task message
 								if(chkAllMessageToInbox.Checked == true)

@@ -42,7 +42,7 @@ namespace MSGConverter
                 // using resource 20099 as the separator. It is stored in
                 // strTargetURI because the per-file branch at line 382 builds
                 // its folder paths from that stored value.
-                string strTargetFolderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.ToString();
+                string strTargetFolderName = outputPathTextBox.Text.ToString();
 
                 // get source folder name
                 string strSourceFolderName = string.Empty;
@@ -60,7 +60,7 @@ namespace MSGConverter
                 // The single target folder is only created here when the per-owner mode is off. In
                 // per-owner mode the folder is created later, inside each owner's mailbox, once
                 // impersonation has succeeded.
-                if (c2771968e54eb678a2c3c1368f47e52da.Checked == false)
+                if (chkFullPath.Checked == false)
                 {
                     exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
                 }
@@ -76,7 +76,7 @@ namespace MSGConverter
                 // file to the next.
                 for (int iFile = 0; iFile < srcMboxFiles.Count; iFile++)
                 {
-                    if (c2771968e54eb678a2c3c1368f47e52da.Checked)
+                    if (chkFullPath.Checked)
                     {
                         try
                         {
@@ -185,7 +185,7 @@ namespace MSGConverter
                             // When the checkbox at line 149 is set, files go under the mailbox
                             // root. Otherwise they go into a per-owner copy of the target folder,
                             // which is created if it does not exist yet.
-                            if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                            if (chkEntireMailbox.Checked)
                             {
                                 exchFolder = Client.GetFolderInfo(exchMailBoxForStructure.RootUri);
                             }
@@ -314,7 +314,7 @@ namespace MSGConverter
                         try
                         {
                             string strImportPath = strFolderPath;
-                            if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                            if (chkEntireMailbox.Checked)
                             {
                                 string strDeletedItems = StringResources.Get(26790);
                                 string strInbox = StringResources.Get(23296);
@@ -327,7 +327,7 @@ namespace MSGConverter
                                 // replaced by their translated forms. Only the names compared as
                                 // "name + separator" further down are affected. The EndsWith
                                 // checks still use the untranslated resources.
-                                if (cb993b6807dcfd8e6e1948da0c245263c.Checked)
+                                if (chkFromDelTag.Checked)
                                 {
                                     TranslateFolderNames(ref strDeletedItems, ref strInbox, ref strOutbox, ref strDrafts, ref strSentItems, ref strExtraFolder1, ref strExtraFolder2);
                                 }
@@ -489,8 +489,8 @@ namespace MSGConverter
 
                 // When files go under the mailbox root (checkbox at line 400), the summary shows
                 // no target name.
-                string strTargetName = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
-                if (c2ce965477b977c6d72c3b2af92da25e8.Checked)
+                string strTargetName = outputPathTextBox.Text.Trim();
+                if (chkEntireMailbox.Checked)
                     strTargetName = string.Empty;
                 strMsg = strMsg + StringResources.Get(27231) + strTargetName;
 

@@ -27,7 +27,6 @@ namespace MSGConverter
         private ExchangeMailboxInfo exchMailBoxForStructure = null;
         private ExchangeFolderInfo exchFolder = null;
         public string strSourceDirectory = "";
-        private TextBox txtDestFolder;
         private CheckBox chkEntireMailbox;
         private CheckBox chkFullPath;
         private CheckBox chkFromDelTag;
@@ -44,7 +43,7 @@ namespace MSGConverter
         {
             try
             {
-                string strExchangeFolder = txtDestFolder.Text.ToString();
+                string strExchangeFolder = outputPathTextBox.Text.ToString();
                 
                 string _strFolder = string.Empty;
                 // The target folder name is the last segment of the source directory. For example,
@@ -701,7 +700,7 @@ namespace MSGConverter
                 else
                     _strMessage = "###Finished export for mailbox folder";
 
-                string _strTemp = txtDestFolder.Text.Trim();
+                string _strTemp = outputPathTextBox.Text.Trim();
                 // In entire-mailbox mode there is no single target folder, so the message names
                 // none.
                 if (chkEntireMailbox.Checked)

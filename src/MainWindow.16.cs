@@ -26,13 +26,13 @@ namespace MSGConverter
 				PersonalStorage pst = null;
 				if (m_checkCreateMultiple.Checked == false)
 				{
-					pst = PersonalStorage.Create(textBoxFileName.Text.Trim(), FileFormatVersion.Unicode);
-					pst.Store.ChangeDisplayName(saveFileDialog1.FileName);
+					pst = PersonalStorage.Create(outputPathTextBox.Text.Trim(), FileFormatVersion.Unicode);
+					pst.Store.ChangeDisplayName(saveFileDialog.FileName);
 					lastIndex = strSourceDirectory.Length;
 				}
 				else
 				{
-					System.IO.Directory.CreateDirectory(textBoxFileName.Text.Trim());
+					System.IO.Directory.CreateDirectory(outputPathTextBox.Text.Trim());
 				}
 
 
@@ -129,8 +129,8 @@ namespace MSGConverter
 									{
 										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
 									}
-									pst = PersonalStorage.Create(textBoxFileName.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
-									pst.Store.ChangeDisplayName(saveFileDialog1.FileName);
+									pst = PersonalStorage.Create(outputPathTextBox.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
+									pst.Store.ChangeDisplayName(saveFileDialog.FileName);
 									lastIndex = strSourceDirectory.Length;
 								}
 							}
@@ -189,10 +189,10 @@ namespace MSGConverter
 								// Substring of the full length is a copy of the text as it stands.
 								// The store file name appends m_strCurrentDirectory, the value
 								// left by the previous iteration.
-								string strcreatemultipleFileName = textBoxFileName.Text.Substring(0, textBoxFileName.Text.Length - 0);
+								string strcreatemultipleFileName = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 0);
 								strcreatemultipleFileName = strcreatemultipleFileName + "\\" + filename + m_strCurrentDirectory;
 								pst = PersonalStorage.Create(strcreatemultipleFileName.Trim(), FileFormatVersion.Unicode);
-								string displayFileName = saveFileDialog1.FileName + " - " + filename;
+								string displayFileName = saveFileDialog.FileName + " - " + filename;
 								pst.Store.ChangeDisplayName(displayFileName);
 								strLastFile = filename;
 							}
@@ -358,7 +358,7 @@ namespace MSGConverter
 					strReadyMsg = "Conversion cancel!";
 				else
 					strReadyMsg = "Conversion completed!";
-				string strSavedPath = textBoxFileName.Text.Trim();
+				string strSavedPath = outputPathTextBox.Text.Trim();
 
 				if (m_checkCreateMultiple.Checked == true)
 				{
@@ -372,28 +372,28 @@ namespace MSGConverter
 					// The output path is opened first, then either a fixed page or the Logs
 					// subfolder depending on cancellation. Failures here do not stop the
 					// completion message.
-					string strPath = "file://" + textBoxFileName.Text.Trim();
+					string strPath = "file://" + outputPathTextBox.Text.Trim();
 					OpenURL(strPath);
 					if (isCancelled)
 						OpenURL("https://msgconverter.example/cancelled");
 					else
-						OpenURL("file://" + textBoxFileName.Text.Trim() + "\\" + "Logs");
+						OpenURL("file://" + outputPathTextBox.Text.Trim() + "\\" + "Logs");
 				}
 				catch
 				{
 				}
 
 				string displayDir = string.Empty;
-				int tempIndex = textBoxFileName.Text.LastIndexOf('\\');
+				int tempIndex = outputPathTextBox.Text.LastIndexOf('\\');
 				if (tempIndex != -1)
 				{
 					if (m_checkCreateMultiple.Checked == true)
 					{
-						displayDir = textBoxFileName.Text.Substring(0);
+						displayDir = outputPathTextBox.Text.Substring(0);
 					}
 					else
 					{
-						displayDir = textBoxFileName.Text.Substring(0);
+						displayDir = outputPathTextBox.Text.Substring(0);
 						displayDir = displayDir.Remove(tempIndex + 1);
 					}
 				}

@@ -127,7 +127,7 @@ namespace MSGConverter
 
                                     string displayAttachmentName = string.Empty;
                                     string inLinePath = sAttachFile;
-                                    displayAttachmentName = inLinePath.Remove(0, logTextBox.Text.ToString().Length + 1);
+                                    displayAttachmentName = inLinePath.Remove(0, outputPathTextBox.Text.ToString().Length + 1);
                                     displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
                                     AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
 
@@ -170,7 +170,7 @@ namespace MSGConverter
 
                                 string displayAttachmentName = string.Empty;
                                 string inLinePath = sAttachFile;
-                                displayAttachmentName = inLinePath.Remove(0, logTextBox.Text.ToString().Length + 1);
+                                displayAttachmentName = inLinePath.Remove(0, outputPathTextBox.Text.ToString().Length + 1);
                                 displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
                                 AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
 

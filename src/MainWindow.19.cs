@@ -36,19 +36,19 @@ namespace MSGConverter
 
                 if (iSavingType == 21)
                 {
-                    bool bGmailTarget = (idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked;
+                    bool bGmailTarget = (idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked;
 
                     if (bGmailTarget)
                     {
                         gmailService = this.gmailService;
-                        strGoogle_UserEmailAddress = textBox_TargetEmail.Text;
+                        strGoogle_UserEmailAddress = userTextBox.Text;
                         if (strGoogle_UserEmailAddress.IndexOf('@') == -1)
-                            strGoogle_UserEmailAddress = textBox_TargetEmail.Text + "@gmail.com";
+                            strGoogle_UserEmailAddress = userTextBox.Text + "@gmail.com";
                         else
-                            strGoogle_UserEmailAddress = textBox_TargetEmail.Text;
+                            strGoogle_UserEmailAddress = userTextBox.Text;
                     }
 
-                    if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                    if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
                     {
                         gmailService = this.gmailService;
 
@@ -293,7 +293,7 @@ namespace MSGConverter
                         int i2 = 1;
                         folderPath = string.Empty;
 
-                        if (checkBox_IncludeFolderTree_Yes.Checked)
+                        if (imapCheckBox.Checked)
                         {
                             while (i2 != -1)
                             {
@@ -1033,7 +1033,7 @@ namespace MSGConverter
                     }
                 }
 
-                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
                 {
                     listRequest = gmailService.Users.Messages.List(strGoogle_UserEmailAddress);
                     listRequest.LabelIds = strGoogle_UserEmailAddress_Category;
@@ -1206,7 +1206,7 @@ namespace MSGConverter
 
                                         MailMessage mailMessage = m;
                                         bool bDateFilterPass = true;
-                                        if (checkBox_ExportByDateFilter.Checked)
+                                        if (enableFilterCheckBox.Checked)
                                         {
                                             try
                                             {
@@ -3282,7 +3282,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 21)     //Gmail and IMAP
                                             {
-                                                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && radioButton_TargetEmail_NewFiles_Yes.Checked)
+                                                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
                                                     string strUploadFilePath = tempFolder;
@@ -3339,7 +3339,7 @@ namespace MSGConverter
                                                     {
                                                     }
                                                 }
-                                                else if (checkBox_IncludeFolderTree_Yes.Checked)
+                                                else if (imapCheckBox.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
                                                     string strUploadFilePath = string.Empty;

@@ -17,10 +17,10 @@ namespace MSGConverter
         private void btnNextCheck_Click(object sender, EventArgs e)
         {
             // The import path must be set before page 3, because entering page 3 starts the
-            // background scan of that path into tvSourceFiles.
-            if (currentStep + 1 == 3 && (txtBoxImportPath.Text.Length == 0))
+            // background scan of that path into folderTreeView.
+            if (currentStep + 1 == 3 && (sourceDirectoryTextBox.Text.Length == 0))
             {
-                tabc.SelectedTab.Text = "Warning";
+                mainTabControl.SelectedTab.Text = "Warning";
                 string strMsgText = "SubsValuePath is required field.";
                 MessageBoxButtons buttons1 = MessageBoxButtons.OK;
                 DialogResult result1 = MessageBox.Show(strMsgText, windowTitle, buttons1,
@@ -31,7 +31,7 @@ namespace MSGConverter
             // distinct top-level subfolders under the source directory.
             if (currentStep + 1 == 4)
             {
-                List<string> lstSelectedPath = CrawlTreeView(tvSourceFiles.Nodes);
+                List<string> lstSelectedPath = CrawlTreeView(folderTreeView.Nodes);
                 if (lstSelectedPath.Count == 0)
                 {
                     string strMsgText = "Please check the *.mbx file(s) to continue.";
@@ -44,7 +44,7 @@ namespace MSGConverter
                 // the same files twice.
                 folderNames.Clear();
                 srcMboxFiles.Clear();
-                strSourceDirectory = txtBoxImportPath.Text;
+                strSourceDirectory = sourceDirectoryTextBox.Text;
                 ListSelectedPath = lstSelectedPath;
                 for (int i = 0; i < lstSelectedPath.Count; i++)
                 {
@@ -128,7 +128,7 @@ namespace MSGConverter
                         strTempDir = strSourceDirectory;
                         // The progress maximum is set before the empty check. An empty list leaves
                         // the maximum at 0 and returns.
-                        pbGenerationStatus.Maximum = srcMboxFiles.Count;
+                        progressBar.Maximum = srcMboxFiles.Count;
                         if (srcMboxFiles.Count == 0)
                         {
                             string strMsgText = "Please select *.mbx file(s) to proceed.";
@@ -146,11 +146,11 @@ namespace MSGConverter
                         // The naming fields are checked only when naming by display name is on.
                         // Each checked option needs its text box filled, and the first empty one
                         // stops the step.
-                        if (cbUseDisplayName.Checked)
+                        if (namingCheckBox.Checked)
                         {
                             if (cbDisplayName.Checked)
                             {
-                                if (txtBoxDomain.Text.Length == 0)
+                                if (domainTextBox.Text.Length == 0)
                                 {
                                     string strMsgText =
                                                   "Auxiliary domain is required field.";
@@ -210,7 +210,7 @@ namespace MSGConverter
                             }
                             if (cbOmit.Checked)
                             {
-                                if (txtBoxOmitDomain.Text.Length == 0)
+                                if (namingTextBox.Text.Length == 0)
                                 {
                                     string strMsgText =
                                                   "Value field is a required field.";
@@ -221,7 +221,7 @@ namespace MSGConverter
                                 }
                                 // The omit-domain value becomes the output base name and replaces
                                 // the default.
-                                strFilenameBase = txtBoxOmitDomain.Text;
+                                strFilenameBase = namingTextBox.Text;
                             }
                         }
                         // Writing the log header must not block the conversion, so any failure
@@ -341,42 +341,42 @@ namespace MSGConverter
                             strDesktopFolder = strDesktopFolder + "\\" + strFilenameBase + "_" + strTimeStamp;
 
                         // These option indexes skip the folder and file branches. They run
-                        // bwProcess instead and do not use thread1.
+                        // convertWorker instead and do not use thread1.
                         if (idx_cbFormatAs == 14 || idx_cbFormatAs == 15 || idx_cbFormatAs == 30 || idx_cbFormatAs == 31 ||
                             idx_cbFormatAs == 32 || idx_cbFormatAs == 33 || idx_cbFormatAs == 34 || idx_cbFormatAs == 35 ||
                             idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
                         {
                             string strCloudTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
                             if (strFilenameBase != "ASPOSE_MBOX_")
-                                tbSaveDir.Text = strFilenameBase;
+                                outputPathTextBox.Text = strFilenameBase;
                             else
-                                tbSaveDir.Text = strFilenameBase + "_" + strCloudTime;
+                                outputPathTextBox.Text = strFilenameBase + "_" + strCloudTime;
                             // The destination is set to the grid text so that a later Next goes to
                             // the memory-question branch and does not start a second run.
                             txtBoxDestPath.Text = "(NONE) - Display in Grid";
-                            txtBoxUserName.Enabled = false;
-                            txtBoxPassword.Enabled = false;
+                            userTextBox.Enabled = false;
+                            passwordTextBox.Enabled = false;
                             // Client is cleared before the thread1 runs. The user name and password
                             // fields are disabled and trimmed, so the thread1 reads fixed values.
                             Client = null;
                             try
                             {
-                                txtBoxUserName.Text = txtBoxUserName.Text.Trim();
-                                txtBoxPassword.Text = txtBoxPassword.Text.Trim();
+                                userTextBox.Text = userTextBox.Text.Trim();
+                                passwordTextBox.Text = passwordTextBox.Text.Trim();
                             }
                             catch { }
                             // RunWorkerAsync throws InvalidOperationException while the thread1 is
                             // busy. The outer catch then shows the exception text.
-                            bwProcess.RunWorkerAsync();
+                            convertWorker.RunWorkerAsync();
                         }
-                        else if (tbSaveDir.Text.Trim() != string.Empty)
+                        else if (outputPathTextBox.Text.Trim() != string.Empty)
                         {
                             if (strOutputType == "Folder")
                             {
                                 // Option 26 builds its own folder under strExportRoot, so
-                                // tbSaveDir is not created for it.
-                                if (!Directory.Exists(tbSaveDir.Text) && idx_cbFormatAs != 26)
-                                    Directory.CreateDirectory(tbSaveDir.Text);
+                                // outputPathTextBox is not created for it.
+                                if (!Directory.Exists(outputPathTextBox.Text) && idx_cbFormatAs != 26)
+                                    Directory.CreateDirectory(outputPathTextBox.Text);
 
                                 // Option 11 is tested in a second, separate if chain below. Any
                                 // branch of that chain replaces a thread set by the first chain.
@@ -448,10 +448,10 @@ namespace MSGConverter
                                     // goes to an Output subfolder made here. For "D:\out" this
                                     // gives "D:\out\20240305_141500.txt" and "D:\out\Output".
                                     string strReportTime = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-                                    strReportFile = tbSaveDir.Text;
+                                    strReportFile = outputPathTextBox.Text;
                                     strReportFile = strReportFile + "\\" + strReportTime + ".txt";
-                                    tbSaveDir.Text = tbSaveDir.Text + "\\Output";
-                                    Directory.CreateDirectory(tbSaveDir.Text);
+                                    outputPathTextBox.Text = outputPathTextBox.Text + "\\Output";
+                                    Directory.CreateDirectory(outputPathTextBox.Text);
                                     thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode26));
                                 }
                                 else if (idx_cbFormatAs == 25)
@@ -462,7 +462,7 @@ namespace MSGConverter
                                 {
                                     // Back is disabled at once, because this branch makes files on
                                     // disk before the thread starts.
-                                    btnBack.Enabled = false;
+                                    backButton.Enabled = false;
                                     if (!Directory.Exists(strExportRoot))
                                     {
                                         try
@@ -482,9 +482,9 @@ namespace MSGConverter
                                     FileStream fsMarker = File.Create(strExportPath);
                                     strExportPath = strExportRoot + "\\" + "Export_" + strExportTime + "_files";
                                     Directory.CreateDirectory(strExportPath);
-                                    // tbSaveDir is pointed at the export folder so that the
+                                    // outputPathTextBox is pointed at the export folder so that the
                                     // conversion writes there.
-                                    tbSaveDir.Text = strExportPath;
+                                    outputPathTextBox.Text = strExportPath;
                                     thread1 = new Thread(new ThreadStart(startMbox2PST));
                                 }
                                 else if (idx_cbFormatAs == 28)
@@ -505,8 +505,8 @@ namespace MSGConverter
                                     // pressing Next during or after the run only brings up the
                                     // memory question.
                                     txtBoxDestPath.Text = "(NONE) - Display in Grid";
-                                    btnBrowseDest.Enabled = false;
-                                    btnBack.Enabled = false;
+                                    browseButton.Enabled = false;
+                                    backButton.Enabled = false;
                                     btnClose.Enabled = false;
                                     thread1.Start();
                                 }
@@ -523,7 +523,7 @@ namespace MSGConverter
                                 if (thread1 != null)
                                 {
                                     txtBoxDestPath.Text = "(NONE) - Display in Grid";
-                                    btnBack.Enabled = false;
+                                    backButton.Enabled = false;
                                     btnClose.Enabled = false;
                                     thread1.Start();
                                 }
@@ -554,15 +554,15 @@ namespace MSGConverter
             }
 
             currentStep = currentStep + 1;
-            pageInitialization(currentStep);
+            ShowStep(currentStep);
 
             // Entering page 3 resets the source and destination trees and the folder list, then
             // rescans in the background. Page 4 relies on folderNames being rebuilt from scratch.
             if (currentStep == 3)
             {
                 isMboxSelected = false;
-                if (tvSourceFiles != null)
-                    tvSourceFiles.Nodes.Clear();
+                if (folderTreeView != null)
+                    folderTreeView.Nodes.Clear();
                 if (trvDestinationFolder != null)
                     trvDestinationFolder.Nodes.Clear();
 
@@ -573,7 +573,7 @@ namespace MSGConverter
                 lblLoadingSource.Visible = true;
                 // RunWorkerAsync throws if the scan from an earlier visit is still running.
                 // Nothing here catches that.
-                bwLoadingSring.RunWorkerAsync();
+                loadWorker.RunWorkerAsync();
             }
         }
 

@@ -87,7 +87,7 @@ namespace MSGConverter
 							outputFolder = sourceFolderName;
 							try
 							{
-								outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + outputFolder;
+								outputFolder = outputPathTextBox.Text + "\\" + outputFolder;
 								if (!Directory.Exists(outputFolder))
 								{
 									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
@@ -97,7 +97,7 @@ namespace MSGConverter
 						}
 						else
 						{
-							outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+							outputFolder = outputPathTextBox.Text;
 						}
 
 						// check length check... shifted string is 1 char longer
@@ -173,12 +173,12 @@ namespace MSGConverter
 				else
 					message = "Conversion complete";
 
-				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+				message = message + "\nYour data to be converted: " + outputPathTextBox.Text.Trim();
 				// The log is written before the message boxes, so it is complete by the time it is
 				// opened below.
 				try
 				{
-					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+					string logText = "Converted from file: " + outputPathTextBox.Text.Trim();
 					LogText(logText);
 					if (isCancelled)
 						LogText("Conversion was canceled");
@@ -188,7 +188,7 @@ namespace MSGConverter
 				catch
 				{
 				}
-				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
 				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
 				// A second notice is shown only when this flag was set during conversion.
@@ -228,7 +228,7 @@ namespace MSGConverter
 				int sourceLength = strSourceDirectory.Length;
 				string previousFolder = string.Empty;
 				int fileIndex = 0;
-				string targetFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				string targetFolder = outputPathTextBox.Text;
 				string filePath;
 
 				// add collation files
@@ -273,7 +273,7 @@ namespace MSGConverter
 				}
 
 				// io folder
-				targetFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				targetFolder = outputPathTextBox.Text;
 				targetFolder += "\\" + "message.io";
 				if (!Directory.Exists(targetFolder))
 				{
@@ -413,7 +413,7 @@ namespace MSGConverter
 				// compress io folder
 				bool compressed = false;
 				// The zip is written next to message.io inside the output folder.
-				string zipPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\message.zip";
+				string zipPath = outputPathTextBox.Text + @"\message.zip";
 				try
 				{
 					ShowErrorStatus(-1);
@@ -426,7 +426,7 @@ namespace MSGConverter
 						if (success)
 						{
 							bool recurse = true;
-							string ioFolderPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text + @"\message.io";
+							string ioFolderPath = outputPathTextBox.Text + @"\message.io";
 							success = zip.AppendFiles(ioFolderPath, recurse);
 							if (success)
 							{
@@ -442,7 +442,7 @@ namespace MSGConverter
 							ShowErrorStatus(-2);
 							try
 							{
-								Directory.Delete(c2257d791565144e3e7df4e0cc0e5a3d5.Text, true);
+								Directory.Delete(outputPathTextBox.Text, true);
 							}
 							catch { }
 						}
@@ -459,7 +459,7 @@ namespace MSGConverter
 				else
 					message = "Conversion complete";
 
-				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+				message = message + "\nYour data to be converted: " + outputPathTextBox.Text.Trim();
 				string resultFolder = string.Empty;
 				// After compression the reported folder is the parent of the output folder, with
 				// its trailing separator. For "D:\Out\Pkg" that is "D:\Out\". If the output path
@@ -467,16 +467,16 @@ namespace MSGConverter
 				// opened.
 				if (compressed)
 				{
-					int separator = c2257d791565144e3e7df4e0cc0e5a3d5.Text.LastIndexOf('\\');
+					int separator = outputPathTextBox.Text.LastIndexOf('\\');
 					if (separator != -1)
 					{
-						resultFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text.Substring(0);
+						resultFolder = outputPathTextBox.Text.Substring(0);
 						resultFolder = resultFolder.Remove(separator + 1);
 					}
 				}
 				else
 				{
-					resultFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+					resultFolder = outputPathTextBox.Text;
 				}
 				try
 				{
@@ -577,7 +577,7 @@ namespace MSGConverter
 							outputFolder = sourceFolderName;
 							try
 							{
-								outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + outputFolder;
+								outputFolder = outputPathTextBox.Text + "\\" + outputFolder;
 								if (!Directory.Exists(outputFolder))
 								{
 									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
@@ -587,7 +587,7 @@ namespace MSGConverter
 						}
 						else
 						{
-							outputFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+							outputFolder = outputPathTextBox.Text;
 						}
 
 						// check length check... shifted string is 1 char longer
@@ -653,11 +653,11 @@ namespace MSGConverter
 				else
 					message = "Conversion complete";
 
-				message = message + "\nYour data to be converted: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+				message = message + "\nYour data to be converted: " + outputPathTextBox.Text.Trim();
 
 				try
 				{
-					string logText = "Converted from file: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+					string logText = "Converted from file: " + outputPathTextBox.Text.Trim();
 					LogText(logText);
 					if (isCancelled)
 						LogText("Conversion was canceled");
@@ -667,7 +667,7 @@ namespace MSGConverter
 				catch
 				{
 				}
-				string outputDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
 				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
 				if (isDemoVersion)

@@ -10,7 +10,7 @@ namespace MSGConverter
         #region private methods
 
         /// <summary>
-        /// Converts every file in srcMboxFiles into an output tree under logTextBox.Text that
+        /// Converts every file in srcMboxFiles into an output tree under outputPathTextBox.Text that
         /// mirrors each file's folders below its source root. It then logs the outcome, resets the
         /// UI, shows the summary, and opens the report and the output folder. An exception outside
         /// the per-file handling skips ResetUi and everything after it and only shows the exception
@@ -105,7 +105,7 @@ namespace MSGConverter
                         string strSaveDirPath = string.Empty;
                         string strCurrFolderToCreate = string.Empty;
                         // The last segment of the source root becomes the top folder under the
-                        // output root, which is the text of logTextBox. For example, "C:\Mail"
+                        // output root, which is the text of outputPathTextBox. For example, "C:\Mail"
                         // gives <output>\Mail. For a drive root "C:\" the segment is empty, so the
                         // path ends in a backslash. A root with no backslash at all writes
                         // straight into the output root.
@@ -119,7 +119,7 @@ namespace MSGConverter
                             {
                                 // If creating this folder fails, the error is swallowed and
                                 // strSaveDirPath still holds the combined path.
-                                strSaveDirPath = (logTextBox.Text + @"\" + strSaveDirPath);
+                                strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
                                     DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
@@ -130,7 +130,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strSaveDirPath = logTextBox.Text;
+                            strSaveDirPath = outputPathTextBox.Text;
                         }
                         // When strSourceDirectory is a drive root such as "C:\" (length 3), length
                         // drops to 2 so that Substring(length + 1) still starts at index 3, just
@@ -212,10 +212,10 @@ namespace MSGConverter
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
-                strMessage = strMessage + "\r\nFiles are saved in \"" + logTextBox.Text.Trim();
+                strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
+                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
                     LogText(strLogMessage);
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
@@ -225,7 +225,7 @@ namespace MSGConverter
                 catch { }
                 // The text is read before ResetUi runs, so the folder opened is the output root as
                 // it stood during the run.
-                strToOpen = logTextBox.Text;
+                strToOpen = outputPathTextBox.Text;
                 ResetUi();
                 DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 if (isDemoVersion)
@@ -323,7 +323,7 @@ namespace MSGConverter
 
                             try
                             {
-                                strSaveDirPath = (logTextBox.Text + @"\" + strSaveDirPath);
+                                strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
                                     DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
@@ -334,7 +334,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strSaveDirPath = logTextBox.Text;
+                            strSaveDirPath = outputPathTextBox.Text;
                         }
                         if (length == 3)
                             length = 2;
@@ -393,10 +393,10 @@ namespace MSGConverter
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
-                strMessage = strMessage + "\r\nFiles are saved in \"" + logTextBox.Text.Trim();
+                strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
+                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
                     LogText(strLogMessage);
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
@@ -404,7 +404,7 @@ namespace MSGConverter
                         LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
-                strToOpen = logTextBox.Text;
+                strToOpen = outputPathTextBox.Text;
                 ResetUi();
                 DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 if (isDemoVersion)
@@ -499,7 +499,7 @@ namespace MSGConverter
 
                             try
                             {
-                                strSaveDirPath = (logTextBox.Text + @"\" + strSaveDirPath);
+                                strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
                                     DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
@@ -510,7 +510,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strSaveDirPath = logTextBox.Text;
+                            strSaveDirPath = outputPathTextBox.Text;
                         }
                         if (length == 3)
                             length = 2;
@@ -574,8 +574,8 @@ namespace MSGConverter
                     string strNarrationName = "Emails_PST_" + strTimeStamp + ".pst";
                     // The PST file is placed inside the same folder that CreatePst receives as its
                     // source.
-                    string strCompletePath = logTextBox.Text.ToString() + @"\" + strNarrationName;
-                    CreatePst(logTextBox.Text.ToString(), strCompletePath);
+                    string strCompletePath = outputPathTextBox.Text.ToString() + @"\" + strNarrationName;
+                    CreatePst(outputPathTextBox.Text.ToString(), strCompletePath);
                 }
                 catch { }
                 try
@@ -583,7 +583,7 @@ namespace MSGConverter
                     // This runs only after CreatePst has returned or thrown. Directory.Delete with
                     // true removes the folder and everything in it. A missing folder throws, and
                     // the empty catch absorbs that.
-                    string strDirPath = logTextBox.Text.ToString() + @"\" + StringResources.StringLookup.GetString(37715);
+                    string strDirPath = outputPathTextBox.Text.ToString() + @"\" + StringResources.StringLookup.GetString(37715);
                     ShowErrorStatus(-2);
                     Directory.Delete(strDirPath, true);
                 }
@@ -592,10 +592,10 @@ namespace MSGConverter
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
-                strMessage = strMessage + "\r\nFiles are saved in \"" + logTextBox.Text.Trim();
+                strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
+                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
                     LogText(strLogMessage);
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
@@ -603,7 +603,7 @@ namespace MSGConverter
                         LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
-                strToOpen = logTextBox.Text;
+                strToOpen = outputPathTextBox.Text;
                 ResetUi();
                 DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 if (isDemoVersion)
@@ -698,7 +698,7 @@ namespace MSGConverter
 
                             try
                             {
-                                strSaveDirPath = (logTextBox.Text + @"\" + strSaveDirPath);
+                                strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
                                     DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
@@ -709,7 +709,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strSaveDirPath = logTextBox.Text;
+                            strSaveDirPath = outputPathTextBox.Text;
                         }
                         if (length == 3)
                             length = 2;
@@ -768,10 +768,10 @@ namespace MSGConverter
                     strMessage = "Conversion cancelled(s).";
                 else
                     strMessage = "Conversion(s) completed.";
-                strMessage = strMessage + "\r\nFiles are saved in \"" + logTextBox.Text.Trim();
+                strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + logTextBox.Text.Trim();
+                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
                     LogText(strLogMessage);
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
@@ -779,7 +779,7 @@ namespace MSGConverter
                         LogText(StringResources.StringLookup.GetString(23612));
                 }
                 catch { }
-                strToOpen = logTextBox.Text;
+                strToOpen = outputPathTextBox.Text;
                 ResetUi();
                 TopMostMessageBox.Show(strMessage, windowTitle);
                 if (isDemoVersion)

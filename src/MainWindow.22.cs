@@ -10,7 +10,7 @@ namespace MSGConverter
 
         /// <summary>
         /// Converts every path in srcMboxFiles in mode 26, mirroring each file's folders under the
-        /// output folder held in logTextBox.Text, then logs, reports and opens the results. The
+        /// output folder held in outputPathTextBox.Text, then logs, reports and opens the results. The
         /// per-file steps are repeated in the other mode methods, so path handling must be changed
         /// in all four.
         /// </summary>
@@ -99,7 +99,7 @@ namespace MSGConverter
                             strDestination = strSourceDirName;
                             try
                             {
-                                strDestination = logTextBox.Text + (char)92 + strDestination;
+                                strDestination = outputPathTextBox.Text + (char)92 + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
@@ -111,7 +111,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strDestination = logTextBox.Text;
+                            strDestination = outputPathTextBox.Text;
                         }
 
                         // A drive root already ends in a backslash, so its length of 3 is cut to 2
@@ -196,14 +196,14 @@ namespace MSGConverter
                 else
                     strMessage = "Conversion process is over.";
 
-                strMessage = strMessage + " Messages saved to " + logTextBox.Text.Trim();
+                strMessage = strMessage + " Messages saved to " + outputPathTextBox.Text.Trim();
 
                 try
                 {
                     // The log always gets the "completed" line first, then the canceled or over
                     // line. A failure while writing is ignored so the dialogs and the opening
                     // still happen.
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
+                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
                     LogText(strWPLogMessage);
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
@@ -216,7 +216,7 @@ namespace MSGConverter
 
                 // The output folder is read before ResetUi so the folder opened at the end is the
                 // one this run used, even if the reset changes the box.
-                string strLogDir = logTextBox.Text;
+                string strLogDir = outputPathTextBox.Text;
                 ResetUi();
                 System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
@@ -318,7 +318,7 @@ namespace MSGConverter
                             strDestination = strSourceDirName ;
                             try
                             {
-                                strDestination = logTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
@@ -330,7 +330,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strDestination = logTextBox.Text;
+                            strDestination = outputPathTextBox.Text;
                         }
 
                         // A drive root's length of 3 becomes 2 so the remainder starts right after
@@ -397,10 +397,10 @@ namespace MSGConverter
                 else
                     strMessage = "Conversion process is over.";
 
-                strMessage = strMessage + " Messages saved to " + logTextBox.Text.Trim();
+                strMessage = strMessage + " Messages saved to " + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
+                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
                     LogText(strWPLogMessage);
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
@@ -412,7 +412,7 @@ namespace MSGConverter
                 }
 
                 // Read before ResetUi so the folder opened is the one this run used.
-                string strLogDir = logTextBox.Text;
+                string strLogDir = outputPathTextBox.Text;
                 ResetUi();
                 System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
@@ -507,7 +507,7 @@ namespace MSGConverter
                             strDestination = strSourceDirName ;
                             try
                             {
-                                strDestination = logTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
@@ -519,7 +519,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strDestination = logTextBox.Text;
+                            strDestination = outputPathTextBox.Text;
                         }
 
                         // A drive root's length of 3 becomes 2 so the remainder starts right after
@@ -585,11 +585,11 @@ namespace MSGConverter
                 else
                     strMessage = "Conversion process is over.";
 
-                strMessage = strMessage + " Messages saved to " + logTextBox.Text.Trim();
+                strMessage = strMessage + " Messages saved to " + outputPathTextBox.Text.Trim();
 
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
+                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
                     LogText(strWPLogMessage);
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
@@ -601,7 +601,7 @@ namespace MSGConverter
                 }
 
                 // Read before ResetUi so the folder opened is the one this run used.
-                string strLogDir = logTextBox.Text;
+                string strLogDir = outputPathTextBox.Text;
                 ResetUi();
                 System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
 
@@ -699,7 +699,7 @@ namespace MSGConverter
                             strDestination = strSourceDirName ;
                             try
                             {
-                                strDestination = logTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
@@ -711,7 +711,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            strDestination = logTextBox.Text;
+                            strDestination = outputPathTextBox.Text;
                         }
 
                         // A drive root's length of 3 becomes 2 so the remainder starts right after
@@ -777,11 +777,11 @@ namespace MSGConverter
                 else
                     strMessage = "Conversion process is over.";
 
-                strMessage = strMessage + " Messages saved to " + logTextBox.Text.Trim();
+                strMessage = strMessage + " Messages saved to " + outputPathTextBox.Text.Trim();
 
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + logTextBox.Text.Trim();
+                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
                     LogText(strWPLogMessage);
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
@@ -793,7 +793,7 @@ namespace MSGConverter
                 }
 
                 // Read before ResetUi so the folder opened is the one this run used.
-                string strLogDir = logTextBox.Text;
+                string strLogDir = outputPathTextBox.Text;
                 ResetUi();
                 TopMostMessageBox.Show(strMessage, windowTitle);
 

@@ -102,14 +102,14 @@ namespace MSGConverter
                                 // mailbox file made below uses the plain name, so the file and the
                                 // folder sit side by side under the output folder without
                                 // clashing.
-                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname + Letters.S5;
+                                dirname = this.outputPathTextBox.Text + Letters.BS + dirname + Letters.S5;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
                                     DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
                                     // A combined mailbox is only opened when its folder was just
                                     // created and no file of that name exists yet. Files already
                                     // on disk are never reopened here.
-                                    this.mboxOutputPath = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname2;
+                                    this.mboxOutputPath = this.outputPathTextBox.Text + Letters.BS + dirname2;
                                     if (!System.IO.File.Exists(this.mboxOutputPath))
                                     {
                                         // Only one combined writer is open at a time. The previous
@@ -131,7 +131,7 @@ namespace MSGConverter
                             }
                         }
                         else
-                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
                         // Substring(posSI + 1) below then starts right after the root backslash:
@@ -250,7 +250,7 @@ namespace MSGConverter
                 else
                     status = Letters.S81;
 
-                string destination = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                string destination = this.outputPathTextBox.Text.Trim();
 
                 // Only the value 26 selects the Letters.S82 wording. Every other value uses
                 // Letters.S83. The other three methods always use S82.
@@ -264,7 +264,7 @@ namespace MSGConverter
                 {
                     // Logging failures are swallowed so the summary message and the opening of the
                     // log and folder still happen.
-                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
                     this.LogText(strLogMessage);
                     if (isCancelled)
                         LogText(Letters.S85);
@@ -274,7 +274,7 @@ namespace MSGConverter
                 catch { }
                 // The output path is captured before the controls are reset and is then used to
                 // open the folder.
-                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                string dest = this.outputPathTextBox.Text;
                 ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
@@ -388,7 +388,7 @@ namespace MSGConverter
                             dirname = dirname2;
                             try
                             {
-                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
                                     DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
@@ -400,7 +400,7 @@ namespace MSGConverter
                             }
                         }
                         else
-                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
                         // Substring(posSI + 1) below then starts right after the root backslash:
@@ -488,11 +488,11 @@ namespace MSGConverter
                 else
                     status = Letters.S81;
 
-                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                status = status + Letters.S82 + this.outputPathTextBox.Text.Trim();
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
                     this.LogText(strLogMessage);
                     if (isCancelled)
                         LogText(Letters.S85);
@@ -500,7 +500,7 @@ namespace MSGConverter
                         LogText(Letters.S86);
                 }
                 catch { }
-                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                string dest = this.outputPathTextBox.Text;
                 ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
@@ -614,7 +614,7 @@ namespace MSGConverter
                             dirname = dirname2;
                             try
                             {
-                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
                                     DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
@@ -626,7 +626,7 @@ namespace MSGConverter
                             }
                         }
                         else
-                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
                         // Substring(posSI + 1) below then starts right after the root backslash:
@@ -709,11 +709,11 @@ namespace MSGConverter
                 else
                     status = Letters.S81;
 
-                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                status = status + Letters.S82 + this.outputPathTextBox.Text.Trim();
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
                     this.LogText(strLogMessage);
                     if (isCancelled)
                         LogText(Letters.S85);
@@ -721,7 +721,7 @@ namespace MSGConverter
                         LogText(Letters.S86);
                 }
                 catch { }
-                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                string dest = this.outputPathTextBox.Text;
                 ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
@@ -834,7 +834,7 @@ namespace MSGConverter
                             dirname = dirname2;
                             try
                             {
-                                dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text + Letters.BS + dirname;
+                                dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
                                     DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
@@ -846,7 +846,7 @@ namespace MSGConverter
                             }
                         }
                         else
-                            dirname = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
                         // Substring(posSI + 1) below then starts right after the root backslash:
@@ -928,12 +928,12 @@ namespace MSGConverter
                 else
                     status = Letters.S81;
 
-                status = status + Letters.S82 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                status = status + Letters.S82 + this.outputPathTextBox.Text.Trim();
 
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
                     this.LogText(strLogMessage);
                     if (isCancelled)
                         LogText(Letters.S85);
@@ -941,7 +941,7 @@ namespace MSGConverter
                         LogText(Letters.S86);
                 }
                 catch { }
-                string dest = this.c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                string dest = this.outputPathTextBox.Text;
                 ResetUi();
                 DialogResult result = MainWindow.TopMostMessageBox.Show(status,
                    windowTitle);

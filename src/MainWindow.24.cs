@@ -96,7 +96,7 @@ namespace MSGConverter
                             outpf = bid;
                             try
                             {
-                                outpf = logTextBox.Text + @"\" + outpf;
+                                outpf = outputPathTextBox.Text + @"\" + outpf;
                                 if (!System.IO.Directory.Exists(outpf))
                                 {
                                     System.IO.DirectoryInfo di;
@@ -109,7 +109,7 @@ namespace MSGConverter
                         }
                         else
                         {
-                            outpf = logTextBox.Text;
+                            outpf = outputPathTextBox.Text;
                         }
 
                         // For a drive root such as "C:\" the length 3 already counts the trailing
@@ -185,13 +185,13 @@ namespace MSGConverter
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction as terminated by User";
                 else
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
-                strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + logTextBox.Text.Trim();
+                strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
 
                 try
                 {
                     // The upload path line is written before the status line. A failure here is
                     // swallowed so the completion message is still shown.
-                    confiUploadPath = StringResources.StringLookup.GetString(23518) + logTextBox.Text.Trim();
+                    confiUploadPath = StringResources.StringLookup.GetString(23518) + outputPathTextBox.Text.Trim();
                     LogText(confiUploadPath);
                     // Exactly one of EXPORTSTOPPED or EXPORTCOMPLETED is written, matching the
                     // message text chosen above.
@@ -205,7 +205,7 @@ namespace MSGConverter
                 }
                 // The output folder is read before ResetUi runs and is used below to open
                 // Explorer.
-                htmlFolder = logTextBox.Text;
+                htmlFolder = outputPathTextBox.Text;
                 ResetUi();
                 MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
                 if (isDemoVersion)
@@ -320,12 +320,12 @@ namespace MSGConverter
                     ipos = strSourceDirectory.ToString().LastIndexOf('\\');
                     if (ipos != -1)
                     {
-                        logTextBox.Text = strSourceDirectory.Substring(0, ipos);
+                        outputPathTextBox.Text = strSourceDirectory.Substring(0, ipos);
                     }
                     else
-                        logTextBox.Text = strSourceDirectory;
+                        outputPathTextBox.Text = strSourceDirectory;
                     converkit = StringResources.StringLookup.GetString(3458);
-                    connectButton.Enabled = false;
+                    browseButton.Enabled = false;
                 }
                 else
                 {
@@ -339,9 +339,9 @@ namespace MSGConverter
                         strFolderDate = strFolderDate + @"\" + outputFolderName;
                     else
                         strFolderDate = strFolderDate + @"\" + outputFolderName + @"_" + fDat;
-                    logTextBox.Text = strFolderDate;
+                    outputPathTextBox.Text = strFolderDate;
                     converkit = StringResources.StringLookup.GetString(3458);
-                    connectButton.Enabled = true;
+                    browseButton.Enabled = true;
                 }
             }
         }
@@ -426,18 +426,18 @@ namespace MSGConverter
         {
             statusLabel.Text = strSource + " - Source File";
 
-            if (folderTree.Nodes.Count == 0)
+            if (folderTreeView.Nodes.Count == 0)
             {
                 // The first node added becomes the root and is selected.
-                lastAddedNode = folderTree.Nodes.Add(strSource, strSource, iImage, yImage);
-                folderTree.SelectedNode = folderTree.Nodes[0];
-                folderTree.Focus();
+                lastAddedNode = folderTreeView.Nodes.Add(strSource, strSource, iImage, yImage);
+                folderTreeView.SelectedNode = folderTreeView.Nodes[0];
+                folderTreeView.Focus();
             }
             else
             {
                 lastAddedNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
             }
-            folderTree.ExpandAll();
+            folderTreeView.ExpandAll();
         }
         /// <summary>
         /// Recursively adds subfolders under PNode. A folder is shown only if it or any folder
@@ -515,7 +515,7 @@ namespace MSGConverter
                                 }
                                 string fdgd;
                                 fdgd = strChild + " (" + iMcount.ToString() + ")";
-                                object fgg = folderTree.Invoke(new Add(Add1), new object[]{PNode,
+                                object fgg = folderTreeView.Invoke(new Add(Add1), new object[]{PNode,
                                                         fdgd, 2, 2});
                                 TreeNode Child;
                                 Child = lastAddedNode;
@@ -536,7 +536,7 @@ namespace MSGConverter
             }
         }
         /// <summary>
-        /// Called from the background thread1, so every tree change goes through folderTree.Invoke.
+        /// Called from the background thread1, so every tree change goes through folderTreeView.Invoke.
         /// </summary>
         public void FillTree()
         {
@@ -544,7 +544,7 @@ namespace MSGConverter
             {
                 if (sourceIsDefault == false)
                 {
-                    object gf = folderTree.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                    object gf = folderTreeView.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                     TreeNode Parent;
                     Parent = lastAddedNode;
@@ -577,7 +577,7 @@ namespace MSGConverter
                     {
                         dgd = strSourceDirectory;
                     }
-                    folderTree.Invoke(new Add(Add1), new object[]{Parent,
+                    folderTreeView.Invoke(new Add(Add1), new object[]{Parent,
                                     dgd, 2, 2});
                     Parent = lastAddedNode;
                     Parent.Tag = strSourceDirectory;
@@ -604,11 +604,11 @@ namespace MSGConverter
                         {
                             Path = strFileNames[0].ToString().Substring(0, iFound + 1);
                             strSourceDirectory = strFileNames[0].ToString().Substring(0, iFound);
-                            object fgh = folderTree.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                            object fgh = folderTreeView.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                             TreeNode strSource;
                             strSource = lastAddedNode;
-                            folderTree.Invoke(new Add(Add1), new object[]{strSource,
+                            folderTreeView.Invoke(new Add(Add1), new object[]{strSource,
                                     strSourceDirectory, 2, 2});
                             strSource = lastAddedNode;
                             strSource.Tag = strSourceDirectory;
@@ -642,7 +642,7 @@ namespace MSGConverter
                                     if (res1 == ".html")
                                         strBrowseFile = strBrowseFile.Replace(".html", "");
                                 }
-                                folderTree.Invoke(new Add(Add1), new object[]{strSource,
+                                folderTreeView.Invoke(new Add(Add1), new object[]{strSource,
                                         strBrowseFile, 23, 23});
                                 TreeNode tFiles;
                                 tFiles = lastAddedNode;
@@ -669,27 +669,27 @@ namespace MSGConverter
             try
             {
                 // Marshals to the UI thread when called from the thread1.
-                if (folderTree.InvokeRequired == false)
+                if (folderTreeView.InvokeRequired == false)
                 {
                     cancelButton.Visible = false;
                     // Clears the cancel flag so the next scan does not stop at once.
                     isCancelRequested = false;
                     loadingGroup.Visible = false;
-                    folderTree.Sort();
-                    if (folderTree.Nodes.Count > 0)
+                    folderTreeView.Sort();
+                    if (folderTreeView.Nodes.Count > 0)
                     {                        
                         // After sorting, the root node is selected. With an empty tree, the source
                         // directory is used as the selected path.
-                        selectedNodePath = folderTree.Nodes[0].FullPath;
-                        folderTree.ExpandAll();
-                        folderTree.SelectedNode = folderTree.Nodes[0];
-                        folderTree.Focus();
+                        selectedNodePath = folderTreeView.Nodes[0].FullPath;
+                        folderTreeView.ExpandAll();
+                        folderTreeView.SelectedNode = folderTreeView.Nodes[0];
+                        folderTreeView.Focus();
                     }
                     else
                     {
                         selectedNodePath = strSourceDirectory;
-                        folderTree.ExpandAll();
-                        folderTree.Focus();
+                        folderTreeView.ExpandAll();
+                        folderTreeView.Focus();
                     }
                 }
                 else
@@ -718,8 +718,8 @@ namespace MSGConverter
             // kept in the menu's Tag for its handlers.
             if (e.RowIndex >= 0 && e.ColumnIndex == 2)
             {
-                rowContextMenu.Tag = e.RowIndex;
-                rowContextMenu.Show(System.Windows.Forms.Cursor.Position);
+                gridContextMenu.Tag = e.RowIndex;
+                gridContextMenu.Show(System.Windows.Forms.Cursor.Position);
             }
         }
         private void ValidateGridEntries(object sender, System.EventArgs e)
@@ -728,7 +728,7 @@ namespace MSGConverter
             CheckNums = true;
             // gridPaths is rebuilt from scratch on every check, one entry per readable row.
             gridPaths.Clear();
-            var enumerator = ((System.Collections.IEnumerable)this.fileGrid.Rows).GetEnumerator();
+            var enumerator = ((System.Collections.IEnumerable)this.filesDataGridView.Rows).GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
@@ -788,7 +788,7 @@ namespace MSGConverter
             else
             {
                 actionButton.Enabled = false;
-                mainTabs.SelectedIndex = 0;
+                mainTabControl.SelectedIndex = 0;
                 // Only steps 31, 32 and 33 start work here.
                 if (idx_cbFormatAs == 31)
                 {

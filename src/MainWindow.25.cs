@@ -12,14 +12,14 @@ namespace MSGConverter
     public partial class MainWindow : Form
     {
         /// <summary>
-        /// Assumes folderTree starts empty so the added rootNode is Nodes[0], and that rootNode has
+        /// Assumes folderTreeView starts empty so the added rootNode is Nodes[0], and that rootNode has
         /// at least one child; otherwise the second Expand throws ArgumentOutOfRangeException.
         /// </summary>
         private void PopulateTree()
         {
-            int TestNode0 = folderTree.Nodes.Add(rootNode);
-            folderTree.Nodes[0].Expand();
-            folderTree.Nodes[0].Nodes[0].Expand();
+            int TestNode0 = folderTreeView.Nodes.Add(rootNode);
+            folderTreeView.Nodes[0].Expand();
+            folderTreeView.Nodes[0].Nodes[0].Expand();
         }
 
         public static class TopMostMessageBox
@@ -72,7 +72,7 @@ namespace MSGConverter
                 // Exchange Login Check Begin
                 if (idx_cbFormatAs == 31)
                 {
-                    if (credentialsTextBox.Text.Trim() == string.Empty)
+                    if (userTextBox.Text.Trim() == string.Empty)
                     {
 
                         string strMsg = Message.GetString("C059");
@@ -84,7 +84,7 @@ namespace MSGConverter
                 }
                 else
                 {
-                    if (credentialsTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty)
+                    if (userTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty)
                     {
 
                         string strMsg = Message.GetString("C058");
@@ -129,7 +129,7 @@ namespace MSGConverter
                
                 else
                 {
-                    credential = new NetworkCredential(credentialsTextBox.Text, passwordTextBox.Text, "");
+                    credential = new NetworkCredential(userTextBox.Text, passwordTextBox.Text, "");
                 }
 
                 List<string> strURL = new List<string>();
@@ -160,7 +160,7 @@ namespace MSGConverter
                 this.Client.UseSlashAsFolderSeparator = true;
 
                 // Mailbox details are looked up by the address typed in the credentials box.
-                sharedMailboxMsg = this.Client.GetMailboxInfo(credentialsTextBox.Text);
+                sharedMailboxMsg = this.Client.GetMailboxInfo(userTextBox.Text);
 
                 if (this.Client == null)
                 {

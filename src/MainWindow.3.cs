@@ -65,8 +65,8 @@ namespace MSGConverter
 		private void CrawlDirectory()
 		{
 			rootNode = new TreeNode(Environment.MachineName, 0, 0);
-			TreeNode target = new TreeNode(txtDest.Text, 2, 2) { Tag = txtDest.Text };
-			target.Text = txtDest.Text;
+			TreeNode target = new TreeNode(outputPathTextBox.Text, 2, 2) { Tag = outputPathTextBox.Text };
+			target.Text = outputPathTextBox.Text;
 			// The placeholder child makes the target node show an expand glyph before its contents
 			// are loaded.
 			TreeNode dummy = target.Nodes.Add(A.StringTable.Get(3980));

@@ -22,25 +22,25 @@ namespace MSGConverter
             // Every format-dependent control is reset to its hidden, unchecked default before the
             // branch for the chosen index runs. Each branch then only has to turn on what it
             // needs, and nothing stays visible from the previously selected format.
-            lbl_HeaderText.Visible = false;
-            tb_HeaderText.Visible = false;
-            lbl_FooterText.Visible = false;
-            tb_FooterText.Visible = false;
+            serverLabel.Visible = false;
+            serverTextBox.Visible = false;
+            portLabel.Visible = false;
+            portTextBox.Visible = false;
             lbl_UseExtension.Visible = false;
-            chb_UseExtension.Visible = false;
+            getMailboxesCheckBox.Visible = false;
             // The destination is cleared here, so a branch that never assigns it leaves it empty.
             // Index 26 without a found Jet folder and index 27 without a Jet\Temp folder both end
             // this way.
-            tb_Destination.Text = "";
-            lbl_Password.Text = "Password";
-            tb_Password.UseSystemPasswordChar = true;
-            chb_DefaultImage.Visible = false;
-            // Unchecking here matters because indexes 14 and 34 read chb_DefaultImage.Checked
+            outputPathTextBox.Text = "";
+            passwordLabel.Text = "Password";
+            passwordTextBox.UseSystemPasswordChar = true;
+            saveToGmailCheckBox.Visible = false;
+            // Unchecking here matters because indexes 14 and 34 read saveToGmailCheckBox.Checked
             // later in the same call. Every other index reaches the image and password checks
             // below with it false.
-            chb_DefaultImage.Checked = false;
-            chb_RemoveImage.Visible = false;
-            b_DestinationBrowse.Enabled = true;
+            saveToGmailCheckBox.Checked = false;
+            checkBox_Google_ReplacePeriods.Visible = false;
+            browseButton.Enabled = true;
             lbl_SubFolderHint.Visible = false;
             // Index 22 overwrites these two captions, so they are restored here each time another
             // format is picked.
@@ -60,12 +60,12 @@ namespace MSGConverter
             chb_Folder5.Checked = false;
             chb_Folder6.Checked = false;
             chb_Folder7.Checked = false;
-            chb_SameAsSource.Checked = false;
+            sameFolderCheckBox.Checked = false;
             gb_ImageSelect.Visible = false;
             gb_Attachments.Visible = false;
-            chb_KeepAttachments.Visible = false;
+            saveAttachmentsCheckBox.Visible = false;
             chb_EmbedAttachments.Visible = false;
-            chb_KeepAttachments.Enabled = false;
+            saveAttachmentsCheckBox.Enabled = false;
             chb_EmbedAttachments.Enabled = false;
             chb_NoCrLf.Visible = false;
             b_BlankImage.Visible = false;
@@ -77,10 +77,10 @@ namespace MSGConverter
             b_BlankImage.Text = "Blank Image";
 
             // Hide Page
-            tabControlMain.TabPages.Remove(tabPageInjectText);
+            mainTabControl.TabPages.Remove(filesTabPage);
 
             // Begin switch on format as
-            idx_cbFormatAs = cb_fileType.SelectedIndex;
+            idx_cbFormatAs = formatComboBox.SelectedIndex;
             // These locals are only assigned inside some branches. Each one is given a value
             // before it is read on every path that uses it.
             string startTextFile;
@@ -93,27 +93,27 @@ namespace MSGConverter
             if (idx_cbFormatAs == 0)
             {
                 // .msg, .l2m
-                gb_Destination.Visible = true;
-                tb_Destination.Visible = true;
-                b_DestinationBrowse.Visible = true;
-                lbl_FormatQuestion.Visible = false;
-                tb_FormatInput.Visible = false;
-                lbl_Password.Visible = false;
-                tb_Password.Visible = false;
-                lbl_HeaderText.Visible = false;
-                lbl_FooterText.Visible = false;
-                tb_HeaderText.Visible = false;
-                tb_FooterText.Visible = false;
+                outputPanel.Visible = true;
+                outputPathTextBox.Visible = true;
+                browseButton.Visible = true;
+                userLabel.Visible = false;
+                userTextBox.Visible = false;
+                passwordLabel.Visible = false;
+                passwordTextBox.Visible = false;
+                serverLabel.Visible = false;
+                portLabel.Visible = false;
+                serverTextBox.Visible = false;
+                portTextBox.Visible = false;
 
                 gb_MsgOptions.Visible = true;
-                chb_SameAsSource.Visible = false;
-                rb_CidOrder.Enabled = false;
-                rb_CidOrder.Visible = false;
-                lbl_CidOrder.Visible = false;
+                sameFolderCheckBox.Visible = false;
+                accountComboBox.Enabled = false;
+                accountComboBox.Visible = false;
+                optionLabel.Visible = false;
                 // The Desktop path is written first so the dialog's InitialDirectory can be taken
                 // from it. The file name is then appended to the same text box.
-                tb_Destination.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                b_SourceDirBrowse.InitialDirectory = tb_Destination.Text;
+                outputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                saveFileDialog.InitialDirectory = outputPathTextBox.Text;
                 strErrorMsg = "";// String.Empty;
                 dt = DateTime.Now;
                 strTime = dt.ToString("yyyy.MM.dd.HH.mm");      // Use current time
@@ -123,20 +123,20 @@ namespace MSGConverter
                 // gives "saveAs....2024.03.03.14.05". Any other value is used exactly as entered.
                 if (strSaveAS_txtbx != "saveAs...") { strFile = strSaveAS_txtbx; }
                 else { strFile = strSaveAS_txtbx + "." + strTime; }
-                b_SourceDirBrowse.FileName = strFile;
-                b_SourceDirBrowse.Filter = "MAPI Message (*.msg) |*.msg" + "|Log MAPI Message (*.l2m) |*.l2m";
+                saveFileDialog.FileName = strFile;
+                saveFileDialog.Filter = "MAPI Message (*.msg) |*.msg" + "|Log MAPI Message (*.l2m) |*.l2m";
                 // The destination shown has a space before the extension, for example Desktop\name
                 // .txt. It also keeps ".txt" even though the dialog filter offers .msg and .l2m.
-                tb_Destination.Text = tb_Destination.Text + "\\" + strFile + " .txt";
+                outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + " .txt";
             }
             else
             {
                 // Every non-zero index hides the .msg options and starts with the attachment boxes
                 // hidden and disabled. Individual branches then re-enable them.
                 gb_MsgOptions.Visible = false;
-                chb_KeepAttachments.Visible = false;
+                saveAttachmentsCheckBox.Visible = false;
                 chb_EmbedAttachments.Visible = false;
-                chb_KeepAttachments.Enabled = false;
+                saveAttachmentsCheckBox.Enabled = false;
                 chb_EmbedAttachments.Enabled = false;
 
                 // These indexes form the "format this field" group. They show the format question
@@ -158,17 +158,17 @@ namespace MSGConverter
                     {
                         b_BlankImage.Visible = true;
                         b_SelectImage.Visible = true;
-                        chb_DefaultImage.Visible = true;
-                        chb_DefaultImage.Checked = true;
+                        saveToGmailCheckBox.Visible = true;
+                        saveToGmailCheckBox.Checked = true;
                         // Formats the hr tag for OCR support
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
+                        saveAttachmentsCheckBox.Enabled = true;
                         // Embedding is only offered while keeping attachments is checked. The same
-                        // pairing of chb_EmbedAttachments.Enabled to chb_KeepAttachments is
+                        // pairing of chb_EmbedAttachments.Enabled to saveAttachmentsCheckBox is
                         // repeated in every branch below that shows the attachment group.
-                        if (chb_KeepAttachments.Checked == true)
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -176,22 +176,22 @@ namespace MSGConverter
                         {
                             chb_EmbedAttachments.Enabled = false;
                         }
-                        lbl_FormatQuestion.Text = "Format this Field for hr tag with radio button image?";
-                        // chb_DefaultImage was set to true just above, so only the first branch
+                        userLabel.Text = "Format this Field for hr tag with radio button image?";
+                        // saveToGmailCheckBox was set to true just above, so only the first branch
                         // runs on this path. The else branch takes effect only if that assignment
                         // is removed.
-                        if (chb_DefaultImage.Checked == true)
+                        if (saveToGmailCheckBox.Checked == true)
                         {
                             gb_ImageSelect.Visible = false;
-                            lbl_Password.Visible = false;
-                            tb_Password.Visible = false;
+                            passwordLabel.Visible = false;
+                            passwordTextBox.Visible = false;
                             b_SelectImage.Visible = false;
                             b_BlankImage.Visible = false;
-                            chb_RemoveImage.Visible = true;
+                            checkBox_Google_ReplacePeriods.Visible = true;
                         }
                         else
                         {
-                            chb_RemoveImage.Visible = false;
+                            checkBox_Google_ReplacePeriods.Visible = false;
                             b_SelectImage.Text = "Select image for first row";
                             b_BlankImage.Visible = true;
                             b_BlankImage.Text = "Blank Image";
@@ -201,10 +201,10 @@ namespace MSGConverter
                     {
                         // hr with row number
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -216,17 +216,17 @@ namespace MSGConverter
                         b_SelectImage.Visible = true;
                         b_SelectImage.Text = "Image for second row";
                         b_BlankImage.Text = "Blank Image";
-                        lbl_FormatQuestion.Text = "Format this Field for hr tag with radio button image and row number?";
+                        userLabel.Text = "Format this Field for hr tag with radio button image and row number?";
                     }
                     else if (idx_cbFormatAs == 30)
                     {
-                        lbl_FormatQuestion.Text = "Format this Field for image as direct link?";
+                        userLabel.Text = "Format this Field for image as direct link?";
                         // img as direct link
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -238,18 +238,18 @@ namespace MSGConverter
                     else if (idx_cbFormatAs == 31)
                     {
                         // location of img for styled string input
-                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
-                        // Indexes 31, 32 and 33 set the inject-text captions. tabPageInjectText
+                        filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
+                        // Indexes 31, 32 and 33 set the inject-text captions. filesTabPage
                         // was removed from the tab control at the start of this method and is not
                         // added back here.
                         lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
 
-                        lbl_FormatQuestion.Text = "Insert image with injecting string embedded in source string?";
+                        userLabel.Text = "Insert image with injecting string embedded in source string?";
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -258,13 +258,13 @@ namespace MSGConverter
                             chb_EmbedAttachments.Enabled = false;
                         }
 
-                        chb_UseExtension.Visible = true;
+                        getMailboxesCheckBox.Visible = true;
                         lbl_UseExtension.Visible = true;
                         lbl_UseExtension.Text = "Use after msg file ";
-                        // ".pdf" replaces the ".txt" reset only when chb_UseExtension is already
+                        // ".pdf" replaces the ".txt" reset only when getMailboxesCheckBox is already
                         // checked. The choice survives a format change because the reset hides
                         // that checkbox but does not clear it.
-                        if (chb_UseExtension.Checked == true)
+                        if (getMailboxesCheckBox.Checked == true)
                         {
                             tb_Extension.Text = ".pdf";
                         }
@@ -272,15 +272,15 @@ namespace MSGConverter
                     else if (idx_cbFormatAs == 32)
                     {
                         // location of img for styled string no input
-                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
+                        filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
                         lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
 
-                        lbl_FormatQuestion.Text = "Insert image with injecting string and image filename embedded?";
+                        userLabel.Text = "Insert image with injecting string and image filename embedded?";
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -289,22 +289,22 @@ namespace MSGConverter
                             chb_EmbedAttachments.Enabled = false;
                         }
 
-                        chb_UseExtension.Visible = true;
+                        getMailboxesCheckBox.Visible = true;
                         lbl_UseExtension.Visible = true;
                         lbl_UseExtension.Text = "Use before page no.";
-                        if (chb_UseExtension.Checked == true) { tb_Extension.Text = ".pdf"; }
+                        if (getMailboxesCheckBox.Checked == true) { tb_Extension.Text = ".pdf"; }
                     }
                     else if (idx_cbFormatAs == 33)
                     {
                         // location of img for MIS styled string no input
-                        tabPageInjectText.Text = "Enter your injecting text for the image that has the below html style: ";
+                        filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
                         lbl_InjectStyle.Text = "<img src=\"cid:attachment file name\".";
-                        lbl_FormatQuestion.Text = "Insert image with injecting string and image filename embedded?";
+                        userLabel.Text = "Insert image with injecting string and image filename embedded?";
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -313,24 +313,24 @@ namespace MSGConverter
                             chb_EmbedAttachments.Enabled = false;
                         }
 
-                        chb_UseExtension.Visible = true;
+                        getMailboxesCheckBox.Visible = true;
                         lbl_UseExtension.Visible = true;
                         lbl_UseExtension.Text = "Use before page no.";
-                        if (chb_UseExtension.Checked == true) { tb_Extension.Text = ".pdf"; }
+                        if (getMailboxesCheckBox.Checked == true) { tb_Extension.Text = ".pdf"; }
                     }
                     else if (idx_cbFormatAs == 34)
                     {
                         // import html form field to IMS
                         b_BlankImage.Visible = true;
                         b_SelectImage.Visible = true;
-                        chb_DefaultImage.Visible = true;
-                        chb_DefaultImage.Checked = true;
+                        saveToGmailCheckBox.Visible = true;
+                        saveToGmailCheckBox.Checked = true;
                         // Formats the hr tag for OCR support
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -338,21 +338,21 @@ namespace MSGConverter
                         {
                             chb_EmbedAttachments.Enabled = false;
                         }
-                        lbl_FormatQuestion.Text = "Format this Field for direct html form field?";
-                        // As with index 14, chb_DefaultImage was just set to true, so the
+                        userLabel.Text = "Format this Field for direct html form field?";
+                        // As with index 14, saveToGmailCheckBox was just set to true, so the
                         // default-image path is always the one taken here.
-                        if (chb_DefaultImage.Checked == true)
+                        if (saveToGmailCheckBox.Checked == true)
                         {
                             gb_ImageSelect.Visible = false;
-                            lbl_Password.Visible = false;
-                            tb_Password.Visible = false;
+                            passwordLabel.Visible = false;
+                            passwordTextBox.Visible = false;
                             b_SelectImage.Visible = false;
                             b_BlankImage.Visible = false;
-                            chb_RemoveImage.Visible = true;
+                            checkBox_Google_ReplacePeriods.Visible = true;
                         }
                         else
                         {
-                            chb_RemoveImage.Visible = false;
+                            checkBox_Google_ReplacePeriods.Visible = false;
                             b_SelectImage.Text = "Select html form field image";
                             b_BlankImage.Visible = true;
                             b_BlankImage.Text = "Blank Image";
@@ -361,57 +361,57 @@ namespace MSGConverter
                     else if (idx_cbFormatAs == 35)
                     {
                         // Special Stripping of IMS form field
-                        lbl_FormatQuestion.Text = "Strip special special Form?";
+                        userLabel.Text = "Strip special special Form?";
                     }
                     else if (idx_cbFormatAs == 36)
                     {
                         // Special Stripping of IMS form field format 1
-                        lbl_FormatQuestion.Text = "Strip special special Form?";
+                        userLabel.Text = "Strip special special Form?";
                     }
                     else if (idx_cbFormatAs == 37)
                     {
                         // img for radio button default, no inputs required
-                        lbl_FormatQuestion.Text = "Should all radio buttons images be reformated?";
+                        userLabel.Text = "Should all radio buttons images be reformated?";
                     }
 
                     strErrorMsg = "";
-                    chb_SameAsSource.Visible = false;
-                    rb_CidOrder.Enabled = false;
-                    rb_CidOrder.Visible = false;
-                    lbl_CidOrder.Visible = false;
+                    sameFolderCheckBox.Visible = false;
+                    accountComboBox.Enabled = false;
+                    accountComboBox.Visible = false;
+                    optionLabel.Visible = false;
 
                     // Indexes 30–33 never use the image picker. The other indexes in this group
                     // show it only when the default image is not in use, which means indexes 15,
-                    // 35, 36 and 37, where chb_DefaultImage stays false after the reset.
+                    // 35, 36 and 37, where saveToGmailCheckBox stays false after the reset.
                     if (!(idx_cbFormatAs == 30 || idx_cbFormatAs == 31 ||
                         idx_cbFormatAs == 32 || idx_cbFormatAs == 33))
                     { 
-                        if (!(chb_DefaultImage.Checked == true)) 
+                        if (!(saveToGmailCheckBox.Checked == true)) 
                         { 
                             gb_ImageSelect.Visible = true; 
                         }
                     }
                     else {gb_ImageSelect.Visible = false;}
                     // The destination controls are hidden for the whole field-format group, so the
-                    // timestamp assigned to tb_Destination below is not shown to the user.
-                    gb_Destination.Visible = false;
-                    tb_Destination.Visible = false;
-                    b_DestinationBrowse.Visible = false;
-                    lbl_FormatQuestion.Visible = true;
-                    tb_FormatInput.Visible = true;
+                    // timestamp assigned to outputPathTextBox below is not shown to the user.
+                    outputPanel.Visible = false;
+                    outputPathTextBox.Visible = false;
+                    browseButton.Visible = false;
+                    userLabel.Visible = true;
+                    userTextBox.Visible = true;
                     // Index 31 never asks for a password. The other indexes show it only when no
                     // default image is checked, so it is shown for 15, 30, 32, 33, 35, 36 and 37.
                     if (idx_cbFormatAs == 31)
                     {
-                        lbl_Password.Visible = false;
-                        tb_Password.Visible = false;
+                        passwordLabel.Visible = false;
+                        passwordTextBox.Visible = false;
                     }
                     else
                     {
-                        if (!(chb_DefaultImage.Checked == true))
+                        if (!(saveToGmailCheckBox.Checked == true))
                         {
-                            lbl_Password.Visible = true;
-                            tb_Password.Visible = true;
+                            passwordLabel.Visible = true;
+                            passwordTextBox.Visible = true;
                         }
                     }
                     
@@ -420,22 +420,22 @@ namespace MSGConverter
                     strTime = dt.ToString("yyyy.MM.dd.HH.mm");
                     // The destination becomes only the current time, for example
                     // "2024.03.03.14.05", with no folder or extension.
-                    tb_Destination.Text = strTime;
+                    outputPathTextBox.Text = strTime;
 
-                    // chb_UseExtension is enabled only for indexes 31–33, the ones that also make
+                    // getMailboxesCheckBox is enabled only for indexes 31–33, the ones that also make
                     // it visible above.
                     if (idx_cbFormatAs == 31)
                     {
-                        chb_UseExtension.Enabled = true;
+                        getMailboxesCheckBox.Enabled = true;
                     }
                     else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                     {
-                        lbl_HeaderText.Visible = true;
-                        lbl_HeaderText.Text = "Text before image filename";
-                        tb_HeaderText.Visible = true;
-                        lbl_FooterText.Visible = false;
-                        tb_FooterText.Visible = false;
-                        chb_UseExtension.Enabled = true;
+                        serverLabel.Visible = true;
+                        serverLabel.Text = "Text before image filename";
+                        serverTextBox.Visible = true;
+                        portLabel.Visible = false;
+                        portTextBox.Visible = false;
+                        getMailboxesCheckBox.Enabled = true;
                     }
                     else if (idx_cbFormatAs == 37)
                     {
@@ -443,10 +443,10 @@ namespace MSGConverter
                         // instead of in its earlier branch. The combined-page header and footer
                         // text boxes are shown alongside it.
                         gb_Attachments.Visible = true;
-                        chb_KeepAttachments.Visible = true;
+                        saveAttachmentsCheckBox.Visible = true;
                         chb_EmbedAttachments.Visible = true;
-                        chb_KeepAttachments.Enabled = true;
-                        if (chb_KeepAttachments.Checked == true)
+                        saveAttachmentsCheckBox.Enabled = true;
+                        if (saveAttachmentsCheckBox.Checked == true)
                         {
                             chb_EmbedAttachments.Enabled = true;
                         }
@@ -455,70 +455,70 @@ namespace MSGConverter
                             chb_EmbedAttachments.Enabled = false;
                         }
 
-                        lbl_HeaderText.Visible = true;
-                        lbl_HeaderText.Text = "Header for each combined page";
-                        lbl_FooterText.Visible = true;
-                        tb_HeaderText.Visible = true;
-                        tb_FooterText.Visible = true;
+                        serverLabel.Visible = true;
+                        serverLabel.Text = "Header for each combined page";
+                        portLabel.Visible = true;
+                        serverTextBox.Visible = true;
+                        portTextBox.Visible = true;
                     }
                     else
                     {
-                        lbl_HeaderText.Visible = false;
-                        lbl_FooterText.Visible = false;
-                        tb_HeaderText.Visible = false;
-                        tb_FooterText.Visible = false;
+                        serverLabel.Visible = false;
+                        portLabel.Visible = false;
+                        serverTextBox.Visible = false;
+                        portTextBox.Visible = false;
                     }
                     // Could have used switch, but I wanted to see the notation on IF vs SWITCH 
                 }
                 else if (idx_cbFormatAs == 23)
                 {
                     // .html
-                    gb_Destination.Visible = true;
-                    tb_Destination.Visible = true;
-                    b_DestinationBrowse.Visible = true;
-                    lbl_FormatQuestion.Visible = false;
-                    tb_FormatInput.Visible = false;
-                    lbl_Password.Visible = false;
-                    tb_Password.Visible = false;
-                    lbl_HeaderText.Visible = false;
-                    lbl_FooterText.Visible = false;
-                    tb_HeaderText.Visible = false;
-                    tb_FooterText.Visible = false;
+                    outputPanel.Visible = true;
+                    outputPathTextBox.Visible = true;
+                    browseButton.Visible = true;
+                    userLabel.Visible = false;
+                    userTextBox.Visible = false;
+                    passwordLabel.Visible = false;
+                    passwordTextBox.Visible = false;
+                    serverLabel.Visible = false;
+                    portLabel.Visible = false;
+                    serverTextBox.Visible = false;
+                    portTextBox.Visible = false;
 
-                    chb_SameAsSource.Visible = false;
-                    rb_CidOrder.Enabled = false;
-                    rb_CidOrder.Visible = false;
-                    lbl_CidOrder.Visible = false;
-                    tb_Destination.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                    b_SourceDirBrowse.InitialDirectory = tb_Destination.Text;
+                    sameFolderCheckBox.Visible = false;
+                    accountComboBox.Enabled = false;
+                    accountComboBox.Visible = false;
+                    optionLabel.Visible = false;
+                    outputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    saveFileDialog.InitialDirectory = outputPathTextBox.Text;
                     strErrorMsg = "";// String.Empty;
                     dt = DateTime.Now;
                     strTime = dt.ToString("yyyy.MM.dd.HH.mm");      // Use current time
                     strFile = string.Empty;
                     if (strSaveAS_txtbx != "saveAs...") { strFile = strSaveAS_txtbx; }
                     else { strFile = strSaveAS_txtbx + "." + strTime; }
-                    b_SourceDirBrowse.FileName = strFile;
-                    b_SourceDirBrowse.Filter = "Internet (*.html) |*.html";
-                    tb_Destination.Text = tb_Destination.Text + "\\" + strFile + " .html";
+                    saveFileDialog.FileName = strFile;
+                    saveFileDialog.Filter = "Internet (*.html) |*.html";
+                    outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + " .html";
                 }
                 else
                 {
                     // Every remaining index starts with the CID order option shown and enabled.
                     // Narrower branches below hide it again.
-                    rb_CidOrder.Enabled = true;
-                    rb_CidOrder.Visible = true;
-                    lbl_CidOrder.Visible = true;
-                    gb_Destination.Visible = true;
-                    tb_Destination.Visible = true;
-                    b_DestinationBrowse.Visible = true;
-                    lbl_FormatQuestion.Visible = false;
-                    tb_FormatInput.Visible = false;
-                    lbl_Password.Visible = false;
-                    tb_Password.Visible = false;
-                    lbl_HeaderText.Visible = false;
-                    lbl_FooterText.Visible = false;
-                    tb_HeaderText.Visible = false;
-                    tb_FooterText.Visible = false;
+                    accountComboBox.Enabled = true;
+                    accountComboBox.Visible = true;
+                    optionLabel.Visible = true;
+                    outputPanel.Visible = true;
+                    outputPathTextBox.Visible = true;
+                    browseButton.Visible = true;
+                    userLabel.Visible = false;
+                    userTextBox.Visible = false;
+                    passwordLabel.Visible = false;
+                    passwordTextBox.Visible = false;
+                    serverLabel.Visible = false;
+                    portLabel.Visible = false;
+                    serverTextBox.Visible = false;
+                    portTextBox.Visible = false;
 
                     // Formats that need previous page(s) name
                     if (idx_cbFormatAs == 21)
@@ -536,10 +536,10 @@ namespace MSGConverter
                         chb_Folder5.Checked = true;
                         chb_Folder6.Checked = true;
 
-                        rb_CidOrder.Enabled = false;
-                        chb_SameAsSource.Visible = false;
-                        lbl_CidOrder.Visible = false;
-                        rb_CidOrder.Visible = false;
+                        accountComboBox.Enabled = false;
+                        sameFolderCheckBox.Visible = false;
+                        optionLabel.Visible = false;
+                        accountComboBox.Visible = false;
 
                         dt = DateTime.Now;
                         strTime = dt.ToString("yyyy.MM.dd.HH.mm");
@@ -549,19 +549,19 @@ namespace MSGConverter
                         // ".yyyy.MM.dd.HH.mm" appended, and any other name is used as is.
                         if (strSaveAS_txtbx != "saveAs...") { startTextFile = startTextFile + "\\" + strSaveAS_txtbx; }
                         else { startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "." + strTime; }
-                        tb_Destination.Text = startTextFile;
+                        outputPathTextBox.Text = startTextFile;
                         strErrorMsg = "";// String.Empty;
                     }
                     else if (idx_cbFormatAs == 26)
                     {
                         // jet1 .template
-                        chb_SameAsSource.Visible = false;
+                        sameFolderCheckBox.Visible = false;
                         // isJetDirExists is cleared first and set true only once a Jet folder is
                         // located. Any exit without finding one leaves it false.
                         isJetDirExists = false;
-                        rb_CidOrder.Enabled = false;
-                        rb_CidOrder.Visible = false;
-                        lbl_CidOrder.Visible = false;
+                        accountComboBox.Enabled = false;
+                        accountComboBox.Visible = false;
+                        optionLabel.Visible = false;
                         string dirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                         dirPath += @"\Jet";
                         string errMsg;
@@ -636,7 +636,7 @@ namespace MSGConverter
                                 // Whether that Temp folder exists is not checked here.
                                 guessedJetKeyPath += @"\Temp";
                                 strExportRoot = guessedJetKeyPath;
-                                tb_Destination.Text = strExportRoot;
+                                outputPathTextBox.Text = strExportRoot;
                             }
                             else
                             {
@@ -650,11 +650,11 @@ namespace MSGConverter
                     }
                     else if (idx_cbFormatAs == 27)
                     {
-                        chb_SameAsSource.Visible = false;
+                        sameFolderCheckBox.Visible = false;
                         isJetDirExists = false;
-                        rb_CidOrder.Enabled = false;
-                        rb_CidOrder.Visible = false;
-                        lbl_CidOrder.Visible = false;
+                        accountComboBox.Enabled = false;
+                        accountComboBox.Visible = false;
+                        optionLabel.Visible = false;
                         string dirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
                         dirPath += @"\Jet";
                         // Index 27 looks under LocalApplicationData, not ApplicationData as index
@@ -668,7 +668,7 @@ namespace MSGConverter
                             {
                                 isJetDirExists = true;
                                 strExportRoot = dirPath;
-                                tb_Destination.Text = strExportRoot;
+                                outputPathTextBox.Text = strExportRoot;
                             }
                         }
                     }
@@ -685,13 +685,13 @@ namespace MSGConverter
                             idx_cbFormatAs == 27
                             )
                         {
-                            rb_CidOrder.Enabled = false;
-                            rb_CidOrder.Visible = false;
-                            chb_SameAsSource.Visible = false;
-                            lbl_CidOrder.Visible = false;
-                            // chb_SameAsSource is hidden twice in this block. For these indexes it
+                            accountComboBox.Enabled = false;
+                            accountComboBox.Visible = false;
+                            sameFolderCheckBox.Visible = false;
+                            optionLabel.Visible = false;
+                            // sameFolderCheckBox is hidden twice in this block. For these indexes it
                             // stays visible only if it was shown earlier, and it never is.
-                            chb_SameAsSource.Visible = false;
+                            sameFolderCheckBox.Visible = false;
 
                             if (idx_cbFormatAs == 13)
                             {
@@ -701,17 +701,17 @@ namespace MSGConverter
                         }
                         else
                         {
-                            rb_CidOrder.Enabled = true;
-                            rb_CidOrder.Visible = true;
-                            chb_SameAsSource.Visible = true;
-                            lbl_CidOrder.Visible = true;
+                            accountComboBox.Enabled = true;
+                            accountComboBox.Visible = true;
+                            sameFolderCheckBox.Visible = true;
+                            optionLabel.Visible = true;
                         }
 
                         // Last set in group
                         if (idx_cbFormatAs == 25)
                         {
                             // xml
-                            chb_SameAsSource.Visible = false;
+                            sameFolderCheckBox.Visible = false;
                         }
 
                         // The tiff folder choices are shown but not checked. chb_Folder7 is
@@ -731,10 +731,10 @@ namespace MSGConverter
                             lbl_SubFolderHint.Visible = true;
                         }
 
-                        // chb_SameAsSource.Checked was reset to false at the start of this method,
+                        // sameFolderCheckBox.Checked was reset to false at the start of this method,
                         // so on a format change this branch does not run and the Desktop default
                         // below is always used.
-                        if (chb_SameAsSource.Checked == true)
+                        if (sameFolderCheckBox.Checked == true)
                         {
                             // This branch takes the part of strSourceDirectory before its last
                             // backslash. For example, "C:\Mail\inbox" gives "C:\Mail", and a path
@@ -742,12 +742,12 @@ namespace MSGConverter
                             int idx = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (!(idx == -1))
                             {
-                                tb_Destination.Text = strSourceDirectory.Substring(0, idx);
+                                outputPathTextBox.Text = strSourceDirectory.Substring(0, idx);
                             }
-                            else tb_Destination.Text = strSourceDirectory;
+                            else outputPathTextBox.Text = strSourceDirectory;
 
                             strErrorMsg = "";//String.Empty;
-                            b_DestinationBrowse.Enabled = false;
+                            browseButton.Enabled = false;
                         }
                         else
                         {
@@ -775,7 +775,7 @@ namespace MSGConverter
                                 if (strSaveAS_txtbx != "saveAs...") { startTextFile = startTextFile + "\\" + strSaveAS_txtbx; }
                                 else { startTextFile = startTextFile + "\\" + strSaveAS_txtbx + "." + strTime; }
                             }
-                            tb_Destination.Text = startTextFile;
+                            outputPathTextBox.Text = startTextFile;
                             strErrorMsg = "";//String.Empty;
                         }
                     }

@@ -50,10 +50,10 @@ namespace MSGConverter
         {
             try
             {
-                if (!hostPanel.InvokeRequired)
+                if (!stepPanel.InvokeRequired)
                 {
                     progressBar.Visible = true;
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
 
                     // Only positive values move the bar; 0 and -1 are status codes. Code 1 sets
                     // the bar to 1 and then also fills the grid. A value outside the bar's
@@ -66,22 +66,22 @@ namespace MSGConverter
                     {
                         if (index == 0)
                         {
-                            statusLabel2.Visible = true;
-                            statusLabel2.Text = "No files were found in the specified path.";
+                            progressLabel.Visible = true;
+                            progressLabel.Text = "No files were found in the specified path.";
                             actionButton.Enabled = false;
-                            fileGrid.Rows.Clear();
+                            filesDataGridView.Rows.Clear();
                             gridPaths.Clear();
-                            rowContextMenu.Items.Clear();
+                            gridContextMenu.Items.Clear();
                             // The column header names what the files are merged with, depending on
                             // the current step: 31 uses a contacts file, 32 and 33 an address
                             // book.
                             if (idx_cbFormatAs == 31)
                             {
-                                fileGrid.Columns[1].HeaderText = "Contacts file to merge with";
+                                filesDataGridView.Columns[1].HeaderText = "Contacts file to merge with";
                             }
                             else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
                             {
-                                fileGrid.Columns[1].HeaderText = "Address Book to merge with";
+                                filesDataGridView.Columns[1].HeaderText = "Address Book to merge with";
                             }
                         }
                         else if (index == 1)
@@ -168,12 +168,12 @@ namespace MSGConverter
                             }
                             // Removing before inserting keeps the results page from appearing
                             // twice and always puts it second, so SelectedIndex 1 below opens it.
-                            mainTabs.TabPages.Remove(resultsTabPage);
-                            mainTabs.TabPages.Insert(1, resultsTabPage);
-                            statusLabel2.Visible = false;
-                            statusLabel2.Text = "";
+                            mainTabControl.TabPages.Remove(filesTabPage);
+                            mainTabControl.TabPages.Insert(1, filesTabPage);
+                            progressLabel.Visible = false;
+                            progressLabel.Text = "";
                             progressBar.Visible = false;
-                            mainTabs.SelectedIndex = 1;
+                            mainTabControl.SelectedIndex = 1;
                             actionButton.Enabled = true;
 
 
@@ -184,12 +184,12 @@ namespace MSGConverter
                                 try
                                 {
                                     
-                                    fileGrid.Rows.Add();
-                                    fileGrid.Rows[i].Cells[0].Value = folderNames[i];
+                                    filesDataGridView.Rows.Add();
+                                    filesDataGridView.Rows[i].Cells[0].Value = folderNames[i];
                                     // This placeholder stays when no account entry matches the
                                     // file in the loop below.
-                                    fileGrid.Rows[i].Cells[1].Value = "--Select Account--";
-                                    fileGrid.Rows[i].Cells[2].Value = "Remove File";
+                                    filesDataGridView.Rows[i].Cells[1].Value = "--Select Account--";
+                                    filesDataGridView.Rows[i].Cells[2].Value = "Remove File";
                                 }
                                 catch
                                 {
@@ -203,7 +203,7 @@ namespace MSGConverter
                                 {
                                     // Each account becomes a context-menu entry; clicking it is
                                     // handled by ContextMenuItemClick.
-                                    item = (ToolStripMenuItem)rowContextMenu.Items.Add(gridPaths[i4]);
+                                    item = (ToolStripMenuItem)gridContextMenu.Items.Add(gridPaths[i4]);
                                     item.Click += new EventHandler(ContextMenuItemClick);
                                 }
                                 catch
@@ -228,11 +228,11 @@ namespace MSGConverter
                                             string strUN = gridPaths[iUN];
                                             if (strUN.Contains(strSA))
                                             {
-                                                fileGrid.Rows[iSA].Cells[1].Value = strUN;
+                                                filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
                                             }
                                             else if (strUN.IndexOf(strSA, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                fileGrid.Rows[iSA].Cells[1].Value = strUN;
+                                                filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
 
                                             }
                                             else
@@ -248,11 +248,11 @@ namespace MSGConverter
 
                                                     if (strUN.Contains(strSA))
                                                     {
-                                                        fileGrid.Rows[iSA].Cells[1].Value = strUN;
+                                                        filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
                                                     }
                                                     else if (strUN.IndexOf(strSA, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
-                                                        fileGrid.Rows[iSA].Cells[1].Value = strUN;
+                                                        filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
                                                     }
                                                 }
                                             }
@@ -269,8 +269,8 @@ namespace MSGConverter
                         }
                         else if (index == -1)
                         {
-                            statusLabel2.Visible = true;
-                            statusLabel2.Text = "There are currently no files in that path.";
+                            progressLabel.Visible = true;
+                            progressLabel.Text = "There are currently no files in that path.";
                         }
                     }
                     catch
@@ -298,10 +298,10 @@ namespace MSGConverter
         {
             try
             {
-                if (!hostPanel.InvokeRequired)
+                if (!stepPanel.InvokeRequired)
                 {
                     progressBar.Visible = true;
-                    detailLabel.Visible = true;
+                    fileProgressLabel.Visible = true;
                 }
                 else
                 {
@@ -314,7 +314,7 @@ namespace MSGConverter
         
             try
             {
-                if (detailLabel.InvokeRequired)
+                if (fileProgressLabel.InvokeRequired)
                 {
                     this.Invoke(new DataHideHandler(SetDetailText), new object[] { labelText });
                 }
@@ -322,11 +322,11 @@ namespace MSGConverter
                 {
                     if (labelVis == true)
                     {
-                        detailLabel.Visible = false;
+                        fileProgressLabel.Visible = false;
                     }
                     else
                     {
-                        detailLabel.Visible = true;
+                        fileProgressLabel.Visible = true;
                         string strFileNameToDisplay2 = string.Empty;
                         strFileNameToDisplay2 = labelText;
                         string strFileNameToDisplay = strFileNameToDisplay2;
@@ -337,7 +337,7 @@ namespace MSGConverter
                             strFileNameToDisplay = strFileNameToDisplay.Remove(0, strFileNameToDisplay.Length - 80);
                             strFileNameToDisplay = "…" + strFileNameToDisplay;
                         }
-                        detailLabel.Text = strFileNameToDisplay;
+                        fileProgressLabel.Text = strFileNameToDisplay;
                     }
                 }
             }
@@ -354,10 +354,10 @@ namespace MSGConverter
         {
             try
             {
-                if (!hostPanel.InvokeRequired)
+                if (!stepPanel.InvokeRequired)
                 {
                     progressBar.Visible = true;
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     if (index > 0)
                     {
                         progressBar.Value = index;
@@ -374,33 +374,33 @@ namespace MSGConverter
 
             try
             {
-                if (statusLabel2.InvokeRequired)
+                if (progressLabel.InvokeRequired)
                 {
                     this.Invoke(new StatusLabelHandler(UpdateStatus), new object[] { index });
                 }
                 else if (index == -1)
                 {
-                    statusLabel2.Visible = true;
-                    statusLabel2.Text = "There are no contacts to be merged.";
+                    progressLabel.Visible = true;
+                    progressLabel.Text = "There are no contacts to be merged.";
                 }
                 else if (index == 0)
                 {
-                    statusLabel2.Visible = true;
-                    statusLabel2.Text = Path.GetFileName("");
+                    progressLabel.Visible = true;
+                    progressLabel.Text = Path.GetFileName("");
                 }
                 else if (index == 1)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
                     strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " files.";
-                    statusLabel2.Text = strFilesMerged;
+                    progressLabel.Text = strFilesMerged;
                 }
                 else if (index != -2)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
                     strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " file.";
-                    statusLabel2.Text = strFilesMerged;
+                    progressLabel.Text = strFilesMerged;
                 }
             }
             catch
@@ -416,37 +416,37 @@ namespace MSGConverter
         {
             try
             {
-                if (!hostPanel.InvokeRequired)
+                if (!stepPanel.InvokeRequired)
                 {
                     if (index == -1)
                     {
-                        statusLabel2.Visible = true;
+                        progressLabel.Visible = true;
                         if (idx_cbFormatAs == 28)
-                            statusLabel2.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
+                            progressLabel.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                         else
-                            statusLabel2.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
+                            progressLabel.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
                         progressBar.Visible = false;
                     }
                     else if (index == -2)
                     {
-                        statusLabel2.Visible = true;
+                        progressLabel.Visible = true;
                         if (idx_cbFormatAs == 28)
-                            statusLabel2.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
+                            progressLabel.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
                         else if (idx_cbFormatAs == 29)
-                            statusLabel2.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
+                            progressLabel.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                         else
-                            statusLabel2.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
+                            progressLabel.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                         progressBar.Visible = false;
                     }
                     else if (index == -3)
                     {
-                        statusLabel2.Visible = true;
-                        statusLabel2.Text = "No contacts have been merged.";
+                        progressLabel.Visible = true;
+                        progressLabel.Text = "No contacts have been merged.";
                     }
                     else
                     {
                         progressBar.Visible = true;
-                        statusLabel2.Visible = true;
+                        progressLabel.Visible = true;
                         // Zero and negative codes not handled above leave the bar's value
                         // unchanged.
                         if (index > 0)
@@ -466,53 +466,53 @@ namespace MSGConverter
 
             try
             {
-                if (statusLabel2.InvokeRequired)
+                if (progressLabel.InvokeRequired)
                 {
                     this.Invoke(new StatusCodeHandler(ShowErrorStatus), new object[] { index });
                 }
                 else if (index == -1)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     if (idx_cbFormatAs == 28)
-                        statusLabel2.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
+                        progressLabel.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                     else
-                        statusLabel2.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
+                        progressLabel.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
                     progressBar.Visible = false;
                 }
                 else if (index == -2)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     if (idx_cbFormatAs == 28)
-                        statusLabel2.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
+                        progressLabel.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
                     else if (idx_cbFormatAs == 29)
-                        statusLabel2.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
+                        progressLabel.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                     else
-                        statusLabel2.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
+                        progressLabel.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                     progressBar.Visible = false;
                 }
                 else if (index == -3)
                 {
-                    statusLabel2.Visible = true;
-                    statusLabel2.Text = "No contacts have been merged.";
+                    progressLabel.Visible = true;
+                    progressLabel.Text = "No contacts have been merged.";
                 }
                 else if (index == 0)
                 {
-                    statusLabel2.Visible = true;
-                    statusLabel2.Text = Path.GetFileName("");
+                    progressLabel.Visible = true;
+                    progressLabel.Text = Path.GetFileName("");
                 }
                 else if (index == 1)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
                     strFilesMerged = strFilesMerged + "Merged contacts found in: " + "mail client file";
-                    statusLabel2.Text = strFilesMerged;
+                    progressLabel.Text = strFilesMerged;
                 }
                 else if (index > 1)
                 {
-                    statusLabel2.Visible = true;
+                    progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
                     strFilesMerged = strFilesMerged + "Merged contacts found in: " + index.ToString() + " files.";
-                    statusLabel2.Text = strFilesMerged;
+                    progressLabel.Text = strFilesMerged;
                 }
             }
             catch
@@ -613,9 +613,9 @@ namespace MSGConverter
         {
             try
             {
-                if (!hostPanel.InvokeRequired)
+                if (!stepPanel.InvokeRequired)
                 {
-                    logTextBox.Text = text;
+                    outputPathTextBox.Text = text;
                 }
                 else
                 {

@@ -28,7 +28,7 @@ namespace MSGConverter
 		{
 			try
 			{
-				if (hostPanel.InvokeRequired)
+				if (stepPanel.InvokeRequired)
 				{
 					MainWindow.ResetHandler m = new MainWindow.ResetHandler(ResetUi);
 					this.Invoke(m);
@@ -37,12 +37,12 @@ namespace MSGConverter
 				{
 					thread1 = null;
 					statusText = "";
-					actionButton2.Enabled = true;
+					convertButton.Enabled = true;
 					progressBar.Visible = false;
-					statusLabel2.Visible = false;
-					actionButton2.Text = CommonResourceManager.GetString("SAVE_MBX_TO_PST_TEXT");
+					progressLabel.Visible = false;
+					convertButton.Text = CommonResourceManager.GetString("SAVE_MBX_TO_PST_TEXT");
 					isCancelled = false;
-					serverComboBox.Enabled = true;
+					formatComboBox.Enabled = true;
 					// This overrides the windowTitle set a few lines above, so it must stay after that
 					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
 					// all" windowTitle.
@@ -50,7 +50,7 @@ namespace MSGConverter
 					{
 						if (getMailboxesCheckBox.Checked)
 						{
-							actionButton2.Text = CommonResourceManager.GetString("SAVE_ALL_MBX_TO_PST_TEXT");
+							convertButton.Text = CommonResourceManager.GetString("SAVE_ALL_MBX_TO_PST_TEXT");
 						}
 					}
 					if (
@@ -112,11 +112,11 @@ namespace MSGConverter
 						optionLabel.Visible = false;
 
 						serverLabel.Visible = false;
-						logTextBox.Visible = false;
-						connectButton.Visible = false;
+						outputPathTextBox.Visible = false;
+						browseButton.Visible = false;
 
-						userNameLabel.Visible = true;
-						credentialsTextBox.Visible = true;
+						userLabel.Visible = true;
+						userTextBox.Visible = true;
 						// Step 31 always hides the password field. Other steps show it only when
 						// the hide box is unchecked. When it is checked, the field keeps its
 						// current visibility.
@@ -125,20 +125,20 @@ namespace MSGConverter
 							passwordLabel.Visible = false;
 							passwordTextBox.Visible = false;
 						}
-						else if (!hidePasswordCheckBox.Checked)
+						else if (!saveToGmailCheckBox.Checked)
 						{
 							passwordLabel.Visible = true;
 							passwordTextBox.Visible = true;
 						}
-						credentialsTextBox.Enabled = true;
+						userTextBox.Enabled = true;
 						passwordTextBox.Enabled = true;
-						exchangeUrlTextBox.Enabled = true;
-						emailTextBox.Enabled = true;
+						serverTextBox.Enabled = true;
+						userTextBox.Enabled = true;
 					}
-					logTextBox.Enabled = true;
-					connectButton.Enabled = true;
+					outputPathTextBox.Enabled = true;
+					browseButton.Enabled = true;
 
-					logTextBox.Text = "";
+					outputPathTextBox.Text = "";
 					isLoaded = false;
 				}
 			}
@@ -147,7 +147,7 @@ namespace MSGConverter
 			}
 		}
 		/// <summary>
-		/// The row index in rowContextMenu.Tag must be an int, or the cast throws. Column 1
+		/// The row index in gridContextMenu.Tag must be an int, or the cast throws. Column 1
 		/// receives the item's text, or an empty string for the clear item.
 		/// </summary>
 		private void ContextMenuItemClick(object sender, EventArgs e)
@@ -160,10 +160,10 @@ namespace MSGConverter
 
 			if (item.Text == CommonResourceManager.GetString("CLEAR_HEADER_TEXT"))
 			{
-				fileGrid.Rows[(int)rowContextMenu.Tag].Cells[1].Value = "";
+				filesDataGridView.Rows[(int)gridContextMenu.Tag].Cells[1].Value = "";
 			}
 			else
-				fileGrid.Rows[(int)rowContextMenu.Tag].Cells[1].Value = item.Text;
+				filesDataGridView.Rows[(int)gridContextMenu.Tag].Cells[1].Value = item.Text;
 
 		}
 
@@ -175,20 +175,20 @@ namespace MSGConverter
 		{
 			try
 			{
-				if (hostPanel.InvokeRequired)
+				if (stepPanel.InvokeRequired)
 				{
 					MainWindow.StartHandler m = new MainWindow.StartHandler(StartWorker);
 					this.Invoke(m);
 				}
 				else
 				{
-					actionButton2.Enabled = true;
+					convertButton.Enabled = true;
 					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(cmdStart_Click));
 					if (thread1 != null)
 					{
-						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
-						connectButton.Enabled = false;
-						credentialsTextBox.Enabled = false;
+						convertButton.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
+						browseButton.Enabled = false;
+						userTextBox.Enabled = false;
 						passwordTextBox.Enabled = false;
 					}
 
@@ -207,9 +207,9 @@ namespace MSGConverter
 			{
 				// Input made only of whitespace counts as empty.
 				if (
-					credentialsTextBox.Text.Trim() == string.Empty ||
+					userTextBox.Text.Trim() == string.Empty ||
 					passwordTextBox.Text.Trim() == string.Empty ||
-					exchangeUrlTextBox.Text.Trim() == string.Empty
+					serverTextBox.Text.Trim() == string.Empty
 					)
 				{
 
@@ -247,15 +247,15 @@ namespace MSGConverter
 					}
 					catch { }
 
-					string MailBoxInfo = "https://outlook.office365.com/EWS/Exchange.ASMX/" + exchangeUrlTextBox.Text + "/mapi/nspi/?mailboxDn=/o=";
+					string MailBoxInfo = "https://outlook.office365.com/EWS/Exchange.ASMX/" + serverTextBox.Text + "/mapi/nspi/?mailboxDn=/o=";
 
 					// The text is split at the first '@', or at the first '\' if there is no '@'.
 					// For example, "ab@cd" gives "ab" before the separator and "cd" after it. Text
 					// with neither separator goes whole into password, and usrname stays empty.
-					int pos = credentialsTextBox.Text.IndexOf("@");
+					int pos = userTextBox.Text.IndexOf("@");
 					if (pos == -1)
 					{
-						pos = credentialsTextBox.Text.IndexOf("\\");
+						pos = userTextBox.Text.IndexOf("\\");
 					}
 
 					string password = string.Empty;
@@ -263,13 +263,13 @@ namespace MSGConverter
 
 					if (pos != -1)
 					{
-						usrname = credentialsTextBox.Text.Substring(0, pos);
-						password = credentialsTextBox.Text.Substring(pos + 1);
+						usrname = userTextBox.Text.Substring(0, pos);
+						password = userTextBox.Text.Substring(pos + 1);
 
 					}
 					else
 					{
-						password = credentialsTextBox.Text;
+						password = userTextBox.Text;
 					}
 
 					try
@@ -365,22 +365,22 @@ namespace MSGConverter
 		{
 			try
 			{
-				if (hostPanel.InvokeRequired)
+				if (stepPanel.InvokeRequired)
 				{
 					MainWindow.RefreshHandler m = new MainWindow.RefreshHandler(StartLoading);
 					this.Invoke(m);
 				}
 				else
 				{
-					actionButton2.Enabled = true;
+					convertButton.Enabled = true;
 					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(CopyMailbox));
 					if (thread1 != null)
 					{
-						actionButton2.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
-						connectButton.Enabled = false;
-						credentialsTextBox.Enabled = false;
+						convertButton.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
+						browseButton.Enabled = false;
+						userTextBox.Enabled = false;
 						passwordTextBox.Enabled = false;
-						exchangeUrlTextBox.Enabled = false;
+						serverTextBox.Enabled = false;
 					}
 
 					thread1.Start();

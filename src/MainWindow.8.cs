@@ -22,7 +22,7 @@ namespace MSGConverter
                 // Cleared at the start of every check so no value is carried over from an earlier
                 // run.
                 errorMessage = "";
-                if (ccb9891ff6f0829199446c7a670eca5c2.Text.Trim() == string.Empty || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
+                if (userTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty)
                 {
                     string msg = string.Empty;
                     // The message depends on the provider value. Any value not listed here shows
@@ -113,10 +113,10 @@ namespace MSGConverter
                         // Value 37 takes its server and port from the user, so both fields are
                         // required before connecting. When both are empty, the server message
                         // takes precedence.
-                        if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty || ce8f90020326d8e1efd2ce700693e25fe.Text.Trim() == string.Empty)
+                        if (serverTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty)
                         {
                             string msg = string.Empty;
-                            if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty)
+                            if (serverTextBox.Text.Trim() == string.Empty)
                                 msg = "Enter Destination IMAP server";
                             else
                                 msg = "Enter Destination IMAP port";
@@ -127,15 +127,15 @@ namespace MSGConverter
                             return;
                         }
                         serverInfo = "";
-                        imapServer = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                        imapServer = serverTextBox.Text;
                         // If the port text is not a valid integer, TryParse sets the port to 0.
                         // The connect then fails and leads to the failure message.
-                        int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out imapPort);
+                        int.TryParse(portTextBox.Text, out imapPort);
                     }
                     // The fields are refreshed from the text boxes on every run, so later steps
                     // use the current input rather than an earlier one.
-                    imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                    imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                    imapUser = userTextBox.Text;
+                    imapPassword = passwordTextBox.Text;
                     string login = imapUser;
                     // SSL is always on, including the port the user types for value 37.
                     imap.Ssl = true;
@@ -165,8 +165,8 @@ namespace MSGConverter
                             imapServer = "server.vendormail.example";
                             imapPort = 993;
 
-                            imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                            imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                            imapUser = userTextBox.Text;
+                            imapPassword = passwordTextBox.Text;
                             login = imapUser;
                             imap.Ssl = true;
                             imap.Port = imapPort;
@@ -186,8 +186,8 @@ namespace MSGConverter
                                 imapServer = "mail.hostedmail.example";
                                 imapPort = 993;
 
-                                imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                                imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                                imapUser = userTextBox.Text;
+                                imapPassword = passwordTextBox.Text;
                                 login = imapUser;
                                 imap.Ssl = true;
                                 imap.Port = imapPort;
@@ -324,8 +324,8 @@ namespace MSGConverter
             MailBee.ImapMail.Imap mailbee = null;
             bool error = false;
 
-            if (ccb9891ff6f0829199446c7a670eca5c2.Text.Trim() == string.Empty
-                || c18add5273cea580848fdf204b4a08b7a.Text.Trim() == string.Empty)
+            if (userTextBox.Text.Trim() == string.Empty
+                || passwordTextBox.Text.Trim() == string.Empty)
             {
                 string msg = string.Empty;
                 if (idx_cbFormatAs == 14)
@@ -350,7 +350,7 @@ namespace MSGConverter
 
             // Read once here. The fallback passes read it again from the text box because this
             // pass may have prefixed it.
-            string folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+            string folderName = outputPathTextBox.Text;
             try
             {
                 UpdateStatus(-1);
@@ -381,10 +381,10 @@ namespace MSGConverter
                 }
                 else if (idx_cbFormatAs == 37)
                 {
-                    if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty || ce8f90020326d8e1efd2ce700693e25fe.Text.Trim() == string.Empty)
+                    if (serverTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty)
                     {
                         string msg = string.Empty;
-                        if (cdff3f4ba734f0e1f5014bd5bc26c2939.Text.Trim() == string.Empty)
+                        if (serverTextBox.Text.Trim() == string.Empty)
                             msg = "Enter Destination IMAP server";
                         else
                             msg = "Enter Destination IMAP port";
@@ -395,13 +395,13 @@ namespace MSGConverter
                         return false;
                     }
                     serverInfo = "";
-                    imapServer = cdff3f4ba734f0e1f5014bd5bc26c2939.Text;
+                    imapServer = serverTextBox.Text;
                     // An unparsable port becomes 0, and the connect below is then expected to
                     // fail.
-                    int.TryParse(ce8f90020326d8e1efd2ce700693e25fe.Text, out imapPort);
+                    int.TryParse(portTextBox.Text, out imapPort);
                 }
-                imapUser = ccb9891ff6f0829199446c7a670eca5c2.Text;
-                imapPassword = c18add5273cea580848fdf204b4a08b7a.Text;
+                imapUser = userTextBox.Text;
+                imapPassword = passwordTextBox.Text;
 
                 string login = imapUser;
                 mailbee = new MailBee.ImapMail.Imap();
@@ -506,7 +506,7 @@ namespace MSGConverter
                     // folderName may already carry an "INBOX." prefix from the failed pass.
                     // Restoring it from the text box stops the prefix from being doubled to
                     // "INBOX.INBOX.name".
-                    folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    folderName = outputPathTextBox.Text;
                     mailbee = new MailBee.ImapMail.Imap();
                     if (mailbee.Connect(imapServer, imapPort))
                     {
@@ -563,7 +563,7 @@ namespace MSGConverter
                 error = false;
                 try
                 {
-                    folderName = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                    folderName = outputPathTextBox.Text;
                     mailbee = new MailBee.ImapMail.Imap();
                     if (mailbee.Connect(imapServer, imapPort))
                     {

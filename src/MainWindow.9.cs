@@ -33,7 +33,7 @@ namespace MSGConverter
                 // When called off the UI thread, the method re-enters itself through Invoke, so
                 // the controls and the thread1 thread are always touched from the thread that owns
                 // the form.
-                if (this.sidePanel.InvokeRequired == false)
+                if (this.stepPanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
                     thread1 = new Thread(new ThreadStart(ProcessDirectories));
@@ -43,7 +43,7 @@ namespace MSGConverter
                         convertButton.Text = "Stop";
 
                         browseButton.Enabled = false;
-                        emailTextBox.Enabled = false;
+                        userTextBox.Enabled = false;
                         passwordTextBox.Enabled = false;
                         serverTextBox.Enabled = false;
                         portTextBox.Enabled = false;
@@ -76,7 +76,7 @@ namespace MSGConverter
         {
             try
             {
-                if (this.sidePanel.InvokeRequired == false)
+                if (this.stepPanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
                     thread1 = new Thread(new ThreadStart(ProcessDirectories));
@@ -86,7 +86,7 @@ namespace MSGConverter
                         convertButton.Text = "Stop";
 
                         browseButton.Enabled = false;
-                        emailTextBox.Enabled = false;
+                        userTextBox.Enabled = false;
                         passwordTextBox.Enabled = false;
                         serverTextBox.Enabled = false;
                         portTextBox.Enabled = false;
@@ -125,7 +125,7 @@ namespace MSGConverter
                 {
                     //creating initial credential
                     pathFiles.Clear();
-                    if (this.emailTextBox.Text.Trim() == string.Empty)
+                    if (this.userTextBox.Text.Trim() == string.Empty)
                     {
                         string warning = string.Empty;
                         if (idx_cbFormatAs == 14)
@@ -155,24 +155,24 @@ namespace MSGConverter
 
                     //start authorization by google
                     gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSsc, gmailAppName2,
-                        this.emailTextBox.Text, string.Empty, string.Empty,
+                        this.userTextBox.Text, string.Empty, string.Empty,
                         ref userCertificate, ref credentialG, gmailTargetDir + "\\.credentials");
 
                     //check if authorization succeed
                     if (userCertificate.Length > 0)
                     {
                         accessToken = userCertificate;
-                        String user = this.emailTextBox.Text;
+                        String user = this.userTextBox.Text;
 
                         if (user.IndexOf('@') == -1)
                         {
-                            pathFiles.Add(this.emailTextBox.Text + "@gmail.com");
-                            imapUser = this.emailTextBox.Text + "@gmail.com";
+                            pathFiles.Add(this.userTextBox.Text + "@gmail.com");
+                            imapUser = this.userTextBox.Text + "@gmail.com";
                         }
                         else
                         {
-                            pathFiles.Add(this.emailTextBox.Text);
-                            imapUser = this.emailTextBox.Text;
+                            pathFiles.Add(this.userTextBox.Text);
+                            imapUser = this.userTextBox.Text;
                         }
                     }
                 }
@@ -200,7 +200,7 @@ namespace MSGConverter
                     connectionStatus = 0;
 
                     try {
-                        if (this.emailTextBox.Text.Trim() == string.Empty ||
+                        if (this.userTextBox.Text.Trim() == string.Empty ||
                             this.passwordTextBox.Text.Trim() == string.Empty)
                         {
                             string warning = string.Empty;
@@ -233,10 +233,10 @@ namespace MSGConverter
                             ResetUi();
                             return;
                         }
-                        // The target folder name comes from targetFolderPathTextBox. Each retry
+                        // The target folder name comes from outputPathTextBox. Each retry
                         // below reads it again, because an earlier attempt may have prefixed it
                         // with "INBOX.".
-                        string targetFolder = targetFolderPathTextBox.Text;
+                        string targetFolder = outputPathTextBox.Text;
                         try
                         {
                             //Initializing thread status
@@ -296,7 +296,7 @@ namespace MSGConverter
                                 Int32.TryParse(portTextBox.Text, out imapPort);
                             }
 
-                            imapUser = this.emailTextBox.Text;
+                            imapUser = this.userTextBox.Text;
                             imapPassword = this.passwordTextBox.Text;
 
                             string usernameImap = imapUser;
@@ -358,7 +358,7 @@ namespace MSGConverter
                             }
                             try
                             {
-                                targetFolder = targetFolderPathTextBox.Text;
+                                targetFolder = outputPathTextBox.Text;
                                 // imap can still be null here if the constructor threw. In that
                                 // case Dispose throws, and control goes to the catch below.
                                 imap.Dispose();
@@ -391,7 +391,7 @@ namespace MSGConverter
                                     imapPort = 993;
                                     try
                                     {
-                                        targetFolder = targetFolderPathTextBox.Text;
+                                        targetFolder = outputPathTextBox.Text;
                                         imap.Dispose();
                                         imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                         imap.Timeout = 15000;
@@ -526,14 +526,14 @@ namespace MSGConverter
             if (idx_cbFormatAs != 0 &&
                     idx_cbFormatAs != 23)
             {
-                if (saveFileDialog2.ShowDialog() == DialogResult.OK) {
+                if (outputFolderBrowserDialog.ShowDialog() == DialogResult.OK) {
                 	DateTime now = DateTime.Now;
                 	// The timestamp has the form "(dd-MM-yy-HH-mm-ss)", for example
                 	// "(05-03-24-14-07-09)". It has no closing bracket, so the name it builds
                 	// becomes "saved((05-03-24-14-07-09)".
                 	dt = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 	
-                    fullPath = saveFileDialog2.SelectedPath;
+                    fullPath = outputFolderBrowserDialog.SelectedPath;
                     // A name other than "saved" is used as it is. Only "saved" gets the timestamp,
                     // which keeps repeated runs from reusing the same folder.
                     if (saveFileDialog2Name != "saved") {
@@ -546,15 +546,15 @@ namespace MSGConverter
 	            	// and the path is also stored in outputDirectory.
 	            	if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
 	            	{
-                        fullPath = saveFileDialog2.SelectedPath;
-	            		targetFolderPathTextBox.Text = fullPath;
+                        fullPath = outputFolderBrowserDialog.SelectedPath;
+	            		outputPathTextBox.Text = fullPath;
                         outputDirectory = fullPath;
 	                } else {	                	
                         // Creates the subfolder right away, so the path shown in the text box
                         // already exists. CreateDirectory does not fail if the folder already
                         // exists.
                         DirectoryInfo credential = Directory.CreateDirectory(fullPath);
-	                	targetFolderPathTextBox.Text = fullPath;
+	                	outputPathTextBox.Text = fullPath;
 	            	}
 	            	// saveFileDialogFilter is set to "saved" only when the user confirms the
 	            	// dialog. A cancelled dialog changes nothing.
@@ -575,13 +575,13 @@ namespace MSGConverter
                 }
                 // The suggested file name is built the same way as the folder name above, with
                 // "saved" getting the open-bracket timestamp.
-                saveFileDialog1.FileName = fullPathFile;
-                if (saveFileDialog1.ShowDialog() == DialogResult.OK) {
-                    targetFolderPathTextBox.Text = saveFileDialog1.FileName;
+                saveFileDialog.FileName = fullPathFile;
+                if (saveFileDialog.ShowDialog() == DialogResult.OK) {
+                    outputPathTextBox.Text = saveFileDialog.FileName;
                     saveFileDialogFilter = "saved";
                     // Resets the dialog's file name to the suggested name, so that opening it
                     // again does not start from the full path that was just chosen.
-                    saveFileDialog1.FileName = fullPathFile;
+                    saveFileDialog.FileName = fullPathFile;
                 }
             }
             else if (idx_cbFormatAs == 23)
@@ -597,13 +597,13 @@ namespace MSGConverter
                 {
                     fullPathFile = saveFileDialog2Name + "(" + dtb;
                 }
-                saveFileDialog1.FileName = fullPathFile;
+                saveFileDialog.FileName = fullPathFile;
                 // For option 23 the dialog is limited to HTML and NSF output. This filter stays on
-                // saveFileDialog1 after the dialog closes.
-                saveFileDialog1.Filter = "HTML files|*.html|DOMINO Archive File|*.nsf";
-                if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+                // saveFileDialog after the dialog closes.
+                saveFileDialog.Filter = "HTML files|*.html|DOMINO Archive File|*.nsf";
+                if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    targetFolderPathTextBox.Text = saveFileDialog1.FileName;
+                    outputPathTextBox.Text = saveFileDialog.FileName;
                     saveFileDialogFilter = "saved";
                 }
             }

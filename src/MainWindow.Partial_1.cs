@@ -26,13 +26,13 @@ namespace MSGConverter
             {
                 c01f03ee8150b2415dc30e14886483b56 = "MSGConverter_Logs";
 
-                if (cb97ba50c7a4e942faa87ac0e4099c52b.Checked)
+                if (namingCheckBox.Checked)
                 {
-                    if (c26d5821da64f5d02c732773c9c278b33.Checked)
+                    if (cbOmit.Checked)
                     {
-                        if (cb29a40ab10cdd386fd2a0b194deb1aa6.Text.Length > 0)
+                        if (namingTextBox.Text.Length > 0)
                         {
-                            c01f03ee8150b2415dc30e14886483b56 = cb29a40ab10cdd386fd2a0b194deb1aa6.Text;
+                            c01f03ee8150b2415dc30e14886483b56 = namingTextBox.Text;
                         }
                     }
                 }
@@ -40,12 +40,12 @@ namespace MSGConverter
                 ce2c2ce4841cbbae47a292f63d7530eea.SelectedIndex = 0;
                 cda8b9585375db59edade5ca69ec237ec = 0;
                 c1babdef7deb173cffc2e14b299f09ee0.SelectedIndex = 0;
-                cc3279ee15eacdaf2fd075bd9e18da15e.SelectedIndex = 0;
+                formatComboBox.SelectedIndex = 0;
                 idx_cbFormatAs = 0;
 
                 c1babdef7deb173cffc2e14b299f09ee0.Enabled = false;
-                c2257d791565144e3e7df4e0cc0e5a3d5.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                c5354a34bb5c6bc77529b4febbf89b556.InitialDirectory = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                saveFileDialog.InitialDirectory = outputPathTextBox.Text;
 
                 ca40c6b06b1fe3ddfc32893bedfc9aef6 = "Export";
 
@@ -60,10 +60,10 @@ namespace MSGConverter
                     strFileName = c01f03ee8150b2415dc30e14886483b56;
                 else strFileName = c01f03ee8150b2415dc30e14886483b56 + "." + strFormattedDT;
 
-                c5354a34bb5c6bc77529b4febbf89b556.FileName = strFileName;
+                saveFileDialog.FileName = strFileName;
                 // The output path becomes Desktop\<log name>\Export. It is built after FileName is
                 // set, so both use the same strFileName.
-                c2257d791565144e3e7df4e0cc0e5a3d5.Text = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + strFileName + "\\Export";
+                outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFileName + "\\Export";
 
 
                 if ((isProLicense) && (!isEnterpriseLicense))
@@ -72,33 +72,33 @@ namespace MSGConverter
                     // shift down after each removal. Seven calls remove original items 31 to 37.
                     // The seventeen calls below remove original items 21 to 37. The list must hold
                     // at least 38 items, or the first out-of-range call ends the method's work.
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
+                    formatComboBox.Items.RemoveAt(31);
                 }
                 else if (!isProLicense)
                     {
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
-                    cc3279ee15eacdaf2fd075bd9e18da15e.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
+                    formatComboBox.Items.RemoveAt(21);
                 }
                 
 
@@ -406,7 +406,7 @@ namespace MSGConverter
 
                             try
                             {
-                                strDestinationFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text + "\\" + strDestinationFolder;
+                                strDestinationFolder = outputPathTextBox.Text + "\\" + strDestinationFolder;
                                 if (!Directory.Exists(strDestinationFolder))
                                     Directory.CreateDirectory(strDestinationFolder);
                             }
@@ -415,7 +415,7 @@ namespace MSGConverter
                             }
                         }
                         else
-                            strDestinationFolder = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                            strDestinationFolder = outputPathTextBox.Text;
 
                         // A drive root such as "C:\" is three characters long. Dropping the length
                         // to 2 makes Substring(iLength + 1) start just after that backslash. For
@@ -475,11 +475,11 @@ namespace MSGConverter
                 else
                     strExceptionString = "Conversion completed successfully.";
 
-                strExceptionString = strExceptionString + "\nOutput folder: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                strExceptionString = strExceptionString + "\nOutput folder: " + outputPathTextBox.Text.Trim();
 
                 try
                 {
-                    string strMainFolderPath = "Output folder: " + c2257d791565144e3e7df4e0cc0e5a3d5.Text.Trim();
+                    string strMainFolderPath = "Output folder: " + outputPathTextBox.Text.Trim();
                     LogText(strMainFolderPath);
                     
                     if(isCancelled)
@@ -492,7 +492,7 @@ namespace MSGConverter
                 {
                 }
 
-                strBackUpDirPath = c2257d791565144e3e7df4e0cc0e5a3d5.Text;
+                strBackUpDirPath = outputPathTextBox.Text;
 
                 // ResetUi runs before the message box, which blocks until the user closes
                 // it. The log and the output folder only open after that.

@@ -76,7 +76,7 @@ namespace MSGConverter
         /// </summary>
         private bool isOAuthLoginSelected()
         {
-            return hidePasswordCheckBox.Checked;
+            return saveToGmailCheckBox.Checked;
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace MSGConverter
                     networkCredential = new OAuthNetworkCredential(authenticationResult.AccessToken);
                 }
                 else
-                    networkCredential = new NetworkCredential(credentialsTextBox.Text, passwordTextBox.Text, "");
+                    networkCredential = new NetworkCredential(userTextBox.Text, passwordTextBox.Text, "");
 
                 Client = EWSClient.GetEWSClient(exchangeServerUrl, networkCredential);
                 Client.UseSlashAsFolderSeparator = true;

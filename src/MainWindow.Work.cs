@@ -16,7 +16,7 @@ namespace MSGConverter
     /// </summary>
     public partial class MainWindow : Form
     {
-        // index 0 to 37 of the output list (cb_fileType)
+        // index 0 to 37 of the output list (formatComboBox)
         private int idx_cbFormatAs = 0;
         // the running conversion
         private Thread thread1;
@@ -89,8 +89,8 @@ namespace MSGConverter
         /// </summary>
         private void SetProgress(int index)
         {
-            pbGenerationStatus.Value = 0;
-            pbGenerationStatus.Visible = true;
+            progressBar.Value = 0;
+            progressBar.Visible = true;
         }
 
         /// <summary>
@@ -144,19 +144,19 @@ namespace MSGConverter
         /// </summary>
         private bool Check_DateFilter_Passing_FromAndDate(MapiMessage mapiMessage, string strFrom, DateTime date)
         {
-            if (optChkDtFilter.Checked && (date < dtSince.Value.Date || date >= dtUntil.Value.Date.AddDays(1)))
+            if (dateFilterCheckBox.Checked && (date < startDatePicker.Value.Date || date >= endDatePicker.Value.Date.AddDays(1)))
                 return false;
             if (optChkSenderFilter.Checked && !ContainsText(mapiMessage.SenderEmailAddress, txtSender.Text))
                 return false;
-            if (optChkFrFilter.Checked && !ContainsText(strFrom, txtFrom.Text))
+            if (fromFilterCheckBox.Checked && !ContainsText(strFrom, fromFilterTextBox.Text))
                 return false;
-            if (optChkToFilter.Checked && !ContainsText(mapiMessage.DisplayTo, txtTo.Text))
+            if (toFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayTo, toFilterTextBox.Text))
                 return false;
-            if (optChkCcFilter.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
+            if (ccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
                 return false;
-            if (optChkFeedbackModal.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
+            if (bccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
                 return false;
-            if (optChkSbjctFilter.Checked && !ContainsText(mapiMessage.Subject, txtSubj.Text))
+            if (subjectFilterCheckBox.Checked && !ContainsText(mapiMessage.Subject, subjectFilterTextBox.Text))
                 return false;
             return true;
         }
@@ -244,11 +244,11 @@ namespace MSGConverter
         private bool CheckBase64Configuration()
         {
             string strProblem = string.Empty;
-            if (optChkDtFilter.Checked && dtSince.Value.Date > dtUntil.Value.Date)
+            if (dateFilterCheckBox.Checked && startDatePicker.Value.Date > endDatePicker.Value.Date)
                 strProblem = "The start date of the filter is after its end date.";
-            else if ((optChkSenderFilter.Checked && txtSender.Text.Trim().Length == 0) || (optChkFrFilter.Checked && txtFrom.Text.Trim().Length == 0) ||
-                (optChkToFilter.Checked && txtTo.Text.Trim().Length == 0) || (optChkCcFilter.Checked && txtCc.Text.Trim().Length == 0) ||
-                (optChkFeedbackModal.Checked && txtbcc.Text.Trim().Length == 0) || (optChkSbjctFilter.Checked && txtSubj.Text.Trim().Length == 0))
+            else if ((optChkSenderFilter.Checked && txtSender.Text.Trim().Length == 0) || (fromFilterCheckBox.Checked && fromFilterTextBox.Text.Trim().Length == 0) ||
+                (toFilterCheckBox.Checked && toFilterTextBox.Text.Trim().Length == 0) || (ccFilterCheckBox.Checked && txtCc.Text.Trim().Length == 0) ||
+                (bccFilterCheckBox.Checked && txtbcc.Text.Trim().Length == 0) || (subjectFilterCheckBox.Checked && subjectFilterTextBox.Text.Trim().Length == 0))
                 strProblem = "A text filter that is switched on has no text.";
             if (strProblem.Length == 0)
                 return true;

@@ -11,8 +11,8 @@ namespace MSGConverter
         /// </summary>
         private void MainWindow_Load_1(object sender, EventArgs e)
         {
-            TabControl_Main.SelectedIndex = 0;
-            this.brwseOutPath.Visible = false;
+            mainTabControl.SelectedIndex = 0;
+            this.browseButton.Visible = false;
             txtRestoreFile.Visible = false;
             txtRestoreFile.Text = "";
             converkit = xvb.KeyChain.GetKeyUnlocked(3458);
@@ -20,7 +20,7 @@ namespace MSGConverter
             btnBrwsRestoreFile.Visible = false;
             lblChkIntro.Visible = false;
             lbl1Intro.Visible = false;
-            txtOutput.Visible = false;
+            outputPathTextBox.Visible = false;
             lbl3Intro.Visible = false;
             pnlPlstType.Visible = true;
             pnlDtType.Visible = true;
@@ -40,7 +40,7 @@ namespace MSGConverter
             lbl2Type.Enabled = true;
             listTimeZone.Enabled = true;
             listTimeZone2.Enabled = true;
-            lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(611);
+            statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(611);
         }
 
         /// <summary>
@@ -49,20 +49,20 @@ namespace MSGConverter
         /// </summary>
         private void TabControl_Main_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string currentSelectedTab = TabControl_Main.SelectedTab.Text.Trim();
+            string currentSelectedTab = mainTabControl.SelectedTab.Text.Trim();
             if (currentSelectedTab == xvb.KeyChain.GetKeyUnlocked(565))
             {
                 // The Base64 check runs only when both the replace option and the subject filter
                 // are on. Its result is discarded here.
-                if (chkReplaceInvalidBase64Chars.Checked && optChkSbjctFilter.Checked)
+                if (enableFilterCheckBox.Checked && subjectFilterCheckBox.Checked)
                 {
                     _ = CheckBase64Configuration();
                 }
 
                 // The status text is replaced unless it already shows the key-871 text, which is
                 // kept.
-                if (lblStatus.Text != xvb.KeyChain.GetKeyUnlocked(871))
-                    lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(594);
+                if (statusLabel.Text != xvb.KeyChain.GetKeyUnlocked(871))
+                    statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(594);
 
                 // For idx_cbFormatAs 31 to 33 with browse mode selected, the browse status text
                 // overrides the one set just above.
@@ -70,7 +70,7 @@ namespace MSGConverter
                 {
                     if (rdbBrowse.Checked)
                     {
-                        lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(611);
+                        statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(611);
                     }
                 }
             }
@@ -82,8 +82,8 @@ namespace MSGConverter
         /// </summary>
         private void RdbManual_CheckedChanged(object sender, EventArgs e)
         {
-            if (rdbBrowse.Checked) lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(611);
-            else lblStatus.Text = xvb.KeyChain.GetKeyUnlocked(550);
+            if (rdbBrowse.Checked) statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(611);
+            else statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(550);
         }
 
         /// <summary>
@@ -110,41 +110,41 @@ namespace MSGConverter
         /// </summary>
         private void chkEnableReplaceInvalidBase64_CheckedChanged(object sender, EventArgs e)
         {
-            if (chkReplaceInvalidBase64Chars.Checked)
+            if (enableFilterCheckBox.Checked)
             {
-                lblFilterHint.Visible = true;
-                optChkDtFilter.Visible = true;
+                optionsNoteLabel.Visible = true;
+                dateFilterCheckBox.Visible = true;
                 optChkSenderFilter.Visible = true;
-                optChkToFilter.Visible = true;
-                optChkFrFilter.Visible = true;
-                optChkFeedbackModal.Visible = true;
-                optChkSbjctFilter.Visible = true;
-                dtSince.Visible = true;
-                dtUntil.Visible = true;
+                toFilterCheckBox.Visible = true;
+                fromFilterCheckBox.Visible = true;
+                bccFilterCheckBox.Visible = true;
+                subjectFilterCheckBox.Visible = true;
+                startDatePicker.Visible = true;
+                endDatePicker.Visible = true;
                 lblDateTo.Visible = true;
                 txtSender.Visible = true;
-                txtFrom.Visible = true;
-                txtTo.Visible = true;
+                fromFilterTextBox.Visible = true;
+                toFilterTextBox.Visible = true;
                 txtbcc.Visible = true;
-                txtSubj.Visible = true;
+                subjectFilterTextBox.Visible = true;
             }
             else
             {
-                lblFilterHint.Visible = false;
-                optChkDtFilter.Visible = false;
+                optionsNoteLabel.Visible = false;
+                dateFilterCheckBox.Visible = false;
                 optChkSenderFilter.Visible = false;
-                optChkToFilter.Visible = false;
-                optChkFrFilter.Visible = false;
-                optChkFeedbackModal.Visible = false;
-                optChkSbjctFilter.Visible = false;
-                dtSince.Visible = false;
-                dtUntil.Visible = false;
+                toFilterCheckBox.Visible = false;
+                fromFilterCheckBox.Visible = false;
+                bccFilterCheckBox.Visible = false;
+                subjectFilterCheckBox.Visible = false;
+                startDatePicker.Visible = false;
+                endDatePicker.Visible = false;
                 lblDateTo.Visible = false;
                 txtSender.Visible = false;
-                txtFrom.Visible = false;
-                txtTo.Visible = false;
+                fromFilterTextBox.Visible = false;
+                toFilterTextBox.Visible = false;
                 txtbcc.Visible = false;
-                txtSubj.Visible = false;
+                subjectFilterTextBox.Visible = false;
             }
         }
 
@@ -154,7 +154,7 @@ namespace MSGConverter
         /// </summary>
         private void btnBrowsRes_Click(object sender, EventArgs e)
         {
-            DialogResult response = openDlg.ShowDialog();
+            DialogResult response = openSettingsFileDialog.ShowDialog();
             if (response == DialogResult.Cancel)
             {
             }
@@ -162,7 +162,7 @@ namespace MSGConverter
             {
                 try
                 {
-                    string fileName = openDlg.FileName;
+                    string fileName = openSettingsFileDialog.FileName;
                     byte[] SafeBytes = System.IO.File.ReadAllBytes(fileName);
                     string str = System.Text.Encoding.UTF8.GetString(SafeBytes);
                     // The file holds Base64 text stored as UTF-8, and the Base64 decodes to UTF-8
@@ -192,7 +192,7 @@ namespace MSGConverter
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkDtFilter.Checked = true;
+                        dateFilterCheckBox.Checked = true;
                         // Convert.ToDateTime parses with the current culture. The save side writes
                         // the dates with the default DateTime.ToString(), so a file restores only
                         // where both cultures read dates the same way.
@@ -202,13 +202,13 @@ namespace MSGConverter
                         s1 = Convert.ToDateTime(items[i]);
                         i = i + 1;
                         DateTime s2 = s1;
-                        dtSince.Value = s11;
-                        dtUntil.Value = s2;
+                        startDatePicker.Value = s11;
+                        endDatePicker.Value = s2;
                     }
                     else
                     {
                         i = i + 1;
-                        optChkDtFilter.Checked = false;
+                        dateFilterCheckBox.Checked = false;
                     }
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
@@ -226,33 +226,33 @@ namespace MSGConverter
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkFrFilter.Checked = true;
+                        fromFilterCheckBox.Checked = true;
                         string s2 = items[i];
                         i = i + 1;
-                        txtFrom.Text = s2;
+                        fromFilterTextBox.Text = s2;
                     }
                     else
                     {
                         i = i + 1;
-                        optChkFrFilter.Checked = false;
+                        fromFilterCheckBox.Checked = false;
                     }
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkToFilter.Checked = true;
+                        toFilterCheckBox.Checked = true;
                         string s2 = items[i];
                         i = i + 1;
-                        txtTo.Text = s2;
+                        toFilterTextBox.Text = s2;
                     }
                     else
                     {
                         i = i + 1;
-                        optChkToFilter.Checked = false;
+                        toFilterCheckBox.Checked = false;
                     }
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkCcFilter.Checked = true;
+                        ccFilterCheckBox.Checked = true;
                         string s2 = items[i];
                         i = i + 1;
                         txtCc.Text = s2;
@@ -260,12 +260,12 @@ namespace MSGConverter
                     else
                     {
                         i = i + 1;
-                        optChkCcFilter.Checked = false;
+                        ccFilterCheckBox.Checked = false;
                     }
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkFeedbackModal.Checked = true;
+                        bccFilterCheckBox.Checked = true;
                         string s2 = items[i];
                         i = i + 1;
                         txtbcc.Text = s2;
@@ -273,20 +273,20 @@ namespace MSGConverter
                     else
                     {
                         i = i + 1;
-                        optChkFeedbackModal.Checked = false;
+                        bccFilterCheckBox.Checked = false;
                     }
                     if (items[i] == xvb.KeyChain.GetKeyUnlocked(38729))
                     {
                         i = i + 1;
-                        optChkSbjctFilter.Checked = true;
+                        subjectFilterCheckBox.Checked = true;
                         string s2 = items[i];
                         i = i + 1;
-                        txtSubj.Text = s2;
+                        subjectFilterTextBox.Text = s2;
                     }
                     else
                     {
                         i = i + 1;
-                        optChkSbjctFilter.Checked = false;
+                        subjectFilterCheckBox.Checked = false;
                     }
                     // The exclusion filter writes only its marker and no value, so the index moves
                     // on by one in both branches.
@@ -327,24 +327,24 @@ namespace MSGConverter
                 timeNow_REST = localTime.ToString(xvb.KeyChain.GetKeyUnlocked(1508));
                 timeNow_REST += xvb.KeyChain.GetKeyUnlocked(38831);
                 string temp1 = timeNow_REST;
-                saveDlg.FileName = temp1;
-                if (saveDlg.ShowDialog() == DialogResult.OK)
+                saveLogFileDialog.FileName = temp1;
+                if (saveLogFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    string fileName = saveDlg.FileName;
+                    string fileName = saveLogFileDialog.FileName;
                     string str = xvb.KeyChain.GetKeyUnlocked(38645);
                     str += xvb.KeyChain.GetKeyUnlocked(31793);
                     // Each filter is built in its own try block. An exception in one section skips
                     // only that section's fields, and the sections after it are still appended.
                     try
                     {
-                        if (optChkDtFilter.Checked)
+                        if (dateFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
                             // Both dates use the parameterless ToString(), which depends on the
                             // culture at save time. See the matching parse in btnBrowsRes_Click.
-                            DateTime since = dtSince.Value;
-                            DateTime until = dtUntil.Value;
+                            DateTime since = startDatePicker.Value;
+                            DateTime until = endDatePicker.Value;
                             str += since.ToString();
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
                             str += until.ToString();
@@ -376,11 +376,11 @@ namespace MSGConverter
                     catch { }
                     try
                     {
-                        if (optChkFrFilter.Checked)
+                        if (fromFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
-                            string from = txtFrom.Text.ToString();
+                            string from = fromFilterTextBox.Text.ToString();
                             str += from.ToString();
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
                         }
@@ -393,11 +393,11 @@ namespace MSGConverter
                     catch { }
                     try
                     {
-                        if (optChkToFilter.Checked)
+                        if (toFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
-                            string to = txtTo.Text.ToString();
+                            string to = toFilterTextBox.Text.ToString();
                             str += to.ToString();
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
                         }
@@ -410,7 +410,7 @@ namespace MSGConverter
                     catch { }
                     try
                     {
-                        if (optChkCcFilter.Checked)
+                        if (ccFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
@@ -427,7 +427,7 @@ namespace MSGConverter
                     catch { }
                     try
                     {
-                        if (optChkFeedbackModal.Checked)
+                        if (bccFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
@@ -445,11 +445,11 @@ namespace MSGConverter
 
                     try
                     {
-                        if (optChkSbjctFilter.Checked)
+                        if (subjectFilterCheckBox.Checked)
                         {
                             str += xvb.KeyChain.GetKeyUnlocked(38729);
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
-                            string subject = txtSubj.Text.ToString();
+                            string subject = subjectFilterTextBox.Text.ToString();
                             str += subject.ToString();
                             str += xvb.KeyChain.GetKeyUnlocked(31793);
                         }
@@ -497,7 +497,7 @@ namespace MSGConverter
 
         /// <summary>
         /// Both branches build the same dated name: prefix, key text, then the time in the key
-        /// format. Both put a default path on the desktop into txtOutput. The unchecked branch
+        /// format. Both put a default path on the desktop into outputPathTextBox. The unchecked branch
         /// appends an extra key suffix to the path that the checked branch leaves out.
         /// </summary>
         private void ChkPath_CheckedChanged(object sender, EventArgs e)
@@ -506,17 +506,17 @@ namespace MSGConverter
             {
                 // The old output text and folder selection are cleared before the new default is
                 // built.
-                txtOutput.Text = string.Empty;
-                folderBrowser.SelectedPath = string.Empty;
+                outputPathTextBox.Text = string.Empty;
+                outputFolderBrowserDialog.SelectedPath = string.Empty;
                 DateTime time = DateTime.Now;
                 string tmdt = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
                 string slnam = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                outputSaveDlg.FileName = slnam;
+                saveFileDialog.FileName = slnam;
                 // The default output location always starts from the current user's desktop
                 // folder.
                 string defoPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                 defoPath = defoPath + xvb.KeyChain.GetKeyUnlocked(3452) + outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                txtOutput.Text = defoPath;
+                outputPathTextBox.Text = defoPath;
                 converkit = xvb.KeyChain.GetKeyUnlocked(3548);
             }
             else
@@ -525,9 +525,9 @@ namespace MSGConverter
                 DateTime time = DateTime.Now;
                 string tmdt = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
                 string slnam = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                outputSaveDlg.FileName = slnam;
-                txtOutput.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                txtOutput.Text = txtOutput.Text + xvb.KeyChain.GetKeyUnlocked(3452) + slnam + xvb.KeyChain.GetKeyUnlocked(13745);
+                saveFileDialog.FileName = slnam;
+                outputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                outputPathTextBox.Text = outputPathTextBox.Text + xvb.KeyChain.GetKeyUnlocked(3452) + slnam + xvb.KeyChain.GetKeyUnlocked(13745);
             }
         }
 
@@ -575,23 +575,23 @@ namespace MSGConverter
         /// </summary>
         private void ChkSlctAll_CheckedChanged(object sender, EventArgs e)
         {
-            if (chkSlctAll.Checked)
+            if (selectAllCheckBox.Checked)
             {
-                chkOption1.Checked = true;
-                chkOption2.Checked = true;
-                chkOption3.Checked = true;
-                chkOption4.Checked = true;
-                chkOption5.Checked = true;
-                chkOption6.Checked = true;
+                inboxCheckBox.Checked = true;
+                sentCheckBox.Checked = true;
+                draftsCheckBox.Checked = true;
+                deletedCheckBox.Checked = true;
+                junkCheckBox.Checked = true;
+                outboxCheckBox.Checked = true;
             }
             else
             {
-                chkOption1.Checked = false;
-                chkOption2.Checked = false;
-                chkOption3.Checked = false;
-                chkOption4.Checked = false;
-                chkOption5.Checked = false;
-                chkOption6.Checked = false;
+                inboxCheckBox.Checked = false;
+                sentCheckBox.Checked = false;
+                draftsCheckBox.Checked = false;
+                deletedCheckBox.Checked = false;
+                junkCheckBox.Checked = false;
+                outboxCheckBox.Checked = false;
             }
         }
 
