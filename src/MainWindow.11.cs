@@ -6,13 +6,11 @@ using System.Data.OleDb;
 using MailBee;
 using MailBee.ImapMail;
 using MailBee.Mime;
-using MailBee.SmtpMail;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Imap;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email;
 using Aspose.Email.Storage.Pst;
-using Aspose.Email.Clients.Graph;
 using System.Diagnostics;
 using System.Security.Cryptography.X509Certificates;
 using Google.Apis.Auth.OAuth2;
@@ -20,7 +18,6 @@ using Google.Apis.Util.Store;
 using Google.Apis.Gmail.v1;
 using Google.Apis.Gmail.v1.Data;
 using Microsoft.Identity.Client;
-using ExchangeMailServices.OAuth;
 
 
 namespace MSGConverter

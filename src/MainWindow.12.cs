@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 
 using MailBee.Mime;
 using MailBee.ImapMail;
-using MailBee.Pop3Mail;
 using MailBee;
 using Aspose.Email;
 using Aspose.Email.Clients;
@@ -24,7 +23,6 @@ using Google.Apis.Gmail.v1;
 using Google.Apis.Gmail.v1.Data;
 using Google.Apis.Services;
 using NReco.PdfGenerator;
-using Google.Apis.PeopleService.v1.Data;
 
 using static MSGConverter.A;
 namespace MSGConverter

@@ -22,8 +22,6 @@ using System.Data;
 using System.Linq;
 using Chilkat;
 using Aspose.Words;
-using Aspose.Words.Loading;
-using Aspose.Words.ReportingEngine;
 
 namespace MSGConverter
 {

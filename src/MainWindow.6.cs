@@ -1,10 +1,7 @@
 using Aspose.Email.PersonalInfo;
 using Aspose.Pdf;
 using Microsoft.Identity.Client;
-using MSGConverter.Module.GoogleContacts;
-using iComToConvertPST;
 using Aspose.Words;
-using Aspose.Words.Fields;
 using Services;
 
 

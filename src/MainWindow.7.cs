@@ -14,7 +14,6 @@ using Microsoft.Identity.Client;
 using System.Net;
 using Aspose.Email.Storage;
 using Aspose.Email.Clients;
-using Aspose.Email.Clients.Google;
 
 namespace MSGConverter
 {
