@@ -40,7 +40,8 @@ namespace MSGConverter
         private string strStartTime = string.Empty;
         private string strReportFile = string.Empty;
         private string strDesktopFolder = string.Empty;
-        private string strOutputType = "Folder";
+        // entries 0 and 23 write one file, the others a folder
+        private string strOutputType { get { return (idx_cbFormatAs == 0 || idx_cbFormatAs == 23) ? "File" : "Folder"; } }
         private string strFilenameBase = "ASPOSE_MBOX_";
         private string strSaveAS_txtbx = "saveAs...";
         private string strErrorMsg = string.Empty;
