@@ -12,19 +12,30 @@ namespace MSGConverter.Tests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-        // Runs body on a new STA thread and rethrows what it threw; fails after timeoutSeconds
-        // (a modal box that nobody answers would otherwise hang the run).
-        public static void RunSta(Action body, int timeoutSeconds = 120)
+        // Runs body on the one STA thread that all window tests share (Mono's Windows Forms
+        // serves a single UI thread), and rethrows what it threw; fails after timeoutSeconds (a
+        // modal box that nobody answers would otherwise hang the run).
+        public static void RunSta(Action body, int timeoutSeconds = 300)
         {
             Exception error = null;
-            var thread = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(timeoutSeconds)))
+            var done = new ManualResetEventSlim();
+            Queue.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            if (!done.Wait(TimeSpan.FromSeconds(timeoutSeconds)))
                 throw new TimeoutException("the UI thread did not finish in " + timeoutSeconds + " s");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> Queue = StartUiThread();
+
+        static System.Collections.Concurrent.BlockingCollection<Action> StartUiThread()
+        {
+            var queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+            var thread = new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            return queue;
         }
 
         public static T Get<T>(object target, string name)
