@@ -309,7 +309,9 @@ namespace MSGConverter
 
 										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
 										{
-											strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
+											// The suffix is a hidden string (empty here), and Replace refuses an empty one.
+											if(MSGConverter.Languages.GetLanguageValue(24296).Length > 0)
+												strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
 											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,null, null,null);
 										}
 										else 

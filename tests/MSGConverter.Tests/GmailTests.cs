@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace MSGConverter.Tests
+{
+    public class GmailTests
+    {
+        // J18: the Gmail entry with the API box signs in with the token cached in the .credentials
+        // folder, makes a label per source folder and imports each message under its label.
+        [Fact]
+        public void GmailApiEntryImportsUnderLabels()
+        {
+            string source = Fixtures.MessageTree();
+            string temp = Fixtures.NewFolder();
+            string store = Path.Combine(temp, "gmail");
+            // ApplicationData (where .credentials is made) is $XDG_CONFIG_HOME under Mono.
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(temp, "config"));
+            Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", store);
+            Directory.CreateDirectory(Path.Combine(temp, "config", ".credentials"));
+            File.WriteAllText(Path.Combine(temp, "config", ".credentials", "Google.Apis.Auth.OAuth2.Responses.TokenResponse-tester"),
+                "{\"access_token\":\"local-access\",\"token_type\":\"Bearer\",\"expires_in\":3599,\"refresh_token\":\"local-refresh\"," +
+                "\"Issued\":\"2100-01-01T00:00:00Z\",\"IssuedUtc\":\"2100-01-01T00:00:00Z\"}");
+            try
+            {
+                Ui.RunSta(() =>
+                {
+                    using (var wizard = new Wizard())
+                    {
+                        wizard.PickSource(Wizard.WinPath(source));
+                        wizard.Control<TextBox>("userTextBox").Text = "tester";
+                        wizard.Start(14, null);
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", null);
+            }
+            string account = Path.Combine(store, "tester@gmail.com");
+            var labels = JArray.Parse(File.ReadAllText(Path.Combine(account, "labels.json"))).ToDictionary(l => (string)l["Name"], l => (string)l["Id"]);
+            // Labels are the run's target name ("ASPOSE_MBOX__<time>") and the source folders; the
+            // separator between them is a hidden string (empty).
+            Assert.Equal(2, labels.Count);
+            string inbox = labels.Keys.Single(k => k.StartsWith("ASPOSE_MBOX__") && k.EndsWith("inInbox"));
+            string sentLabel = labels.Keys.Single(k => k.StartsWith("ASPOSE_MBOX__") && k.EndsWith("inSent"));
+            var messages = Directory.GetFiles(Path.Combine(account, "messages"), "*.eml")
+                .ToLookup(f => File.ReadAllText(Path.ChangeExtension(f, ".labels")).Trim(), f => MimeKit.MimeMessage.Load(f));
+            Assert.Equal(new[] { "Lunch", "Quarterly report" }, messages[labels[inbox]].Select(m => m.Subject).OrderBy(s => s).ToArray());
+            var sent = messages[labels[sentLabel]].Single();
+            Assert.Equal("carol@example.org", sent.From.Mailboxes.Single().Address);
+            Assert.Single(sent.Attachments);
+        }
+    }
+}
