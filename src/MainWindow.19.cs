@@ -1104,7 +1104,8 @@ namespace MSGConverter
 
                     if ((attributes.ToString().IndexOf("Directory") != -1) || (attributes == System.IO.FileAttributes.Directory))
                     {
-                        fileEntries = System.IO.Directory.GetFiles(str, LocalizedStrings.strMask_MSG, System.IO.SearchOption.TopDirectoryOnly);
+                        // Listings use the platform's separator; the names below are split on backslashes.
+                        fileEntries = Array.ConvertAll(System.IO.Directory.GetFiles(str, LocalizedStrings.strMask_MSG, System.IO.SearchOption.TopDirectoryOnly), f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
                         num = 0;
                         bAppendsRecursion = true;
 

@@ -459,7 +459,8 @@ namespace MSGConverter
                     {
                         break;
                     }
-                    strBrowseFile = strDirs[iChild];
+                    // Listings use the platform's separator; the paths below are split on backslashes.
+                    strBrowseFile = strDirs[iChild].Replace(System.IO.Path.DirectorySeparatorChar, '\\');
                     //Get only child directory
                     string strChild;
                     strChild = string.Empty;
