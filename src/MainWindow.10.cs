@@ -169,6 +169,9 @@ namespace MSGConverter
                 try
                 {
                     string sArchiveFolder = outputPathTextBox.Text;
+                    // The archive goes beside the output folder, named after it: the folder is
+                    // deleted once packed.
+                    c5240ec55c36392b86f83bc0540170528 = sArchiveFolder.TrimEnd('\\') + ".tgz";
                     ShowErrorStatus(-1);
                     Chilkat.Tar tar = new Chilkat.Tar();
                     bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");

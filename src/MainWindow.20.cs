@@ -412,7 +412,8 @@ namespace MSGConverter
 
 				// compress io folder
 				bool compressed = false;
-				// The zip is written next to message.io inside the output folder.
+				// The zip is written next to message.io inside the output folder; only message.io
+				// is deleted once packed.
 				string zipPath = outputPathTextBox.Text + @"\message.zip";
 				try
 				{
@@ -442,7 +443,7 @@ namespace MSGConverter
 							ShowErrorStatus(-2);
 							try
 							{
-								Directory.Delete(outputPathTextBox.Text, true);
+								Directory.Delete(outputPathTextBox.Text + @"\message.io", true);
 							}
 							catch { }
 						}
