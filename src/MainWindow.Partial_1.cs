@@ -138,7 +138,7 @@ namespace MSGConverter
                 if (oMapiMessage2.Subject.ToString().Length > 0)
                 {
                     strSubject = oMapiMessage2.Subject.ToString();
-                    strSubject.Trim();
+                    strSubject = strSubject.Trim();
                     strSubject = strSubject.Replace(@":", "_");
                     strSubject = strSubject.Replace(@"*", "_");
                     strSubject = strSubject.Replace(@"?", "_");
@@ -167,7 +167,7 @@ namespace MSGConverter
                 {
                     strFrom = oMapiMessage2.From.ToString();
 
-                    strFrom.Trim();
+                    strFrom = strFrom.Trim();
                     strFrom = strFrom.Replace(@":", "_");
                     strFrom = strFrom.Replace(@"*", "_");
                     strFrom = strFrom.Replace(@"?", "_");

@@ -106,12 +106,13 @@ namespace MSGConverter.Tests
             Assert.Equal(25, Files(output, "*.eml").Length);
         }
 
-        // GetFileName: the name of each pattern 0 to 10 of the naming field; other values give "".
+        // GetFileName: the name of each pattern 0 to 10 of the naming field (subject and sender trimmed,
+        // characters a file name cannot hold replaced); other values give "".
         [Fact]
         public void GetFileNamePatterns()
         {
             string folder = Fixtures.NewFolder();
-            Fixtures.Message(folder, "m.msg", "Q1: plan/budget?", "alice@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "body", false);
+            Fixtures.Message(folder, "m.msg", " Q1: plan/budget? ", "alice@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "body", false);
             const string S = "Q1_ plan_budget_", F = "alice _alice@example.org_";
             string[] expected =
             {
