@@ -141,25 +141,19 @@ namespace MSGConverter
 
         /// <summary>
         /// The message filter: each filter that is switched on must match, the dates inclusive,
-        /// the texts as case-insensitive parts of the message's fields.
+        /// the texts as case-insensitive parts of the message's fields. With the exclude box the
+        /// matching messages are the ones left out.
         /// </summary>
         private bool Check_DateFilter_Passing_FromAndDate(MapiMessage mapiMessage, string strFrom, DateTime date)
         {
-            if (dateFilterCheckBox.Checked && (date < startDatePicker.Value.Date || date >= endDatePicker.Value.Date.AddDays(1)))
-                return false;
-            if (optChkSenderFilter.Checked && !ContainsText(mapiMessage.SenderEmailAddress, txtSender.Text))
-                return false;
-            if (fromFilterCheckBox.Checked && !ContainsText(strFrom, fromFilterTextBox.Text))
-                return false;
-            if (toFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayTo, toFilterTextBox.Text))
-                return false;
-            if (ccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
-                return false;
-            if (bccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
-                return false;
-            if (subjectFilterCheckBox.Checked && !ContainsText(mapiMessage.Subject, subjectFilterTextBox.Text))
-                return false;
-            return true;
+            bool bMatch = !(dateFilterCheckBox.Checked && (date < startDatePicker.Value.Date || date >= endDatePicker.Value.Date.AddDays(1)))
+                && !(optChkSenderFilter.Checked && !ContainsText(mapiMessage.SenderEmailAddress, txtSender.Text))
+                && !(fromFilterCheckBox.Checked && !ContainsText(strFrom, fromFilterTextBox.Text))
+                && !(toFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayTo, toFilterTextBox.Text))
+                && !(ccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
+                && !(bccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
+                && !(subjectFilterCheckBox.Checked && !ContainsText(mapiMessage.Subject, subjectFilterTextBox.Text));
+            return optChkExcFilter.Checked ? !bMatch : bMatch;
         }
 
         private static bool ContainsText(string strValue, string strFilter)
