@@ -741,12 +741,12 @@ namespace MSGConverter
                         try
                         {
                             int iLoc;
-                            // Keeps only the text from the " (" onward, with "Created PST" and ")"
+                            // Keeps only the text after the " (", with "Created PST" and ")"
                             // removed. Text without " (" is kept whole.
                             iLoc = strStatus.IndexOf(" (", 0);
                             if (!(iLoc == -1))
                             {
-                                strStatus = strStatus.Remove(0, iLoc + 1);
+                                strStatus = strStatus.Remove(0, iLoc + 2);
                                 strStatus = strStatus.Replace("Created PST", "");
 
                                 strStatus = strStatus.Replace(")", "");
@@ -789,8 +789,8 @@ namespace MSGConverter
             {
                 actionButton.Enabled = false;
                 mainTabControl.SelectedIndex = 0;
-                // Only steps 31, 32 and 33 start work here.
-                if (idx_cbFormatAs == 31)
+                // Only steps 30, 31, 32 and 33 start work here.
+                if (idx_cbFormatAs == 30 || idx_cbFormatAs == 31)
                 {
                     StartWorker();
                 }

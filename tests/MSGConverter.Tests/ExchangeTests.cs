@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MSGConverter.Tests
+{
+    // J19: upload to Office 365 (entry 30) and to an Exchange server (entry 32) over the EWS
+    // stand-in, whose mailboxes are folders under MSGCONVERTER_EWS_ROOT.
+    public class ExchangeTests
+    {
+        static string Mailboxes(params string[] addresses)
+        {
+            string root = Fixtures.NewFolder();
+            foreach (string address in addresses)
+            {
+                Directory.CreateDirectory(Path.Combine(root, address));
+                File.WriteAllText(Path.Combine(root, address, "password"), "pw-" + address.Split('@')[0] + "\n");
+            }
+            Environment.SetEnvironmentVariable("MSGCONVERTER_EWS_ROOT", root);
+            return root;
+        }
+
+        static void Login(Wizard wizard, string user, string password, string server)
+        {
+            wizard.Control<TextBox>("userTextBox").Text = user;
+            wizard.Control<TextBox>("passwordTextBox").Text = password;
+            if (server != null)
+                wizard.Control<TextBox>("serverTextBox").Text = server;
+        }
+
+        // The run's target folder (ASPOSE_MBOX__<time>…) in a mailbox.
+        static string Target(string root, string mailbox)
+        {
+            return Directory.GetDirectories(Path.Combine(root, mailbox), "ASPOSE_MBOX__*").Single();
+        }
+
+        static string[] Subjects(string folder)
+        {
+            return Directory.GetFiles(folder, "*.eml").Select(f => MimeKit.MimeMessage.Load(f).Subject ?? "").OrderBy(s => s).ToArray();
+        }
+
+        // Entry 30, password login: the target folder "<name><source folder>" is made at the root;
+        // with "entire mailbox" the messages go to the well-known folders, and since the folder
+        // names are hidden strings (empty, so every path "ends with" the first one) all of them
+        // land in Notes, appended and flagged read.
+        [Fact]
+        public void Office365PasswordUploadsTheTickedMessages()
+        {
+            string source = Fixtures.MessageTree();
+            string root = Mailboxes("alice@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "alice@contoso.test", "pw-alice", null);
+                    wizard.Control<CheckBox>("chkEntireMailbox").Checked = true;
+                    wizard.Start(30, null);
+                }
+            });
+            Assert.EndsWith("in", Target(root, "alice@contoso.test"));
+            string notes = Path.Combine(root, "alice@contoso.test", "Notes");
+            Assert.Equal(new[] { "", "Lunch", "Quarterly report" }, Subjects(notes));
+            Assert.Equal(3, Directory.GetFiles(notes, "*.eml.read").Length);
+        }
+
+        // Entry 32, an Exchange server: the typed server goes into the service URL; the tree is
+        // mirrored below "<name>/<source folder>" in the login's mailbox.
+        [Fact]
+        public void ExchangeServerMirrorsTheTreeInTheMailbox()
+        {
+            string source = Fixtures.MessageTree();
+            string root = Mailboxes("alice@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "alice@contoso.test", "pw-alice", "exchange.contoso.test");
+                    wizard.Start(32, null);
+                    Assert.Contains(wizard.Messages, m => m.StartsWith("###Finished export for mailbox folder to folder ASPOSE_MBOX__"));
+                }
+            });
+            string target = Path.Combine(Target(root, "alice@contoso.test"), "in");
+            Assert.Equal(new[] { "Lunch", "Quarterly report" }, Subjects(Path.Combine(target, "Inbox")));
+            Assert.Equal(new[] { "" }, Subjects(Path.Combine(target, "Sent")));
+            Assert.Equal(3, Directory.GetFiles(target, "*.eml.read", SearchOption.AllDirectories).Length);
+        }
+
+        [Fact]
+        public void ExchangeServerRefusesAWrongPassword()
+        {
+            string source = Fixtures.MessageTree();
+            string root = Mailboxes("alice@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "alice@contoso.test", "wrong", "exchange.contoso.test");
+                    wizard.Start(32, null);
+                    Assert.Contains("Connection Failed. Please re-check repository url, user name, and password", wizard.Messages);
+                }
+            });
+            Assert.Empty(Directory.GetDirectories(Path.Combine(root, "alice@contoso.test")));
+        }
+
+        // The mailbox list: one grid row per source folder, the account of each row picked from
+        // the row's context menu; "Start export" maps each row to the address inside "Name (address)"
+        // and each folder goes to its own mailbox.
+        [Fact]
+        public void GridSendsEachFolderToTheMailboxPickedForIt()
+        {
+            string source = Fixtures.MessageTree();
+            string root = Mailboxes("admin@contoso.test", "carol@contoso.test", "dan@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "admin@contoso.test", "pw-admin", "exchange.contoso.test");
+                    wizard.Control<CheckBox>("getMailboxesCheckBox").Checked = true;
+                    wizard.Control<CheckBox>("chkFullPath").Checked = true;
+                    wizard.Start(32, null);
+
+                    var grid = wizard.Control<DataGridView>("filesDataGridView");
+                    var menu = wizard.Control<ContextMenuStrip>("gridContextMenu");
+                    Assert.Equal(new[] { "Inbox", "Sent" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).OrderBy(s => s));
+                    Assert.Equal(new[] { "admin (admin@contoso.test)", "carol (carol@contoso.test)", "dan (dan@contoso.test)" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                    foreach (DataGridViewRow row in grid.Rows)
+                    {
+                        Ui.Call(wizard.Window, "HandleCellClick", grid, new DataGridViewCellEventArgs(2, row.Index));
+                        menu.Items[(string)row.Cells[0].Value == "Inbox" ? 1 : 2].PerformClick();
+                        menu.Close();
+                    }
+                    Ui.Call(wizard.Window, "ValidateGridEntries", wizard.Control<Button>("actionButton"), EventArgs.Empty);
+                    wizard.WaitUntilIdle();
+                }
+            });
+            Assert.Equal(new[] { "Lunch", "Quarterly report" }, Subjects(Path.Combine(Target(root, "carol@contoso.test"), "in", "Inbox")));
+            Assert.Equal(new[] { "" }, Subjects(Path.Combine(Target(root, "dan@contoso.test"), "in", "Sent")));
+            Assert.Empty(Directory.GetDirectories(Path.Combine(root, "admin@contoso.test"), "ASPOSE_MBOX__*"));
+        }
+    }
+}
