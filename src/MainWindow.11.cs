@@ -333,7 +333,8 @@ namespace MSGConverter
 														{
 											
 															this.imap = imap;
-															strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), ""); 
+															if(MSGConverter.Languages.GetLanguageValue(24296) != string.Empty)
+																strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), ""); 
 															ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy, null, imap,null);  
 
 														}

@@ -314,10 +314,9 @@ namespace MSGConverter
         #region Mailbee Connection For Outlook Destination Mapping
         /// <summary>
         /// Logs in with MailBee and makes sure the destination folder named in the text box exists,
-        /// creating it when it is missing. It returns false on any unresolved failure, and a
-        /// message is shown only when the credentials are empty or a value-37 server or port is
-        /// missing. On success, the shared username field holds the login that worked, including
-        /// any added domain suffix.
+        /// creating it when it is missing. It returns false on any unresolved failure, after a
+        /// warning and ResetUi. On success, the shared username field holds the login that worked,
+        /// including any added domain suffix.
         /// </summary>
         private bool mailbeeConnection()
         {
@@ -607,9 +606,9 @@ namespace MSGConverter
             }
             if (error == true)
             {
-
+                MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                ResetUi();
                 return false;
-
             }
 
             return true;

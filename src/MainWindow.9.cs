@@ -198,6 +198,15 @@ namespace MSGConverter
                 else {
                     Aspose.Email.Clients.Imap.ImapClient imap = null;
                     connectionStatus = 0;
+                    // The "IMAP client" list chooses the client: its first entry Aspose (checked
+                    // below), any other MailBee, checked by mailbeeConnection.
+                    m_destination_mail_server_type = mailServerComboBox.SelectedIndex;
+                    if (m_destination_mail_server_type != 0)
+                    {
+                        if (mailbeeConnection())
+                            performTask();
+                        return;
+                    }
 
                     try {
                         if (this.userTextBox.Text.Trim() == string.Empty ||

@@ -1052,8 +1052,7 @@ namespace MSGConverter
             // 
             this.mailServerLabel.AutoSize = true;
             this.mailServerLabel.Location = new System.Drawing.Point(220, 84);
-            this.mailServerLabel.Text = "Mail server:";
-            this.mailServerLabel.Visible = false;
+            this.mailServerLabel.Text = "IMAP client:";
             this.mailServerLabel.Name = "mailServerLabel";
             this.loginPanel.Controls.Add(this.mailServerLabel);
             // 
@@ -1062,7 +1061,8 @@ namespace MSGConverter
             this.mailServerComboBox.Location = new System.Drawing.Point(290, 81);
             this.mailServerComboBox.Size = new System.Drawing.Size(135, 21);
             this.mailServerComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.mailServerComboBox.Visible = false;
+            this.mailServerComboBox.Items.AddRange(new object[] { "Standard", "Second client" });
+            this.mailServerComboBox.SelectedIndex = 0;
             this.mailServerComboBox.Name = "mailServerComboBox";
             this.loginPanel.Controls.Add(this.mailServerComboBox);
             // 
