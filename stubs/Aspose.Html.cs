@@ -86,7 +86,10 @@ namespace Aspose.Html.Converters
                     height = (int)Math.Ceiling(g.MeasureString(document.Text, font, area, layout).Height) + 2 * Margin;
                 height = Math.Min(Math.Max(height, PageHeight), MaxHeight);
 
-                using (var bitmap = new Bitmap(PageWidth, height, PixelFormat.Format32bppArgb))
+                // An opaque page needs no alpha channel (libgdiplus writes a 32-bit TIFF without the
+                // tag that marks the fourth sample as alpha).
+                var pixelFormat = background.A == 255 ? PixelFormat.Format24bppRgb : PixelFormat.Format32bppArgb;
+                using (var bitmap = new Bitmap(PageWidth, height, pixelFormat))
                 {
                     using (var g = Graphics.FromImage(bitmap))
                     {

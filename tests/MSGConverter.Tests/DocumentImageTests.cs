@@ -1,0 +1,81 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text;
+using iTextSharp.text.pdf;
+using Xunit;
+
+namespace MSGConverter.Tests
+{
+    // J10 (PDF), J11 (DOC), J12 (image): one file per message where the code names it.
+    public class DocumentImageTests
+    {
+        static string Run(int entry, Action<Wizard> options = null)
+        {
+            string source = Fixtures.MessageTree();
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    options?.Invoke(wizard);
+                    wizard.PickSource(Wizard.WinPath(source));
+                    wizard.Start(entry, Wizard.WinPath(output));
+                }
+            });
+            return Path.Combine(output, "in");
+        }
+
+        // J10: the PDF entry; the attachment is embedded by the stamper, the demo watermark is
+        // drawn under the page, and no temp file stays beside the PDFs.
+        [Fact]
+        public void PdfEntryEmbedsTheAttachmentAndStampsTheWatermark()
+        {
+            string output = Run(5, w => w.Control<System.Windows.Forms.CheckBox>("checkBox_NoFrom").Checked = true);
+            Assert.Equal(new[] { "first.pdf", "second.pdf" }, Directory.GetFiles(Path.Combine(output, "Inbox")).Select(Path.GetFileName).OrderBy(f => f).ToArray());
+            var reader = new PdfReader(Path.Combine(output, "Inbox", "first.pdf"));
+            try
+            {
+                var names = reader.Catalog.GetAsDict(PdfName.Names).GetAsDict(PdfName.Embeddedfiles).GetAsArray(PdfName.Names);
+                var spec = names.GetAsDict(1);
+                Assert.StartsWith("figures-", Path.GetFileName(spec.GetAsString(PdfName.F).ToUnicodeString().Replace('\\', '/')));
+                var file = (PrStream)spec.GetAsDict(PdfName.EF).GetAsStream(PdfName.F);
+                Assert.Equal("1,2,3", Encoding.ASCII.GetString(PdfReader.GetStreamBytes(file)));
+                Assert.Contains("(DEMO VERSION)", Encoding.ASCII.GetString(reader.GetPageContent(1)));
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        // J11: the DOC entry writes the header table and body as text a word processor opens,
+        // and saves the attachment into Attachments beside it.
+        [Fact]
+        public void DocEntryWritesHeaderBodyAndAttachment()
+        {
+            string output = Path.Combine(Run(8), "Inbox");
+            string doc = File.ReadAllText(Path.Combine(output, "first.doc"));
+            Assert.StartsWith(@"{\rtf1", doc);
+            Assert.Contains(@"Subject:\tab Quarterly report\par", doc);
+            Assert.Contains("see the attached figures", doc);
+            Assert.Equal("1,2,3", File.ReadAllText(Directory.GetFiles(Path.Combine(output, "Attachments")).Single()));
+        }
+
+        // J12: the TIF entry writes one decodable TIFF per message.
+        [Fact]
+        public void TifEntryWritesTiffImages()
+        {
+            string output = Run(18);
+            var files = Directory.GetFiles(output, "*.tif", SearchOption.AllDirectories);
+            Assert.Equal(3, files.Length);
+            using (var image = Image.FromFile(Path.Combine(output, "Inbox", "second.tif")))
+            {
+                Assert.Equal(ImageFormat.Tiff, image.RawFormat);
+                Assert.Equal(816, image.Width);
+            }
+        }
+    }
+}
