@@ -464,7 +464,8 @@ namespace MSGConverter
                                 // path is nested under the combined target name saved at line 56.
                                 // CreateFolder is called for every file here, with no existence
                                 // check first.
-                                string strSubFolder = strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099));
+                                // The separators are hidden strings (empty here), and Replace refuses an empty one.
+                                string strSubFolder = StringResources.Get(3452).Length > 0 ? strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099)) : strImportPath;
                                 string strNewFolder = strTargetURI + StringResources.Get(20099) + strSubFolder;
                                 objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strNewFolder);
                             }

@@ -41,10 +41,9 @@ namespace MSGConverter.Tests
             return Directory.GetFiles(folder, "*.eml").Select(f => MimeKit.MimeMessage.Load(f).Subject ?? "").OrderBy(s => s).ToArray();
         }
 
-        // Entry 30, password login: the target folder "<name><source folder>" is made at the root;
-        // with "entire mailbox" the messages go to the well-known folders, and since the folder
-        // names are hidden strings (empty, so every path "ends with" the first one) all of them
-        // land in Notes, appended and flagged read.
+        // Entry 30, password login, one target: a folder "<name><source folder path>" per source
+        // folder is made at the mailbox root (the path separators are hidden strings, empty here)
+        // and each message is appended to it and flagged read.
         [Fact]
         public void Office365PasswordUploadsTheTickedMessages()
         {
@@ -56,14 +55,15 @@ namespace MSGConverter.Tests
                 {
                     wizard.PickSource(Wizard.WinPath(source));
                     Login(wizard, "alice@contoso.test", "pw-alice", null);
-                    wizard.Control<CheckBox>("chkEntireMailbox").Checked = true;
                     wizard.Start(30, null);
                 }
             });
-            Assert.EndsWith("in", Target(root, "alice@contoso.test"));
-            string notes = Path.Combine(root, "alice@contoso.test", "Notes");
-            Assert.Equal(new[] { "", "Lunch", "Quarterly report" }, Subjects(notes));
-            Assert.Equal(3, Directory.GetFiles(notes, "*.eml.read").Length);
+            string mailbox = Path.Combine(root, "alice@contoso.test");
+            string inbox = Directory.GetDirectories(mailbox, "ASPOSE_MBOX_*Inbox").Single();
+            string sent = Directory.GetDirectories(mailbox, "ASPOSE_MBOX_*Sent").Single();
+            Assert.Equal(new[] { "Lunch", "Quarterly report" }, Subjects(inbox));
+            Assert.Equal(new[] { "" }, Subjects(sent));
+            Assert.Equal(2, Directory.GetFiles(inbox, "*.eml.read").Length);
         }
 
         // Entry 32, an Exchange server: the typed server goes into the service URL; the tree is
