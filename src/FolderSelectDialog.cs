@@ -31,7 +31,8 @@ namespace FolderSelect
                 DialogResult result = owner != null ? dialog.ShowDialog(owner) : dialog.ShowDialog();
                 if (result == DialogResult.OK && dialog.SelectedPath.Length > 0)
                 {
-                    FileName = dialog.SelectedPath;
+                    // The program splits paths on '\\'; under Mono the folder comes back with '/'.
+                    FileName = dialog.SelectedPath.Replace(System.IO.Path.DirectorySeparatorChar, '\\');
                     return true;
                 }
                 return false;

@@ -136,6 +136,8 @@ namespace MSGConverter
 					}
 					outputPathTextBox.Enabled = true;
 					browseButton.Enabled = true;
+					// Start disabled Close; after the run it closes the program again.
+					btnClose.Enabled = true;
 
 					outputPathTextBox.Text = "";
 					isLoaded = false;
