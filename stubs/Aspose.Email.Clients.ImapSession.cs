@@ -12,6 +12,32 @@ namespace StandIns
 {
     internal sealed class ImapSession : IDisposable
     {
+        // Runs one step of a client that reports failure as false instead of throwing.
+        internal static bool Try(Action action)
+        {
+            try
+            {
+                action();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        // Logs out and drops the session; false when there was none or the logout failed.
+        internal static bool Close(ref ImapSession session)
+        {
+            if (session == null)
+                return false;
+            ImapSession closing = session;
+            bool done = Try(() => closing.Disconnect());
+            closing.Dispose();
+            session = null;
+            return done;
+        }
+
         private readonly MailKit.Net.Imap.ImapClient client;
 
         internal ImapSession(IProtocolLogger logger = null)

@@ -98,28 +98,9 @@ namespace Chilkat
 
         public bool AppendMail(string mailbox, Email email) => Run(() => session.Append(mailbox, email.Message, MessageFlags.None, null));
 
-        public bool Disconnect()
-        {
-            if (session == null)
-                return false;
-            bool done = Run(() => session.Disconnect());
-            session.Dispose();
-            session = null;
-            return done;
-        }
+        public bool Disconnect() => ImapSession.Close(ref session);
 
-        private static bool Run(Action action)
-        {
-            try
-            {
-                action();
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
-        }
+        private static bool Run(Action action) => ImapSession.Try(action);
     }
 
     public class Tar

@@ -151,28 +151,9 @@ namespace MailBee.ImapMail
             });
         }
 
-        public bool Disconnect()
-        {
-            if (session == null)
-                return false;
-            bool done = Run(() => session.Disconnect());
-            session.Dispose();
-            session = null;
-            return done;
-        }
+        public bool Disconnect() => ImapSession.Close(ref session);
 
-        private static bool Run(Action action)
-        {
-            try
-            {
-                action();
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
-        }
+        private static bool Run(Action action) => ImapSession.Try(action);
 
         public sealed class Logger : IProtocolLogger
         {

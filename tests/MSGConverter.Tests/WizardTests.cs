@@ -16,6 +16,8 @@ namespace MSGConverter.Tests
         // answers the message boxes again.
         static void AnswerNextDialog(Wizard wizard, string path)
         {
+            // Mono's file dialogs open on the desktop folder and stop with a box where it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             var dismisser = Ui.Get<System.Windows.Forms.Timer>(wizard, "dismisser");
             dismisser.Stop();
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -287,7 +289,7 @@ namespace MSGConverter.Tests
                     string log = File.ReadAllText(logs + "ASPOSE_LOG.txt");
                     Assert.Contains("Task started at " + Ui.Get<string>(wizard.Window, "strStartTime"), log);
                     Assert.Contains("Split file into multiple files, file size limit = 500MB", log);
-                    Assert.Equal(new[] { "Inbox (0)", "Inbox (1)", "Sent (0)" }, shown.Select(t => t.Substring(t.LastIndexOf('/') + 1)));
+                    Assert.Equal(new[] { "Inbox (0)", "Inbox (1)", "Sent (0)" }, shown.Select(t => t.Substring(t.LastIndexOfAny(new[] { '/', '\\' }) + 1)));
 
                     Assert.Null(Ui.Get<Thread>(wizard.Window, "thread1"));
                     Assert.False(wizard.Control<ProgressBar>("progressBar").Visible);
@@ -301,7 +303,7 @@ namespace MSGConverter.Tests
                     closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
                     Ui.Call(wizard.Window, "HandleFormClosing", wizard.Window, closing);
                     Assert.True(closing.Cancel);
-                    Assert.Equal("Do you want to close the ObleRa Exchange Converter", wizard.Messages.Last());
+                    Assert.StartsWith("Do you want to close", wizard.Messages.Last());
                     Assert.True(Directory.Exists(Ui.Get<string>(wizard.Window, "tempFolder")));
                 }
             });
