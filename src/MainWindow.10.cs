@@ -28,7 +28,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 // Searching from index 3 skips the drive prefix. For
                                 // "C:\Mail\Inbox\a.msg" the separator is at 7, so the source root
@@ -236,7 +236,7 @@ namespace MSGConverter
                 }
 
                 // The log is opened only if it exists, since logging failures above are swallowed.
-                string thFile = strLogFolder + ".log";
+                string thFile = reportFolder + ".log";
                 if (File.Exists(thFile))
                 {
                     System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", thFile);
@@ -449,7 +449,7 @@ namespace MSGConverter
                     DialogResult resultsMessage = MainWindow.TopMostMessageBox.Show(results, windowTitle);
                 }
 
-                string logFileName = strLogFolder + ".log";
+                string logFileName = reportFolder + ".log";
                 if (File.Exists(logFileName))
                     System.Diagnostics.Process.Start("explorer.exe", logFileName);
 

@@ -62,7 +62,7 @@ namespace MSGConverter
 
 
 				//Added this condition to check last zimbra source through WS
-				if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true)
+				if((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true)
 				{
 					
 				}
@@ -173,7 +173,7 @@ namespace MSGConverter
 									    if( bCkEnableLogging == true ) 
 										{		        	
 											m_imap.Log.Enabled = true;
-											m_imap.Log.Filename = strLogFolder +  MSGConverter.Languages.GetLanguageValue(24279);
+											m_imap.Log.Filename = reportFolder +  MSGConverter.Languages.GetLanguageValue(24279);
 											m_imap.Log.MaxSize = 5 * 1024 * 1024;
 										}	
 									}
@@ -307,7 +307,7 @@ namespace MSGConverter
 
 
 
-										if((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
+										if((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
 										{
 											// The suffix is a hidden string (empty here), and Replace refuses an empty one.
 											if(MSGConverter.Languages.GetLanguageValue(24296).Length > 0)
@@ -463,17 +463,17 @@ namespace MSGConverter
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 
 									
-									if(idx_cbFormatAs == 14)
+									if(intMaxMB == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + imp;
-									else if(idx_cbFormatAs == 15)
+									else if(intMaxMB == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + imp;
-									else if(idx_cbFormatAs == 34)
+									else if(intMaxMB == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + imp;
-									else if(idx_cbFormatAs == 35)
+									else if(intMaxMB == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + imp;
-									else if(idx_cbFormatAs == 36)
+									else if(intMaxMB == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + imp;
-									else if(idx_cbFormatAs == 37)
+									else if(intMaxMB == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + imp;
 								}
 								else
@@ -483,17 +483,17 @@ namespace MSGConverter
 									else
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 				
-									if(idx_cbFormatAs == 14)
+									if(intMaxMB == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + imp;
-									else if(idx_cbFormatAs == 15)
+									else if(intMaxMB == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + imp;
-									else if(idx_cbFormatAs == 34)
+									else if(intMaxMB == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + imp;
-									else if(idx_cbFormatAs == 35)
+									else if(intMaxMB == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + imp;
-									else if(idx_cbFormatAs == 36)
+									else if(intMaxMB == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + imp;
-									else if(idx_cbFormatAs == 37)
+									else if(intMaxMB == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + imp;
 								}
 
@@ -502,17 +502,17 @@ namespace MSGConverter
 									//Added to update this status only inside destination account creation
 									string strDestDetails = string.Empty;
 
-									if(idx_cbFormatAs == 14)
+									if(intMaxMB == 14)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + imp;
-									else if(idx_cbFormatAs == 15)
+									else if(intMaxMB == 15)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + imp;
-									else if(idx_cbFormatAs == 34)
+									else if(intMaxMB == 34)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + imp;
-									else if(idx_cbFormatAs == 35)
+									else if(intMaxMB == 35)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + imp;
-									else if(idx_cbFormatAs == 36)
+									else if(intMaxMB == 36)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + imp;
-									else if(idx_cbFormatAs == 37)
+									else if(intMaxMB == 37)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + imp;
 
 
@@ -546,7 +546,7 @@ namespace MSGConverter
 								}
 
 								//Open the log file after migration
-								strLogFilename =  strLogFolder + MSGConverter.Languages.GetLanguageValue(1479);
+								strLogFilename =  reportFolder + MSGConverter.Languages.GetLanguageValue(1479);
 								// The log is opened only if the file exists, which avoids a start
 								// error on a missing path.
 								if (System.IO.File.Exists(strLogFilename))

@@ -129,12 +129,12 @@ namespace MSGConverter
                                 {
                                     // Two kinds of failure get a reconnect before the single
                                     // retry: messages containing resource 26622, or messages
-                                    // containing 26701 while idx_cbFormatAs
+                                    // containing 26701 while intMaxMB
                                     // equals 31. Any other failure waits 5 seconds and retries
                                     // once. If the retry also throws, the catch at line 146 skips
                                     // this file's import.
                                     if (objException.Message.IndexOf(StringResources.Get(26622), 0) != -1 ||
-                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && idx_cbFormatAs == 31))
+                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && intMaxMB == 31))
                                     {
                                         RefreshExchangeConnection();
                                     }
@@ -208,12 +208,12 @@ namespace MSGConverter
 
                         try
                         {
-                            // When strTempDir is empty, the source
+                            // When rootPrefix is empty, the source
                             // directory is re-derived from each file. It becomes everything before
                             // the first separator found after index 3, or the first 3 characters
                             // (a drive root such as "C:\") if there is none. This replaces
                             // strSourceDirectory for the rest of the loop.
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int iSlash = strFile.IndexOf(StringResources.Get(3452), 3);
                                 if (iSlash != -1)
@@ -515,7 +515,7 @@ namespace MSGConverter
 
                 // The results file is opened only if it exists. It is started through resource
                 // 23921, with its path in quotes so that paths containing spaces still work.
-                string strMessage = strLogFolder + StringResources.Get(1479);
+                string strMessage = reportFolder + StringResources.Get(1479);
                 if (System.IO.File.Exists(strMessage))
                 {
                     System.Diagnostics.Process Proc1 = System.Diagnostics.Process.Start(StringResources.Get(23921), "\"" + strMessage + "\"");

@@ -149,10 +149,10 @@ namespace MSGConverter
                                     catch (Exception exc)
                                     {
                                         // && binds tighter than ||, so the invalid-id message only
-                                        // counts when idx_cbFormatAs is exactly 31. The conversion
+                                        // counts when intMaxMB is exactly 31. The conversion
                                         // message counts on its own.
                                         if ( (exc.Message.IndexOf( "Conversion failed when converting from a character string to uniqueidentifier.", 0) != -1) ||
-                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && idx_cbFormatAs == 31)
+                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && intMaxMB == 31)
                                         {
                                             RefreshExchangeConnection();
                                         }
@@ -293,13 +293,13 @@ namespace MSGConverter
 
                         try
                         {
-                            // When strTempDir is empty, the source directory is derived again
+                            // When rootPrefix is empty, the source directory is derived again
                             // from each file. The search starts at index 3 so that a drive root
                             // like "C:\" is not taken as the end of the path. For example,
                             // "C:\Mail\x\a.msg" gives "C:\Mail". This overwrites
                             // strSourceDirectory, and later iterations use the new value when
                             // extracting the mailbox name.
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int intPos = srcMboxFiles[i].ToString().IndexOf("\\", 3);
 
@@ -740,7 +740,7 @@ namespace MSGConverter
 
                 // The log is opened only when it exists on the desktop. A missing log is not
                 // reported.
-                string _strFilePath = strLogFolder + "\\" + StringResources.Get(1479);
+                string _strFilePath = reportFolder + "\\" + StringResources.Get(1479);
                 if (File.Exists(_strFilePath))
                 {
                     Process.Start("notepad.exe", _strFilePath);

@@ -54,7 +54,7 @@ namespace MSGConverter
 						{
 							// The source directory is derived from the first file path only when
 							// none was chosen.
-							if (strTempDir.Length == 0)
+							if (rootPrefix.Length == 0)
 							{
 								// The search starts at index 3 to skip a drive prefix such as
 								// "C:\". For "C:\Mail\a.mbx" the source directory becomes

@@ -36,7 +36,7 @@ namespace MSGConverter
 
                 if (iSavingType == 21)
                 {
-                    bool bGmailTarget = (idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked;
+                    bool bGmailTarget = (intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked;
 
                     if (bGmailTarget)
                     {
@@ -48,7 +48,7 @@ namespace MSGConverter
                             strGoogle_UserEmailAddress = userTextBox.Text;
                     }
 
-                    if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
+                    if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
                     {
                         gmailService = this.gmailService;
 
@@ -80,7 +80,7 @@ namespace MSGConverter
 
                                 strSegment_ForGoogle = strSegment_ForGoogle.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
                                 {
                                     if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -128,7 +128,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (idx_cbFormatAs == 32)
+                                        if (intMaxMB == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_ForGoogle;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_ForGoogle;
@@ -189,7 +189,7 @@ namespace MSGConverter
 
                                 strSegment_AsRead = strSegment_AsRead.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
                                 {
                                     if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -238,7 +238,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (idx_cbFormatAs == 32)
+                                        if (intMaxMB == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_AsRead;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_AsRead;
@@ -757,7 +757,7 @@ namespace MSGConverter
                                     if (strTemp_Category.Length > 0)
                                         strSegment_ForImap = strTemp_Category;      //strTemp_Category is either destination email, or category name
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
                                     {
                                         if (strSegment_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -898,7 +898,7 @@ namespace MSGConverter
                                     if (strCategory_Name.Length > 0)
                                         strPathTemp_ForImap = strCategory_Name;
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (idx_cbFormatAs == 14 || idx_cbFormatAs == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
                                     {
                                         if (strPathTemp_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -1033,7 +1033,7 @@ namespace MSGConverter
                     }
                 }
 
-                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
+                if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
                 {
                     listRequest = gmailService.Users.Messages.List(strGoogle_UserEmailAddress);
                     listRequest.LabelIds = strGoogle_UserEmailAddress_Category;
@@ -1272,7 +1272,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 3)      //MHT
                                             {
-                                                if (idx_cbFormatAs == 7)
+                                                if (intMaxMB == 7)
                                                 {
                                                     string strFileSave = string.Empty;
                                                     string strFullPath_Save = string.Empty;
@@ -1541,7 +1541,7 @@ namespace MSGConverter
                                                     strFileEML = strTemp;
                                                 }
 
-                                                if (idx_cbFormatAs == 3)
+                                                if (intMaxMB == 3)
                                                 {
                                                     strFileEML = strFileEML + LocalizedStrings.strExt_EMLX_Suffix;
                                                 }
@@ -2818,7 +2818,7 @@ namespace MSGConverter
 
                                                     if (Ex.Message.IndexOf(LocalizedStrings.strExc_Google_FailCommunication, 0) == -1)
                                                     {
-                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && idx_cbFormatAs == 31;
+                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && intMaxMB == 31;
                                                     }
                                                     else
                                                         bRequeue = true;
@@ -3283,7 +3283,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 21)     //Gmail and IMAP
                                             {
-                                                if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked)
+                                                if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
                                                     string strUploadFilePath = tempFolder;
@@ -3291,7 +3291,7 @@ namespace MSGConverter
 
                                                     try
                                                     {
-                                                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                                                        if (intMaxMB == 14 || intMaxMB == 34)
                                                         {
                                                             strUploadFilePath = strUploadFilePath + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_EML;
                                                             m.Save(strUploadFilePath, SaveOptions.DefaultEml);
@@ -3570,7 +3570,7 @@ namespace MSGConverter
                                                                                         if (bCkEnableLogging)
                                                                                         {
                                                                                             clientImapTargetX.Log.Enabled = true;
-                                                                                            clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
+                                                                                            clientImapTargetX.Log.Filename = reportFolder + LocalizedStrings.strExt_Log;
                                                                                             clientImapTargetX.Log.MaxSize = 5242880;
                                                                                         }
                                                                                     }
@@ -3624,7 +3624,7 @@ namespace MSGConverter
                                                                                     if (bCkEnableLogging)
                                                                                     {
                                                                                         clientImapTargetX.Log.Enabled = true;
-                                                                                        clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
+                                                                                        clientImapTargetX.Log.Filename = reportFolder + LocalizedStrings.strExt_Log;
                                                                                         clientImapTargetX.Log.MaxSize = 5242880;
                                                                                     }
                                                                                 }
@@ -3656,7 +3656,7 @@ namespace MSGConverter
                                                                                         if (bCkEnableLogging)
                                                                                         {
                                                                                             clientImapTargetX.Log.Enabled = true;
-                                                                                            clientImapTargetX.Log.Filename = strLogFolder + LocalizedStrings.strExt_Log;
+                                                                                            clientImapTargetX.Log.Filename = reportFolder + LocalizedStrings.strExt_Log;
                                                                                             clientImapTargetX.Log.MaxSize = 5242880;
                                                                                         }
                                                                                     }
@@ -3815,30 +3815,30 @@ namespace MSGConverter
 
                                                     strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
-                                                    if (idx_cbFormatAs == 16)
+                                                    if (intMaxMB == 16)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_JPG;
-                                                    else if (idx_cbFormatAs == 17)
+                                                    else if (intMaxMB == 17)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_GIF;
-                                                    else if (idx_cbFormatAs == 18)
+                                                    else if (intMaxMB == 18)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_TIF;
-                                                    else if (idx_cbFormatAs == 19)
+                                                    else if (intMaxMB == 19)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_BMP;
-                                                    else if (idx_cbFormatAs == 20)
+                                                    else if (intMaxMB == 20)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_PNG;
 
                                                     if (File.Exists(strImageFilePath))
                                                     {
                                                         strImageFilePath = string.Empty;
 
-                                                        if (idx_cbFormatAs == 16)
+                                                        if (intMaxMB == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (idx_cbFormatAs == 17)
+                                                        else if (intMaxMB == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (idx_cbFormatAs == 18)
+                                                        else if (intMaxMB == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (idx_cbFormatAs == 19)
+                                                        else if (intMaxMB == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (idx_cbFormatAs == 20)
+                                                        else if (intMaxMB == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -3859,15 +3859,15 @@ namespace MSGConverter
                                                     }
                                                     else
                                                     {
-                                                        if (idx_cbFormatAs == 16)
+                                                        if (intMaxMB == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (idx_cbFormatAs == 17)
+                                                        else if (intMaxMB == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (idx_cbFormatAs == 18)
+                                                        else if (intMaxMB == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (idx_cbFormatAs == 19)
+                                                        else if (intMaxMB == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (idx_cbFormatAs == 20)
+                                                        else if (intMaxMB == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -4020,7 +4020,7 @@ namespace MSGConverter
 
                                                     System.IO.File.WriteAllBytes(strFullPath_Save_Intermediate, System.Text.Encoding.UTF8.GetBytes(strFinalHtmlCode));
 
-                                                    if (idx_cbFormatAs == 16)       //JPG
+                                                    if (intMaxMB == 16)       //JPG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4028,7 +4028,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (idx_cbFormatAs == 17)       //GIF
+                                                    else if (intMaxMB == 17)       //GIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4036,7 +4036,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (idx_cbFormatAs == 18)       //TIF
+                                                    else if (intMaxMB == 18)       //TIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4044,7 +4044,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (idx_cbFormatAs == 19)       //BMP
+                                                    else if (intMaxMB == 19)       //BMP
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4052,7 +4052,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (idx_cbFormatAs == 20)       //PNG
+                                                    else if (intMaxMB == 20)       //PNG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {

@@ -100,10 +100,10 @@ namespace MSGConverter
                     // here, and the flag only records the answer.
                     if (txtBoxDestPath.Text == "(NONE) - Display in Grid")
                     {
-                        // The thread1 is paused so that it cannot run on while the modal question
+                        // The worker is paused so that it cannot run on while the modal question
                         // is open. Thread.Suspend and Resume act on a thread that is running.
-                        if (thread1 != null)
-                            thread1.Suspend();
+                        if (worker != null)
+                            worker.Suspend();
                         string strMsgText = "Would you like to save your contents to the grid for browsing?  " + "" +
                             "WARNING: This option will require additional memory.  If " +
                             "you have limited memory this may not be an option.  Most modern machines will have no trouble " +
@@ -116,8 +116,8 @@ namespace MSGConverter
                         else
                             blnGaveMemoryWarning = false;
 
-                        if (thread1 != null)
-                            thread1.Resume();
+                        if (worker != null)
+                            worker.Resume();
                         
                     }
                     else
@@ -125,7 +125,7 @@ namespace MSGConverter
 
                         // strSourceDirectory is the value captured on page 4. If page 4 was never
                         // passed, srcMboxFiles is empty and the check below stops here.
-                        strTempDir = strSourceDirectory;
+                        rootPrefix = strSourceDirectory;
                         // The progress maximum is set before the empty check. An empty list leaves
                         // the maximum at 0 and returns.
                         progressBar.Maximum = srcMboxFiles.Count;
@@ -230,7 +230,7 @@ namespace MSGConverter
                         {
                             // When a log already exists, two blank lines separate this run from
                             // the last one.
-                            if (File.Exists(strLogFolder + "ASPOSE_LOG.txt"))
+                            if (File.Exists(reportFolder + "ASPOSE_LOG.txt"))
                             {
                                 LogText("");
                                 LogText("");
@@ -245,84 +245,84 @@ namespace MSGConverter
                             LogText("----------------------------------------");
                             LogText(strStartLine);
                             LogText("----------------------------------------");
-                            // idx_cbFormatAs is an option index, not a size in MB. The same index
+                            // intMaxMB is an option index, not a size in MB. The same index
                             // selects the conversion routine below, so the log text and the
                             // dispatch must change together.
-                            if (idx_cbFormatAs == 0)
+                            if (intMaxMB == 0)
                                 LogText("Split file into multiple files, no size limit");
-                            else if (idx_cbFormatAs == 1)
+                            else if (intMaxMB == 1)
                                 LogText("Split file into multiple files, file size limit = 500MB");
-                            else if (idx_cbFormatAs == 2)
+                            else if (intMaxMB == 2)
                                 LogText("Split file into multiple files, file size limit = 1GB");
-                            else if (idx_cbFormatAs == 3)
+                            else if (intMaxMB == 3)
                                 LogText("Split file into multiple files, file size limit = 2GB");
-                            else if (idx_cbFormatAs == 4)
+                            else if (intMaxMB == 4)
                                 LogText("Split file into multiple files, file size limit = 5GB");
-                            else if (idx_cbFormatAs == 5)
+                            else if (intMaxMB == 5)
                                 LogText("Split file into multiple files, file size limit =10GB");
-                            else if (idx_cbFormatAs == 6)
+                            else if (intMaxMB == 6)
                                 LogText("Split file into multiple files, file size limit = 20GB");
-                            else if (idx_cbFormatAs == 7)
+                            else if (intMaxMB == 7)
                                 LogText("Split file into multiple files, file size limit = 30GB");
-                            else if (idx_cbFormatAs == 8)
+                            else if (intMaxMB == 8)
                                 LogText("Split file into multiple files, file size limit = 35GB");
-                            else if (idx_cbFormatAs == 9)
+                            else if (intMaxMB == 9)
                                 LogText("Split file into multiple files, file size limit = 40GB");
-                            else if (idx_cbFormatAs == 10)
+                            else if (intMaxMB == 10)
                                 LogText("Split file into multiple files, file size limit = 45GB");
-                            else if (idx_cbFormatAs == 11)
+                            else if (intMaxMB == 11)
                                 LogText("Split file into multiple files, file size limit = 50GB");
-                            else if (idx_cbFormatAs == 12)
+                            else if (intMaxMB == 12)
                                 LogText("Split file into multiple files, file size limit = 60GB");
-                            else if (idx_cbFormatAs == 13)
+                            else if (intMaxMB == 13)
                                 LogText("Split file into multiple files, file size limit = 100GB");
-                            else if (idx_cbFormatAs == 14)
+                            else if (intMaxMB == 14)
                                 LogText("Split file into multiple files, file size limit = 150GB");
-                            else if (idx_cbFormatAs == 15)
+                            else if (intMaxMB == 15)
                                 LogText("Split file into multiple files, file size limit = 200GB");
-                            else if (idx_cbFormatAs == 16)
+                            else if (intMaxMB == 16)
                                 LogText("Split file into multiple files, file size limit = 250GB");
-                            else if (idx_cbFormatAs == 17)
+                            else if (intMaxMB == 17)
                                 LogText("Split file into multiple files, file size limit = 300GB");
-                            else if (idx_cbFormatAs == 18)
+                            else if (intMaxMB == 18)
                                 LogText("Split file into multiple files, file size limit = 350GB");
-                            else if (idx_cbFormatAs == 19)
+                            else if (intMaxMB == 19)
                                 LogText("Split file into multiple files, file size limit = 400GB");
-                            else if (idx_cbFormatAs == 20)
+                            else if (intMaxMB == 20)
                                 LogText("Split file into multiple files, file size limit = 500GB");
-                            else if (idx_cbFormatAs == 21)
+                            else if (intMaxMB == 21)
                                 LogText("Split file into multiple files, file size limit = 600GB");
-                            else if (idx_cbFormatAs == 22)
+                            else if (intMaxMB == 22)
                                 LogText("Split file into multiple files, file size limit = 700GB");
-                            else if (idx_cbFormatAs == 23)
+                            else if (intMaxMB == 23)
                                 LogText("Split file into multiple files, file size limit = 800GB");
-                            else if (idx_cbFormatAs == 24)
+                            else if (intMaxMB == 24)
                                 LogText("Split file into multiple files, file size limit = 850GB");
-                            else if (idx_cbFormatAs == 25)
+                            else if (intMaxMB == 25)
                                 LogText("Split file into multiple files, file size limit = 900GB");
-                            else if (idx_cbFormatAs == 26)
+                            else if (intMaxMB == 26)
                                 LogText("Split file into multiple files, file size limit = 950GB");
-                            else if (idx_cbFormatAs == 27)
+                            else if (intMaxMB == 27)
                                 LogText("Split file into multiple files, file size limit = 1TB");
-                            else if (idx_cbFormatAs == 28)
+                            else if (intMaxMB == 28)
                                 LogText("Split file into multiple files, file size limit = 2.5TB");
-                            else if (idx_cbFormatAs == 29)
+                            else if (intMaxMB == 29)
                                 LogText("Split file into multiple files, file size limit = 5TB");
-                            else if (idx_cbFormatAs == 30)
+                            else if (intMaxMB == 30)
                                 LogText("Split file into multiple files, file size limit = 7.5TB");
-                            else if (idx_cbFormatAs == 31)
+                            else if (intMaxMB == 31)
                                 LogText("Split file into multiple files, file size limit = 10TB");
-                            else if (idx_cbFormatAs == 32)
+                            else if (intMaxMB == 32)
                                 LogText("Split file into multiple files, file size limit = 12.5TB");
-                            else if (idx_cbFormatAs == 33)
+                            else if (intMaxMB == 33)
                                 LogText("Split file into multiple files, file size limit = 15TB");
-                            else if (idx_cbFormatAs == 34)
+                            else if (intMaxMB == 34)
                                 LogText("Split file into multiple files, file size limit = 17.5TB");
-                            else if (idx_cbFormatAs == 35)
+                            else if (intMaxMB == 35)
                                 LogText("Split file into multiple files, file size limit = 20TB");
-                            else if (idx_cbFormatAs == 36)
+                            else if (intMaxMB == 36)
                                 LogText("Split file into multiple files, file size limit = 25TB");
-                            else if (idx_cbFormatAs == 37)
+                            else if (intMaxMB == 37)
                                 LogText("Split file into multiple files, file size limit = 30TB");
 
                         }
@@ -341,10 +341,10 @@ namespace MSGConverter
                             strDesktopFolder = strDesktopFolder + "\\" + strFilenameBase + "_" + strTimeStamp;
 
                         // These option indexes skip the folder and file branches. They run
-                        // convertWorker instead and do not use thread1.
-                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 15 || idx_cbFormatAs == 30 || idx_cbFormatAs == 31 ||
-                            idx_cbFormatAs == 32 || idx_cbFormatAs == 33 || idx_cbFormatAs == 34 || idx_cbFormatAs == 35 ||
-                            idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                        // convertWorker instead and do not use worker.
+                        if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 30 || intMaxMB == 31 ||
+                            intMaxMB == 32 || intMaxMB == 33 || intMaxMB == 34 || intMaxMB == 35 ||
+                            intMaxMB == 36 || intMaxMB == 37)
                         {
                             string strCloudTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
                             if (strFilenameBase != "ASPOSE_MBOX_")
@@ -356,8 +356,8 @@ namespace MSGConverter
                             txtBoxDestPath.Text = "(NONE) - Display in Grid";
                             userTextBox.Enabled = false;
                             passwordTextBox.Enabled = false;
-                            // Client is cleared before the thread1 runs. The user name and password
-                            // fields are disabled and trimmed, so the thread1 reads fixed values.
+                            // Client is cleared before the worker runs. The user name and password
+                            // fields are disabled and trimmed, so the worker reads fixed values.
                             Client = null;
                             try
                             {
@@ -365,7 +365,7 @@ namespace MSGConverter
                                 passwordTextBox.Text = passwordTextBox.Text.Trim();
                             }
                             catch { }
-                            // RunWorkerAsync throws InvalidOperationException while the thread1 is
+                            // RunWorkerAsync throws InvalidOperationException while the worker is
                             // busy. The outer catch then shows the exception text.
                             convertWorker.RunWorkerAsync();
                         }
@@ -375,74 +375,74 @@ namespace MSGConverter
                             {
                                 // Option 26 builds its own folder under strExportRoot, so
                                 // outputPathTextBox is not created for it.
-                                if (!Directory.Exists(outputPathTextBox.Text) && idx_cbFormatAs != 26)
+                                if (!Directory.Exists(outputPathTextBox.Text) && intMaxMB != 26)
                                     Directory.CreateDirectory(outputPathTextBox.Text);
 
                                 // Option 11 is tested in a second, separate if chain below. Any
                                 // branch of that chain replaces a thread set by the first chain.
                                 // If no branch matches, as for option 0 on a folder target,
-                                // thread1 keeps its value from an earlier run and may be started
+                                // worker keeps its value from an earlier run and may be started
                                 // again.
-                                if (idx_cbFormatAs == 2 || idx_cbFormatAs == 3)
+                                if (intMaxMB == 2 || intMaxMB == 3)
                                 {
                                     // Options 2 and 3 share one routine, and so do 6 and 7.
-                                    thread1 = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
+                                    worker = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
                                 }
-                                else if (idx_cbFormatAs == 1)
+                                else if (intMaxMB == 1)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesSilently));
+                                    worker = new Thread(new ThreadStart(ExtractMailboxesSilently));
                                 }
-                                else if (idx_cbFormatAs == 4)
+                                else if (intMaxMB == 4)
                                 {
-                                    thread1 = new Thread(new ThreadStart(startMsg2MSG));
+                                    worker = new Thread(new ThreadStart(startMsg2MSG));
                                 }
-                                else if (idx_cbFormatAs == 5)
+                                else if (intMaxMB == 5)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode5));
+                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode5));
                                 }
-                                else if (idx_cbFormatAs == 6 || idx_cbFormatAs == 7)
+                                else if (intMaxMB == 6 || intMaxMB == 7)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ConvertMboxFiles));
+                                    worker = new Thread(new ThreadStart(ConvertMboxFiles));
                                 }
-                                else if (idx_cbFormatAs == 8)
+                                else if (intMaxMB == 8)
                                 {
-                                    thread1 = new Thread(new ThreadStart(startMbox2MBOX));
+                                    worker = new Thread(new ThreadStart(startMbox2MBOX));
                                 }
-                                else if (idx_cbFormatAs == 9)
+                                else if (intMaxMB == 9)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ExportMessagestoTGZ));
+                                    worker = new Thread(new ThreadStart(ExportMessagestoTGZ));
                                 }
-                                else if (idx_cbFormatAs == 10)
+                                else if (intMaxMB == 10)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode6));
+                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode6));
                                 }
 
                                 // Option 11 also uses RunConversion2.
-                                if (idx_cbFormatAs == 11)
+                                if (intMaxMB == 11)
                                 {
-                                    thread1 = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
+                                    worker = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
                                 }
-                                else if (idx_cbFormatAs == 12)
+                                else if (intMaxMB == 12)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode7));
+                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode7));
                                 }
-                                else if (idx_cbFormatAs == 13)
+                                else if (intMaxMB == 13)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesWithTimestampedLog));
+                                    worker = new Thread(new ThreadStart(ExtractMailboxesWithTimestampedLog));
                                 }
-                                else if (idx_cbFormatAs >= 16 && idx_cbFormatAs <= 20)
+                                else if (intMaxMB >= 16 && intMaxMB <= 20)
                                 {
-                                    thread1 = new Thread(new ThreadStart(RunConversion16));
+                                    worker = new Thread(new ThreadStart(RunConversion16));
                                 }
-                                else if (idx_cbFormatAs == 21)
+                                else if (intMaxMB == 21)
                                 {
-                                    thread1 = new Thread(new ThreadStart(startMbox2EML));
+                                    worker = new Thread(new ThreadStart(startMbox2EML));
                                 }
-                                else if (idx_cbFormatAs == 22)
+                                else if (intMaxMB == 22)
                                 {
-                                    thread1 = new Thread(new ThreadStart(c643478b8f886e247bffaefdeadf33d9c));
+                                    worker = new Thread(new ThreadStart(c643478b8f886e247bffaefdeadf33d9c));
                                 }
-                                else if (idx_cbFormatAs == 24)
+                                else if (intMaxMB == 24)
                                 {
                                     // The report file sits in the chosen folder, and the output
                                     // goes to an Output subfolder made here. For "D:\out" this
@@ -452,13 +452,13 @@ namespace MSGConverter
                                     strReportFile = strReportFile + "\\" + strReportTime + ".txt";
                                     outputPathTextBox.Text = outputPathTextBox.Text + "\\Output";
                                     Directory.CreateDirectory(outputPathTextBox.Text);
-                                    thread1 = new Thread(new ThreadStart(ConvertMboxFilesMode26));
+                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode26));
                                 }
-                                else if (idx_cbFormatAs == 25)
+                                else if (intMaxMB == 25)
                                 {
-                                    thread1 = new Thread(new ThreadStart(c224847dd9cb5968bbe04689f6de009ab));
+                                    worker = new Thread(new ThreadStart(c224847dd9cb5968bbe04689f6de009ab));
                                 }
-                                else if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
+                                else if (intMaxMB == 26 || intMaxMB == 27)
                                 {
                                     // Back is disabled at once, because this branch makes files on
                                     // disk before the thread starts.
@@ -485,21 +485,21 @@ namespace MSGConverter
                                     // outputPathTextBox is pointed at the export folder so that the
                                     // conversion writes there.
                                     outputPathTextBox.Text = strExportPath;
-                                    thread1 = new Thread(new ThreadStart(startMbox2PST));
+                                    worker = new Thread(new ThreadStart(startMbox2PST));
                                 }
-                                else if (idx_cbFormatAs == 28)
+                                else if (intMaxMB == 28)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ExtractMailboxes));
+                                    worker = new Thread(new ThreadStart(ExtractMailboxes));
                                 }
-                                else if (idx_cbFormatAs == 29)
+                                else if (intMaxMB == 29)
                                 {
-                                    thread1 = new Thread(new ThreadStart(ExtractMailboxesOpeningMessages));
+                                    worker = new Thread(new ThreadStart(ExtractMailboxesOpeningMessages));
                                 }
 
-                                // thread1 can be left over from an earlier run. In that case the
+                                // worker can be left over from an earlier run. In that case the
                                 // same Thread object is started again, which throws
                                 // ThreadStateException into the outer catch.
-                                if (thread1 != null)
+                                if (worker != null)
                                 {
                                     // The destination is switched to the grid text, so that
                                     // pressing Next during or after the run only brings up the
@@ -508,24 +508,24 @@ namespace MSGConverter
                                     browseButton.Enabled = false;
                                     backButton.Enabled = false;
                                     btnClose.Enabled = false;
-                                    thread1.Start();
+                                    worker.Start();
                                 }
                             }
                             else if (strOutputType == "File")
                             {
                                 // On a file target only options 0 and 23 choose a routine. Other
-                                // indexes leave thread1 as it was.
-                                if (idx_cbFormatAs == 0)
-                                    thread1 = new Thread(new ThreadStart(ImportEMail));
-                                else if (idx_cbFormatAs == 23)
-                                    thread1 = new Thread(new ThreadStart(ExportMessagestoNotesFormat));
+                                // indexes leave worker as it was.
+                                if (intMaxMB == 0)
+                                    worker = new Thread(new ThreadStart(ImportEMail));
+                                else if (intMaxMB == 23)
+                                    worker = new Thread(new ThreadStart(ExportMessagestoNotesFormat));
 
-                                if (thread1 != null)
+                                if (worker != null)
                                 {
                                     txtBoxDestPath.Text = "(NONE) - Display in Grid";
                                     backButton.Enabled = false;
                                     btnClose.Enabled = false;
-                                    thread1.Start();
+                                    worker.Start();
                                 }
                             }
                         }
@@ -546,7 +546,7 @@ namespace MSGConverter
                 {
 
                     // Any exception not handled above, from directory creation or from starting a
-                    // thread or thread1, is shown as its full text and the step ends.
+                    // thread or worker, is shown as its full text and the step ends.
                     DialogResult result3 = MessageBox.Show (ez.ToString ());
                 }
 

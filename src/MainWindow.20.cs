@@ -35,7 +35,7 @@ namespace MSGConverter
 							// The source root is worked out again for every file only when this
 							// value is empty. Otherwise the strSourceDirectory set beforehand is
 							// used for all files.
-							if (strTempDir.Length == 0)
+							if (rootPrefix.Length == 0)
 							{
 								// The search starts at index 3 to skip a drive prefix such as
 								// "C:\". For "C:\Mail\Box\a.mbox" the first later separator is at
@@ -198,7 +198,7 @@ namespace MSGConverter
 					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = strLogFolder + @"\log_file.txt";
+				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);
@@ -293,7 +293,7 @@ namespace MSGConverter
 
 						try
 						{
-							if (strTempDir.Length == 0)
+							if (rootPrefix.Length == 0)
 							{
 								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
@@ -499,7 +499,7 @@ namespace MSGConverter
 					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = strLogFolder + @"\log_file.txt";
+				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);
@@ -535,7 +535,7 @@ namespace MSGConverter
 						}
 						try
 						{
-							if (strTempDir.Length == 0)
+							if (rootPrefix.Length == 0)
 							{
 								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
@@ -677,7 +677,7 @@ namespace MSGConverter
 					result = TopMostMessageBox.Show(message, windowTitle);
 				}
 
-				string logFile = strLogFolder + @"\log_file.txt";
+				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
 					Process logProcess = Process.Start("notepad.exe", logFile);

@@ -47,12 +47,12 @@ namespace MSGConverter
 
                         try
                         {
-                            // The source root is recomputed for every file only while strTempDir
+                            // The source root is recomputed for every file only while rootPrefix
                             // is empty. Otherwise strSourceDirectory and length keep the values
                             // they had before the loop. If this block throws, for example on a
                             // path shorter than three characters, the empty catch leaves the
                             // previous file's root in place.
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 // The search starts at index 3 to step past a drive prefix like
                                 // "C:\". The slash it finds ends the first-level folder, so
@@ -233,7 +233,7 @@ namespace MSGConverter
                     strMessage = StringResources.StringLookup.GetString(23697);
                     dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 // Each open is guarded by an existence check, so a missing report or output folder
                 // is simply not opened.
                 if (File.Exists(strReportPath))
@@ -277,7 +277,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -412,7 +412,7 @@ namespace MSGConverter
                     strMessage = StringResources.StringLookup.GetString(23697);
                     dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))
@@ -453,7 +453,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -611,7 +611,7 @@ namespace MSGConverter
                     strMessage = StringResources.StringLookup.GetString(23697);
                     TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))
@@ -652,7 +652,7 @@ namespace MSGConverter
 
                         try
                         {
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
@@ -787,7 +787,7 @@ namespace MSGConverter
                     strMessage = StringResources.StringLookup.GetString(23697);
                     DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
-                strReportPath = strLogFolder + StringResources.StringLookup.GetString(1479);
+                strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
                     Process.Start(StringResources.StringLookup.GetString(23921), strReportPath);
                 if (Directory.Exists(strToOpen))

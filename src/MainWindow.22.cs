@@ -19,7 +19,7 @@ namespace MSGConverter
             try
             {
 
-                // Offset of the part of each path to mirror. When strTempDir is not empty, it
+                // Offset of the part of each path to mirror. When rootPrefix is not empty, it
                 // stays at the length of the preset strSourceDirectory for the whole run.
                 int intPrevSourceLen = strSourceDirectory.Length;
                 string strPrevFileParent = "";
@@ -41,11 +41,11 @@ namespace MSGConverter
                         // the previous file set them.
                         try
                         {
-                            // With no strTempDir, the mirrored root is taken from each file: the
+                            // With no rootPrefix, the mirrored root is taken from each file: the
                             // path up to the first backslash after the drive.
                             // "C:\Mail\Inbox\a.mbox" gives "C:\Mail" (length 7), and "C:\a.mbox"
                             // gives "C:\". Searching from index 3 skips the backslash of "C:\".
-                            if(strTempDir.Length == 0)
+                            if(rootPrefix.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -117,7 +117,7 @@ namespace MSGConverter
                         // A drive root already ends in a backslash, so its length of 3 is cut to 2
                         // before 1 is added for the separator. The remainder then starts at index
                         // 3, so "C:\a.mbox" gives "a.mbox", just as "C:\Mail\Inbox\a.mbox" with
-                        // length 7 gives "Inbox\a.mbox". When strTempDir is set, the change lasts
+                        // length 7 gives "Inbox\a.mbox". When rootPrefix is set, the change lasts
                         // for the rest of the run.
                         if(intPrevSourceLen == 3)
                             intPrevSourceLen = 2;
@@ -229,7 +229,7 @@ namespace MSGConverter
 
                 // The log file is opened only if it exists. Both paths are wrapped in quotes so a
                 // path with spaces reaches WORDPAD as one argument.
-                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
@@ -269,9 +269,9 @@ namespace MSGConverter
 
                         try
                         {
-                            // Each file sets its own root when strTempDir is empty; a path shorter
+                            // Each file sets its own root when rootPrefix is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(strTempDir.Length == 0)
+                            if(rootPrefix.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -422,7 +422,7 @@ namespace MSGConverter
                     dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                     System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
 
@@ -458,9 +458,9 @@ namespace MSGConverter
 
                         try
                         {
-                            // Each file sets its own root when strTempDir is empty; a path shorter
+                            // Each file sets its own root when rootPrefix is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(strTempDir.Length == 0)
+                            if(rootPrefix.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -611,7 +611,7 @@ namespace MSGConverter
                     TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
@@ -650,9 +650,9 @@ namespace MSGConverter
 
                         try
                         {
-                            // Each file sets its own root when strTempDir is empty; a path shorter
+                            // Each file sets its own root when rootPrefix is empty; a path shorter
                             // than three characters keeps the previous file's root.
-                            if(strTempDir.Length == 0)
+                            if(rootPrefix.Length == 0)
                             {
                                 int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
@@ -803,7 +803,7 @@ namespace MSGConverter
                     System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
-                string strLogFile = strLogFolder + "\\" + "ConversionLog.txt";
+                string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
                     System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");

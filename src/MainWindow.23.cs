@@ -39,7 +39,7 @@ namespace MSGConverter
                             // file's own path: up to the first separator found from index 3 on, or
                             // the first three characters if there is none. A failure here is
                             // ignored and the earlier root is kept.
-                            if (this.strTempDir.Length == 0)
+                            if (this.rootPrefix.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -254,7 +254,7 @@ namespace MSGConverter
 
                 // Only the value 26 selects the Letters.S82 wording. Every other value uses
                 // Letters.S83. The other three methods always use S82.
-                if (this.idx_cbFormatAs == 26)
+                if (this.intMaxMB == 26)
                     status = status + Letters.S82 + destination;
                 else
                     status = status + Letters.S83 + destination;
@@ -286,7 +286,7 @@ namespace MSGConverter
                     DialogResult result3 = MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
                 }
-                string pathToLog = this.strLogFolder + Letters.S88;
+                string pathToLog = this.reportFolder + Letters.S88;
                 // The log is opened only if the file exists, and the output folder only if it
                 // exists, so a missing path starts no process.
                 if (System.IO.File.Exists(pathToLog))
@@ -332,7 +332,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.strTempDir.Length == 0)
+                            if (this.rootPrefix.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -511,7 +511,7 @@ namespace MSGConverter
                         MainWindow.TopMostMessageBox.Show(status,
                         windowTitle);
                 }
-                string pathToLog = this.strLogFolder + Letters.S88;
+                string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);
@@ -558,7 +558,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.strTempDir.Length == 0)
+                            if (this.rootPrefix.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -732,7 +732,7 @@ namespace MSGConverter
                         MainWindow.TopMostMessageBox.Show(status,
                         windowTitle);
                 }
-                string pathToLog = this.strLogFolder + Letters.S88;
+                string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);
@@ -777,7 +777,7 @@ namespace MSGConverter
                         {
                             // When that field is empty, the source root is taken again from each
                             // file's own path. Any error here leaves the previous root in place.
-                            if (this.strTempDir.Length == 0)
+                            if (this.rootPrefix.Length == 0)
                             {
                                 int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
@@ -952,7 +952,7 @@ namespace MSGConverter
                     MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
                 }
-                string pathToLog = this.strLogFolder + Letters.S88;
+                string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
                     Process Proc = Process.Start(Letters.S89, pathToLog);

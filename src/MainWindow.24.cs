@@ -34,7 +34,7 @@ namespace MSGConverter
                         }
                         try
                         {
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 int it;
                                 // The search starts at index 3 to skip the separator after the
@@ -216,7 +216,7 @@ namespace MSGConverter
                 string stat1;
                 // The CSV list is opened only if it exists. The output folder is opened next only
                 // if that exists.
-                stat1 = strLogFolder + @"\MsgFolderList.csv";
+                stat1 = reportFolder + @"\MsgFolderList.csv";
                 if (File.Exists(stat1))
                 {
                     System.Diagnostics.Process.Start("explorer.exe", stat1);
@@ -249,13 +249,13 @@ namespace MSGConverter
                 {
                     // The extraction thread is paused only while the alert is up and is resumed
                     // before returning. Closing is refused while it is still alive.
-                    if ((thread1 != null) && (thread1.IsAlive))
+                    if ((worker != null) && (worker.IsAlive))
                     {
-                        if (thread1 != null) thread1.Suspend();
+                        if (worker != null) worker.Suspend();
                         strAlert = "A data extraction is still in progress...please wait until it's completed.";
                         iButton = System.Windows.Forms.MessageBoxButtons.OK;
                         System.Windows.Forms.MessageBox.Show(strAlert, windowTitle, iButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
-                        if (thread1 != null) thread1.Resume();
+                        if (worker != null) worker.Resume();
 
                         e.Cancel = true;
                         return;
@@ -537,7 +537,7 @@ namespace MSGConverter
             }
         }
         /// <summary>
-        /// Called from the background thread1, so every tree change goes through folderTreeView.Invoke.
+        /// Called from the background worker, so every tree change goes through folderTreeView.Invoke.
         /// </summary>
         public void FillTree()
         {
@@ -669,7 +669,7 @@ namespace MSGConverter
         {
             try
             {
-                // Marshals to the UI thread when called from the thread1.
+                // Marshals to the UI thread when called from the worker.
                 if (folderTreeView.InvokeRequired == false)
                 {
                     cancelButton.Visible = false;
@@ -791,11 +791,11 @@ namespace MSGConverter
                 actionButton.Enabled = false;
                 mainTabControl.SelectedIndex = 0;
                 // Only steps 30, 31, 32 and 33 start work here.
-                if (idx_cbFormatAs == 30 || idx_cbFormatAs == 31)
+                if (intMaxMB == 30 || intMaxMB == 31)
                 {
                     StartWorker();
                 }
-                else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
+                else if (intMaxMB == 32 || intMaxMB == 33)
                 {
                     StartLoading();
                 }

@@ -70,7 +70,7 @@ namespace MSGConverter
             try
             {
                 // Exchange Login Check Begin
-                if (idx_cbFormatAs == 31)
+                if (intMaxMB == 31)
                 {
                     if (userTextBox.Text.Trim() == string.Empty)
                     {
@@ -110,7 +110,7 @@ namespace MSGConverter
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
 
-                if (idx_cbFormatAs == 31)
+                if (intMaxMB == 31)
                 {
                     // The redirect URI must match one registered for this client ID, or sign-in
                     // fails.
@@ -145,7 +145,7 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(idx_cbFormatAs == 31) this.Client = EWSClient.GetEWSClient(strURL[i], networkCredential);
+                        if(intMaxMB == 31) this.Client = EWSClient.GetEWSClient(strURL[i], networkCredential);
                         else  this.Client = EWSClient.GetEWSClient(strURL[i], credential);
                             
                         exchangeServerUrl = strURL[i];

@@ -19,12 +19,12 @@ namespace MSGConverter
 
 			// While t is set, closing is refused: t is paused for the warning and resumed
 			// afterwards.
-			if (thread1 != null)
+			if (worker != null)
 			{
-				if (thread1 != null)
+				if (worker != null)
 				{
-					if (thread1.IsAlive)
-						thread1.Suspend();
+					if (worker.IsAlive)
+						worker.Suspend();
 				}
 
 				message = A.StringTable.Get(3614);
@@ -32,10 +32,10 @@ namespace MSGConverter
 				DialogResult result =
 					MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Warning);
 
-				if (thread1 != null)
+				if (worker != null)
 				{
-					if (thread1.IsAlive)
-						thread1.Resume();
+					if (worker.IsAlive)
+						worker.Resume();
 				}
 			}
 			else

@@ -34,7 +34,7 @@ namespace MSGConverter
 				}
 				else
 				{
-					thread1 = null;
+					worker = null;
 					statusText = "";
 					convertButton.Enabled = true;
 					progressBar.Visible = false;
@@ -45,7 +45,7 @@ namespace MSGConverter
 					// This overrides the windowTitle set a few lines above, so it must stay after that
 					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
 					// all" windowTitle.
-					if ((idx_cbFormatAs == 31) || (idx_cbFormatAs == 32) || (idx_cbFormatAs == 33))
+					if ((intMaxMB == 31) || (intMaxMB == 32) || (intMaxMB == 33))
 					{
 						if (getMailboxesCheckBox.Checked)
 						{
@@ -53,27 +53,27 @@ namespace MSGConverter
 						}
 					}
 					if (
-						(idx_cbFormatAs == 0)
+						(intMaxMB == 0)
 						||
-						(idx_cbFormatAs == 5)
+						(intMaxMB == 5)
 						||
-						(idx_cbFormatAs == 12)
+						(intMaxMB == 12)
 						||
-						(idx_cbFormatAs == 13)
+						(intMaxMB == 13)
 						||
-						(idx_cbFormatAs == 21)
+						(intMaxMB == 21)
 						||
-						(idx_cbFormatAs == 23)
+						(intMaxMB == 23)
 						||
-						(idx_cbFormatAs == 24)
+						(intMaxMB == 24)
 						||
-						(idx_cbFormatAs == 26)
+						(intMaxMB == 26)
 						||
-						(idx_cbFormatAs == 27)
+						(intMaxMB == 27)
 						||
-						(idx_cbFormatAs == 28)
+						(intMaxMB == 28)
 						||
-						(idx_cbFormatAs == 29))
+						(intMaxMB == 29))
 					{
 						accountComboBox.Enabled = false;
 						accountComboBox.Visible = false;
@@ -88,11 +88,11 @@ namespace MSGConverter
 					// Steps 14, 15 and 30 to 37 drop the server client and bring back the
 					// credential inputs for a new sign-in.
 					if (
-						(idx_cbFormatAs == 14)
+						(intMaxMB == 14)
 						||
-						(idx_cbFormatAs == 15)
+						(intMaxMB == 15)
 						||
-						(idx_cbFormatAs >= 30 && idx_cbFormatAs <= 37))
+						(intMaxMB >= 30 && intMaxMB <= 37))
 					{
 						// A failing Dispose is ignored so that Client is always cleared and the
 						// rest of the reset still runs.
@@ -119,7 +119,7 @@ namespace MSGConverter
 						// Step 31 always hides the password field. Other steps show it only when
 						// the hide box is unchecked. When it is checked, the field keeps its
 						// current visibility.
-						if (idx_cbFormatAs == 31)
+						if (intMaxMB == 31)
 						{
 							passwordLabel.Visible = false;
 							passwordTextBox.Visible = false;
@@ -184,8 +184,8 @@ namespace MSGConverter
 				else
 				{
 					convertButton.Enabled = true;
-					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(cmdStart_Click));
-					if (thread1 != null)
+					worker = new System.Threading.Thread(new System.Threading.ThreadStart(cmdStart_Click));
+					if (worker != null)
 					{
 						convertButton.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
 						browseButton.Enabled = false;
@@ -193,7 +193,7 @@ namespace MSGConverter
 						passwordTextBox.Enabled = false;
 					}
 
-					thread1.Start();
+					worker.Start();
 				}
 			}
 			catch
@@ -374,8 +374,8 @@ namespace MSGConverter
 				else
 				{
 					convertButton.Enabled = true;
-					thread1 = new System.Threading.Thread(new System.Threading.ThreadStart(CopyMailbox));
-					if (thread1 != null)
+					worker = new System.Threading.Thread(new System.Threading.ThreadStart(CopyMailbox));
+					if (worker != null)
 					{
 						convertButton.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");
 						browseButton.Enabled = false;
@@ -384,7 +384,7 @@ namespace MSGConverter
 						serverTextBox.Enabled = false;
 					}
 
-					thread1.Start();
+					worker.Start();
 				}
 			}
 			catch

@@ -27,17 +27,17 @@ namespace MSGConverter
                     string msg = string.Empty;
                     // The message depends on the provider value. Any value not listed here shows
                     // an empty warning text.
-                    if (idx_cbFormatAs == 14)
+                    if (intMaxMB == 14)
                         msg = "Enter domain username and password";
-                    else if (idx_cbFormatAs == 15)
+                    else if (intMaxMB == 15)
                         msg = "Enter email account username and password";
-                    else if (idx_cbFormatAs == 34)
+                    else if (intMaxMB == 34)
                         msg = "Enter email account username and password";
-                    else if (idx_cbFormatAs == 35)
+                    else if (intMaxMB == 35)
                         msg = "Enter email account username and password";
-                    else if (idx_cbFormatAs == 36)
+                    else if (intMaxMB == 36)
                         msg = "Enter email account username and password";
-                    else if (idx_cbFormatAs == 37)
+                    else if (intMaxMB == 37)
                         msg = "Enter email account username and password";
 
                     DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
@@ -84,31 +84,31 @@ namespace MSGConverter
                     UpdateStatus(-1);
 
                     string serverInfo = string.Empty;
-                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                    if (intMaxMB == 14 || intMaxMB == 34)
                     {
                         serverInfo = "@partnerhost.example";
                         imapServer = "imap.partnerhost.example";
                         imapPort = 993;
                     }
-                    else if (idx_cbFormatAs == 15)
+                    else if (intMaxMB == 15)
                     {
                         serverInfo = "@gmail.com";
                         imapServer = "imap.gmail.com";
                         imapPort = 993;
                     }
-                    else if (idx_cbFormatAs == 35)
+                    else if (intMaxMB == 35)
                     {
                         serverInfo = "";
                         imapServer = "server.hostedmail.example";
                         imapPort = 993;
                     }
-                    else if (idx_cbFormatAs == 36)
+                    else if (intMaxMB == 36)
                     {
                         serverInfo = "";
                         imapServer = "resource.hostedmail.example";
                         imapPort = 993;
                     }
-                    else if (idx_cbFormatAs == 37)
+                    else if (intMaxMB == 37)
                     {
                         // Value 37 takes its server and port from the user, so both fields are
                         // required before connecting. When both are empty, the server message
@@ -159,7 +159,7 @@ namespace MSGConverter
                     // fallback.
                     if ((bConnected != true) || (bLogin != true))
                     {
-                        if (idx_cbFormatAs == 36)
+                        if (intMaxMB == 36)
                         {
                             serverInfo = "";
                             imapServer = "server.vendormail.example";
@@ -202,7 +202,7 @@ namespace MSGConverter
                                 {
                                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                                    if (intMaxMB == 14 || intMaxMB == 34)
                                     {
                                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                             + Environment.NewLine + Environment.NewLine
@@ -214,14 +214,14 @@ namespace MSGConverter
                                         // the user clicks, because the only button shown is OK.
                                         System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                                     }
-                                    else if (idx_cbFormatAs == 15)
+                                    else if (intMaxMB == 15)
                                     {
                                         DialogResult dr = MessageBox.Show(
                                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                             windowTitle, bt, MessageBoxIcon.Warning);
                                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                                     }
-                                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                                     {
                                         DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                                     }
@@ -235,7 +235,7 @@ namespace MSGConverter
                         {
                             MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                            if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                            if (intMaxMB == 14 || intMaxMB == 34)
                             {
                                 string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
@@ -245,14 +245,14 @@ namespace MSGConverter
                                 DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                             }
-                            else if (idx_cbFormatAs == 15)
+                            else if (intMaxMB == 15)
                             {
                                 DialogResult dr = MessageBox.Show(
                                     "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                     windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                             }
-                            else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                            else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                             {
                                 DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                             }
@@ -268,7 +268,7 @@ namespace MSGConverter
                 {
                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                    if (intMaxMB == 14 || intMaxMB == 34)
                     {
                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
@@ -279,14 +279,14 @@ namespace MSGConverter
                         DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                     }
-                    else if (idx_cbFormatAs == 15)
+                    else if (intMaxMB == 15)
                     {
                         DialogResult dr = MessageBox.Show(
                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                             windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                     }
-                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                     {
                         DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                     }
@@ -327,17 +327,17 @@ namespace MSGConverter
                 || passwordTextBox.Text.Trim() == string.Empty)
             {
                 string msg = string.Empty;
-                if (idx_cbFormatAs == 14)
+                if (intMaxMB == 14)
                     msg = "Enter domain username and password";
-                else if (idx_cbFormatAs == 15)
+                else if (intMaxMB == 15)
                     msg = "Enter email account username and password";
-                else if (idx_cbFormatAs == 34)
+                else if (intMaxMB == 34)
                     msg = "Enter email account username and password";
-                else if (idx_cbFormatAs == 35)
+                else if (intMaxMB == 35)
                     msg = "Enter email account username and password";
-                else if (idx_cbFormatAs == 36)
+                else if (intMaxMB == 36)
                     msg = "Enter email account username and password";
-                else if (idx_cbFormatAs == 37)
+                else if (intMaxMB == 37)
                     msg = "Enter email account username and password";
 
                 DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
@@ -354,31 +354,31 @@ namespace MSGConverter
             {
                 UpdateStatus(-1);
                 string serverInfo = string.Empty;
-                if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                if (intMaxMB == 14 || intMaxMB == 34)
                 {
                     serverInfo = "@partnerhost.example";
                     imapServer = "imap.partnerhost.example";
                     imapPort = 993;
                 }
-                else if (idx_cbFormatAs == 15)
+                else if (intMaxMB == 15)
                 {
                     serverInfo = "@gmail.com";
                     imapServer = "imap.gmail.com";
                     imapPort = 993;
                 }
-                else if (idx_cbFormatAs == 35)
+                else if (intMaxMB == 35)
                 {
                     serverInfo = "";
                     imapServer = "server.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (idx_cbFormatAs == 36)
+                else if (intMaxMB == 36)
                 {
                     serverInfo = "";
                     imapServer = "resource.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (idx_cbFormatAs == 37)
+                else if (intMaxMB == 37)
                 {
                     if (serverTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty)
                     {
@@ -487,12 +487,12 @@ namespace MSGConverter
             // the host stays the same, so this pass retries the same server.
             if (error == true)
             {
-                if (idx_cbFormatAs == 35)
+                if (intMaxMB == 35)
                 {
                     imapServer = "imap.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (idx_cbFormatAs == 36)
+                else if (intMaxMB == 36)
                 {
                     imapServer = "server.vendormail.example";
                     imapPort = 993;
@@ -550,9 +550,9 @@ namespace MSGConverter
 
             // Only value 36 gets a third server. For every other value, a failure on the second
             // pass is final.
-            if (error == true && idx_cbFormatAs == 36)
+            if (error == true && intMaxMB == 36)
             {
-                if (idx_cbFormatAs == 36)
+                if (intMaxMB == 36)
                 {
                     imapServer = "mail.hostedmail.example";
                     imapPort = 993;

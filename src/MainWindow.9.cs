@@ -31,14 +31,14 @@ namespace MSGConverter
             try
             {
                 // When called off the UI thread, the method re-enters itself through Invoke, so
-                // the controls and the thread1 thread are always touched from the thread that owns
+                // the controls and the worker thread are always touched from the thread that owns
                 // the form.
                 if (this.stepPanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    thread1 = new Thread(new ThreadStart(ProcessDirectories));
+                    worker = new Thread(new ThreadStart(ProcessDirectories));
 
-                    if (thread1 != null)
+                    if (worker != null)
                     {
                         convertButton.Text = "Stop";
 
@@ -49,11 +49,11 @@ namespace MSGConverter
                         portTextBox.Enabled = false;
                     }
 
-                    thread1.Start();
+                    worker.Start();
                 }
                 else
                 {
-                    // Invoke blocks until the UI thread has run startTask, so the thread1 has been
+                    // Invoke blocks until the UI thread has run startTask, so the worker has been
                     // created and started by the time this call returns.
                     MethodInvoker starterDelegate = new MethodInvoker(startTask);
                     this.Invoke(starterDelegate);
@@ -79,9 +79,9 @@ namespace MSGConverter
                 if (this.stepPanel.InvokeRequired == false)
                 {
                     convertButton.Enabled = true;
-                    thread1 = new Thread(new ThreadStart(ProcessDirectories));
+                    worker = new Thread(new ThreadStart(ProcessDirectories));
 
-                    if (thread1 != null)
+                    if (worker != null)
                     {
                         convertButton.Text = "Stop";
 
@@ -92,14 +92,14 @@ namespace MSGConverter
                         portTextBox.Enabled = false;
                     }
 
-                    thread1.Start();
+                    worker.Start();
                 }
 
                 else
                 {
                     MethodInvoker performerDelegate = new MethodInvoker(performTask);
                     // The return value of Invoke is not used; the call only waits until the UI
-                    // thread has started the thread1.
+                    // thread has started the worker.
                     object ret = this.Invoke(performerDelegate);
                 }
             }
@@ -118,7 +118,7 @@ namespace MSGConverter
 		public void GmailOption(){
             // Google authorization needs only the account name, so this branch does not check the
             // password box.
-            if ((idx_cbFormatAs == 14 || idx_cbFormatAs == 34) && saveToGmailCheckBox.Checked == true)
+            if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true)
             {
                 //If gmail
                 try
@@ -128,11 +128,11 @@ namespace MSGConverter
                     if (this.userTextBox.Text.Trim() == string.Empty)
                     {
                         string warning = string.Empty;
-                        if (idx_cbFormatAs == 14)
+                        if (intMaxMB == 14)
                         {
                             warning = "Please fill all required textbox!";
                         }
-                        else if (idx_cbFormatAs == 34)
+                        else if (intMaxMB == 34)
                         {
                             warning = "Please fill all required textbox!";
                         }
@@ -213,27 +213,27 @@ namespace MSGConverter
                             this.passwordTextBox.Text.Trim() == string.Empty)
                         {
                             string warning = string.Empty;
-                            if (idx_cbFormatAs == 14)
+                            if (intMaxMB == 14)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (idx_cbFormatAs == 15)
+                            else if (intMaxMB == 15)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (idx_cbFormatAs == 34)
+                            else if (intMaxMB == 34)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (idx_cbFormatAs == 35)
+                            else if (intMaxMB == 35)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (idx_cbFormatAs == 36)
+                            else if (intMaxMB == 36)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (idx_cbFormatAs == 37)
+                            else if (intMaxMB == 37)
                             {
                                 warning = "Please fill all required textbox!";
                             }
@@ -254,31 +254,31 @@ namespace MSGConverter
                             string domain = string.Empty;
                             // Known providers fix the server and use port 993. Only option 37
                             // takes the server and port from the text boxes.
-                            if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                            if (intMaxMB == 14 || intMaxMB == 34)
                             {
                                 domain = "@gmail.com";
                                 imapServer = "imap.gmail.com";
                                 imapPort = 993;
                             }
-                            else if (idx_cbFormatAs == 15)
+                            else if (intMaxMB == 15)
                             {
                                 domain = "@yahoo.com";
                                 imapServer = "imap.mail.yahoo.com";
                                 imapPort = 993;
                             }
-                            else if (idx_cbFormatAs == 35)
+                            else if (intMaxMB == 35)
                             {
                                 domain = "";
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
                             }
-                            else if (idx_cbFormatAs == 36)
+                            else if (intMaxMB == 36)
                             {
                                 domain = "";
                                 imapServer = "imap.qq.com";
                                 imapPort = 993;
                             }
-                            else if (idx_cbFormatAs == 37)
+                            else if (intMaxMB == 37)
                             {
                                 if (this.serverTextBox.Text.Trim() == string.Empty ||
                                     this.portTextBox.Text.Trim() == string.Empty)
@@ -344,7 +344,7 @@ namespace MSGConverter
                                 }
                             }
                             imap.Dispose();
-                            // imapUser takes the name with the domain appended, so the thread1
+                            // imapUser takes the name with the domain appended, so the worker
                             // logs in with the same name that succeeded here.
                             imapUser = usernameImap;
 
@@ -355,12 +355,12 @@ namespace MSGConverter
                             // because the assignment to usernameImap is skipped when the first
                             // attempt throws. Options 35 and 36 are both sent to imap.mail.ru on
                             // this retry.
-                            if (idx_cbFormatAs == 35)
+                            if (intMaxMB == 35)
                             {
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
                             }
-                            else if (idx_cbFormatAs == 36)
+                            else if (intMaxMB == 36)
                             {
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
@@ -394,7 +394,7 @@ namespace MSGConverter
                             {
                                 // Only option 36 gets a third attempt, against imap.qq.com,
                                 // repeating the same folder checks.
-                                if (idx_cbFormatAs == 36)
+                                if (intMaxMB == 36)
                                 {
                                     imapServer = "imap.qq.com";
                                     imapPort = 993;
@@ -427,18 +427,18 @@ namespace MSGConverter
                                         // Gmail and Yahoo failures open the provider's account
                                         // security page in the default browser, after the warning
                                         // is shown.
-                                        if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                                        if (intMaxMB == 14 || intMaxMB == 34)
                                         {
                                             string warning2 = "Your machine not support IMAP TLS security";
                                             MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                         }
-                                        else if (idx_cbFormatAs == 15)
+                                        else if (intMaxMB == 15)
                                         {
                                             DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start("https://login.yahoo.com/account/security");
                                         }
-                                        else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                                        else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                                         {
                                             DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         }
@@ -449,18 +449,18 @@ namespace MSGConverter
                                 else
                                 {
                                     MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                                    if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+                                    if (intMaxMB == 14 || intMaxMB == 34)
                                     {
                                         string warning2 = "Your machine not support IMAP TLS security";
                                         MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                     }
-                                    else if (idx_cbFormatAs == 15)
+                                    else if (intMaxMB == 15)
                                     {
                                         DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start("https://login.yahoo.com/account/security");
                                     }
-                                    else if (idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                                     {
                                         DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                     }
@@ -488,7 +488,7 @@ namespace MSGConverter
             }
         }
 		/// <summary>
-		/// Runs on the background thread1 and picks the login routine for idx_cbFormatAs. Any
+		/// Runs on the background worker and picks the login routine for intMaxMB. Any
 		/// option not listed here does nothing. All exceptions are swallowed, so a failure in a
 		/// routine that does not call ResetUi itself leaves no message.
 		/// </summary>
@@ -496,7 +496,7 @@ namespace MSGConverter
 		{
             try
             {
-                if (idx_cbFormatAs == 14 || idx_cbFormatAs == 15 || idx_cbFormatAs == 34 || idx_cbFormatAs == 35 || idx_cbFormatAs == 36 || idx_cbFormatAs == 37)
+                if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 34 || intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
                 {
                     // For the IMAP-capable providers, imapCheckBox chooses IMAPOption over the
                     // provider-specific path in GmailOption.
@@ -510,11 +510,11 @@ namespace MSGConverter
                     }
                 }
                 else {
-                    if (idx_cbFormatAs == 30 || idx_cbFormatAs == 31)
+                    if (intMaxMB == 30 || intMaxMB == 31)
                     {
                         FrmUpConAsync_Shown(this, EventArgs.Empty);
                     }
-                    else if (idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
+                    else if (intMaxMB == 32 || intMaxMB == 33)
                     {
                         ExchangeServerOption();
                     }
@@ -532,8 +532,8 @@ namespace MSGConverter
             string dt;
             string fullPath;
 
-            if (idx_cbFormatAs != 0 &&
-                    idx_cbFormatAs != 23)
+            if (intMaxMB != 0 &&
+                    intMaxMB != 23)
             {
                 if (outputFolderBrowserDialog.ShowDialog() == DialogResult.OK) {
                 	DateTime now = DateTime.Now;
@@ -553,7 +553,7 @@ namespace MSGConverter
 	                
 	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
 	            	// and the path is also stored in outputDirectory.
-	            	if (idx_cbFormatAs == 26 || idx_cbFormatAs == 27)
+	            	if (intMaxMB == 26 || intMaxMB == 27)
 	            	{
                         fullPath = outputFolderBrowserDialog.SelectedPath;
 	            		outputPathTextBox.Text = fullPath;
@@ -570,7 +570,7 @@ namespace MSGConverter
 	            	saveFileDialogFilter = "saved";
                 }
             }
-            else if (idx_cbFormatAs == 0) {
+            else if (intMaxMB == 0) {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 string fullPathFile = string.Empty;
@@ -593,7 +593,7 @@ namespace MSGConverter
                     saveFileDialog.FileName = fullPathFile;
                 }
             }
-            else if (idx_cbFormatAs == 23)
+            else if (intMaxMB == 23)
             {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");

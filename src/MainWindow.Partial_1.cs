@@ -41,7 +41,7 @@ namespace MSGConverter
                 cda8b9585375db59edade5ca69ec237ec = 0;
                 c1babdef7deb173cffc2e14b299f09ee0.SelectedIndex = 0;
                 formatComboBox.SelectedIndex = 0;
-                idx_cbFormatAs = 0;
+                intMaxMB = 0;
 
                 c1babdef7deb173cffc2e14b299f09ee0.Enabled = false;
                 outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -351,9 +351,9 @@ namespace MSGConverter
                         try
                         {
                             // The source directory is worked out from each file only when
-                            // strTempDir is empty. Otherwise the
+                            // rootPrefix is empty. Otherwise the
                             // strSourceDirectory already set is kept for every file.
-                            if (strTempDir.Length == 0)
+                            if (rootPrefix.Length == 0)
                             {
                                 // The search starts at index 3 to step past a drive prefix like
                                 // "C:\". For "C:\Mail\x\y.msg" the source directory becomes
@@ -507,7 +507,7 @@ namespace MSGConverter
 
                 // The log file is opened only if it exists, so a run that logged nothing opens
                 // just the output folder.
-                strLogFilePath = strLogFolder + "\\Exc.txt";
+                strLogFilePath = reportFolder + "\\Exc.txt";
                 if (File.Exists(strLogFilePath))
                     Process.Start("explorer.exe", "\"" + strLogFilePath + "\"");
 

@@ -95,7 +95,7 @@ namespace MSGConverter
         {
             try
             {
-                if (idx_cbFormatAs == 31)
+                if (intMaxMB == 31)
                 {
                     string[] Scopes = { "https://outlook.office365.com/full_access_as_app" };
                     IAccount account = publicClientApp.GetAccountsAsync().Result.FirstOrDefault();

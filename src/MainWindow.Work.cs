@@ -17,15 +17,15 @@ namespace MSGConverter
     public partial class MainWindow : Form
     {
         // index 0 to 37 of the output list (formatComboBox)
-        private int idx_cbFormatAs = 0;
+        private int intMaxMB = 0;
         // the running conversion
-        private Thread thread1;
+        private Thread worker;
         private bool bVariablesShouldTerminate_Global = false;
         private bool blnGaveMemoryWarning = false;
         private int error_cout = 0;
 
         // the source folder the user chose; empty means each file's own root is used
-        private string strTempDir = string.Empty;
+        private string rootPrefix = string.Empty;
         // the shortened folder of the file being converted, for the status line
         private string currentFolderPath = string.Empty;
         // file-list mode (true) or folder mode (false) of the source tree
@@ -36,12 +36,12 @@ namespace MSGConverter
         private string selectedNodePath = string.Empty;
 
         // the run's log folder and names
-        private string strLogFolder = Path.GetTempPath();
+        private string reportFolder = Path.GetTempPath();
         private string strStartTime = string.Empty;
         private string strReportFile = string.Empty;
         private string strDesktopFolder = string.Empty;
         // entries 0 and 23 write one file, the others a folder
-        private string strOutputType { get { return (idx_cbFormatAs == 0 || idx_cbFormatAs == 23) ? "File" : "Folder"; } }
+        private string strOutputType { get { return (intMaxMB == 0 || intMaxMB == 23) ? "File" : "Folder"; } }
         private string strFilenameBase = "ASPOSE_MBOX_";
         private string strSaveAS_txtbx = "saveAs...";
         private string strErrorMsg = string.Empty;
@@ -79,7 +79,7 @@ namespace MSGConverter
             {
                 lock (arlMessageID)
                 {
-                    File.AppendAllText(strLogFolder + "ASPOSE_LOG.txt", strLine + Environment.NewLine);
+                    File.AppendAllText(reportFolder + "ASPOSE_LOG.txt", strLine + Environment.NewLine);
                 }
             }
             catch { }
@@ -257,7 +257,7 @@ namespace MSGConverter
         private bool generateLogFile()
         {
             LogText("Logs.exe " + toolArguments);
-            return File.Exists(strLogFolder + "ASPOSE_LOG.txt");
+            return File.Exists(reportFolder + "ASPOSE_LOG.txt");
         }
 
         /// <summary>

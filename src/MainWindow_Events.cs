@@ -24,9 +24,9 @@ namespace MSGConverter
             lbl3Intro.Visible = false;
             pnlPlstType.Visible = true;
             pnlDtType.Visible = true;
-            // With idx_cbFormatAs 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
+            // With intMaxMB 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
             // them again later.
-            if (idx_cbFormatAs == 31)
+            if (intMaxMB == 31)
             {
                 lbl1Type.Visible = false;
                 lbl2Type.Visible = false;
@@ -64,9 +64,9 @@ namespace MSGConverter
                 if (statusLabel.Text != xvb.KeyChain.GetKeyUnlocked(871))
                     statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(594);
 
-                // For idx_cbFormatAs 31 to 33 with browse mode selected, the browse status text
+                // For intMaxMB 31 to 33 with browse mode selected, the browse status text
                 // overrides the one set just above.
-                if (idx_cbFormatAs == 31 || idx_cbFormatAs == 32 || idx_cbFormatAs == 33)
+                if (intMaxMB == 31 || intMaxMB == 32 || intMaxMB == 33)
                 {
                     if (rdbBrowse.Checked)
                     {
@@ -540,19 +540,19 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Opens a help page chosen by idx_cbFormatAs. Tab 15 has its own page. Tabs 14 and 34 choose
+        /// Opens a help page chosen by intMaxMB. Tab 15 has its own page. Tabs 14 and 34 choose
         /// between two pages by folder mode. Every other tab opens a shared default page.
         /// </summary>
         private void SelOne_Click(object sender, EventArgs e)
         {
-            if (idx_cbFormatAs == 15)
+            if (intMaxMB == 15)
             {
                 // Process.Start with a ProcessStartInfo built from a string alone uses the .NET
                 // Framework default of UseShellExecute true. The shell therefore opens the target
                 // with its associated handler.
                 _ = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(xvb.KeyChain.GetKeyUnlocked(22569)));
             }
-            else if (idx_cbFormatAs == 14 || idx_cbFormatAs == 34)
+            else if (intMaxMB == 14 || intMaxMB == 34)
             {
                 if (chkSelFodlr.Checked)
                 {
@@ -617,14 +617,14 @@ namespace MSGConverter
                 lblFileMode.Visible = true;
                 lbl1Type.Visible = true;
                 lbl2Type.Visible = true;
-                // In file mode the first type label always gets this text, whatever idx_cbFormatAs set
+                // In file mode the first type label always gets this text, whatever intMaxMB set
                 // before.
                 lbl1Type.Text = xvb.KeyChain.GetKeyUnlocked(7023);
                 chkSkipLogAll.Visible = true;
                 chkAddSkipLog2.Visible = true;
                 // Tab 34 uses its own windowTitle for the skip-all box. All other tabs share one
                 // windowTitle.
-                if (idx_cbFormatAs == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
+                if (intMaxMB == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
                 else chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(13803);
                 chkAddSkipLog2.Visible = true;
                 chkAddSkipLog2.Text = xvb.KeyChain.GetKeyUnlocked(13910);

@@ -89,7 +89,7 @@ namespace MSGConverter.Tests
             WaitUntilIdle();
         }
 
-        // Waits until the worker that Start began has ended: thread1 (read before the window
+        // Waits until the worker that Start began has ended: worker (read before the window
         // pumps again, since ResetUi clears it through Invoke) or convertWorker for the servers
         // and the thread it starts.
         public void WaitUntilIdle(int seconds = 120)
@@ -98,7 +98,7 @@ namespace MSGConverter.Tests
             var started = new List<Thread>();
             Func<bool> idle = () =>
             {
-                var t = Ui.Get<Thread>(Window, "thread1");
+                var t = Ui.Get<Thread>(Window, "worker");
                 if (t != null && !started.Contains(t)) started.Add(t);
                 return !convert.IsBusy && started.All(x => !x.IsAlive);
             };

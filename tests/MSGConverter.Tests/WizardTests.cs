@@ -154,7 +154,7 @@ namespace MSGConverter.Tests
                     wizard.Next();
                     Assert.Equal("Please select a destination folder.", wizard.Messages.Last());
                     Assert.Equal(4, wizard.Messages.Count);
-                    Assert.Null(Ui.Get<Thread>(wizard.Window, "thread1"));
+                    Assert.Null(Ui.Get<Thread>(wizard.Window, "worker"));
                 }
             });
         }
@@ -267,7 +267,7 @@ namespace MSGConverter.Tests
             {
                 using (var wizard = new Wizard())
                 {
-                    Ui.Set(wizard.Window, "strLogFolder", logs);
+                    Ui.Set(wizard.Window, "reportFolder", logs);
                     wizard.PickSource(Wizard.WinPath(source));
                     wizard.Control<ComboBox>("formatComboBox").SelectedIndex = 1;
                     wizard.Control<TextBox>("outputPathTextBox").Text = Wizard.WinPath(output);
@@ -276,7 +276,7 @@ namespace MSGConverter.Tests
                     detail.TextChanged += (s, e) => shown.Add(detail.Text);
 
                     Ui.Call(wizard.Window, "btnNextCheck_Click", wizard.Window, EventArgs.Empty);
-                    var run = Ui.Get<Thread>(wizard.Window, "thread1");
+                    var run = Ui.Get<Thread>(wizard.Window, "worker");
                     Assert.True(run.IsAlive);
                     Assert.False(wizard.Control<Button>("btnClose").Enabled);
                     var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
@@ -291,7 +291,7 @@ namespace MSGConverter.Tests
                     Assert.Contains("Split file into multiple files, file size limit = 500MB", log);
                     Assert.Equal(new[] { "Inbox (0)", "Inbox (1)", "Sent (0)" }, shown.Select(t => t.Substring(t.LastIndexOfAny(new[] { '/', '\\' }) + 1)));
 
-                    Assert.Null(Ui.Get<Thread>(wizard.Window, "thread1"));
+                    Assert.Null(Ui.Get<Thread>(wizard.Window, "worker"));
                     Assert.False(wizard.Control<ProgressBar>("progressBar").Visible);
                     Assert.True(wizard.Control<ComboBox>("formatComboBox").Enabled);
                     Assert.True(wizard.Control<Button>("btnClose").Enabled);
