@@ -1137,7 +1137,7 @@ namespace MSGConverter
                         string strCurrentRound = LocalizedStrings.strMailbox_Round + iRound.ToString() + LocalizedStrings.strMailbox_Of6_LeftBracket;
 
                         if (iRound > 0)
-                            FolderCountUpdate(strCurrentRound, false);
+                            SetDetailText(strCurrentRound, false);
 
                         iRound++;
 
@@ -1186,7 +1186,7 @@ namespace MSGConverter
                                         UpdateMessageCount(num);
 
                                         strCurrentRound = LocalizedStrings.strMailbox_Repeat + iIndex2.ToString() + LocalizedStrings.strMailbox_Of6_MiddleString + (iRound - 1).ToString() + LocalizedStrings.strMailbox_Of6_RightBracket;
-                                        FolderCountUpdate(strCurrentRound, false);
+                                        SetDetailText(strCurrentRound, false);
                                     }
                                     else
                                     {
@@ -4158,7 +4158,7 @@ namespace MSGConverter
                 {
                 }
 
-                FolderCountUpdate("", true);
+                SetDetailText("", true);
             }
             catch
             {

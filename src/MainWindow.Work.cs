@@ -70,6 +70,8 @@ namespace MSGConverter
         // arguments of the external Logs.exe check
         private string toolArguments = string.Empty;
 
+        private readonly object logLock = new object();
+
         /// <summary>
         /// Appends one line to the run's log, ASPOSE_LOG.txt in the log folder.
         /// </summary>
@@ -77,7 +79,7 @@ namespace MSGConverter
         {
             try
             {
-                lock (arlMessageID)
+                lock (logLock)
                 {
                     File.AppendAllText(reportFolder + "ASPOSE_LOG.txt", strLine + Environment.NewLine);
                 }
@@ -99,12 +101,7 @@ namespace MSGConverter
         /// </summary>
         private void UpdateMessageCount(int num)
         {
-            FolderCountUpdate(currentFolderPath + " (" + num.ToString() + ")", false);
-        }
-
-        private void FolderCountUpdate(string labelText, bool labelVis)
-        {
-            SetDetailText(labelText, labelVis);
+            SetDetailText(currentFolderPath + " (" + num.ToString() + ")", false);
         }
 
         /// <summary>
