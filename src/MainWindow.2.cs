@@ -571,6 +571,9 @@ namespace MSGConverter
                 pbLoadingSource.Visible = true;
 
                 lblLoadingSource.Visible = true;
+                // FillTree labels and tags the source node with strSourceDirectory, so a typed
+                // path is taken here as Browse takes a chosen one.
+                strSourceDirectory = sourceDirectoryTextBox.Text;
                 // RunWorkerAsync throws if the scan from an earlier visit is still running.
                 // Nothing here catches that.
                 loadWorker.RunWorkerAsync();

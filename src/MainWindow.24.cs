@@ -382,6 +382,8 @@ namespace MSGConverter
                     // instead of scanning a folder.
                     sourceIsDefault = true;
                     var strFileNames = openFileDialog.FileNames;
+                    // The program splits paths on '\\'; under Mono the dialog gives them with '/'.
+                    strFileNames = Array.ConvertAll(strFileNames, f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
                     int imargin;
                     imargin = strFileNames.Length;
                     if (imargin > 0)
@@ -583,7 +585,7 @@ namespace MSGConverter
                     Parent = lastAddedNode;
                     Parent.Tag = strSourceDirectory;
                     // The scan starts from the text box path, while the node label and tag use
-                    // strSourceDirectory.
+                    // strSourceDirectory, taken from the same box when the scan began.
                     ScanFolderTree(sourceDirectoryTextBox.Text, Parent);
                     RefreshTreeView();
 
@@ -593,6 +595,7 @@ namespace MSGConverter
                     string strBrowse;
                     strBrowse = string.Empty;
                     var strFileNames = openFileDialog.FileNames;
+                    strFileNames = Array.ConvertAll(strFileNames, f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
                     int imcount;
                     imcount = strFileNames.Length;
                     if (strFileNames.Length != 0)

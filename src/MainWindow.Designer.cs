@@ -761,7 +761,7 @@ namespace MSGConverter
             // 
             this.step2Label.AutoSize = true;
             this.step2Label.Location = new System.Drawing.Point(12, 10);
-            this.step2Label.Text = "Tick the folders and messages to convert. A folder can also be dropped onto the tree.";
+            this.step2Label.Text = "Tick the folders and messages to convert.";
             this.step2Label.Name = "step2Label";
             this.step2Panel.Controls.Add(this.step2Label);
             // 
@@ -882,7 +882,7 @@ namespace MSGConverter
             "Text files (.txt)",
             "OPIM package (.zip)",
             "Lotus Notes database (.nsf)",
-            "Message list (.csv) with report",
+            "Message list (.csv)",
             "EML journal (size in the file name)",
             "MBOX with quoted From lines, Jet profile (roaming)",
             "MBOX with quoted From lines, Jet profile (local)",

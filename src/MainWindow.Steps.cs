@@ -29,6 +29,10 @@ namespace MSGConverter
             }
             headerLabel.Text = titles[index];
             nextButton.Text = (index == pages.Length - 1) ? "Start" : "Next >";
+            // The Load handlers hide the output fields that ApplyInit showed for the chosen entry,
+            // so the output page shows that entry's fields again on arrival.
+            if (index == pages.Length - 1)
+                cb_fileType_SelectedIndexChanged(formatComboBox, EventArgs.Empty);
         }
     }
 }

@@ -36,6 +36,8 @@ namespace MSGConverter.Tests
                 using (var wizard = new Wizard())
                 {
                     wizard.PickSource(Wizard.WinPath(source));
+                    // The list opens on this entry: its output box and Browse show on arrival.
+                    Assert.True(wizard.Control<System.Windows.Forms.TextBox>("outputPathTextBox").Visible && wizard.Control<System.Windows.Forms.Button>("browseButton").Visible);
                     displayName = Ui.Get<System.Windows.Forms.SaveFileDialog>(wizard.Window, "saveFileDialog").FileName;
                     wizard.Start(0, Wizard.WinPath(output));
                     Assert.Contains(wizard.Messages, m => m.StartsWith("Conversion completed!"));

@@ -98,6 +98,33 @@ namespace MSGConverter.Tests
             });
         }
 
+        // J2: Add files lists the chosen files under their folder, and Start converts both.
+        [Fact]
+        public void AddedFilesAreListedAndConverted()
+        {
+            string source = Fixtures.MessageTree();
+            string inbox = Path.Combine(source, "Inbox");
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.Next();
+                    AnswerNextDialog(wizard, "\"" + Path.Combine(inbox, "first.msg") + "\" \"" + Path.Combine(inbox, "second.msg") + "\"");
+                    Ui.Call(wizard.Window, "BrowseFiles", wizard.Window, EventArgs.Empty);
+                    Assert.Equal(Wizard.WinPath(inbox), wizard.Control<TextBox>("sourceDirectoryTextBox").Text);
+                    wizard.Next();
+                    wizard.WaitFor(() => !wizard.Control<System.ComponentModel.BackgroundWorker>("loadWorker").IsBusy);
+                    TreeNode folder = wizard.Control<TreeView>("folderTreeView").Nodes[0].Nodes[0];
+                    Assert.Equal(new[] { "first.msg", "second.msg" }, folder.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    folder.Checked = true;
+                    wizard.Next();
+                    wizard.Start(1, Wizard.WinPath(output));
+                }
+            });
+            Assert.Equal(new[] { "first.msg", "second.msg" }, Directory.GetFiles(output, "*.msg", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f));
+        }
+
         // J2: Stop during the scan (ConfirmStop answered Yes) leaves only the source node, and
         // the next scan is not stopped.
         [Fact]
