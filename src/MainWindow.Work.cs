@@ -143,12 +143,14 @@ namespace MSGConverter
         /// </summary>
         private bool Check_DateFilter_Passing_FromAndDate(MapiMessage mapiMessage, string strFrom, DateTime date)
         {
+            // The recipients in the "Name <address>" form of strFrom, so a name or an address matches.
+            MailMessage mail = mapiMessage.ToMailMessage(new MailConversionOptions());
             bool bMatch = !(dateFilterCheckBox.Checked && (date < startDatePicker.Value.Date || date >= endDatePicker.Value.Date.AddDays(1)))
                 && !(optChkSenderFilter.Checked && !ContainsText(mapiMessage.SenderEmailAddress, txtSender.Text))
                 && !(fromFilterCheckBox.Checked && !ContainsText(strFrom, fromFilterTextBox.Text))
-                && !(toFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayTo, toFilterTextBox.Text))
-                && !(ccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayCc, txtCc.Text))
-                && !(bccFilterCheckBox.Checked && !ContainsText(mapiMessage.DisplayBcc, txtbcc.Text))
+                && !(toFilterCheckBox.Checked && !ContainsText(mail.To.ToString(), toFilterTextBox.Text))
+                && !(ccFilterCheckBox.Checked && !ContainsText(mail.CC.ToString(), txtCc.Text))
+                && !(bccFilterCheckBox.Checked && !ContainsText(mail.Bcc.ToString(), txtbcc.Text))
                 && !(subjectFilterCheckBox.Checked && !ContainsText(mapiMessage.Subject, subjectFilterTextBox.Text));
             return optChkExcFilter.Checked ? !bMatch : bMatch;
         }

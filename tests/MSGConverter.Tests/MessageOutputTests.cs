@@ -94,6 +94,36 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "in/Inbox/second.eml" }, Files(output, "*.eml"));
         }
 
+        // J4: the To, Cc and Bcc boxes match a recipient's name or address; Exclude keeps the others.
+        [Fact]
+        public void FilterMatchesRecipientsByNameOrAddress()
+        {
+            string source = Path.Combine(Fixtures.NewFolder(), "in");
+            Directory.CreateDirectory(source);
+            foreach (var (name, add) in new (string, Action<MsgKit.Recipients>)[] {
+                ("to", r => r.AddTo("alice@example.org", "Alice")), ("cc", r => r.AddCc("bob@example.org", "Bob")), ("bcc", r => r.AddBcc("grace@example.org", "Grace")) })
+                using (var email = new MsgKit.Email(new MsgKit.Sender("frank@example.org", "Frank"), name))
+                {
+                    add(email.Recipients);
+                    email.BodyText = name;
+                    email.Save(Path.Combine(source, name + ".msg"));
+                }
+            foreach (var (check, box, text, exclude, expected) in new[] { ("toFilterCheckBox", "toFilterTextBox", "alice@example.org", false, "to"),
+                ("ccFilterCheckBox", "txtCc", "BOB@example.org", false, "cc"), ("bccFilterCheckBox", "txtbcc", "grace", false, "bcc"),
+                ("toFilterCheckBox", "toFilterTextBox", "alice@example.org", true, "bcc cc") })
+            {
+                string output = Path.Combine(Fixtures.NewFolder(), "out");
+                Run(source, 2, output, wizard =>
+                {
+                    wizard.Control<CheckBox>("enableFilterCheckBox").Checked = true;
+                    wizard.Control<CheckBox>(check).Checked = true;
+                    wizard.Control<TextBox>(box).Text = text;
+                    wizard.Control<CheckBox>("optChkExcFilter").Checked = exclude;
+                });
+                Assert.Equal(expected, string.Join(" ", Files(output, "*.eml").Select(Path.GetFileNameWithoutExtension)));
+            }
+        }
+
         // Demo mode (no licence): a folder stops after 25 messages.
         [Fact]
         public void DemoModeStopsAFolderAfter25Messages()
