@@ -1,6 +1,4 @@
-// Stand-in for Aspose.Pdf (HTML to PDF): hands the HTML on to Debian's wkhtmltopdf (through the NReco
-// stand-in's runner), or, when wkhtmltopdf is not installed, to iTextSharp's HTML worker.
-using System;
+// Stand-in for Aspose.Pdf (HTML to PDF): hands the HTML on to iTextSharp's HTML worker.
 using System.IO;
 using System.Text;
 using iTextSharp.text.html.simpleparser;
@@ -21,13 +19,10 @@ namespace Aspose.Pdf
 
     public class HtmlLoadOptions
     {
-        // basePath: the HTML file (or its folder) that relative links are resolved against.
+        // basePath: the HTML file (or its folder); the HTML worker resolves no links against it.
         public HtmlLoadOptions(string basePath)
         {
-            BasePath = basePath;
         }
-
-        internal string BasePath { get; }
 
         public PageInfo PageInfo { get; } = new PageInfo();
     }
@@ -47,27 +42,8 @@ namespace Aspose.Pdf
 
         public void Save(string outputFileName)
         {
-            if (OnPath("wkhtmltopdf"))
-            {
-                // The HTML is written next to its base path so that its relative links still resolve.
-                string folder = options.BasePath;
-                if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
-                    folder = Path.GetDirectoryName(folder);
-                if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
-                    folder = Path.GetTempPath();
-                string input = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".html");
-                File.WriteAllBytes(input, html);
-                try
-                {
-                    NReco.PdfGenerator.HtmlToPdfConverter.RunWkHtmlToPdf(input, null, outputFileName, options.PageInfo.IsLandscape);
-                }
-                finally
-                {
-                    File.Delete(input);
-                }
-                return;
-            }
-
+            // iTextSharp writes the page with no background, so what a caller later draws under
+            // the content (the demo watermark) stays visible; wkhtmltopdf paints a white page.
             var pageSize = options.PageInfo.IsLandscape ? iTextSharp.text.PageSize.A4.Rotate() : iTextSharp.text.PageSize.A4;
             var document = new iTextSharp.text.Document(pageSize);
             using (var output = new FileStream(outputFileName, FileMode.Create))
@@ -81,14 +57,6 @@ namespace Aspose.Pdf
                     document.Add(new iTextSharp.text.Paragraph(" "));
                 document.Close();
             }
-        }
-
-        private static bool OnPath(string program)
-        {
-            foreach (var dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator))
-                if (dir.Length > 0 && File.Exists(Path.Combine(dir, program)))
-                    return true;
-            return false;
         }
     }
 }

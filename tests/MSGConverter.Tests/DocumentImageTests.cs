@@ -49,6 +49,25 @@ namespace MSGConverter.Tests
             {
                 reader.Close();
             }
+            // As it is seen: the rendered page shows the blue watermark, and the header and body text.
+            string pdf = Path.Combine(output, "Inbox", "first.pdf"), page = Path.Combine(Fixtures.NewFolder(), "page");
+            Tool("pdftoppm", "-png -r 40 -singlefile \"" + pdf + "\" \"" + page + "\"");
+            using (var bitmap = new Bitmap(page + ".png"))
+                Assert.True(Enumerable.Range(0, bitmap.Width * bitmap.Height).Select(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width)).Count(c => c.B - c.R > 60) > 20);
+            string text = Tool("pdftotext", "\"" + pdf + "\" -");
+            Assert.Contains("Quarterly report", text);
+            Assert.Contains("see the attached figures", text);
+        }
+
+        static string Tool(string program, string arguments)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var process = System.Diagnostics.Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
         }
 
         // J11: the DOC entry writes the header table and body as text a word processor opens,
