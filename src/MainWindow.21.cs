@@ -585,6 +585,8 @@ namespace MSGConverter
                     // the empty catch absorbs that.
                     string strDirPath = outputPathTextBox.Text.ToString() + @"\" + StringResources.StringLookup.GetString(37715);
                     ShowErrorStatus(-2);
+                    // With an empty sub folder name the path is the output folder itself, which stays.
+                    if (StringResources.StringLookup.GetString(37715).Length > 0)
                     Directory.Delete(strDirPath, true);
                 }
                 catch { }

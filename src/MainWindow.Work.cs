@@ -209,10 +209,13 @@ namespace MSGConverter
                         continue;
                     try
                     {
-                        string strFolder = Path.GetFileName(Path.GetDirectoryName(strFile));
-                        FolderInfo folder = root.GetSubFolder(strFolder) ?? root.AddSubFolder(strFolder);
+                        // Loaded first, so a file that is no message adds no folder.
                         using (MailMessage m = MailMessage.Load(strFile))
+                        {
+                            string strFolder = Path.GetFileName(Path.GetDirectoryName(strFile));
+                            FolderInfo folder = root.GetSubFolder(strFolder) ?? root.AddSubFolder(strFolder);
                             folder.AddMessage(MapiMessage.FromMailMessage(m, MapiConversionOptions.UnicodeFormat));
+                        }
                     }
                     catch { }
                 }

@@ -66,6 +66,22 @@ namespace MSGConverter.Tests
             Assert.Contains("EMAIL;TYPE=INTERNET,PREF:jane@example.org", vcf);
         }
 
+        // J15: entry 13 writes an OPIM file per message and a PST holding them into the output
+        // folder, and leaves what the folder already held.
+        [Fact]
+        public void OpimEntryKeepsItsFilesAndThePst()
+        {
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Directory.CreateDirectory(output);
+            File.WriteAllText(Path.Combine(output, "mine.txt"), "kept");
+            Run(Fixtures.MessageTree(), 13, output);
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(output, "mine.txt")));
+            var opim = Directory.GetFiles(output, "*.opim", SearchOption.AllDirectories).Select(f => f.Substring(output.Length + 1)).OrderBy(f => f);
+            Assert.Equal(new[] { "in/Inbox/message_1.opim", "in/Inbox/message_2.opim", "in/Sent/message_1.opim" }, opim);
+            using (var pst = new ZipFile(Directory.GetFiles(output, "Emails_PST_*.pst").Single()))
+                Assert.Equal(new[] { "Inbox/", "Inbox/000001.msg", "Inbox/000002.msg", "Sent/", "Sent/000001.msg" }, pst.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+        }
+
         // J15: entry 22 writes one mbox per folder into message.io, zips it to message.zip in the
         // output folder beside the package files, and removes message.io.
         [Fact]
