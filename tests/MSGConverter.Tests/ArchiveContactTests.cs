@@ -94,7 +94,7 @@ namespace MSGConverter.Tests
             Assert.Equal("BNDL????", File.ReadAllText(Path.Combine(output, "message/PkgInfo")));
             using (var zip = new ZipFile(Path.Combine(output, "message.zip")))
             {
-                Assert.Equal(new[] { "message.io/in/Inbox/Inbox.mbox", "message.io/in/Sent/Sent.mbox" }, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n).ToArray());
+                Assert.Equal(new[] { "message.io/in/in.mbox", "message.io/in/Inbox/Inbox.mbox", "message.io/in/Sent/Sent.mbox" }, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n).ToArray());
                 string inbox = new StreamReader(zip.GetInputStream(zip.GetEntry("message.io/in/Inbox/Inbox.mbox"))).ReadToEnd();
                 Assert.Equal(2, Regex.Matches(inbox, "^From ", RegexOptions.Multiline).Count);
                 Assert.Contains("\n>From now on we meet at noon", inbox);

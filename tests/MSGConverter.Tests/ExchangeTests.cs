@@ -109,7 +109,8 @@ namespace MSGConverter.Tests
 
         // The mailbox list: one grid row per source folder, the account of each row picked from
         // the row's context menu; "Start export" maps each row to the address inside "Name (address)"
-        // and each folder goes to its own mailbox.
+        // and each folder goes to its own mailbox; the source folder itself, which has no row and
+        // holds no message here, leaves the signed-in mailbox without messages.
         [Fact]
         public void GridSendsEachFolderToTheMailboxPickedForIt()
         {
@@ -141,7 +142,7 @@ namespace MSGConverter.Tests
             });
             Assert.Equal(new[] { "Lunch", "Quarterly report" }, Subjects(Path.Combine(Target(root, "carol@contoso.test"), "in", "Inbox")));
             Assert.Equal(new[] { "" }, Subjects(Path.Combine(Target(root, "dan@contoso.test"), "in", "Sent")));
-            Assert.Empty(Directory.GetDirectories(Path.Combine(root, "admin@contoso.test"), "ASPOSE_MBOX__*"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "admin@contoso.test"), "*.eml", SearchOption.AllDirectories));
         }
     }
 }

@@ -44,9 +44,10 @@ namespace MSGConverter.Tests
             }
             string account = Path.Combine(store, "tester@gmail.com");
             var labels = JArray.Parse(File.ReadAllText(Path.Combine(account, "labels.json"))).ToDictionary(l => (string)l["Name"], l => (string)l["Id"]);
-            // Labels are the run's target name ("ASPOSE_MBOX__<time>") and the source folders; the
-            // separator between them is a hidden string (empty).
-            Assert.Equal(2, labels.Count);
+            // Labels are the run's target name ("ASPOSE_MBOX__<time>") and the source folders, the
+            // ticked source folder itself among them; the separator between them is a hidden
+            // string (empty).
+            Assert.Equal(3, labels.Count);
             string inbox = labels.Keys.Single(k => k.StartsWith("ASPOSE_MBOX__") && k.EndsWith("inInbox"));
             string sentLabel = labels.Keys.Single(k => k.StartsWith("ASPOSE_MBOX__") && k.EndsWith("inSent"));
             var messages = Directory.GetFiles(Path.Combine(account, "messages"), "*.eml")

@@ -69,7 +69,8 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J9: the MBOX entry writes one mbox per output folder, named after it; a body line
+        // J9: the MBOX entry writes one mbox per output folder, named after it (empty for the
+        // source folder, which holds no message directly); a body line
         // that starts with "From " is quoted as ">From " (MimeKit reads it back as it stands).
         [Fact]
         public void MboxEntryWritesOneMailboxPerFolder()
@@ -85,7 +86,8 @@ namespace MSGConverter.Tests
                 }
             });
             var files = Directory.GetFiles(output, "*", SearchOption.AllDirectories).Select(f => f.Substring(output.Length + 1)).OrderBy(f => f).ToArray();
-            Assert.Equal(new[] { "in/Inbox/Inbox.mbox", "in/Sent/Sent.mbox" }, files);
+            Assert.Equal(new[] { "in/in.mbox", "in/Inbox/Inbox.mbox", "in/Sent/Sent.mbox" }, files);
+            Assert.Equal(0, new FileInfo(Path.Combine(output, "in/in.mbox")).Length);
             var inbox = ReadMbox(Path.Combine(output, "in/Inbox/Inbox.mbox")).OrderBy(m => m.Subject).ToArray();
             Assert.Equal(new[] { "Lunch", "Quarterly report" }, inbox.Select(m => m.Subject));
             Assert.Equal(">From now on we meet at noon", inbox[0].TextBody.Trim());
