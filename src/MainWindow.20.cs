@@ -433,11 +433,12 @@ namespace MSGConverter
 							{
 								// compressed becomes true only when NewZip and AppendFiles both
 								// succeed. WriteZipAndClose still runs whenever the unlock
-								// succeeded.
+								// succeeded; if it fails, compressed is cleared again.
 								compressed = true;
 							}
 						}
 						success = zip.WriteZipAndClose();
+						compressed = compressed && success;
 						if (compressed)
 						{
 							ShowErrorStatus(-2);

@@ -100,5 +100,16 @@ namespace MSGConverter.Tests
                 Assert.Contains("\n>From now on we meet at noon", inbox);
             }
         }
+
+        // J15: when message.zip cannot be written (here a folder holds its name), message.io and
+        // its mailboxes stay.
+        [Fact]
+        public void OpimPackageEntryKeepsMessageIoWhenTheZipIsNotWritten()
+        {
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Directory.CreateDirectory(Path.Combine(output, "message.zip"));
+            Run(Fixtures.MessageTree(), 22, output);
+            Assert.True(File.Exists(Path.Combine(output, "message.io/in/Inbox/Inbox.mbox")));
+        }
     }
 }
