@@ -206,7 +206,7 @@ namespace MSGConverter
 
 				if (Directory.Exists(outputDirectory))
 				{
-					Process folderProcess = Process.Start("notepad.exe", outputDirectory);
+					Process folderProcess = Process.Start("explorer.exe", outputDirectory);
 				}
 			}
 			catch (Exception ex)
@@ -507,7 +507,7 @@ namespace MSGConverter
 				}
 
 				if (Directory.Exists(resultFolder))
-					Process.Start("notepad.exe", resultFolder);
+					Process.Start("explorer.exe", resultFolder);
 			}
 			catch (Exception ex)
 			{
@@ -686,7 +686,7 @@ namespace MSGConverter
 
 				if (Directory.Exists(outputDirectory))
 				{
-					Process folderProcess = Process.Start("notepad.exe", outputDirectory);
+					Process folderProcess = Process.Start("explorer.exe", outputDirectory);
 				}
 			}
 			catch (Exception ex)

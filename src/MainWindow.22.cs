@@ -228,7 +228,7 @@ namespace MSGConverter
                 }
 
                 // The log file is opened only if it exists. Both paths are wrapped in quotes so a
-                // path with spaces reaches WORDPAD as one argument.
+                // path with spaces reaches WORDPAD or the file browser as one argument.
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
@@ -236,7 +236,7 @@ namespace MSGConverter
                 }
 
                 if(Directory.Exists(strLogDir))
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
             }
             catch (Exception ex)
             {
@@ -427,7 +427,7 @@ namespace MSGConverter
                     System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
 
                 if(Directory.Exists(strLogDir))
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
             }
             catch(Exception ex)
             {
@@ -618,7 +618,7 @@ namespace MSGConverter
                 }
                 if(Directory.Exists(strLogDir))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
                 }
             }
             catch(Exception ex)
@@ -811,7 +811,7 @@ namespace MSGConverter
 
                 if(Directory.Exists(strLogDir))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
                 }
             }
             catch(Exception ex)

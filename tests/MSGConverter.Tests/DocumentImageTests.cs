@@ -59,6 +59,31 @@ namespace MSGConverter.Tests
             Assert.Contains("see the attached figures", text);
         }
 
+        // J10-J12 and the message list (entries 5, 10, 12, 24): the output folder is opened in the
+        // file browser, here a stand-in explorer.exe on PATH that notes what it was given.
+        [Fact]
+        public void DocumentEntriesOpenTheOutputFolderInTheFileBrowser()
+        {
+            string bin = Fixtures.NewFolder(), calls = Path.Combine(bin, "calls"), path = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\nprintf '%s\\n' \"$*\" >> '" + calls + "'\n");
+            Tool("chmod", "+x \"" + Path.Combine(bin, "explorer.exe") + "\"");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                foreach (int entry in new[] { 5, 10, 12, 24 })
+                {
+                    string output = Path.GetDirectoryName(Run(entry));
+                    for (int i = 0; i < 100 && !(File.Exists(calls) && File.ReadAllText(calls).Contains(Wizard.WinPath(output))); i++)
+                        System.Threading.Thread.Sleep(50);
+                    Assert.Contains(File.Exists(calls) ? File.ReadAllLines(calls) : new string[0], line => line.StartsWith(Wizard.WinPath(output)));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
         static string Tool(string program, string arguments)
         {
             var start = new System.Diagnostics.ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
