@@ -159,12 +159,13 @@ namespace MSGConverter
 						else
 							fileIndex = fileNumber;
 
-						// Each file sits in its own try block, so a failing file is skipped
-						// silently and the loop goes on to the next one.
+						// Each file sits in its own try block, so a failing file is skipped, with
+						// a line in the log, and the loop goes on to the next one.
 						ReadFolderStructure(fileIndex, OutputFormat.Email, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
-					catch
+					catch (Exception ex)
 					{
+						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
 					}
 				}
 				string message;
@@ -405,8 +406,9 @@ namespace MSGConverter
 						// Same per-file steps as the e-mail conversion, with the IO output format.
 						ReadFolderStructure(fileIndex, OutputFormat.IO, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
-					catch
+					catch (Exception ex)
 					{
+						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
 					}
 				}
 
@@ -642,11 +644,12 @@ namespace MSGConverter
 						else
 							fileIndex = fileNumber;
 
-						// Each failing file is skipped without stopping the batch.
+						// Each failing file is logged and skipped without stopping the batch.
 						ReadFolderStructure(fileIndex, OutputFormat.Journal, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
-					catch
+					catch (Exception ex)
 					{
+						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
 					}
 				}
 				string message;

@@ -32,8 +32,8 @@ namespace MSGConverter
 
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
-                    // Any exception for one file is swallowed by the matching catch. That file is
-                    // skipped and the loop continues with the next one.
+                    // Any exception for one file is written to the log by the matching catch. That
+                    // file is skipped and the loop continues with the next one.
                     try
                     {
 
@@ -205,7 +205,7 @@ namespace MSGConverter
                         // 18, 19, 13 or 1.
                         ReadFolderStructure(currentIndexNo, 18, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
                 }
                 // This summary runs both after a cancel and after the last file.
                 if (isCancelled)
@@ -386,7 +386,7 @@ namespace MSGConverter
 
                         ReadFolderStructure(currentIndexNo, 19, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
                 }
 
                 if (isCancelled)
@@ -562,7 +562,7 @@ namespace MSGConverter
 
                         ReadFolderStructure(currentIndexNo, 13, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
                 }
                 try
                 {
@@ -764,7 +764,7 @@ namespace MSGConverter
                         ReadFolderStructure(currentIndexNo, 1, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
 
                     }
-                    catch { }
+                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
                 }
                 if (isCancelled)
                     strMessage = "Conversion cancelled(s).";

@@ -27,8 +27,8 @@ namespace MSGConverter
 
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
-                    // An exception for one file is swallowed so the batch goes on with the next
-                    // file. Such failures never reach the outer catch or the final message.
+                    // An exception for one file is written to the log so the batch goes on with
+                    // the next file. Such failures never reach the outer catch or the final message.
                     try
                     {
                         // Cancel is only seen between files; a file already passed to
@@ -182,14 +182,15 @@ namespace MSGConverter
                         // argument that differs from the other methods.
                         ReadFolderStructure(intConvert, 26, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
                     }
                 }
 
 
                 // The message says canceled only when cancel was requested; a run in which every
-                // file failed inside the swallowed catch still says "is over".
+                // file failed inside the per-file catch still says "is over"; the log names them.
                 string strMessage;
                 if(isCancelled)
                     strMessage = "Conversion process has been canceled.";
@@ -386,8 +387,9 @@ namespace MSGConverter
                         // Mode 5 is the only argument that differs from the other mode methods.
                         ReadFolderStructure(intConvert, 5, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
                     }
                 }
 
@@ -574,8 +576,9 @@ namespace MSGConverter
                         // Mode 6 is the only argument that differs from the other mode methods.
                         ReadFolderStructure(intConvert, 6, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
                     }
                 }
 
@@ -766,8 +769,9 @@ namespace MSGConverter
                         // Mode 7 is the only argument that differs from the other mode methods.
                         ReadFolderStructure(intConvert, 7, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
                     }
                 }
 

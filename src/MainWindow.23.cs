@@ -127,7 +127,7 @@ namespace MSGConverter
                             }
                             catch (System.Exception ex)
                             {
-                                // Ignore
+                                this.LogText(dirname + ": " + ex.Message);
                             }
                         }
                         else
@@ -227,7 +227,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        //Ignore Error
+                        this.LogText(this.srcMboxFiles[mbox_file_index].ToString() + ": " + ex.Message);
                     }
                     // The increment sits outside the per-file try block, so a file that throws is
                     // skipped and the batch still moves on.
@@ -468,7 +468,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        //Ignore Error
+                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -694,7 +694,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        //Ignore Error
+                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -914,7 +914,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        //Ignore Error
+                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.

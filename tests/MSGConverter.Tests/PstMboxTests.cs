@@ -140,6 +140,34 @@ namespace MSGConverter.Tests
             }
         }
 
+        // J9, entry 27: a source folder whose conversion fails (its mailbox cannot be opened
+        // where the folder is made) is named in the run's log.
+        [Fact]
+        public void JetEntryLogsAFolderThatFails()
+        {
+            string source = Fixtures.MessageTree(), local = Fixtures.NewFolder(), logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(Path.Combine(local, "Jet", "Temp"));
+            string oldLocal = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", local);
+            try
+            {
+                Ui.RunSta(() =>
+                {
+                    using (var wizard = new Wizard())
+                    {
+                        Ui.Set(wizard.Window, "reportFolder", logs);
+                        wizard.PickSource(Wizard.WinPath(source));
+                        wizard.Start(27, null);
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", oldLocal);
+            }
+            Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), line => line.StartsWith(Wizard.WinPath(Path.Combine(source, "Inbox"))));
+        }
+
         // J9, type 12 (the routine of entries 26/27) on its own: a "From " line inside the body
         // is quoted by the code, and the mboxrd writer quotes it once more.
         [Fact]
