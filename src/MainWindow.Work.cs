@@ -65,7 +65,7 @@ namespace MSGConverter
         // ReadFolderStructure's per-folder list of message ids and its switches
         private ArrayList arlMessageID = new ArrayList();
 
-        // the program that opens the log and the output folder
+        // the program that opens the log
         private const string WORDPAD = "xdg-open";
         // arguments of the external Logs.exe check
         private string toolArguments = string.Empty;
