@@ -60,7 +60,9 @@ namespace MSGConverter
                 // impersonation has succeeded.
                 if (chkFullPath.Checked == false)
                 {
-                    exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
+                    Client.FolderExists(exchMailBoxForStructure.RootUri, strTargetFolderName, out exchFolder);
+                    if (exchFolder == null)
+                        exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
                 }
 
                 string strPreviousSourceFolder = string.Empty;
@@ -82,8 +84,8 @@ namespace MSGConverter
                             string strMailboxOwner = string.Empty;
                             string strUserFolder = srcMboxFiles[iFile].ToString();
                             // This assumes every file path starts with the source directory plus
-                            // one separator. A shorter path throws, and the outer empty catch then
-                            // skips that file's owner lookup completely.
+                            // one separator. A shorter path throws, and the outer catch then logs
+                            // the file and skips it.
                             strUserFolder = strUserFolder.Substring(strSourceDirectory.Length + 1);
                             int iSlash = strUserFolder.IndexOf('\\');
                             if (iSlash != -1)
@@ -175,8 +177,9 @@ namespace MSGConverter
                                     strPreviousMailbox = strCurrentMailbox;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                LogText(srcMboxFiles[iFile] + ": " + ex.Message);
                                 continue;
                             }
 
@@ -194,7 +197,13 @@ namespace MSGConverter
                                     exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderName);
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            // Without its owner's mailbox the file is not imported at all, rather
+                            // than into the mailbox of the file before it.
+                            LogText(srcMboxFiles[iFile] + ": " + ex.Message);
+                            continue;
+                        }
                     }
 
                     try
@@ -232,7 +241,7 @@ namespace MSGConverter
                         // folder of the file, shortened to its last 40 characters for display
                         int iLastSlash = strFile.LastIndexOf('\\');
                         // If the file path has no backslash, iLastSlash is -1 and Substring
-                        // throws. The outer catch then skips the file without importing it.
+                        // throws. The outer catch then logs the file and skips it.
                         string strDisplayFolder = strFile.Substring(0, iLastSlash);
                         if (strDisplayFolder.Length > 40)
                         {
@@ -302,9 +311,9 @@ namespace MSGConverter
                         }
 
                         strPrefix = strFolderPath;
-                        // objTargetFolder starts as an empty instance rather than null. If every
-                        // folder lookup below fails inside its empty catch, ReadFolderStructure
-                        // still receives this blank object.
+                        // objTargetFolder starts as an empty instance rather than null. A folder
+                        // lookup below that fails logs the file and skips it, so ReadFolderStructure
+                        // never receives this blank object.
                         ExchangeFolderInfo objTargetFolder = new ExchangeFolderInfo();
                         zAcc_strRelativeFolder = strFolderPath;
                         zAcc_strImpersonator = strPreviousSourceFolder;
@@ -453,31 +462,48 @@ namespace MSGConverter
                                             if (objTargetFolder == null)
                                                 objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strSubFolder);
                                         }
-                                        catch { }
+                                        catch (Exception ex)
+                                        {
+                                            LogText(strFile + ": " + ex.Message);
+                                            continue;
+                                        }
                                     }
                                 }
-                                catch { }
+                                catch (Exception ex)
+                                {
+                                    LogText(strFile + ": " + ex.Message);
+                                    continue;
+                                }
                             }
                             else
                             {
                                 // When the checkbox at line 252 is not set, each file's folder
                                 // path is nested under the combined target name saved at line 56.
-                                // CreateFolder is called for every file here, with no existence
-                                // check first.
+                                // It is looked up first and created only when missing, so the next
+                                // file of the same folder reuses it.
                                 // The separators are hidden strings (empty here), and Replace refuses an empty one.
                                 string strSubFolder = StringResources.Get(3452).Length > 0 ? strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099)) : strImportPath;
                                 string strNewFolder = strTargetURI + StringResources.Get(20099) + strSubFolder;
-                                objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strNewFolder);
+                                Client.FolderExists(exchMailBoxForStructure.RootUri, strNewFolder, out objTargetFolder);
+                                if (objTargetFolder == null)
+                                    objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strNewFolder);
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            LogText(strFile + ": " + ex.Message);
+                            continue;
+                        }
 
                         // The argument 11 and the null or empty values are passed through exactly
                         // as they are. The file is imported into objTargetFolder, whatever branch
                         // above produced it.
                         ReadFolderStructure(iFolderFileCount, 11, null, "", strFile, "", objTargetFolder, null, null, null);
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        LogText(srcMboxFiles[iFile] + ": " + ex.Message);
+                    }
                 }
 
                 string strMsg = string.Empty;

@@ -57,12 +57,15 @@ namespace MSGConverter
                 }
                 strTargetURI = strExchangeFolder + "/" + _strFolder;
                
-                // In folder-only mode the target is created once, before any file is read, under
-                // the root of the mailbox already loaded into exchMailBoxForStructure. In
-                // full-path mode it is resolved per file, after impersonation.
+                // In folder-only mode the target is looked up, and created if missing, once before
+                // any file is read, under the root of the mailbox already loaded into
+                // exchMailBoxForStructure. In full-path mode it is resolved per file, after
+                // impersonation.
                 if (!chkFullPath.Checked)
                 {
-                    exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetURI);
+                    Client.FolderExists(exchMailBoxForStructure.RootUri, strTargetURI, out exchFolder);
+                    if (exchFolder == null)
+                        exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetURI);
                 }
 
                 string strImpersonateUser = string.Empty;
@@ -91,7 +94,7 @@ namespace MSGConverter
                             // then only the first segment is kept as the mailbox name. For
                             // example, "D:\Mail\jdoe\Inbox\a.msg" with source "D:\Mail" gives
                             // "jdoe". A path no longer than the source plus one character throws
-                            // here and the file is skipped by the outer catch.
+                            // here, and the catch below logs the file and skips it.
                             _strImpersonateEmail = _strImpersonateEmail.Substring(strSourceDirectory.Length + 1);
 
                             int _indOf = _strImpersonateEmail.IndexOf('\\');
@@ -138,7 +141,7 @@ namespace MSGConverter
                                 try
                                 {
                                     // Impersonation is tried twice. If the second attempt also
-                                    // throws, the outer catch skips this file without logging it.
+                                    // throws, the outer catch logs this file and skips it.
                                     try
                                     {
                                         Client.ImpersonateUser(ItemChoice.SmtpAddress,
@@ -203,8 +206,9 @@ namespace MSGConverter
 
                                     }
                                 }
-                                catch (System.Exception)
+                                catch (System.Exception ex)
                                 {
+                                    LogText(srcMboxFiles[i] + ": " + ex.Message);
                                     continue;
                                 }
                             }
@@ -278,8 +282,12 @@ namespace MSGConverter
                                                                       strTargetURI);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            // Without its mailbox the file is not uploaded at all, rather than into
+                            // the mailbox of the user impersonated before.
+                            LogText(srcMboxFiles[i] + ": " + ex.Message);
+                            continue;
                         }
                     }
 
@@ -357,7 +365,7 @@ namespace MSGConverter
                             else
                             {
                                 // A file with no backslash makes LastIndexOf return -1, so
-                                // Substring throws. The outer catch then skips the file.
+                                // Substring throws. The outer catch then logs the file and skips it.
                                 int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
                                 currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
                                 string strTemp = currentFolderPath;
@@ -453,8 +461,8 @@ namespace MSGConverter
                         }
                         strPrefix = _strRelativeFolder;
 
-                        // If every lookup below throws, this empty instance is what
-                        // ReadFolderStructure receives.
+                        // A lookup below that throws logs the file and skips it, so this empty
+                        // instance never reaches ReadFolderStructure.
                         ExchangeFolderInfo _parentFolder = new ExchangeFolderInfo();
 
                         zAcc_strRelativeFolder = _strRelativeFolder;
@@ -657,38 +665,49 @@ namespace MSGConverter
                                                         exchMailBoxForStructure.RootUri, 
                                                         strFolder);
                                             }
-                                            catch
+                                            catch (Exception ex)
                                             {
+                                                LogText(srcMboxFiles[i] + ": " + ex.Message);
+                                                continue;
                                             }
                                         }
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    LogText(srcMboxFiles[i] + ": " + ex.Message);
+                                    continue;
                                 }
                             }
                             else
                             {
-                                // In folder-only mode every file's folder is created below
-                                // strTargetURI, mirroring its relative path. For example,
-                                // "Import/Smith/jdoe/Inbox".
+                                // In folder-only mode every file's folder is looked up below
+                                // strTargetURI, mirroring its relative path, and created when
+                                // missing. For example, "Import/Smith/jdoe/Inbox".
                                 string strFolder = paraRelative.Replace("\\", "/");
                                 string strMigrationDirectory = 
                                     strTargetURI + "/" + strFolder;
-                                _parentFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, 
-                                                                 strMigrationDirectory);
+                                Client.FolderExists(exchMailBoxForStructure.RootUri, 
+                                                    strMigrationDirectory, 
+                                                    out _parentFolder);
+                                if (_parentFolder == null)
+                                    _parentFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, 
+                                                                     strMigrationDirectory);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            LogText(srcMboxFiles[i] + ": " + ex.Message);
+                            continue;
                         }
 
                         // 24 and the null or empty arguments are passed as they stand. The file
                         // path is passed in full, not the shortened display form.
                         ReadFolderStructure(subjectLevel, 24, null, "", srcMboxFiles[i].ToString(), "", _parentFolder, null, null, null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[i] + ": " + ex.Message);
                     }
                 }
 

@@ -144,5 +144,42 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "" }, Subjects(Path.Combine(Target(root, "dan@contoso.test"), "in", "Sent")));
             Assert.Empty(Directory.GetFiles(Path.Combine(root, "admin@contoso.test"), "*.eml", SearchOption.AllDirectories));
         }
+
+        // The grid with a message lying directly in the source folder, which names no owner: on
+        // entry 30 (Office 365) and 32 (Exchange server) the message is left out and goes to no
+        // mailbox, neither the signed-in one nor the one of the folder before it.
+        [Theory]
+        [InlineData(30)]
+        [InlineData(32)]
+        public void GridLeavesOutAMessageOfNoOwnerFolder(int entry)
+        {
+            string source = Fixtures.MessageTree();
+            Fixtures.Message(source, "loose.msg", "Stray", "frank@example.org", new DateTime(2020, 1, 1), "no owner", false);
+            string root = Mailboxes("admin@contoso.test", "carol@contoso.test", "dan@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "admin@contoso.test", "pw-admin", entry == 32 ? "exchange.contoso.test" : null);
+                    wizard.Control<CheckBox>("getMailboxesCheckBox").Checked = true;
+                    wizard.Control<CheckBox>("chkFullPath").Checked = true;
+                    wizard.Start(entry, null);
+                    var grid = wizard.Control<DataGridView>("filesDataGridView");
+                    var menu = wizard.Control<ContextMenuStrip>("gridContextMenu");
+                    foreach (DataGridViewRow row in grid.Rows)
+                    {
+                        Ui.Call(wizard.Window, "HandleCellClick", grid, new DataGridViewCellEventArgs(2, row.Index));
+                        menu.Items[(string)row.Cells[0].Value == "Inbox" ? 1 : 2].PerformClick();
+                        menu.Close();
+                    }
+                    Ui.Call(wizard.Window, "ValidateGridEntries", wizard.Control<Button>("actionButton"), EventArgs.Empty);
+                    wizard.WaitUntilIdle();
+                }
+            });
+            string[] all = Directory.GetFiles(root, "*.eml", SearchOption.AllDirectories);
+            Assert.Equal(3, all.Length);
+            Assert.DoesNotContain("Stray", all.Select(f => MimeKit.MimeMessage.Load(f).Subject));
+        }
     }
 }
