@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 
 using MailBee.Mime;
 using MailBee.ImapMail;
@@ -396,7 +397,7 @@ namespace MSGConverter
                                         // English and the translated forms of the prefix leave
                                         // only the subfolder part.
                                         if (strImportPath.IndexOf(strInbox + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
-                                            strImportPath = strImportPath.Replace(strInbox + strSeparator, "");
+                                            strImportPath = Regex.Replace(strImportPath, Regex.Escape(strInbox + strSeparator), "", RegexOptions.IgnoreCase);
                                         strImportPath = strImportPath.Replace(StringResources.Get(27009), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
                                         Client.FolderExists(exchMailBoxForStructure.InboxUri, strSubFolder, out objTargetFolder);
@@ -407,7 +408,7 @@ namespace MSGConverter
                                         strImportPath.IndexOf(strDeletedItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         if (strImportPath.IndexOf(strDeletedItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
-                                            strImportPath = strImportPath.Replace(strDeletedItems + strSeparator, "");
+                                            strImportPath = Regex.Replace(strImportPath, Regex.Escape(strDeletedItems + strSeparator), "", RegexOptions.IgnoreCase);
                                         strImportPath = strImportPath.Replace(StringResources.Get(27051), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
                                         Client.FolderExists(exchMailBoxForStructure.DeletedItemsUri, strSubFolder, out objTargetFolder);
@@ -418,7 +419,7 @@ namespace MSGConverter
                                         strImportPath.IndexOf(strDrafts + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         if (strImportPath.IndexOf(strDrafts + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
-                                            strImportPath = strImportPath.Replace(strDrafts + strSeparator, "");
+                                            strImportPath = Regex.Replace(strImportPath, Regex.Escape(strDrafts + strSeparator), "", RegexOptions.IgnoreCase);
                                         strImportPath = strImportPath.Replace(StringResources.Get(27095), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
                                         Client.FolderExists(exchMailBoxForStructure.DraftsUri, strSubFolder, out objTargetFolder);
@@ -430,7 +431,7 @@ namespace MSGConverter
                                         strImportPath.IndexOf(strSentItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         if (strImportPath.IndexOf(strSentItems + strSeparator, StringComparison.OrdinalIgnoreCase) != -1)
-                                            strImportPath = strImportPath.Replace(strSentItems + strSeparator, "");
+                                            strImportPath = Regex.Replace(strImportPath, Regex.Escape(strSentItems + strSeparator), "", RegexOptions.IgnoreCase);
                                         strImportPath = strImportPath.Replace(StringResources.Get(27144), "");
                                         string strSubFolder = strImportPath.Replace(strSeparator, strTargetSeparator);
                                         Client.FolderExists(exchMailBoxForStructure.SentItemsUri, strSubFolder, out objTargetFolder);

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Runtime;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 
 using Aspose.Email;
 using Aspose.Email.Clients;
@@ -563,7 +564,7 @@ namespace MSGConverter
                                             // subfolder path relative to the Inbox.
                                             if ((paraRelative.IndexOf(_arrStrLoc[1] + "\\", StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                paraRelative = paraRelative.Replace(_arrStrLoc[1] + "\\", "");
+                                                paraRelative = Regex.Replace(paraRelative, Regex.Escape(_arrStrLoc[1] + "\\"), "", RegexOptions.IgnoreCase);
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Inbox/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
@@ -579,7 +580,7 @@ namespace MSGConverter
                                         {
                                             if ((paraRelative.IndexOf(_arrStrLoc[0] + "\\", StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                paraRelative = paraRelative.Replace(_arrStrLoc[0] + "\\", "");
+                                                paraRelative = Regex.Replace(paraRelative, Regex.Escape(_arrStrLoc[0] + "\\"), "", RegexOptions.IgnoreCase);
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Deleted Items/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
@@ -595,7 +596,7 @@ namespace MSGConverter
                                         {
                                             if ((paraRelative.IndexOf(_arrStrLoc[3] + "\\", StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                paraRelative = paraRelative.Replace(_arrStrLoc[3] + "\\", "");
+                                                paraRelative = Regex.Replace(paraRelative, Regex.Escape(_arrStrLoc[3] + "\\"), "", RegexOptions.IgnoreCase);
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Drafts/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
@@ -612,7 +613,7 @@ namespace MSGConverter
                                         {
                                             if ((paraRelative.IndexOf(_arrStrLoc[4] + "\\", StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                paraRelative = paraRelative.Replace(_arrStrLoc[4] + "\\", "");
+                                                paraRelative = Regex.Replace(paraRelative, Regex.Escape(_arrStrLoc[4] + "\\"), "", RegexOptions.IgnoreCase);
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Sent Items/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");

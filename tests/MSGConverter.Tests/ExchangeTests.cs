@@ -89,6 +89,29 @@ namespace MSGConverter.Tests
             Assert.Equal(3, Directory.GetFiles(target, "*.eml.read", SearchOption.AllDirectories).Length);
         }
 
+        // Entry 32 onto the whole mailbox: a subfolder of the source's Inbox folder goes below the
+        // mailbox's own Inbox, whatever the letter case of "Inbox" on disk.
+        [Fact]
+        public void EntireMailboxPutsAnInboxSubfolderBelowTheInbox()
+        {
+            string source = Fixtures.MessageTree();
+            Fixtures.Message(Path.Combine(source, "Inbox", "Projects"), "p.msg", "Plan", "frank@example.org", new DateTime(2020, 1, 1), "the plan", false);
+            string root = Mailboxes("alice@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "alice@contoso.test", "pw-alice", "exchange.contoso.test");
+                    wizard.Control<CheckBox>("chkEntireMailbox").Checked = true;
+                    wizard.Start(32, null);
+                }
+            });
+            string inbox = Path.Combine(root, "alice@contoso.test", "Inbox");
+            Assert.Equal(new[] { "Plan" }, Subjects(Path.Combine(inbox, "Projects")));
+            Assert.False(Directory.Exists(Path.Combine(inbox, "Inbox")));
+        }
+
         [Fact]
         public void ExchangeServerRefusesAWrongPassword()
         {
