@@ -248,11 +248,13 @@ namespace MSGConverter
 					}
 					catch { }
 
-					string MailBoxInfo = "https://outlook.office365.com/EWS/Exchange.ASMX/" + serverTextBox.Text + "/mapi/nspi/?mailboxDn=/o=";
+					// A typed server name gets the standard EWS path; a typed URL is used as it is.
+					string MailBoxInfo = serverTextBox.Text.Contains("://") ? serverTextBox.Text : "https://" + serverTextBox.Text + "/EWS/Exchange.asmx";
 
 					// The text is split at the first '@', or at the first '\' if there is no '@'.
-					// For example, "ab@cd" gives "ab" before the separator and "cd" after it. Text
-					// with neither separator goes whole into password, and usrname stays empty.
+					// password takes the user name and usrname the domain: "ab@cd" gives user "ab"
+					// and domain "cd", "cd\ab" gives the same. Text with neither separator goes
+					// whole into password, and usrname stays empty.
 					int pos = userTextBox.Text.IndexOf("@");
 					if (pos == -1)
 					{
@@ -264,8 +266,9 @@ namespace MSGConverter
 
 					if (pos != -1)
 					{
-						usrname = userTextBox.Text.Substring(0, pos);
-						password = userTextBox.Text.Substring(pos + 1);
+						bool userFirst = userTextBox.Text[pos] == '@';
+						usrname = userFirst ? userTextBox.Text.Substring(pos + 1) : userTextBox.Text.Substring(0, pos);
+						password = userFirst ? userTextBox.Text.Substring(0, pos) : userTextBox.Text.Substring(pos + 1);
 
 					}
 					else
@@ -320,7 +323,8 @@ namespace MSGConverter
 				}
 				catch (Exception)
 				{
-					if (Client == null)
+					// A client that was made but whose mailbox info failed (a wrong password or an
+					// unreachable server) is a failed connection too; ResetUi drops it.
 					{
 						String Message = "Connection Failed. Please re-check repository url, user name, and password";
 						String Caption = windowTitle;
