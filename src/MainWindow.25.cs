@@ -199,9 +199,8 @@ namespace MSGConverter
 
             catch (Exception exx)
             {
-                // Only a missing client is reported here. Other errors, such as GetMailboxInfo
-                // failing, fall through and conversion still starts.
-                if (this.Client == null)
+                // Every failure is reported here and stops the step, also one with a client set,
+                // such as GetMailboxInfo failing or a cancelled sign-in; ResetUi drops the client.
                 {
 
                     string strMsg = Message.GetString("C028");
