@@ -384,10 +384,13 @@ namespace MSGConverter
 														catch{}
 													}
 												}
-												else
+												else if(targetFolderCreated == true)
 												{
-													// In inbox mode the named target folder is deleted
-													// before each file is copied. Failures are ignored.
+													// In inbox mode the target folder is not used, so the
+													// empty one the login check created is deleted, once,
+													// before the first file. A folder that already existed
+													// is kept. Failures are ignored.
+													targetFolderCreated = false;
 													if(m_destination_mail_server_type == 0)
 													{
 														try

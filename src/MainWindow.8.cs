@@ -451,6 +451,7 @@ namespace MSGConverter
                                     targetFolderFlag = true;
                                 }
                             }
+                            targetFolderCreated = (error == false);
                         }
                         if (error == false)
                             imapUser = login;
@@ -533,6 +534,7 @@ namespace MSGConverter
                                         targetFolderFlag = true;
                                     }
                                 }
+                                targetFolderCreated = (error == false);
                             }
                         }
                         else
@@ -590,6 +592,7 @@ namespace MSGConverter
                                         targetFolderFlag = true;
                                     }
                                 }
+                                targetFolderCreated = (error == false);
                             }
                         }
                         else

@@ -108,6 +108,9 @@ namespace MSGConverter
                 ResetUi();
             }
         }
+		// Set when the login check below (or mailbeeConnection) created the target folder, so inbox
+		// mode in ProcessDirectories removes only that empty folder and never one that held mail.
+		private bool targetFolderCreated = false;
 		/// <summary>
 		/// Checks the login for the selected provider and prepares the target before the work
 		/// starts. Options 14 and 34 with saveToGmailCheckBox ticked go through Google
@@ -186,6 +189,7 @@ namespace MSGConverter
             }
             else {
                 errorMessage = "";
+                targetFolderCreated = false;
                 if (isOAuthLoginSelected())
                 {
                     // The OAuth path sets connectionStatus to 1 and skips the password and IMAP
@@ -342,6 +346,7 @@ namespace MSGConverter
                                     checkandwriteTargetFolderDataConfig(targetFolder);
                                     targetFolderFlag = true;
                                 }
+                                targetFolderCreated = true;
                             }
                             imap.Dispose();
                             // imapUser takes the name with the domain appended, so the worker
@@ -387,6 +392,7 @@ namespace MSGConverter
                                         checkandwriteTargetFolderDataConfig(targetFolder);
                                         targetFolderFlag = true;
                                     }
+                                    targetFolderCreated = true;
                                 }
                                 imap.Dispose();
                             }
@@ -418,6 +424,7 @@ namespace MSGConverter
                                                 checkandwriteTargetFolderDataConfig(targetFolder);
                                                 targetFolderFlag = true;
                                             }
+                                            targetFolderCreated = true;
                                         }
                                         imap.Dispose();
                                     }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using MailKit;
 using MailKit.Net.Imap;
 using MailKit.Security;
+using MimeKit;
 using Xunit;
 
 namespace MSGConverter.Tests
@@ -16,7 +17,7 @@ namespace MSGConverter.Tests
     {
         // Pages 1-4 as a user fills them, Start, and the wait for the worker; returns the target
         // folder the run named (Start sets it) and the message boxes shown.
-        static string Upload(string password, string port, bool chilkat, int client, out List<string> messages, out int serverType)
+        static string Upload(string password, string port, bool chilkat, int client, out List<string> messages, out int serverType, Action<Wizard> more = null)
         {
             string source = Fixtures.MessageTree();
             string target = null;
@@ -35,6 +36,7 @@ namespace MSGConverter.Tests
                     wizard.Control<TextBox>("portTextBox").Text = port;
                     wizard.Control<CheckBox>("imapCheckBox").Checked = chilkat;
                     wizard.Control<ComboBox>("mailServerComboBox").SelectedIndex = client;
+                    more?.Invoke(wizard);
                     wizard.Next();
                     target = wizard.Control<TextBox>("outputPathTextBox").Text;
                     wizard.WaitUntilIdle();
@@ -105,6 +107,35 @@ namespace MSGConverter.Tests
 
             Assert.Equal(new[] { "Make sure connection and configuration settings are true! " }, messages);
             Assert.Empty(TakeFolders(target));
+        }
+    
+        // "Put all messages into the Inbox" with a destination folder the user names (the naming
+        // value) that already holds mail: the run leaves that folder and its mail alone.
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void InboxModeKeepsTheNamedFolderAndItsMail(int client)
+        {
+            string name = "Kept" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var imap = new ImapClient())
+            {
+                imap.Connect("127.0.0.1", 993, SecureSocketOptions.SslOnConnect);
+                imap.Authenticate("msguser", "msgpass");
+                var folder = imap.GetFolder(imap.PersonalNamespaces[0]).Create(name, true);
+                folder.Append(new MimeMessage(new[] { new MailboxAddress("Ann", "ann@example.org") }, new[] { new MailboxAddress("Bo", "bo@example.org") }, "Old mail", new TextPart("plain") { Text = "keep me" }));
+                imap.Disconnect(true);
+            }
+            List<string> messages;
+            int serverType;
+            Upload("msgpass", "993", false, client, out messages, out serverType, wizard =>
+            {
+                wizard.Control<CheckBox>("namingCheckBox").Checked = true;
+                wizard.Control<CheckBox>("cbOmit").Checked = true;
+                wizard.Control<TextBox>("namingTextBox").Text = name;
+                wizard.Control<CheckBox>("chkAllMessageToInbox").Checked = true;
+            });
+
+            Assert.Equal(new[] { "Old mail" }, TakeFolders(name)[name]);
         }
     }
 }
