@@ -404,8 +404,7 @@ namespace MSGConverter
 
                 string login = imapUser;
                 mailbee = new MailBee.ImapMail.Imap();
-                // If the connect fails, error stays false and the method returns true without
-                // logging in.
+                // A failed connect sets error, as a failed login does, so the fallback pass runs.
                 if (mailbee.Connect(imapServer, imapPort))
                 {
                     bool logon = false;
@@ -464,6 +463,8 @@ namespace MSGConverter
                     // before any fallback pass.
                     bool bRetVal = mailbee.Disconnect();
                 }
+                else
+                    error = true;
             }
             catch (Exception ex)
             {
@@ -543,6 +544,8 @@ namespace MSGConverter
                         }
                         mailbee.Disconnect();
                     }
+                    else
+                        error = true;
                 }
                 catch
                 {
@@ -601,6 +604,8 @@ namespace MSGConverter
                         }
                         mailbee.Disconnect();
                     }
+                    else
+                        error = true;
                 }
                 catch
                 {

@@ -109,6 +109,19 @@ namespace MSGConverter.Tests
             Assert.Empty(TakeFolders(target));
         }
     
+        // A port where no server listens, with MailBee (mailbeeConnection): the connect fails on
+        // both passes, so the same warning, no folder and no run.
+        [Fact]
+        public void WrongPortWarnsAndMakesNoFolder()
+        {
+            List<string> messages;
+            int serverType;
+            string target = Upload("msgpass", "1", false, 1, out messages, out serverType);
+
+            Assert.Equal(new[] { "Make sure connection and configuration settings are true! " }, messages);
+            Assert.Empty(TakeFolders(target));
+        }
+
         // "Put all messages into the Inbox" with a destination folder the user names (the naming
         // value) that already holds mail: the run leaves that folder and its mail alone.
         [Theory]
