@@ -178,10 +178,18 @@ namespace MSGConverter
                             imapUser = this.userTextBox.Text;
                         }
                     }
+                    else
+                    {
+                        MessageBox.Show("Please make sure your login data is valid!", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        ResetUi();
+                        return;
+                    }
                 }
                 catch
                 {
-
+                    MessageBox.Show("Please make sure your login data is valid!", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    ResetUi();
+                    return;
                 }
 
                 //Performing task

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -56,6 +57,40 @@ namespace MSGConverter.Tests
             var sent = messages[labels[sentLabel]].Single();
             Assert.Equal("carol@example.org", sent.From.Mailboxes.Single().Address);
             Assert.Single(sent.Attachments);
+        }
+
+        // J18 without a cached token: the Google sign-in fails (no browser here), so the window
+        // warns and starts no import.
+        [Fact]
+        public void GmailApiEntryWithoutSignInWarnsAndImportsNothing()
+        {
+            string source = Fixtures.MessageTree();
+            string temp = Fixtures.NewFolder();
+            string store = Path.Combine(temp, "gmail");
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(temp, "config"));
+            Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", store);
+            List<string> messages = null;
+            try
+            {
+                Ui.RunSta(() =>
+                {
+                    using (var wizard = new Wizard())
+                    {
+                        wizard.PickSource(Wizard.WinPath(source));
+                        wizard.Control<TextBox>("userTextBox").Text = "tester";
+                        wizard.Start(14, null);
+                        messages = wizard.Messages.ToList();
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", null);
+            }
+            Assert.Equal(new[] { "Please make sure your login data is valid!" }, messages);
+            Assert.False(Directory.Exists(Path.Combine(store, "tester@gmail.com")));
         }
     }
 }
