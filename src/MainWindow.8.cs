@@ -147,11 +147,12 @@ namespace MSGConverter
                         bLogin = imap.Login(login, imapPassword);
                         if (bLogin)
                         {
-                            // Disconnect is called only after a successful login. This check only
-                            // proves the credentials; the folder work happens in
+                            // This check only proves the credentials; the folder work happens in
                             // performTask.
                             bool retVal = imap.Disconnect();
                         }
+                        else
+                            imap.Disconnect();
                     }
                     // For value 36, three hosts are tried in order: the first configured host,
                     // then line 141, then line 159. The user sees a failure message only after all
@@ -209,10 +210,11 @@ namespace MSGConverter
                                             + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
                                             + Environment.NewLine + Environment.NewLine
                                             + "Click Yes to visit our support page that explains how to update your settings.";
-                                        DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
-                                        // The help page opens after the dialog closes, whatever
-                                        // the user clicks, because the only button shown is OK.
-                                        System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                                        DialogResult dr = MessageBox.Show(str, windowTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                        // The help page opens only when the user clicks Yes, as
+                                        // the text asks.
+                                        if (dr == DialogResult.Yes)
+                                            System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                                     }
                                     else if (intMaxMB == 15)
                                     {
@@ -242,8 +244,9 @@ namespace MSGConverter
                                 + "While we work with Zoho to resolve this, your original incoming and outgoing email server settings should work."
                                 + Environment.NewLine + Environment.NewLine
                                 + "Click Yes to visit our support page that explains how to update your settings.";
-                                DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
-                                System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                                DialogResult dr = MessageBox.Show(str, windowTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                if (dr == DialogResult.Yes)
+                                    System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                             }
                             else if (intMaxMB == 15)
                             {
@@ -276,8 +279,9 @@ namespace MSGConverter
                                 + Environment.NewLine + Environment.NewLine
                                 + "Click Yes to visit our support page that explains how to update your settings.";
 
-                        DialogResult dr = MessageBox.Show(str, windowTitle, bt, MessageBoxIcon.Warning);
-                        System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
+                        DialogResult dr = MessageBox.Show(str, windowTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                        if (dr == DialogResult.Yes)
+                            System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                     }
                     else if (intMaxMB == 15)
                     {
@@ -481,6 +485,8 @@ namespace MSGConverter
                         targetFolderFlag = true;
                     }
                 }
+                if (mailbee != null && mailbee.IsConnected)
+                    mailbee.Disconnect();
             }
 
             // Fallback pass for a failed connect, login, folder step or exception. It logs in with
@@ -550,6 +556,8 @@ namespace MSGConverter
                 catch
                 {
                     error = true;
+                    if (mailbee != null && mailbee.IsConnected)
+                        mailbee.Disconnect();
                 }
             }
 
@@ -610,6 +618,8 @@ namespace MSGConverter
                 catch
                 {
                     error = true;
+                    if (mailbee != null && mailbee.IsConnected)
+                        mailbee.Disconnect();
                 }
             }
             if (error == true)
