@@ -425,6 +425,17 @@ namespace MSGConverter
 									catch(Exception io)
 									{
 										DialogResult rs = MessageBox.Show(io.Message);
+										// The session is closed as after the loop.
+										try
+										{
+											if(imapCheckBox.Checked == true)
+												imap.Disconnect();
+											else if(m_destination_mail_server_type == 0)
+												aspiop.Dispose();
+											else
+												m_imap.Disconnect();
+										}
+										catch{}
 										ResetUi();
 										return;
 									}

@@ -406,6 +406,8 @@ namespace MSGConverter
                             }
                             catch
                             {
+                                if (imap != null)
+                                    imap.Dispose();
                                 // Only option 36 gets a third attempt, against imap.qq.com,
                                 // repeating the same folder checks.
                                 if (intMaxMB == 36)
@@ -438,6 +440,8 @@ namespace MSGConverter
                                     }
                                     catch
                                     {
+                                        if (imap != null)
+                                            imap.Dispose();
                                         MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
                                         // Gmail and Yahoo failures open the provider's account
                                         // security page in the default browser, after the warning
