@@ -384,10 +384,13 @@ namespace MSGConverter
 														catch{}
 													}
 												}
-												else
+												else if(targetFolderCreated == true)
 												{
-													// In inbox mode the named target folder is deleted
-													// before each file is copied. Failures are ignored.
+													// In inbox mode the target folder is not used, so the
+													// empty one the login check created is deleted, once,
+													// before the first file. A folder that already existed
+													// is kept. Failures are ignored.
+													targetFolderCreated = false;
 													if(m_destination_mail_server_type == 0)
 													{
 														try
@@ -422,6 +425,17 @@ namespace MSGConverter
 									catch(Exception io)
 									{
 										DialogResult rs = MessageBox.Show(io.Message);
+										// The session is closed as after the loop.
+										try
+										{
+											if(imapCheckBox.Checked == true)
+												imap.Disconnect();
+											else if(m_destination_mail_server_type == 0)
+												aspiop.Dispose();
+											else
+												m_imap.Disconnect();
+										}
+										catch{}
 										ResetUi();
 										return;
 									}

@@ -108,6 +108,9 @@ namespace MSGConverter
                 ResetUi();
             }
         }
+		// Set when the login check below (or mailbeeConnection) created the target folder, so inbox
+		// mode in ProcessDirectories removes only that empty folder and never one that held mail.
+		private bool targetFolderCreated = false;
 		/// <summary>
 		/// Checks the login for the selected provider and prepares the target before the work
 		/// starts. Options 14 and 34 with saveToGmailCheckBox ticked go through Google
@@ -175,10 +178,18 @@ namespace MSGConverter
                             imapUser = this.userTextBox.Text;
                         }
                     }
+                    else
+                    {
+                        MessageBox.Show("Please make sure your login data is valid!", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        ResetUi();
+                        return;
+                    }
                 }
                 catch
                 {
-
+                    MessageBox.Show("Please make sure your login data is valid!", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    ResetUi();
+                    return;
                 }
 
                 //Performing task
@@ -186,6 +197,7 @@ namespace MSGConverter
             }
             else {
                 errorMessage = "";
+                targetFolderCreated = false;
                 if (isOAuthLoginSelected())
                 {
                     // The OAuth path sets connectionStatus to 1 and skips the password and IMAP
@@ -342,6 +354,7 @@ namespace MSGConverter
                                     checkandwriteTargetFolderDataConfig(targetFolder);
                                     targetFolderFlag = true;
                                 }
+                                targetFolderCreated = true;
                             }
                             imap.Dispose();
                             // imapUser takes the name with the domain appended, so the worker
@@ -387,11 +400,14 @@ namespace MSGConverter
                                         checkandwriteTargetFolderDataConfig(targetFolder);
                                         targetFolderFlag = true;
                                     }
+                                    targetFolderCreated = true;
                                 }
                                 imap.Dispose();
                             }
                             catch
                             {
+                                if (imap != null)
+                                    imap.Dispose();
                                 // Only option 36 gets a third attempt, against imap.qq.com,
                                 // repeating the same folder checks.
                                 if (intMaxMB == 36)
@@ -418,11 +434,14 @@ namespace MSGConverter
                                                 checkandwriteTargetFolderDataConfig(targetFolder);
                                                 targetFolderFlag = true;
                                             }
+                                            targetFolderCreated = true;
                                         }
                                         imap.Dispose();
                                     }
                                     catch
                                     {
+                                        if (imap != null)
+                                            imap.Dispose();
                                         MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
                                         // Gmail and Yahoo failures open the provider's account
                                         // security page in the default browser, after the warning
