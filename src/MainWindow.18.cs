@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace MSGConverter
@@ -45,10 +46,9 @@ namespace MSGConverter
 									string nameTag = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31836) + firstWord + A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(30084);
 									if (sender.IndexOf(nameTag, 0, StringComparison.OrdinalIgnoreCase) != -1)
 									{
-										// The presence check ignores case but Replace is ordinal
-										// and case-sensitive, so a tag found with different casing
-										// is left in place.
-										sender = sender.Replace(nameTag, "");
+										// The tag is removed ignoring case, as the presence
+										// check finds it.
+										sender = Regex.Replace(sender, Regex.Escape(nameTag), "", RegexOptions.IgnoreCase);
 									}
 								}
 								// The order of the blocks below matters: sender, then To, CC, BCC
@@ -62,13 +62,14 @@ namespace MSGConverter
 									// stored entry contains the candidate anywhere, ignoring case,
 									// the candidate counts as seen. A shorter address that is part
 									// of a longer stored one is therefore dropped, while the
-									// longer one added after the shorter is still kept.
+									// longer one added after the shorter is still kept. The
+									// first word counts only when a stored entry equals it.
 									if (existing.IndexOf(sender, 0, StringComparison.OrdinalIgnoreCase) != -1)
 									{
 										found = true;
 										break;
 									}
-									else if (firstWord.Length > 0 && existing.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
+									else if (firstWord.Length > 0 && existing.Equals(firstWord, StringComparison.OrdinalIgnoreCase))
 									{
 										found = true;
 										break;
@@ -110,7 +111,7 @@ namespace MSGConverter
 											string nameTag = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31836) + firstWord + A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(30084);
 											if (toAddress.IndexOf(nameTag, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
-												toAddress = toAddress.Replace(nameTag, "");
+												toAddress = Regex.Replace(toAddress, Regex.Escape(nameTag), "", RegexOptions.IgnoreCase);
 											}
 										}
 										bool found = false;
@@ -122,7 +123,7 @@ namespace MSGConverter
 												found = true;
 												break;
 											}
-											else if (firstWord.Length > 0 && existing.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
+											else if (firstWord.Length > 0 && existing.Equals(firstWord, StringComparison.OrdinalIgnoreCase))
 											{
 												found = true;
 												break;
@@ -165,7 +166,7 @@ namespace MSGConverter
 											string nameTag = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31836) + firstWord + A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(30084);
 											if (ccAddress.IndexOf(nameTag, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
-												ccAddress = ccAddress.Replace(nameTag, "");
+												ccAddress = Regex.Replace(ccAddress, Regex.Escape(nameTag), "", RegexOptions.IgnoreCase);
 											}
 										}
 										bool found = false;
@@ -177,7 +178,7 @@ namespace MSGConverter
 												found = true;
 												break;
 											}
-											else if (firstWord.Length > 0 && existing.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
+											else if (firstWord.Length > 0 && existing.Equals(firstWord, StringComparison.OrdinalIgnoreCase))
 											{
 												found = true;
 												break;
@@ -220,7 +221,7 @@ namespace MSGConverter
 											string nameTag = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31836) + firstWord + A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(30084);
 											if (bccAddress.IndexOf(nameTag, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
-												bccAddress = bccAddress.Replace(nameTag, "");
+												bccAddress = Regex.Replace(bccAddress, Regex.Escape(nameTag), "", RegexOptions.IgnoreCase);
 											}
 										}
 										bool found = false;
@@ -232,7 +233,7 @@ namespace MSGConverter
 												found = true;
 												break;
 											}
-											else if (firstWord.Length > 0 && existing.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
+											else if (firstWord.Length > 0 && existing.Equals(firstWord, StringComparison.OrdinalIgnoreCase))
 											{
 												found = true;
 												break;
@@ -284,7 +285,7 @@ namespace MSGConverter
 												string nameTag = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31836) + firstWord + A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(30084);
 												if (bodyAddress.IndexOf(nameTag, 0, StringComparison.OrdinalIgnoreCase) != -1)
 												{
-													bodyAddress = bodyAddress.Replace(nameTag, "");
+													bodyAddress = Regex.Replace(bodyAddress, Regex.Escape(nameTag), "", RegexOptions.IgnoreCase);
 												}
 											}
 											bool found = false;
@@ -296,7 +297,7 @@ namespace MSGConverter
 													found = true;
 													break;
 												}
-												else if (firstWord.Length > 0 && existing.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
+												else if (firstWord.Length > 0 && existing.Equals(firstWord, StringComparison.OrdinalIgnoreCase))
 												{
 													found = true;
 													break;
