@@ -88,11 +88,11 @@ namespace MSGConverter
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Spam, "SPAM");
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -197,11 +197,11 @@ namespace MSGConverter
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Spam, "SPAM");
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -3299,7 +3299,7 @@ namespace MSGConverter
                                                             byte[] binData_Eml = File.ReadAllBytes(strUploadFilePath);
                                                             if (binData_Eml.Length != 0)
                                                             {
-                                                                strRaw_Base64 = System.Convert.ToBase64String(binData_Eml);
+                                                                strRaw_Base64 = System.Convert.ToBase64String(binData_Eml).Replace('+', '-').Replace('/', '_');
                                                             }
 
                                                             FileInfo finfo = new FileInfo(strUploadFilePath);
@@ -3327,8 +3327,9 @@ namespace MSGConverter
                                                             var importedMessage = importRequest.Execute();
                                                             iIndex++;
                                                         }
-                                                        catch (Exception)
+                                                        catch (Exception ex)
                                                         {
+                                                            LogText(strTreePath + ": " + ex.Message);
                                                         }
                                                     }
 

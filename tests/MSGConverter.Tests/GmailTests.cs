@@ -9,12 +9,10 @@ namespace MSGConverter.Tests
 {
     public class GmailTests
     {
-        // J18: the Gmail entry with the API box signs in with the token cached in the .credentials
-        // folder, makes a label per source folder and imports each message under its label.
-        [Fact]
-        public void GmailApiEntryImportsUnderLabels()
+        // Runs the Gmail entry with the API box on source, signed in with a cached token, and
+        // returns the folder of the account in the Gmail stand-in's store.
+        static string Run(string source, Action<Wizard> options)
         {
-            string source = Fixtures.MessageTree();
             string temp = Fixtures.NewFolder();
             string store = Path.Combine(temp, "gmail");
             // ApplicationData (where .credentials is made) is $XDG_CONFIG_HOME under Mono.
@@ -33,6 +31,7 @@ namespace MSGConverter.Tests
                     {
                         wizard.PickSource(Wizard.WinPath(source));
                         wizard.Control<TextBox>("userTextBox").Text = "tester";
+                        options?.Invoke(wizard);
                         wizard.Start(14, null);
                     }
                 });
@@ -42,7 +41,15 @@ namespace MSGConverter.Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
                 Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", null);
             }
-            string account = Path.Combine(store, "tester@gmail.com");
+            return Path.Combine(store, "tester@gmail.com");
+        }
+
+        // J18: the Gmail entry with the API box signs in with the token cached in the .credentials
+        // folder, makes a label per source folder and imports each message under its label.
+        [Fact]
+        public void GmailApiEntryImportsUnderLabels()
+        {
+            string account = Run(Fixtures.MessageTree(), null);
             var labels = JArray.Parse(File.ReadAllText(Path.Combine(account, "labels.json"))).ToDictionary(l => (string)l["Name"], l => (string)l["Id"]);
             // Labels are the run's target name ("ASPOSE_MBOX__<time>") and the source folders, the
             // ticked source folder itself among them; the separator between them is a hidden
@@ -56,6 +63,21 @@ namespace MSGConverter.Tests
             var sent = messages[labels[sentLabel]].Single();
             Assert.Equal("carol@example.org", sent.From.Mailboxes.Single().Address);
             Assert.Single(sent.Attachments);
+        }
+
+        // With label replacement ticked, a "Deleted Messages" folder goes to the TRASH label and
+        // a "Junk E-mail" folder to SPAM, not to SENT.
+        [Fact]
+        public void GmailApiEntryMapsDeletedAndJunkFoldersToTheirLabels()
+        {
+            string source = Path.Combine(Fixtures.NewFolder(), "in");
+            Fixtures.Message(Path.Combine(source, "Deleted Messages"), "gone.msg", "Gone", "alice@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "old", false);
+            Fixtures.Message(Path.Combine(source, "Junk E-mail"), "junk.msg", "Junk", "bob@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "offer", false);
+            string account = Run(source, w => w.Control<CheckBox>("checkBox_Google_ReplacePeriods").Checked = true);
+            var names = JArray.Parse(File.ReadAllText(Path.Combine(account, "labels.json"))).Select(l => (string)l["Name"]).ToArray();
+            Assert.Contains(names, n => n.EndsWith("TRASH"));
+            Assert.Contains(names, n => n.EndsWith("SPAM"));
+            Assert.DoesNotContain(names, n => n.EndsWith("SENT"));
         }
     }
 }
