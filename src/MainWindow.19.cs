@@ -24,6 +24,9 @@ namespace MSGConverter
 {
     public partial class MainWindow : Form
     {
+        // The mbox file that mboxWriter writes for the MBOX output.
+        private string strMbox_WriterFileName = string.Empty;
+
         public void ReadFolderStructure(int num, int iSavingType, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ExchangeFolderInfo parentOffice365Folder, ImapClient clientImapTarget, ChilkatX64.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
         {
             try
@@ -1060,7 +1063,7 @@ namespace MSGConverter
                     {
                         string strMbox_FileName = folderPath + LocalizedStrings.strSegmentPathSeparator + strCurrentFolder2 + LocalizedStrings.strExt_OPIM;
 
-                        if (!File.Exists(strMbox_FileName))
+                        if (this.mboxWriter == null || strMbox_WriterFileName != strMbox_FileName)
                         {
                             if (this.mboxWriter != null)
                             {
@@ -1069,6 +1072,7 @@ namespace MSGConverter
                             }
 
                             this.mboxWriter = new MboxrdStorageWriter(strMbox_FileName, false);
+                            strMbox_WriterFileName = strMbox_FileName;
                         }
                     }
                 }

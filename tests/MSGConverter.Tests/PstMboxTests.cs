@@ -96,6 +96,27 @@ namespace MSGConverter.Tests
             Assert.Equal("carol@example.org", sent.Single().From.Mailboxes.Single().Address);
         }
 
+        // J9: an mbox left by an earlier run is written anew, and no folder's messages go into
+        // another folder's mbox.
+        [Fact]
+        public void MboxEntryRewritesAMailboxOfAnEarlierRun()
+        {
+            string source = Fixtures.MessageTree();
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Directory.CreateDirectory(Path.Combine(output, "in", "Inbox"));
+            File.WriteAllText(Path.Combine(output, "in", "Inbox", "Inbox.mbox"), "");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    wizard.Start(4, Wizard.WinPath(output));
+                }
+            });
+            Assert.Equal(0, new FileInfo(Path.Combine(output, "in/in.mbox")).Length);
+            Assert.Equal(new[] { "Lunch", "Quarterly report" }, ReadMbox(Path.Combine(output, "in/Inbox/Inbox.mbox")).Select(m => m.Subject).OrderBy(s => s));
+        }
+
         // J9, entries 26 and 27: the Jet profile folder is found (26: the key on the second line
         // of Jet\Settings\JetSettings.xml under the roaming profile; 27: Jet\Temp under the local
         // one); the run makes the Export_<time> marker file beside the Export_<time>_files folder,
