@@ -87,8 +87,8 @@ namespace MSGConverter
                         string bid;
                         bid = string.Empty;
                         // The output root is the output folder plus the last segment of the source
-                        // directory. "C:\Mail" writes under <output>\Mail. Creation errors are
-                        // ignored, so later steps run even if the folder is missing.
+                        // directory. "C:\Mail" writes under <output>\Mail. A creation error is
+                        // logged and the file is skipped.
                         htm = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (htm != -1)
                         {
@@ -103,8 +103,10 @@ namespace MSGConverter
                                     di = System.IO.Directory.CreateDirectory(outpf);
                                 }
                             }
-                            catch
+                            catch (System.Exception ex)
                             {
+                                LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
+                                continue;
                             }
                         }
                         else
@@ -177,8 +179,9 @@ namespace MSGConverter
                         // stops the remaining ones.
                         ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMboxFiles[iolk].ToString(), "", null, null, null, null);
                     }
-                    catch
+                    catch (System.Exception ex)
                     {
+                        LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
                     }
                 }
                 if (isCancelled)

@@ -410,8 +410,10 @@ namespace MSGConverter
                                 if (!Directory.Exists(strDestinationFolder))
                                     Directory.CreateDirectory(strDestinationFolder);
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
+                                continue;
                             }
                         }
                         else
@@ -463,8 +465,9 @@ namespace MSGConverter
 
                         ReadFolderStructure(iFolderCount, 25, null, strDestinationFolder, srcMboxFiles[iFileCount].ToString(), string.Empty, null, null, null, null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
                     }
                 }
 

@@ -96,5 +96,28 @@ namespace MSGConverter.Tests
                 Assert.Equal(816, image.Width);
             }
         }
+
+        // J12: a folder whose output folder cannot be made (a file holds its name) is written
+        // into the run's log, and the other folders are still converted.
+        [Fact]
+        public void ImageEntryLogsAFolderThatCannotBeWritten()
+        {
+            string source = Fixtures.MessageTree();
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            string logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(Path.Combine(output, "in"));
+            File.WriteAllText(Path.Combine(output, "in", "Inbox"), "");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    Ui.Set(wizard.Window, "reportFolder", logs);
+                    wizard.PickSource(Wizard.WinPath(source));
+                    wizard.Start(18, Wizard.WinPath(output));
+                }
+            });
+            Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Inbox"))));
+            Assert.Single(Directory.GetFiles(Path.Combine(output, "in", "Sent"), "*.tif"));
+        }
     }
 }
