@@ -120,7 +120,7 @@ namespace MSGConverter
                                     if (ContentId.Length > 0)
                                         AttTable = AttTable + "<span class=\"attContentId\" style=\"display:none\" title=" + "\"" + ContentId + "\"" + ">";
 
-                                    AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + msg.MimeTag.ToString() + "\"" + ">";
+                                    AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + msg.MimeTag + "\"" + ">";
                                     AttTable = AttTable + "<span class=\"attName\" style=\"display:none\" title=" + "\"" + attachmentName + "\"" + ">";
 
                                     string displayAttachmentName = string.Empty;
@@ -132,9 +132,9 @@ namespace MSGConverter
                                     sAttachmentTable += AttTable;
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
-
+                                LogText(sourceFile + ": " + ex.Message);
                             }
                         }
                     }
@@ -176,9 +176,9 @@ namespace MSGConverter
                             }
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
+                            LogText(sourceFile + ": " + ex.Message);
                         }
                     }
 
@@ -250,8 +250,8 @@ namespace MSGConverter
                     for (int n = 0; n < message1.CC.Count; n++)
                     {
                         // Add and Save Cc email address
-                        string strDisplayName = message1.CC[n].User;
-                        string strEmailId = message1.CC[n].Address;
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.CC[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.CC[n].Address);
 
                         string_ccAddr += "&nbsp;<span class=\"displayEmail\">";
                         string_ccAddr += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -286,8 +286,8 @@ namespace MSGConverter
                     //for each reciepient within FROM recrods...
                     for (int n = 0; n < message1.From.Count; n++)
                     {
-                        string strDisplayName = message1.From[n].User;
-                        string strEmailId = message1.From[n].Address;
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.From[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.From[n].Address);
 
                         strFromEmail += "&nbsp;<span class=\"displayEmail\">";
                         strFromEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -323,8 +323,8 @@ namespace MSGConverter
 
                     for (int n = 0; n < message1.To.Count; n++)
                     {
-                        string strDisplayName = message1.To[n].User;
-                        string strEmailId = message1.To[n].Address;
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.To[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.To[n].Address);
 
                         strToEmail += "&nbsp;<span class=\"displayEmail\">";
                         strToEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -357,7 +357,7 @@ namespace MSGConverter
 
                     string strSubject = string.Empty;
 
-                    strSubject = startTag + "&nbsp;" + message.Subject + endTag;
+                    strSubject = startTag + "&nbsp;" + System.Net.WebUtility.HtmlEncode(message.Subject) + endTag;
 
                     fileContent = fileContent.Insert(subjectStartTag, strSubject);
                 }
@@ -458,7 +458,7 @@ namespace MSGConverter
             }
             catch
             {
-
+                throw;
             }
         }
     }
