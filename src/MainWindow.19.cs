@@ -24,6 +24,9 @@ namespace MSGConverter
 {
     public partial class MainWindow : Form
     {
+        // The mbox file that mboxWriter writes for the MBOX output.
+        private string strMbox_WriterFileName = string.Empty;
+
         public void ReadFolderStructure(int num, int iSavingType, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ExchangeFolderInfo parentOffice365Folder, ImapClient clientImapTarget, ChilkatX64.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
         {
             try
@@ -88,11 +91,11 @@ namespace MSGConverter
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Spam_Google);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -197,11 +200,11 @@ namespace MSGConverter
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Spam_Google);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -1060,7 +1063,7 @@ namespace MSGConverter
                     {
                         string strMbox_FileName = folderPath + LocalizedStrings.strSegmentPathSeparator + strCurrentFolder2 + LocalizedStrings.strExt_OPIM;
 
-                        if (!File.Exists(strMbox_FileName))
+                        if (this.mboxWriter == null || strMbox_WriterFileName != strMbox_FileName)
                         {
                             if (this.mboxWriter != null)
                             {
@@ -1069,6 +1072,7 @@ namespace MSGConverter
                             }
 
                             this.mboxWriter = new MboxrdStorageWriter(strMbox_FileName, false);
+                            strMbox_WriterFileName = strMbox_FileName;
                         }
                     }
                 }
@@ -3299,7 +3303,7 @@ namespace MSGConverter
                                                             byte[] binData_Eml = File.ReadAllBytes(strUploadFilePath);
                                                             if (binData_Eml.Length != 0)
                                                             {
-                                                                strRaw_Base64 = System.Convert.ToBase64String(binData_Eml);
+                                                                strRaw_Base64 = System.Convert.ToBase64String(binData_Eml).Replace('+', '-').Replace('/', '_');
                                                             }
 
                                                             FileInfo finfo = new FileInfo(strUploadFilePath);
@@ -3327,8 +3331,9 @@ namespace MSGConverter
                                                             var importedMessage = importRequest.Execute();
                                                             iIndex++;
                                                         }
-                                                        catch (Exception)
+                                                        catch (Exception ex)
                                                         {
+                                                            LogText(strTreePath + ": " + ex.Message);
                                                         }
                                                     }
 

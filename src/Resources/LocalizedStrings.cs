@@ -75,6 +75,7 @@ namespace MSGConverter
         public static readonly string strGmail_DeletedItems = "Deleted Items";
         public static readonly string strGmail_DeletedItems_Google = "TRASH";
         public static readonly string strGmail_Spam = "Junk E-mail";
+        public static readonly string strGmail_Spam_Google = "SPAM";
         public static readonly string strGmail_Spam_Imap = "[Gmail]/Spam";
         public static readonly string strGmail_Trash = "Deleted Items";
         public static readonly string strGmail_Trash_Imap = "[Gmail]/Trash";
