@@ -193,8 +193,17 @@ namespace MSGConverter
                             }
                         }
                     }
+                    if (!success)
+                        throw new IOException("Failed to write the archive " + c5240ec55c36392b86f83bc0540170528);
                 }
-                catch { }
+                catch (Exception sExp)
+                {
+                    // No archive: the failure is shown instead of the summary, and the window is
+                    // reset as after a failed Notes export.
+                    MessageBox.Show(sExp.Message);
+                    ResetUi();
+                    return;
+                }
 
                 string results;
                 if (isCancelled)

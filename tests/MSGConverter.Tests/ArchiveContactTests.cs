@@ -51,6 +51,20 @@ namespace MSGConverter.Tests
             }
         }
 
+        // J13: when the .tgz cannot be written (a folder of that name is in the way), entry 9
+        // says so and shows no completed summary; the converted tree stays.
+        [Fact]
+        public void EmlArchiveEntryReportsAnArchiveItCannotWrite()
+        {
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Directory.CreateDirectory(output + ".tgz");
+            var messages = new System.Collections.Generic.List<string>();
+            Run(Source(), 9, output, w => messages = w.Messages);
+            Assert.StartsWith("Failed to write the archive", messages.First());
+            Assert.DoesNotContain(messages, m => m.StartsWith("Conversion complete"));
+            Assert.Equal(5, Directory.GetFiles(output, "*.eml", SearchOption.AllDirectories).Length);
+        }
+
         // J14: entry 28 with "all contacts in one file" writes one .vcf holding a card per
         // contact item; messages give no card.
         [Fact]
