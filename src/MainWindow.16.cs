@@ -85,9 +85,10 @@ namespace MSGConverter
 							int find = -1;
 
 							// In per-user mode the store name comes from the path segment after a
-							// "user" or "server" folder. Otherwise it is the first folder below
-							// the source directory.
-							find = srcMboxFiles[i].ToString().IndexOf("user", 0, StringComparison.CurrentCultureIgnoreCase);
+							// "user" folder below the source directory (a profile folder such as
+							// "C:\Users" above it does not count) or a "server" folder. Otherwise it
+							// is the first folder below the source directory.
+							find = srcMboxFiles[i].ToString().IndexOf("user", strSourceDirectory.Length, StringComparison.CurrentCultureIgnoreCase);
 							if (find != -1)
 							{
 								find = srcMboxFiles[i].ToString().IndexOf("\\", find, StringComparison.CurrentCultureIgnoreCase);
@@ -129,6 +130,9 @@ namespace MSGConverter
 									{
 										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
 									}
+									// As for a user store below, the previous store is closed first.
+									if (pst != null)
+										pst.Dispose();
 									pst = PersonalStorage.Create(outputPathTextBox.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
 									pst.Store.ChangeDisplayName(saveFileDialog.FileName);
 									lastIndex = strSourceDirectory.Length;
@@ -187,10 +191,9 @@ namespace MSGConverter
 								if (pst != null)
 									pst.Dispose();
 								// Substring of the full length is a copy of the text as it stands.
-								// The store file name appends m_strCurrentDirectory, the value
-								// left by the previous iteration.
+								// The store file is named after the user segment.
 								string strcreatemultipleFileName = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 0);
-								strcreatemultipleFileName = strcreatemultipleFileName + "\\" + filename + m_strCurrentDirectory;
+								strcreatemultipleFileName = strcreatemultipleFileName + "\\" + filename;
 								pst = PersonalStorage.Create(strcreatemultipleFileName.Trim(), FileFormatVersion.Unicode);
 								string displayFileName = saveFileDialog.FileName + " - " + filename;
 								pst.Store.ChangeDisplayName(displayFileName);

@@ -69,6 +69,44 @@ namespace MSGConverter.Tests
             }
         }
 
+        // J8 with "PST: one file per user folder": each first folder below the source (a user)
+        // gets its own store in the output folder, named after it, holding that user's folders.
+        static void PerUserStoresOf(string source)
+        {
+            Fixtures.Message(Path.Combine(source, "john", "Inbox"), "a.msg", "For John", "alice@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "hello", false);
+            Fixtures.Message(Path.Combine(source, "mary", "Inbox"), "b.msg", "For Mary", "bob@example.org", new DateTime(2022, 7, 1, 12, 0, 0), "hello", false);
+            string output = Path.Combine(Fixtures.NewFolder(), "out");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    wizard.Control<System.Windows.Forms.CheckBox>("m_checkCreateMultiple").Checked = true;
+                    wizard.Start(0, Wizard.WinPath(output));
+                }
+            });
+            Assert.Equal(new[] { "john", "mary" }, Directory.GetFileSystemEntries(output).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+            foreach (string user in new[] { "john", "mary" })
+                using (var pst = new ZipFile(Path.Combine(output, user)))
+                {
+                    Assert.EndsWith(" - " + user, pst.ZipFileComment);
+                    Assert.Equal(new[] { "Inbox/", "Inbox/000001.msg" }, pst.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n).ToArray());
+                }
+        }
+
+        [Fact]
+        public void PerUserPstEntryWritesOneStorePerUser()
+        {
+            PerUserStoresOf(Path.Combine(Fixtures.NewFolder(), "mail"));
+        }
+
+        // The same with the source in a user profile folder ("Users" is not a user folder).
+        [Fact]
+        public void PerUserPstEntryIgnoresTheProfileFolderAboveTheSource()
+        {
+            PerUserStoresOf(Path.Combine(Fixtures.NewFolder(), "Users", "me", "Documents", "mail"));
+        }
+
         // J9: the MBOX entry writes one mbox per output folder, named after it (empty for the
         // source folder, which holds no message directly); a body line
         // that starts with "From " is quoted as ">From " (MimeKit reads it back as it stands).
