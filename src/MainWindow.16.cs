@@ -441,7 +441,8 @@ namespace MSGConverter
 
 		/// <summary>
 		/// Writes strInputFolder as an uncompressed zip with 64-bit size fields. Non-ASCII names in
-		/// the tree are renamed in place on disk first. Entries that fail are skipped silently.
+		/// the tree are renamed in place on disk first. A file that cannot be read is stored empty
+		/// and logged.
 		/// </summary>
 		private void ZipDir(string strInputFolder, string strOutputZip)
 		{
@@ -461,8 +462,10 @@ namespace MSGConverter
 						try
 						{
 							bool bUnicode = false;
-							string strTemp = filenames1[ix];
-							string strTempRename = filenames1[ix];
+							// Only the part below strInputFolder is scanned and renamed; the
+							// folders above it are left as they are.
+							string strTemp = filenames1[ix].Remove(0, strInputFolder.Length + 1);
+							string strTempRename = strTemp;
 							bool bRename = false;
 							int nFind = 0;
 							if (nFind != -1)
@@ -501,8 +504,8 @@ namespace MSGConverter
 													}
 												}
 												// This is a plain substring replace on the whole
-												// path. An identical segment text earlier in the
-												// path is rewritten as well.
+												// relative path. An identical segment text earlier
+												// in it is rewritten as well.
 												strTempRename = strTempRename.Replace(strTempFolder1, strTempFolder);
 												bRename = true;
 											}
@@ -543,7 +546,7 @@ namespace MSGConverter
 							{
 								// Directory.Move is used for files too. Any failure is swallowed
 								// and leaves the entry under its old name.
-								Directory.Move(filenames1[ix], strTempRename);
+								Directory.Move(filenames1[ix], strInputFolder + "\\" + strTempRename);
 								bRecall = true;
 							}
 						}
@@ -572,10 +575,9 @@ namespace MSGConverter
 						// the zip format requires. Directories get a trailing slash.
 						relativePath = relativePath.Remove(0, strInputFolder.Length + 1);
 						relativePath = relativePath.Replace(@"\", "/");
-						// This comparison matches only entries whose attributes are exactly
-						// Directory. A directory that also has other flags set is treated as a
-						// file.
-						if (flInfo.Attributes == System.IO.FileAttributes.Directory)
+						// A directory is recognised by its Directory flag, whatever other flags
+						// (read-only, archive) it has.
+						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory)
 							relativePath += "/";
 
 						cnt++;
@@ -595,7 +597,7 @@ namespace MSGConverter
 						int count = 0;
 						try
 						{
-							if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+							if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 							{
 								string fileName1 = fn;
 								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
@@ -617,17 +619,20 @@ namespace MSGConverter
 								fs.Write(checksum, 0, 4);
 							}
 						}
-						catch
+						catch (System.Exception ex)
 						{
+							// An unreadable file still gets its CRC field (empty, as its size is
+							// 0), so the fields after it stay in place.
+							fs.Write(new byte[4], 0, 4);
+							LogText(fn + ": " + ex.Message);
 						}
 						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(noSize, 0, 8);
 
 						string s = relativePath;
-						// The name length counts UTF-16 chars, but the bytes written below are
-						// UTF-8. The two agree only for ASCII names, which the renaming loop above
-						// tries to produce.
-						short fileNameLength = (short)s.Length;
+						// The name length counts the UTF-8 bytes written below, which differ
+						// from the char count for a name that is still not ASCII.
+						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(s);
 						byte l = (byte)fileNameLength;
 						fs.WriteByte(l);
 						byte h = (byte)(fileNameLength >> 8);
@@ -650,7 +655,7 @@ namespace MSGConverter
 						fs.Write(zero, 0, 4);
 						fs.Write(sum2, 0, 4);
 						fs.Write(zero, 0, 4);
-						if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 						{
 							string fileName1 = fn;
 							// The file is read a second time to write its contents. If it changed
@@ -683,7 +688,7 @@ namespace MSGConverter
 						relativePath = fn;
 						relativePath = relativePath.Remove(0, strInputFolder.Length + 1);
 						relativePath = relativePath.Replace(@"\", "/");
-						if (flInfo.Attributes == System.IO.FileAttributes.Directory)
+						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory)
 							relativePath += "/";
 
 						cnt++;
@@ -702,7 +707,7 @@ namespace MSGConverter
 						int count = 0;
 						try
 						{
-							if (flInfo.Attributes != System.IO.FileAttributes.Directory)
+							if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 							{
 								string fileName1 = fn;
 								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
@@ -725,12 +730,13 @@ namespace MSGConverter
 						}
 						catch
 						{
+							fs.Write(new byte[4], 0, 4);
 						}
 						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(noSize, 0, 8);
 
 						string s = relativePath;
-						short fileNameLength = (short)s.Length;
+						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(s);
 						byte l = (byte)fileNameLength;
 						fs.WriteByte(l);
 						byte h = (byte)(fileNameLength >> 8);
