@@ -105,42 +105,43 @@ namespace MSGConverter
                 // Every literal the first stage can assign ends in ".txt". So whenever a tail was
                 // rewritten, this stage sees a ".txt" ending. It compares a lowercased copy, which
                 // lets a name like "notes.TXT" that was left untouched above still match here. For
-                // example, "notes.TXT" yields "_1L" and leaves the ref argument unchanged.
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_1L";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                // example, "notes.TXT" yields "_1L" and leaves the ref argument unchanged. The
+                // tagged forms are tested first, in lower case, since they end in ".txt" as well.
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_2L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_3L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_4L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_5L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_6L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
                     sel_margin_text_suffix = "_7L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_8L";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_1L";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 2)
@@ -185,41 +186,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_L1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_L2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_L3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_L4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_L5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_L6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
                     sel_margin_text_suffix = "_L7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_L8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_L1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 3)
@@ -264,41 +265,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_L_1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_L_2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_L_3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_L_4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_L_5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_L_6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
                     sel_margin_text_suffix = "_L_7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_L_8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_L_1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 4)
@@ -342,41 +343,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_st1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_st2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_st3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_st4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_st5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_st6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
                     sel_margin_text_suffix = "_st7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_st8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_st1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 5)
@@ -405,7 +406,7 @@ namespace MSGConverter
                 {
                     i_str_text_file_path = "_5L.txt";
                 }
-                else if (i_str_text_file_path.EndsWith("_L_7"))
+                else if (i_str_text_file_path.EndsWith("_stb7"))
                 {
                     i_str_text_file_path = "_6L.txt";
                 }
@@ -418,41 +419,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_stb1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_stb2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_stb3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_stb4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_stb5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_stb6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
-                    sel_margin_text_suffix = "_L_7";
+                    sel_margin_text_suffix = "_stb7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_stb8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_stb1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 6)
@@ -477,11 +478,11 @@ namespace MSGConverter
                 {
                     i_str_text_file_path = "_4L.txt";
                 }
-                else if (i_str_text_file_path.EndsWith("_stb6"))
+                else if (i_str_text_file_path.EndsWith("_stbn6"))
                 {
                     i_str_text_file_path = "_5L.txt";
                 }
-                else if (i_str_text_file_path.EndsWith("_L_7"))
+                else if (i_str_text_file_path.EndsWith("_stbn7"))
                 {
                     i_str_text_file_path = "_6L.txt";
                 }
@@ -494,41 +495,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_stbn1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_stbn2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_stbn3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_stbn4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_stbn5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
-                    sel_margin_text_suffix = "_stb6";
+                    sel_margin_text_suffix = "_stbn6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
-                    sel_margin_text_suffix = "_L_7";
+                    sel_margin_text_suffix = "_stbn7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_stbn8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_stbn1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 7)
@@ -557,7 +558,7 @@ namespace MSGConverter
                 {
                     i_str_text_file_path = "_5L.txt";
                 }
-                else if (i_str_text_file_path.EndsWith("_st7"))
+                else if (i_str_text_file_path.EndsWith("_n7"))
                 {
                     i_str_text_file_path = "_6L.txt";
                 }
@@ -570,41 +571,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_n1";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_n2";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_n3";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_n4";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_n5";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_n6";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
-                    sel_margin_text_suffix = "_st7";
+                    sel_margin_text_suffix = "_n7";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_n8";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_n1";
                 }
             }
             else if (rbn_sel_margin_text_suffix == 8)
@@ -648,41 +649,41 @@ namespace MSGConverter
                     i_str_text_file_path = "_8L.txt";
                 }
 
-                if (i_str_text_file_path.ToLower().EndsWith(".txt"))
-                {
-                    sel_margin_text_suffix = "_f01";
-                }
-                else if (i_str_text_file_path.ToLower().EndsWith("_1L.txt"))
+                if (i_str_text_file_path.ToLower().EndsWith("_1l.txt"))
                 {
                     sel_margin_text_suffix = "_f02";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_2L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_2l.txt"))
                 {
                     sel_margin_text_suffix = "_f03";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_3L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_3l.txt"))
                 {
                     sel_margin_text_suffix = "_f04";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_4L.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_4l.txt") || i_str_text_file_path.ToLower().EndsWith("_55.txt"))
                 {
                     sel_margin_text_suffix = "_f05";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_5L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_5l.txt"))
                 {
                     sel_margin_text_suffix = "_f06";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_6L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_6l.txt"))
                 {
                     sel_margin_text_suffix = "_f07";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_7L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_7l.txt"))
                 {
                     sel_margin_text_suffix = "_f08";
                 }
-                else if (i_str_text_file_path.ToLower().EndsWith("_8L.txt"))
+                else if (i_str_text_file_path.ToLower().EndsWith("_8l.txt"))
                 {
                     sel_margin_text_suffix = ".txt";
+                }
+                else if (i_str_text_file_path.ToLower().EndsWith(".txt"))
+                {
+                    sel_margin_text_suffix = "_f01";
                 }
             }
            
