@@ -593,12 +593,11 @@ namespace MSGConverter
                                     String fisrtLine = file.ReadLine();
                                     strKey = file.ReadLine();
                                     // If the file has fewer than two lines, ReadLine returns null
-                                    // and Replace throws. The empty catch turns that into an empty
-                                    // key.
+                                    // and Replace throws. The catch turns that into an empty key.
                                     strKey = strKey.Replace("<user_setting_frameNumsKey>", "");
                                 }
                             }
-                            catch { }
+                            catch { strKey = string.Empty; }
 
                             // Have Jet Home and subkey
                             strErrorMsg = "";// String.Empty;
@@ -617,10 +616,9 @@ namespace MSGConverter
                                 foreach (var dir in directoryInfo.EnumerateDirectories())
                                 {
 
-                                    // DirectoryInfo.Name holds no path separator, so a name ending
-                                    // in "\CsTemplate" does not match. This loop therefore leaves
-                                    // guessedJetKeyPath empty.
-                                    if (dir.Name.EndsWith(@"\CsTemplate"))
+                                    // DirectoryInfo.Name holds no path separator, so the name itself
+                                    // is matched against "CsTemplate".
+                                    if (dir.Name.EndsWith("CsTemplate"))
                                     {
                                         guessedJetKeyPath = dir.FullName;
                                         break;

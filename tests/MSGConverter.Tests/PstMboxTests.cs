@@ -140,6 +140,37 @@ namespace MSGConverter.Tests
             }
         }
 
+        // J9, entry 26: a JetSettings.xml of one line holds no key, so the profile folder is
+        // found by its CsTemplate folder under Jet.
+        [Fact]
+        public void JetEntryFindsTheTemplateFolderWithoutAKey()
+        {
+            string source = Fixtures.MessageTree();
+            string roaming = Path.Combine(Fixtures.NewFolder(), "config");
+            Directory.CreateDirectory(Path.Combine(roaming, "Jet", "Settings"));
+            Directory.CreateDirectory(Path.Combine(roaming, "Jet", "CsTemplate"));
+            File.WriteAllText(Path.Combine(roaming, "Jet", "Settings", "JetSettings.xml"), "<settings/>\n");
+            string oldRoaming = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", roaming);
+            try
+            {
+                Ui.RunSta(() =>
+                {
+                    using (var wizard = new Wizard())
+                    {
+                        wizard.PickSource(Wizard.WinPath(source));
+                        wizard.Start(26, null);
+                    }
+                });
+                string folder = Directory.GetDirectories(Path.Combine(roaming, "Jet", "CsTemplate", "Temp"), "Export_*").Single();
+                Assert.True(Directory.Exists(Path.Combine(folder, "in", "Inbox")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldRoaming);
+            }
+        }
+
         // J9, type 12 (the routine of entries 26/27) on its own: a "From " line inside the body
         // is quoted by the code, and the mboxrd writer quotes it once more.
         [Fact]
