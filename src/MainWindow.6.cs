@@ -241,13 +241,13 @@ namespace MSGConverter
                                                 }
                                                 if (c != -1)
                                                 {
-                                                    strSA = strSA.Substring(0, c);
+                                                    string strPart = strSA.Substring(0, c);
 
-                                                    if (strUN.Contains(strSA))
+                                                    if (strUN.Contains(strPart))
                                                     {
                                                         filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
                                                     }
-                                                    else if (strUN.IndexOf(strSA, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                    else if (strUN.IndexOf(strPart, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
                                                         filesDataGridView.Rows[iSA].Cells[1].Value = strUN;
                                                     }

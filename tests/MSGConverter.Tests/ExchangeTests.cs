@@ -107,6 +107,29 @@ namespace MSGConverter.Tests
             Assert.Empty(Directory.GetDirectories(Path.Combine(root, "alice@contoso.test")));
         }
 
+        // The mailbox list: a folder named by an address gets that address's mailbox, not one
+        // whose name only shares its first part.
+        [Fact]
+        public void GridPicksTheMailboxNamedLikeTheFolder()
+        {
+            string source = Path.Combine(Fixtures.NewFolder(), "in");
+            Fixtures.Message(Path.Combine(source, "carol.d@contoso.test"), "first.msg", "Lunch", "bob@example.org", new DateTime(2022, 7, 1), "noon", false);
+            Mailboxes("admin@contoso.test", "carol.d@contoso.test", "carol@contoso.test");
+            Ui.RunSta(() =>
+            {
+                using (var wizard = new Wizard())
+                {
+                    wizard.PickSource(Wizard.WinPath(source));
+                    Login(wizard, "admin@contoso.test", "pw-admin", "exchange.contoso.test");
+                    wizard.Control<CheckBox>("getMailboxesCheckBox").Checked = true;
+                    wizard.Start(32, null);
+                    var row = wizard.Control<DataGridView>("filesDataGridView").Rows[0];
+                    Assert.Equal("carol.d@contoso.test", row.Cells[0].Value);
+                    Assert.Equal("carol.d (carol.d@contoso.test)", row.Cells[1].Value);
+                }
+            });
+        }
+
         // The mailbox list: one grid row per source folder, the account of each row picked from
         // the row's context menu; "Start export" maps each row to the address inside "Name (address)"
         // and each folder goes to its own mailbox; the source folder itself, which has no row and
