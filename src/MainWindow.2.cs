@@ -101,8 +101,8 @@ namespace MSGConverter
                     if (txtBoxDestPath.Text == "(NONE) - Display in Grid")
                     {
                         // The worker is paused so that it cannot run on while the modal question
-                        // is open. Thread.Suspend and Resume act on a thread that is running.
-                        if (worker != null)
+                        // is open. Thread.Suspend and Resume act only on a thread that is running.
+                        if (worker != null && worker.IsAlive)
                             worker.Suspend();
                         string strMsgText = "Would you like to save your contents to the grid for browsing?  " + "" +
                             "WARNING: This option will require additional memory.  If " +
@@ -116,7 +116,7 @@ namespace MSGConverter
                         else
                             blnGaveMemoryWarning = false;
 
-                        if (worker != null)
+                        if (worker != null && worker.IsAlive)
                             worker.Resume();
                         
                     }
