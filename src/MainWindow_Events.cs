@@ -178,10 +178,10 @@ namespace MSGConverter
                         DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
                     }
-                    // The separator key is split into single characters, so any one of them ends a
-                    // field. Empty entries are dropped, so fields are counted only by the
-                    // non-empty pieces between separators.
-                    string[] items = str2.Split(xvb.KeyChain.GetKeyUnlocked(31793).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    // The text is split on the whole separator key, as the save handler writes it
+                    // after each field. Empty entries are kept, so an empty filter text still
+                    // takes its place and the fields after it stay in order.
+                    string[] items = str2.Split(new string[] { xvb.KeyChain.GetKeyUnlocked(31793) }, StringSplitOptions.None);
                     // The index starts at 1 because item 0 is the header marker. From here each
                     // filter reads an on or off marker, then its value fields if it is on. The
                     // fields must be read in the same order the save handler writes them.
