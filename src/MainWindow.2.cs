@@ -52,11 +52,12 @@ namespace MSGConverter
                     try
                     {
                         string strPath = lstSelectedPath[i].ToString();
-                        // Removes the source directory and its separator. For "C:\in" and
-                        // "C:\in\a\b.mbx" this leaves "a\b.mbx". If a checked path is not longer
-                        // than the directory, Substring throws and the outer catch skips only that
-                        // folder entry; the file stays in srcMboxFiles.
-                        strPath = strPath.Substring(strSourceDirectory.Length + 1);
+                        // Removes the source directory and the separators after it. For "C:\in"
+                        // and "C:\in\a\b.mbx" this leaves "a\b.mbx", and so it does for "C:\" and
+                        // "C:\a\b.mbx". If a checked path is shorter than the directory, Substring
+                        // throws and the outer catch skips only that folder entry; the file stays
+                        // in srcMboxFiles.
+                        strPath = strPath.Substring(strSourceDirectory.Length).TrimStart('\\');
                         // Only the first path segment is kept, so "a\b.mbx" gives "a". A file
                         // directly in the source directory gives "b.mbx" with no backslash.
                         int iIndex2 = strPath.IndexOf('\\');
@@ -82,8 +83,8 @@ namespace MSGConverter
                             }
                             catch { }
                         }
-                        // An empty segment, as from a doubled separator, is never added as a
-                        // folder.
+                        // An empty segment, as for the source directory itself, is never added
+                        // as a folder.
                         if (!bFound && strPath.Length > 0)
                         {
                             folderNames.Add(strPath);
@@ -477,9 +478,9 @@ namespace MSGConverter
                                     string strExportTime = strStartTime;
                                     strExportPath = strExportRoot + "\\" + "Export_" + strExportTime;
                                     // An empty marker file "Export_<start time>" is made beside
-                                    // the folder "Export_<start time>_files". fsMarker is not
-                                    // closed here, so the file stays open.
+                                    // the folder "Export_<start time>_files", and closed at once.
                                     FileStream fsMarker = File.Create(strExportPath);
+                                    fsMarker.Close();
                                     strExportPath = strExportRoot + "\\" + "Export_" + strExportTime + "_files";
                                     Directory.CreateDirectory(strExportPath);
                                     // outputPathTextBox is pointed at the export folder so that the

@@ -111,7 +111,7 @@ namespace MSGConverter
 								{
 									if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
 									{
-										string[] folderInfo = new string[Controls.Count];
+										string[] folderInfo = new string[0];
 										// With both options on, a folder is kept only if its top
 										// level holds at least one file matching the pattern.
 										if (cbSaveAsIS.Checked && cbSaveEmailWOAttachments.Checked)

@@ -125,9 +125,9 @@ namespace MSGConverter
                 else { strFile = strSaveAS_txtbx + "." + strTime; }
                 saveFileDialog.FileName = strFile;
                 saveFileDialog.Filter = "MAPI Message (*.msg) |*.msg" + "|Log MAPI Message (*.l2m) |*.l2m";
-                // The destination shown has a space before the extension, for example Desktop\name
-                // .txt. It also keeps ".txt" even though the dialog filter offers .msg and .l2m.
-                outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + " .txt";
+                // The destination shown is the PST file that this format writes, for example
+                // Desktop\name.pst.
+                outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + ".pst";
             }
             else
             {
@@ -499,7 +499,7 @@ namespace MSGConverter
                     else { strFile = strSaveAS_txtbx + "." + strTime; }
                     saveFileDialog.FileName = strFile;
                     saveFileDialog.Filter = "Internet (*.html) |*.html";
-                    outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + " .html";
+                    outputPathTextBox.Text = outputPathTextBox.Text + "\\" + strFile + ".html";
                 }
                 else
                 {

@@ -313,7 +313,7 @@ namespace MSGConverter
             {
                 if (fileProgressLabel.InvokeRequired)
                 {
-                    this.Invoke(new DataHideHandler(SetDetailText), new object[] { labelText });
+                    this.Invoke(new DataHideHandler(SetDetailText), new object[] { labelText, labelVis });
                 }
                 else
                 {
@@ -389,14 +389,14 @@ namespace MSGConverter
                 {
                     progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
-                    strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " files.";
+                    strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " file.";
                     progressLabel.Text = strFilesMerged;
                 }
                 else if (index != -2)
                 {
                     progressLabel.Visible = true;
                     string strFilesMerged = string.Empty;
-                    strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " file.";
+                    strFilesMerged = strFilesMerged + currentFolderPath + "'s contact group merged with: " + index.ToString() + " files.";
                     progressLabel.Text = strFilesMerged;
                 }
             }

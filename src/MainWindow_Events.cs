@@ -127,6 +127,8 @@ namespace MSGConverter
                 toFilterTextBox.Visible = true;
                 txtbcc.Visible = true;
                 subjectFilterTextBox.Visible = true;
+                ccFilterCheckBox.Visible = true;
+                txtCc.Visible = true;
             }
             else
             {
@@ -145,6 +147,8 @@ namespace MSGConverter
                 toFilterTextBox.Visible = false;
                 txtbcc.Visible = false;
                 subjectFilterTextBox.Visible = false;
+                ccFilterCheckBox.Visible = false;
+                txtCc.Visible = false;
             }
         }
 
@@ -484,7 +488,9 @@ namespace MSGConverter
                         str = Convert.ToBase64String(SafeBytes);
                         System.IO.File.WriteAllBytes(fileName, System.Text.Encoding.UTF8.GetBytes(str));
                     }
-                    catch { }
+                    // A file that cannot be written ends the save as the outer catch does, with
+                    // no message that it was saved.
+                    catch { return; }
                     var mesg1 = xvb.KeyChain.GetKeyUnlocked(38871);
                     DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(mesg1, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
