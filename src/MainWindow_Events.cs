@@ -127,6 +127,8 @@ namespace MSGConverter
                 toFilterTextBox.Visible = true;
                 txtbcc.Visible = true;
                 subjectFilterTextBox.Visible = true;
+                ccFilterCheckBox.Visible = true;
+                txtCc.Visible = true;
             }
             else
             {
@@ -145,6 +147,8 @@ namespace MSGConverter
                 toFilterTextBox.Visible = false;
                 txtbcc.Visible = false;
                 subjectFilterTextBox.Visible = false;
+                ccFilterCheckBox.Visible = false;
+                txtCc.Visible = false;
             }
         }
 
@@ -178,10 +182,10 @@ namespace MSGConverter
                         DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
                     }
-                    // The separator key is split into single characters, so any one of them ends a
-                    // field. Empty entries are dropped, so fields are counted only by the
-                    // non-empty pieces between separators.
-                    string[] items = str2.Split(xvb.KeyChain.GetKeyUnlocked(31793).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    // The text is split on the whole separator key, as the save handler writes it
+                    // after each field. Empty entries are kept, so an empty filter text still
+                    // takes its place and the fields after it stay in order.
+                    string[] items = str2.Split(new string[] { xvb.KeyChain.GetKeyUnlocked(31793) }, StringSplitOptions.None);
                     // The index starts at 1 because item 0 is the header marker. From here each
                     // filter reads an on or off marker, then its value fields if it is on. The
                     // fields must be read in the same order the save handler writes them.
@@ -484,7 +488,9 @@ namespace MSGConverter
                         str = Convert.ToBase64String(SafeBytes);
                         System.IO.File.WriteAllBytes(fileName, System.Text.Encoding.UTF8.GetBytes(str));
                     }
-                    catch { }
+                    // A file that cannot be written ends the save as the outer catch does, with
+                    // no message that it was saved.
+                    catch { return; }
                     var mesg1 = xvb.KeyChain.GetKeyUnlocked(38871);
                     DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(mesg1, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
