@@ -1530,6 +1530,7 @@ namespace MSGConverter
             this.ccFilterCheckBox.Location = new System.Drawing.Point(0, 146);
             this.ccFilterCheckBox.Size = new System.Drawing.Size(105, 20);
             this.ccFilterCheckBox.Text = "Cc";
+            this.ccFilterCheckBox.Visible = false;
             this.ccFilterCheckBox.Name = "ccFilterCheckBox";
             this.filterPanel.Controls.Add(this.ccFilterCheckBox);
             // 
@@ -1537,6 +1538,7 @@ namespace MSGConverter
             // 
             this.txtCc.Location = new System.Drawing.Point(110, 144);
             this.txtCc.Size = new System.Drawing.Size(295, 20);
+            this.txtCc.Visible = false;
             this.txtCc.Name = "txtCc";
             this.filterPanel.Controls.Add(this.txtCc);
             // 
