@@ -153,6 +153,22 @@ namespace MSGConverter.Tests
             });
         }
 
+        // Picks carol's mailbox (item 1 of the context menu) for the Inbox row and dan's (item 2)
+        // for the others, then presses "Start export" and waits for the run.
+        static void AssignRowsAndStart(Wizard wizard)
+        {
+            var grid = wizard.Control<DataGridView>("filesDataGridView");
+            var menu = wizard.Control<ContextMenuStrip>("gridContextMenu");
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                Ui.Call(wizard.Window, "HandleCellClick", grid, new DataGridViewCellEventArgs(2, row.Index));
+                menu.Items[(string)row.Cells[0].Value == "Inbox" ? 1 : 2].PerformClick();
+                menu.Close();
+            }
+            Ui.Call(wizard.Window, "ValidateGridEntries", wizard.Control<Button>("actionButton"), EventArgs.Empty);
+            wizard.WaitUntilIdle();
+        }
+
         // The mailbox list: one grid row per source folder, the account of each row picked from
         // the row's context menu; "Start export" maps each row to the address inside "Name (address)"
         // and each folder goes to its own mailbox; the source folder itself, which has no row and
@@ -176,14 +192,7 @@ namespace MSGConverter.Tests
                     var menu = wizard.Control<ContextMenuStrip>("gridContextMenu");
                     Assert.Equal(new[] { "Inbox", "Sent" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).OrderBy(s => s));
                     Assert.Equal(new[] { "admin (admin@contoso.test)", "carol (carol@contoso.test)", "dan (dan@contoso.test)" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
-                    foreach (DataGridViewRow row in grid.Rows)
-                    {
-                        Ui.Call(wizard.Window, "HandleCellClick", grid, new DataGridViewCellEventArgs(2, row.Index));
-                        menu.Items[(string)row.Cells[0].Value == "Inbox" ? 1 : 2].PerformClick();
-                        menu.Close();
-                    }
-                    Ui.Call(wizard.Window, "ValidateGridEntries", wizard.Control<Button>("actionButton"), EventArgs.Empty);
-                    wizard.WaitUntilIdle();
+                    AssignRowsAndStart(wizard);
                 }
             });
             Assert.Equal(new[] { "Lunch", "Quarterly report" }, Subjects(Path.Combine(Target(root, "carol@contoso.test"), "in", "Inbox")));
@@ -211,16 +220,7 @@ namespace MSGConverter.Tests
                     wizard.Control<CheckBox>("getMailboxesCheckBox").Checked = true;
                     wizard.Control<CheckBox>("chkFullPath").Checked = true;
                     wizard.Start(entry, null);
-                    var grid = wizard.Control<DataGridView>("filesDataGridView");
-                    var menu = wizard.Control<ContextMenuStrip>("gridContextMenu");
-                    foreach (DataGridViewRow row in grid.Rows)
-                    {
-                        Ui.Call(wizard.Window, "HandleCellClick", grid, new DataGridViewCellEventArgs(2, row.Index));
-                        menu.Items[(string)row.Cells[0].Value == "Inbox" ? 1 : 2].PerformClick();
-                        menu.Close();
-                    }
-                    Ui.Call(wizard.Window, "ValidateGridEntries", wizard.Control<Button>("actionButton"), EventArgs.Empty);
-                    wizard.WaitUntilIdle();
+                    AssignRowsAndStart(wizard);
                 }
             });
             string[] all = Directory.GetFiles(root, "*.eml", SearchOption.AllDirectories);

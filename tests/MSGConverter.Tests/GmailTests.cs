@@ -10,9 +10,9 @@ namespace MSGConverter.Tests
 {
     public class GmailTests
     {
-        // Runs the Gmail entry with the API box on source, signed in with a cached token, and
-        // returns the folder of the account in the Gmail stand-in's store.
-        static string Run(string source, Action<Wizard> options)
+        // Runs the Gmail entry with the API box on source, signed in with a cached token unless
+        // token is false, and returns the folder of the account in the Gmail stand-in's store.
+        static string Run(string source, Action<Wizard> options, bool token = true)
         {
             string temp = Fixtures.NewFolder();
             string store = Path.Combine(temp, "gmail");
@@ -21,7 +21,8 @@ namespace MSGConverter.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(temp, "config"));
             Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", store);
             Directory.CreateDirectory(Path.Combine(temp, "config", ".credentials"));
-            File.WriteAllText(Path.Combine(temp, "config", ".credentials", "Google.Apis.Auth.OAuth2.Responses.TokenResponse-tester"),
+            if (token)
+                File.WriteAllText(Path.Combine(temp, "config", ".credentials", "Google.Apis.Auth.OAuth2.Responses.TokenResponse-tester"),
                 "{\"access_token\":\"local-access\",\"token_type\":\"Bearer\",\"expires_in\":3599,\"refresh_token\":\"local-refresh\"," +
                 "\"Issued\":\"2100-01-01T00:00:00Z\",\"IssuedUtc\":\"2100-01-01T00:00:00Z\"}");
             try
@@ -71,33 +72,10 @@ namespace MSGConverter.Tests
         [Fact]
         public void GmailApiEntryWithoutSignInWarnsAndImportsNothing()
         {
-            string source = Fixtures.MessageTree();
-            string temp = Fixtures.NewFolder();
-            string store = Path.Combine(temp, "gmail");
-            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(temp, "config"));
-            Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", store);
             List<string> messages = null;
-            try
-            {
-                Ui.RunSta(() =>
-                {
-                    using (var wizard = new Wizard())
-                    {
-                        wizard.PickSource(Wizard.WinPath(source));
-                        wizard.Control<TextBox>("userTextBox").Text = "tester";
-                        wizard.Start(14, null);
-                        messages = wizard.Messages.ToList();
-                    }
-                });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-                Environment.SetEnvironmentVariable("MSGCONVERTER_GMAIL_ROOT", null);
-            }
+            string account = Run(Fixtures.MessageTree(), w => messages = w.Messages, false);
             Assert.Equal(new[] { "Please make sure your login data is valid!" }, messages);
-            Assert.False(Directory.Exists(Path.Combine(store, "tester@gmail.com")));
+            Assert.False(Directory.Exists(account));
         }
 
         // With label replacement ticked, a "Deleted Messages" folder goes to the TRASH label and
