@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -87,23 +88,23 @@ namespace MSGConverter
                                 {
                                     if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Sent, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_ForGoogle = Regex.Replace(strSegment_ForGoogle, Regex.Escape(LocalizedStrings.strGmail_Sent), LocalizedStrings.strGmail_Sent_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
+                                        strSegment_ForGoogle = Regex.Replace(strSegment_ForGoogle, Regex.Escape(LocalizedStrings.strGmail_Deleted), LocalizedStrings.strGmail_DeletedItems_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Spam_Google);
+                                        strSegment_ForGoogle = Regex.Replace(strSegment_ForGoogle, Regex.Escape(LocalizedStrings.strGmail_Spam), LocalizedStrings.strGmail_Spam_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_Inbox, LocalizedStrings.strGmail_Inbox_Google);
+                                        strSegment_ForGoogle = Regex.Replace(strSegment_ForGoogle, Regex.Escape(LocalizedStrings.strGmail_Inbox), LocalizedStrings.strGmail_Inbox_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_DeletedItems, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_ForGoogle = strSegment_ForGoogle.Replace(LocalizedStrings.strGmail_DeletedItems, LocalizedStrings.strGmail_DeletedItems_Google);
+                                        strSegment_ForGoogle = Regex.Replace(strSegment_ForGoogle, Regex.Escape(LocalizedStrings.strGmail_DeletedItems), LocalizedStrings.strGmail_DeletedItems_Google, RegexOptions.IgnoreCase);
                                     }
                                 }
 
@@ -196,23 +197,23 @@ namespace MSGConverter
                                 {
                                     if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Sent, LocalizedStrings.strGmail_Sent_Google);
+                                        strSegment_AsRead = Regex.Replace(strSegment_AsRead, Regex.Escape(LocalizedStrings.strGmail_Sent), LocalizedStrings.strGmail_Sent_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Deleted, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Deleted, LocalizedStrings.strGmail_DeletedItems_Google);
+                                        strSegment_AsRead = Regex.Replace(strSegment_AsRead, Regex.Escape(LocalizedStrings.strGmail_Deleted), LocalizedStrings.strGmail_DeletedItems_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Spam, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Spam, LocalizedStrings.strGmail_Spam_Google);
+                                        strSegment_AsRead = Regex.Replace(strSegment_AsRead, Regex.Escape(LocalizedStrings.strGmail_Spam), LocalizedStrings.strGmail_Spam_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Inbox, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_Inbox, LocalizedStrings.strGmail_Inbox_Google);
+                                        strSegment_AsRead = Regex.Replace(strSegment_AsRead, Regex.Escape(LocalizedStrings.strGmail_Inbox), LocalizedStrings.strGmail_Inbox_Google, RegexOptions.IgnoreCase);
                                     }
                                     else if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_DeletedItems, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        strSegment_AsRead = strSegment_AsRead.Replace(LocalizedStrings.strGmail_DeletedItems, LocalizedStrings.strGmail_DeletedItems_Google);
+                                        strSegment_AsRead = Regex.Replace(strSegment_AsRead, Regex.Escape(LocalizedStrings.strGmail_DeletedItems), LocalizedStrings.strGmail_DeletedItems_Google, RegexOptions.IgnoreCase);
                                     }
                                 }
 

@@ -79,18 +79,19 @@ namespace MSGConverter.Tests
         }
 
         // With label replacement ticked, a "Deleted Messages" folder goes to the TRASH label and
-        // a "Junk E-mail" folder to SPAM, not to SENT.
+        // a "Junk E-mail" folder to SPAM, not to SENT; "sent items" goes to SENT, whatever its case.
         [Fact]
         public void GmailApiEntryMapsDeletedAndJunkFoldersToTheirLabels()
         {
             string source = Path.Combine(Fixtures.NewFolder(), "in");
             Fixtures.Message(Path.Combine(source, "Deleted Messages"), "gone.msg", "Gone", "alice@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "old", false);
             Fixtures.Message(Path.Combine(source, "Junk E-mail"), "junk.msg", "Junk", "bob@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "offer", false);
+            Fixtures.Message(Path.Combine(source, "sent items"), "sent.msg", "Sent", "carol@example.org", new DateTime(2021, 3, 4, 5, 6, 7), "done", false);
             string account = Run(source, w => w.Control<CheckBox>("checkBox_Google_ReplacePeriods").Checked = true);
             var names = JArray.Parse(File.ReadAllText(Path.Combine(account, "labels.json"))).Select(l => (string)l["Name"]).ToArray();
             Assert.Contains(names, n => n.EndsWith("TRASH"));
             Assert.Contains(names, n => n.EndsWith("SPAM"));
-            Assert.DoesNotContain(names, n => n.EndsWith("SENT"));
+            Assert.Single(names, n => n.EndsWith("SENT"));
         }
     }
 }
