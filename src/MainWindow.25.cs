@@ -22,6 +22,29 @@ namespace MSGConverter
             folderTreeView.Nodes[0].Nodes[0].Expand();
         }
 
+        /// <summary>
+        /// Stands for System.Windows.Forms.MessageBox in the window's code, so that its boxes open
+        /// on the window's own thread, also when a worker thread asks for one (which waits for the
+        /// answer): under Mono, Windows Forms draws text
+        /// through libgdiplus and pango, and text drawn on two threads at once corrupts their
+        /// memory and ends the program.
+        /// </summary>
+        private static class MessageBox
+        {
+            public static DialogResult OnWindowThread(Func<DialogResult> show)
+            {
+                Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+                return window != null && window.InvokeRequired ? (DialogResult)window.Invoke(show) : show();
+            }
+
+            public static DialogResult Show(string text) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(text)); }
+            public static DialogResult Show(string text, string caption) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(text, caption)); }
+            public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(text, caption, buttons)); }
+            public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(text, caption, buttons, icon)); }
+            public static DialogResult Show(IWin32Window owner, string text) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(owner, text)); }
+            public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons) { return OnWindowThread(() => System.Windows.Forms.MessageBox.Show(owner, text, caption, buttons)); }
+        }
+
         public static class TopMostMessageBox
         {
             public static DialogResult Show(string message)
@@ -36,6 +59,9 @@ namespace MSGConverter
 
             public static DialogResult Show(string message, string title, MessageBoxButtons buttons)
             {
+                // Its form, too, is made on the window's thread.
+                if (Application.OpenForms.Count > 0 && Application.OpenForms[0].InvokeRequired)
+                    return MessageBox.OnWindowThread(() => Show(message, title, buttons));
                 // A hidden 1x1 form is made topmost and passed as owner, so the message box opens
                 // above other windows; it is disposed once the box closes.
                 var topmostForm = new Form();
