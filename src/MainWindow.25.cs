@@ -25,9 +25,8 @@ namespace MSGConverter
         /// <summary>
         /// Stands for System.Windows.Forms.MessageBox in the window's code, so that its boxes open
         /// on the window's own thread, also when a worker thread asks for one (which waits for the
-        /// answer): under Mono, Windows Forms draws text
-        /// through libgdiplus and pango, and text drawn on two threads at once corrupts their
-        /// memory and ends the program.
+        /// answer): under Mono, Windows Forms draws text through libgdiplus and pango, and text
+        /// drawn on two threads at once corrupts their memory and ends the program.
         /// </summary>
         private static class MessageBox
         {
