@@ -24,6 +24,7 @@ namespace MSGConverter
 				string filename = string.Empty;
 				string strLastFile = string.Empty;
 				PersonalStorage pst = null;
+				bool bRootStoreOpen = false;
 				if (m_checkCreateMultiple.Checked == false)
 				{
 					pst = PersonalStorage.Create(outputPathTextBox.Text.Trim(), FileFormatVersion.Unicode);
@@ -130,11 +131,17 @@ namespace MSGConverter
 									{
 										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
 									}
-									// As for a user store below, the previous store is closed first.
-									if (pst != null)
-										pst.Dispose();
-									pst = PersonalStorage.Create(outputPathTextBox.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
-									pst.Store.ChangeDisplayName(saveFileDialog.FileName);
+									// The store for the files directly in the source directory is
+									// created once, closing a user store before it; later such files
+									// go into it.
+									if (!bRootStoreOpen)
+									{
+										if (pst != null)
+											pst.Dispose();
+										pst = PersonalStorage.Create(outputPathTextBox.Text.Trim() + "\\" + dirName + "\\" + windowTitle, FileFormatVersion.Unicode);
+										pst.Store.ChangeDisplayName(saveFileDialog.FileName);
+										bRootStoreOpen = true;
+									}
 									lastIndex = strSourceDirectory.Length;
 								}
 							}
@@ -190,6 +197,7 @@ namespace MSGConverter
 								// only one store is open at a time.
 								if (pst != null)
 									pst.Dispose();
+								bRootStoreOpen = false;
 								// Substring of the full length is a copy of the text as it stands.
 								// The store file is named after the user segment.
 								string strcreatemultipleFileName = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 0);
