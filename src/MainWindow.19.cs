@@ -4100,8 +4100,10 @@ namespace MSGConverter
                                     }
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                LogText(strTreePath + ": " + ex.Message);
+                                failedFiles++;
                             }
                         }
 

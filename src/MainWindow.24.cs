@@ -21,6 +21,7 @@ namespace MSGConverter
                 string htmlFolder;
                 string strOutputDirectory2;
                 string confiUploadPath;
+                failedFiles = 0;
                 int iolk;
                 for (iolk = 0; (iolk <= (srcMboxFiles.Count - 1)); iolk++)
                 {
@@ -106,6 +107,7 @@ namespace MSGConverter
                             catch (System.Exception ex)
                             {
                                 LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
+                                failedFiles++;
                                 continue;
                             }
                         }
@@ -182,6 +184,7 @@ namespace MSGConverter
                     catch (System.Exception ex)
                     {
                         LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
+                        failedFiles++;
                     }
                 }
                 if (isCancelled)
@@ -189,6 +192,9 @@ namespace MSGConverter
                 else
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
                 strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
+                // The folders or files that failed are counted in the message and named in the log.
+                if (failedFiles > 0)
+                    strOutputDirectory2 = strOutputDirectory2 + "\r\n" + failedFiles + " folder(s) or file(s) could not be extracted. See the log: " + reportFolder + "ASPOSE_LOG.txt";
 
                 try
                 {

@@ -332,6 +332,7 @@ namespace MSGConverter
                 int iLength = strSourceDirectory.Length;
                 string sParent = string.Empty;
                 int iFolderCount = 0;
+                failedFiles = 0;
                 string strExceptionString;
                 string strBackUpDirPath;
                 string strLogFilePath;
@@ -413,6 +414,7 @@ namespace MSGConverter
                             catch (Exception ex)
                             {
                                 LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
+                                failedFiles++;
                                 continue;
                             }
                         }
@@ -468,17 +470,23 @@ namespace MSGConverter
                     catch (Exception ex)
                     {
                         LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
+                        failedFiles++;
                     }
                 }
 
                 // The same flag that ended the loop decides whether the summary reports a stop or
-                // a completion.
+                // a completion. The folders or files that failed are counted in it, and the log
+                // names them.
                 if (isCancelled)
                     strExceptionString = "Conversion was stopped.";
+                else if (failedFiles > 0)
+                    strExceptionString = "Conversion completed with errors.";
                 else
                     strExceptionString = "Conversion completed successfully.";
 
                 strExceptionString = strExceptionString + "\nOutput folder: " + outputPathTextBox.Text.Trim();
+                if (failedFiles > 0)
+                    strExceptionString = strExceptionString + "\n" + failedFiles + " folder(s) or file(s) could not be converted. See the log: " + reportFolder + "ASPOSE_LOG.txt";
 
                 try
                 {
@@ -508,9 +516,9 @@ namespace MSGConverter
                     DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strExceptionString, windowTitle);
                 }
 
-                // The log file is opened only if it exists, so a run that logged nothing opens
+                // The run's log is opened only if it exists, so a run that logged nothing opens
                 // just the output folder.
-                strLogFilePath = reportFolder + "\\Exc.txt";
+                strLogFilePath = reportFolder + "ASPOSE_LOG.txt";
                 if (File.Exists(strLogFilePath))
                     Process.Start("explorer.exe", "\"" + strLogFilePath + "\"");
 

@@ -37,6 +37,8 @@ namespace MSGConverter
 
         // the run's log folder and names
         private string reportFolder = Path.GetTempPath();
+        // the folders or files of the current run that could not be converted
+        private int failedFiles = 0;
         private string strStartTime = string.Empty;
         private string strReportFile = string.Empty;
         private string strDesktopFolder = string.Empty;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -123,7 +124,8 @@ namespace MSGConverter.Tests
         }
 
         // J12: a folder whose output folder cannot be made (a file holds its name) is written
-        // into the run's log, and the other folders are still converted.
+        // into the run's log, the summary counts it and names the log, and the other
+        // folders are still converted.
         [Fact]
         public void ImageEntryLogsAFolderThatCannotBeWritten()
         {
@@ -132,6 +134,7 @@ namespace MSGConverter.Tests
             string logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(Path.Combine(output, "in"));
             File.WriteAllText(Path.Combine(output, "in", "Inbox"), "");
+            var messages = new List<string>();
             Ui.RunSta(() =>
             {
                 using (var wizard = new Wizard())
@@ -139,8 +142,11 @@ namespace MSGConverter.Tests
                     Ui.Set(wizard.Window, "reportFolder", logs);
                     wizard.PickSource(Wizard.WinPath(source));
                     wizard.Start(18, Wizard.WinPath(output));
+                    messages.AddRange(wizard.Messages);
                 }
             });
+            Assert.StartsWith("Conversion completed with errors.", messages[0]);
+            Assert.EndsWith("1 folder(s) or file(s) could not be converted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
             Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Inbox"))));
             Assert.Single(Directory.GetFiles(Path.Combine(output, "in", "Sent"), "*.tif"));
         }

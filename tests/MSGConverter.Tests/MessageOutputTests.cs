@@ -12,8 +12,10 @@ namespace MSGConverter.Tests
     public class MessageOutputTests
     {
         // Runs the wizard on source with the given entry; setup may change the window before Start.
-        static void Run(string source, int entry, string output, Action<Wizard> setup = null)
+        // Returns the texts of the message boxes the run showed.
+        static List<string> Run(string source, int entry, string output, Action<Wizard> setup = null)
         {
+            var messages = new List<string>();
             Ui.RunSta(() =>
             {
                 using (var wizard = new Wizard())
@@ -21,8 +23,10 @@ namespace MSGConverter.Tests
                     wizard.PickSource(Wizard.WinPath(source));
                     if (setup != null) setup(wizard);
                     wizard.Start(entry, Wizard.WinPath(output));
+                    messages.AddRange(wizard.Messages);
                 }
             });
+            return messages;
         }
 
         static string[] Files(string output, string pattern)
@@ -73,6 +77,20 @@ namespace MSGConverter.Tests
             Assert.Equal("multipart/related", message.Body.ContentType.MimeType);
             Assert.Equal("Quarterly report", message.Subject);
             Assert.Contains("see the attached figures", message.HtmlBody);
+        }
+
+        // J7: a message file that cannot be read is named in the run's log and counted in the
+        // summary, and the other messages are still written.
+        [Fact]
+        public void HtmlEntryReportsAMessageItCouldNotRead()
+        {
+            string source = Fixtures.MessageTree(), output = Path.Combine(Fixtures.NewFolder(), "out");
+            string logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
+            File.WriteAllText(Path.Combine(source, "Sent", "broken.msg"), "not a message");
+            var messages = Run(source, 6, output, wizard => Ui.Set(wizard.Window, "reportFolder", logs));
+            Assert.EndsWith("\r\n1 folder(s) or file(s) could not be extracted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
+            Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Sent"))) && l.Contains("broken.msg: "));
+            Assert.Equal(new[] { "in/Inbox/first.html", "in/Inbox/second.html", "in/Sent/third.html" }, Files(output, "*"));
         }
 
         // J4 in effect: with the filter on, only the messages inside the date range and from the
