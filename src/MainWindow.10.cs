@@ -158,10 +158,11 @@ namespace MSGConverter
                         ReadFolderStructure(mailCount, 9, null, strFolderDirectory,
                             srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // A failure on one file skips only that file; the loop goes on with the
-                        // rest.
+                        // A failure on one file is logged and skips only that file; the loop
+                        // goes on with the rest.
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                         continue;
                     }
                 }
@@ -237,7 +238,7 @@ namespace MSGConverter
                 // The window is reset before the summary dialogs, which block until dismissed.
                 ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(results, windowTitle);
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
                 if (isDemoVersion)
                 {
                     results = _resources.GetString("MessageHeader");
@@ -400,7 +401,7 @@ namespace MSGConverter
                             ReadFolderStructure(mailCount, 10, null, "",
                                 srcMboxFiles[i].ToString(), rootFolder, null, null, null, null);
                         }
-                        catch { }
+                        catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
                     }
                     catch { }
                 }
@@ -450,7 +451,7 @@ namespace MSGConverter
 
                 ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(results, windowTitle);
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
 
                 if (isDemoVersion)
                 {

@@ -180,7 +180,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogText(srcMboxFiles[iFile] + ": " + ex.Message);
+                                LogFailure(srcMboxFiles[iFile].ToString(), ex);
                                 continue;
                             }
 
@@ -202,7 +202,7 @@ namespace MSGConverter
                         {
                             // Without its owner's mailbox the file is not imported at all, rather
                             // than into the mailbox of the file before it.
-                            LogText(srcMboxFiles[iFile] + ": " + ex.Message);
+                            LogFailure(srcMboxFiles[iFile].ToString(), ex);
                             continue;
                         }
                     }
@@ -465,14 +465,14 @@ namespace MSGConverter
                                         }
                                         catch (Exception ex)
                                         {
-                                            LogText(strFile + ": " + ex.Message);
+                                            LogFailure(strFile, ex);
                                             continue;
                                         }
                                     }
                                 }
                                 catch (Exception ex)
                                 {
-                                    LogText(strFile + ": " + ex.Message);
+                                    LogFailure(strFile, ex);
                                     continue;
                                 }
                             }
@@ -492,7 +492,7 @@ namespace MSGConverter
                         }
                         catch (Exception ex)
                         {
-                            LogText(strFile + ": " + ex.Message);
+                            LogFailure(strFile, ex);
                             continue;
                         }
 
@@ -503,7 +503,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[iFile] + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[iFile].ToString(), ex);
                     }
                 }
 
@@ -532,7 +532,7 @@ namespace MSGConverter
                 catch { }
 
                 ResetUi();
-                TopMostMessageBox.Show(strMsg, windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMsg), windowTitle);
                 // An extra notice is shown after the summary when the flag at line 417 is set.
                 if (isDemoVersion)
                 {

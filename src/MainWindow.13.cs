@@ -209,7 +209,7 @@ namespace MSGConverter
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    LogText(srcMboxFiles[i] + ": " + ex.Message);
+                                    LogFailure(srcMboxFiles[i].ToString(), ex);
                                     continue;
                                 }
                             }
@@ -287,7 +287,7 @@ namespace MSGConverter
                         {
                             // Without its mailbox the file is not uploaded at all, rather than into
                             // the mailbox of the user impersonated before.
-                            LogText(srcMboxFiles[i] + ": " + ex.Message);
+                            LogFailure(srcMboxFiles[i].ToString(), ex);
                             continue;
                         }
                     }
@@ -668,7 +668,7 @@ namespace MSGConverter
                                             }
                                             catch (Exception ex)
                                             {
-                                                LogText(srcMboxFiles[i] + ": " + ex.Message);
+                                                LogFailure(srcMboxFiles[i].ToString(), ex);
                                                 continue;
                                             }
                                         }
@@ -676,7 +676,7 @@ namespace MSGConverter
                                 }
                                 catch (Exception ex)
                                 {
-                                    LogText(srcMboxFiles[i] + ": " + ex.Message);
+                                    LogFailure(srcMboxFiles[i].ToString(), ex);
                                     continue;
                                 }
                             }
@@ -698,7 +698,7 @@ namespace MSGConverter
                         }
                         catch (Exception ex)
                         {
-                            LogText(srcMboxFiles[i] + ": " + ex.Message);
+                            LogFailure(srcMboxFiles[i].ToString(), ex);
                             continue;
                         }
 
@@ -708,7 +708,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[i] + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                     }
                 }
 
@@ -746,7 +746,7 @@ namespace MSGConverter
                 ResetUi();
 
                 DialogResult result = TopMostMessageBox.Show(
-                                                    _strMessage,
+                                                    WithFailures(_strMessage),
                                                     windowTitle);
 
                 if (isDemoVersion)

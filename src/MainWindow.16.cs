@@ -14,7 +14,7 @@ namespace MSGConverter
 		/// <summary>
 		/// Imports every file in srcMboxFiles into PST storage. This is one store when
 		/// m_checkCreateMultiple is off, or one store per user folder under the output directory
-		/// when it is on. Per-file errors are swallowed so one bad file does not stop the run.
+		/// when it is on. A file that fails is logged and counted, and does not stop the run.
 		/// </summary>
 		private void ImportEMail()
 		{
@@ -355,9 +355,9 @@ namespace MSGConverter
 						ReadFolderStructure(folderCount, 0, curFolder, "", srcMboxFiles[i].ToString(), "",
 											null, null, null, null);
 					}
-					catch
+					catch (Exception ex)
 					{
-
+						LogFailure(srcMboxFiles[i].ToString(), ex);
 					}
 				}
 				// This is the last store opened. In per-user mode pst is still null if no store
@@ -411,7 +411,7 @@ namespace MSGConverter
 
 				ResetUi();
 
-				DialogResult dlgRes = TopMostMessageBox.Show(strReadyMsg, windowTitle);
+				DialogResult dlgRes = TopMostMessageBox.Show(WithFailures(strReadyMsg), windowTitle);
 				if (m_bStoreCompressed)
 				{
 					strReadyMsg = "MBoxConverter writes data to container with compression enabled. Decompression could slow down application. Would you like to copy data to destination with no compression?";
@@ -632,7 +632,7 @@ namespace MSGConverter
 							// An unreadable file still gets its CRC field (empty, as its size is
 							// 0), so the fields after it stay in place.
 							fs.Write(new byte[4], 0, 4);
-							LogText(fn + ": " + ex.Message);
+							LogFailure(fn, ex);
 						}
 						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(noSize, 0, 8);

@@ -134,7 +134,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogText(sourceFile + ": " + ex.Message);
+                                LogFailure(sourceFile, ex);
                             }
                         }
                     }
@@ -178,7 +178,7 @@ namespace MSGConverter
                         }
                         catch (Exception ex)
                         {
-                            LogText(sourceFile + ": " + ex.Message);
+                            LogFailure(sourceFile, ex);
                         }
                     }
 

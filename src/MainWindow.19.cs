@@ -3334,7 +3334,7 @@ namespace MSGConverter
                                                         }
                                                         catch (Exception ex)
                                                         {
-                                                            LogText(strTreePath + ": " + ex.Message);
+                                                            LogFailure(strTreePath, ex);
                                                         }
                                                     }
 
@@ -4102,8 +4102,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogText(strTreePath + ": " + ex.Message);
-                                failedFiles++;
+                                LogFailure(strTreePath, ex);
                             }
                         }
 

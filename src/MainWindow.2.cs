@@ -225,6 +225,7 @@ namespace MSGConverter
                                 strFilenameBase = namingTextBox.Text;
                             }
                         }
+                        failedFiles = 0;
                         // Writing the log header must not block the conversion, so any failure
                         // here is swallowed.
                         try

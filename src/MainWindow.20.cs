@@ -165,7 +165,7 @@ namespace MSGConverter
 					}
 					catch (Exception ex)
 					{
-						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
+						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
 					}
 				}
 				string message;
@@ -191,7 +191,7 @@ namespace MSGConverter
 				}
 				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
+				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				// A second notice is shown only when this flag was set during conversion.
 				if (isDemoVersion)
 				{
@@ -408,7 +408,7 @@ namespace MSGConverter
 					}
 					catch (Exception ex)
 					{
-						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
+						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
 					}
 				}
 
@@ -495,7 +495,7 @@ namespace MSGConverter
 				{
 				}
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
+				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
@@ -649,7 +649,7 @@ namespace MSGConverter
 					}
 					catch (Exception ex)
 					{
-						LogText(srcMboxFiles[fileNumber].ToString() + ": " + ex.Message);
+						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
 					}
 				}
 				string message;
@@ -674,7 +674,7 @@ namespace MSGConverter
 				}
 				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(message, windowTitle);
+				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";

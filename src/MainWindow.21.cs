@@ -205,7 +205,7 @@ namespace MSGConverter
                         // 18, 19, 13 or 1.
                         ReadFolderStructure(currentIndexNo, 18, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
+                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
                 }
                 // This summary runs both after a cancel and after the last file.
                 if (isCancelled)
@@ -227,7 +227,7 @@ namespace MSGConverter
                 // it stood during the run.
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
@@ -386,7 +386,7 @@ namespace MSGConverter
 
                         ReadFolderStructure(currentIndexNo, 19, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
+                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
                 }
 
                 if (isCancelled)
@@ -406,7 +406,7 @@ namespace MSGConverter
                 catch { }
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
@@ -562,7 +562,7 @@ namespace MSGConverter
 
                         ReadFolderStructure(currentIndexNo, 13, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
+                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
                 }
                 try
                 {
@@ -607,7 +607,7 @@ namespace MSGConverter
                 catch { }
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
@@ -764,7 +764,7 @@ namespace MSGConverter
                         ReadFolderStructure(currentIndexNo, 1, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
 
                     }
-                    catch (Exception ex) { LogText(srcMboxFiles[i].ToString() + ": " + ex.Message); }
+                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
                 }
                 if (isCancelled)
                     strMessage = "Conversion cancelled(s).";
@@ -783,7 +783,7 @@ namespace MSGConverter
                 catch { }
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                TopMostMessageBox.Show(strMessage, windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);

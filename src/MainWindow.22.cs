@@ -184,7 +184,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                     }
                 }
 
@@ -219,7 +219,7 @@ namespace MSGConverter
                 // one this run used, even if the reset changes the box.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 // Preview-limited runs get a second dialog after the summary.
                 if(isDemoVersion == true)
@@ -389,7 +389,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                     }
                 }
 
@@ -416,7 +416,7 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 if(isDemoVersion == true)
                 {
@@ -578,7 +578,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                     }
                 }
 
@@ -606,7 +606,7 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
+                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 if(isDemoVersion == true)
                 {
@@ -771,7 +771,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[i].ToString() + ": " + ex.Message);
+                        LogFailure(srcMboxFiles[i].ToString(), ex);
                     }
                 }
 
@@ -799,7 +799,7 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                TopMostMessageBox.Show(strMessage, windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 if(isDemoVersion == true)
                 {

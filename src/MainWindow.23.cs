@@ -127,7 +127,7 @@ namespace MSGConverter
                             }
                             catch (System.Exception ex)
                             {
-                                this.LogText(dirname + ": " + ex.Message);
+                                this.LogFailure(dirname, ex);
                             }
                         }
                         else
@@ -227,7 +227,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogText(this.srcMboxFiles[mbox_file_index].ToString() + ": " + ex.Message);
+                        this.LogFailure(this.srcMboxFiles[mbox_file_index].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a file that throws is
                     // skipped and the batch still moves on.
@@ -276,7 +276,7 @@ namespace MSGConverter
                 // open the folder.
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 // A second notice is shown only when this flag is set, after the first message box
                 // has been closed.
@@ -468,7 +468,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
+                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -502,7 +502,7 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 if (this.isDemoVersion)
                 {
@@ -694,7 +694,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
+                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -723,7 +723,7 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 if (this.isDemoVersion)
                 {
@@ -914,7 +914,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogText(this.srcMboxFiles[PointNumber1].ToString() + ": " + ex.Message);
+                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -943,7 +943,7 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(status,
+                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
                    windowTitle);
                 if (this.isDemoVersion)
                 {

@@ -21,7 +21,6 @@ namespace MSGConverter
                 string htmlFolder;
                 string strOutputDirectory2;
                 string confiUploadPath;
-                failedFiles = 0;
                 int iolk;
                 for (iolk = 0; (iolk <= (srcMboxFiles.Count - 1)); iolk++)
                 {
@@ -106,8 +105,7 @@ namespace MSGConverter
                             }
                             catch (System.Exception ex)
                             {
-                                LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
-                                failedFiles++;
+                                LogFailure(srcMboxFiles[iolk].ToString(), ex);
                                 continue;
                             }
                         }
@@ -183,8 +181,7 @@ namespace MSGConverter
                     }
                     catch (System.Exception ex)
                     {
-                        LogText(srcMboxFiles[iolk].ToString() + ": " + ex.Message);
-                        failedFiles++;
+                        LogFailure(srcMboxFiles[iolk].ToString(), ex);
                     }
                 }
                 if (isCancelled)
@@ -192,9 +189,6 @@ namespace MSGConverter
                 else
                     strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
                 strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
-                // The folders or files that failed are counted in the message and named in the log.
-                if (failedFiles > 0)
-                    strOutputDirectory2 = strOutputDirectory2 + "\r\n" + failedFiles + " folder(s) or file(s) could not be extracted. See the log: " + reportFolder + "ASPOSE_LOG.txt";
 
                 try
                 {
@@ -216,7 +210,7 @@ namespace MSGConverter
                 // Explorer.
                 htmlFolder = outputPathTextBox.Text;
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(strOutputDirectory2), windowTitle);
                 if (isDemoVersion)
                 {
                     strOutputDirectory2 = "Target output folder beneath Source folder";

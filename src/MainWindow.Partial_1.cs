@@ -332,7 +332,6 @@ namespace MSGConverter
                 int iLength = strSourceDirectory.Length;
                 string sParent = string.Empty;
                 int iFolderCount = 0;
-                failedFiles = 0;
                 string strExceptionString;
                 string strBackUpDirPath;
                 string strLogFilePath;
@@ -413,8 +412,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
-                                failedFiles++;
+                                LogFailure(srcMboxFiles[iFileCount].ToString(), ex);
                                 continue;
                             }
                         }
@@ -469,8 +467,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogText(srcMboxFiles[iFileCount].ToString() + ": " + ex.Message);
-                        failedFiles++;
+                        LogFailure(srcMboxFiles[iFileCount].ToString(), ex);
                     }
                 }
 
@@ -485,8 +482,6 @@ namespace MSGConverter
                     strExceptionString = "Conversion completed successfully.";
 
                 strExceptionString = strExceptionString + "\nOutput folder: " + outputPathTextBox.Text.Trim();
-                if (failedFiles > 0)
-                    strExceptionString = strExceptionString + "\n" + failedFiles + " folder(s) or file(s) could not be converted. See the log: " + reportFolder + "ASPOSE_LOG.txt";
 
                 try
                 {
@@ -508,7 +503,7 @@ namespace MSGConverter
                 // ResetUi runs before the message box, which blocks until the user closes
                 // it. The log and the output folder only open after that.
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(strExceptionString, windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(strExceptionString), windowTitle);
 
                 if (isDemoVersion)
                 {

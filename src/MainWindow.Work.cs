@@ -37,7 +37,7 @@ namespace MSGConverter
 
         // the run's log folder and names
         private string reportFolder = Path.GetTempPath();
-        // the folders or files of the current run that could not be converted
+        // the folders or files of the current run that could not be converted (LogFailure)
         private int failedFiles = 0;
         private string strStartTime = string.Empty;
         private string strReportFile = string.Empty;
@@ -87,6 +87,27 @@ namespace MSGConverter
                 }
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Writes a folder or file that could not be converted into the run's log, and counts it
+        /// for the run's summary.
+        /// </summary>
+        private void LogFailure(string strPath, Exception ex)
+        {
+            LogText(strPath + ": " + ex.Message);
+            failedFiles++;
+        }
+
+        /// <summary>
+        /// A run's summary text; when folders or files failed, it adds their count and the log
+        /// that names them.
+        /// </summary>
+        private string WithFailures(string strSummary)
+        {
+            if (failedFiles == 0)
+                return strSummary;
+            return strSummary + Environment.NewLine + failedFiles + " folder(s) or file(s) could not be converted. See the log: " + reportFolder + "ASPOSE_LOG.txt";
         }
 
         /// <summary>

@@ -146,7 +146,7 @@ namespace MSGConverter.Tests
                 }
             });
             Assert.StartsWith("Conversion completed with errors.", messages[0]);
-            Assert.EndsWith("1 folder(s) or file(s) could not be converted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
+            Assert.EndsWith(Environment.NewLine + "1 folder(s) or file(s) could not be converted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
             Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Inbox"))));
             Assert.Single(Directory.GetFiles(Path.Combine(output, "in", "Sent"), "*.tif"));
         }

@@ -79,18 +79,23 @@ namespace MSGConverter.Tests
             Assert.Contains("see the attached figures", message.HtmlBody);
         }
 
-        // J7: a message file that cannot be read is named in the run's log and counted in the
-        // summary, and the other messages are still written.
+        // A message file that cannot be read is named in the run's log and counted in the
+        // summary, for one entry of each conversion routine (PST, MSG, EML, MBOX, PDF, HTML,
+        // archive, image); the other messages are still written.
         [Fact]
-        public void HtmlEntryReportsAMessageItCouldNotRead()
+        public void EntriesCountAMessageTheyCouldNotRead()
         {
-            string source = Fixtures.MessageTree(), output = Path.Combine(Fixtures.NewFolder(), "out");
-            string logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
-            File.WriteAllText(Path.Combine(source, "Sent", "broken.msg"), "not a message");
-            var messages = Run(source, 6, output, wizard => Ui.Set(wizard.Window, "reportFolder", logs));
-            Assert.EndsWith("\r\n1 folder(s) or file(s) could not be extracted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
-            Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Sent"))) && l.Contains("broken.msg: "));
-            Assert.Equal(new[] { "in/Inbox/first.html", "in/Inbox/second.html", "in/Sent/third.html" }, Files(output, "*"));
+            foreach (int entry in new[] { 0, 1, 2, 4, 5, 6, 9, 18 })
+            {
+                string source = Fixtures.MessageTree(), output = Path.Combine(Fixtures.NewFolder(), "out");
+                string logs = Fixtures.NewFolder() + Path.DirectorySeparatorChar;
+                File.WriteAllText(Path.Combine(source, "Sent", "broken.msg"), "not a message");
+                var messages = Run(source, entry, output, wizard => Ui.Set(wizard.Window, "reportFolder", logs));
+                Assert.EndsWith(Environment.NewLine + "1 folder(s) or file(s) could not be converted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
+                Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.StartsWith(Wizard.WinPath(Path.Combine(source, "Sent"))) && l.Contains("broken.msg: "));
+                if (entry == 6)
+                    Assert.Equal(new[] { "in/Inbox/first.html", "in/Inbox/second.html", "in/Sent/third.html" }, Files(output, "*"));
+            }
         }
 
         // J4 in effect: with the filter on, only the messages inside the date range and from the
