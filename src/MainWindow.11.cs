@@ -550,7 +550,7 @@ namespace MSGConverter
 								// the finished state while they are open.
 								ResetUi();
 
-								DialogResult dr = TopMostMessageBox.Show(strMsg2, windowTitle);
+								DialogResult dr = TopMostMessageBox.Show(WithFailures(strMsg2), windowTitle);
 
 								//Red and Green status for messages
 								if(isDemoVersion == true) 

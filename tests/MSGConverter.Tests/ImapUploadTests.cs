@@ -94,6 +94,24 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "" }, folders[Find("Sent")]);
         }
 
+        // A message file that cannot be read is named in the run's log and counted in the
+        // upload's summary.
+        [Fact]
+        public void UploadCountsAMessageItCouldNotRead()
+        {
+            List<string> messages;
+            int serverType;
+            string logs = Fixtures.NewFolder() + System.IO.Path.DirectorySeparatorChar;
+            string target = Upload("msgpass", "993", false, 0, out messages, out serverType, wizard =>
+            {
+                Ui.Set(wizard.Window, "reportFolder", logs);
+                System.IO.File.WriteAllText(System.IO.Path.Combine(wizard.Control<TextBox>("sourceDirectoryTextBox").Text.Replace('\\', '/'), "Sent", "broken.msg"), "not a message");
+            });
+            TakeFolders(target);
+            Assert.EndsWith(target + Environment.NewLine + "1 folder(s) or file(s) could not be converted. See the log: " + logs + "ASPOSE_LOG.txt", messages[0]);
+            Assert.Contains(System.IO.File.ReadAllLines(logs + "ASPOSE_LOG.txt"), l => l.Contains("broken.msg: "));
+        }
+
         // A wrong password, with the standard client (GmailOption's check) and with MailBee
         // (mailbeeConnection): the code's warning, no folder, and the window back to idle.
         [Theory]
