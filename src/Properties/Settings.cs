@@ -16,7 +16,7 @@ namespace MSGConverter.Properties
         }
 
         /// <summary>
-        /// The folder last dropped onto the source tree (3.cs).
+        /// The folder last dropped onto the source tree (MainWindow.CloseAndLoad.cs).
         /// </summary>
         [UserScopedSetting]
         [DefaultSettingValue("")]

@@ -17,7 +17,7 @@ namespace MSGConverter
     public static partial class A
     {
         /// <summary>
-        /// Hidden strings read by number (3.cs).
+        /// Hidden strings read by number (MainWindow.CloseAndLoad.cs).
         /// </summary>
         public static class StringTable
         {
@@ -28,7 +28,7 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Hidden strings read by number (18.cs).
+        /// Hidden strings read by number (MainWindow.AddressesAndLabels.cs).
         /// </summary>
         public static class c2b81caf1b9741e232c6e1f0dd3390525
         {
@@ -40,8 +40,9 @@ namespace MSGConverter
     }
 
     /// <summary>
-    /// Hidden strings read by number: Get (12.cs) and StringLookup.GetString (4.cs, 7.cs, 21.cs,
-    /// 24.cs).
+    /// Hidden strings read by number: Get (MainWindow.ExchangeUpload.cs) and StringLookup.GetString
+    /// (MainWindow.SourceTreeEvents.cs, MainWindow.ExchangeOption.cs, MainWindow.ContactsCsvOpimMsg.cs,
+    /// MainWindow.HtmlAndTree.cs).
     /// </summary>
     public static class StringResources
     {
@@ -60,7 +61,7 @@ namespace MSGConverter
     }
 
     /// <summary>
-    /// Hidden strings read by number (11.cs).
+    /// Hidden strings read by number (MainWindow.ImapUpload.cs).
     /// </summary>
     public static class Languages
     {
@@ -71,8 +72,8 @@ namespace MSGConverter
     }
 
     /// <summary>
-    /// Hidden strings read by code (25.cs). Inside namespace MSGConverter this class is found
-    /// before System.Windows.Forms.Message, which no file of the project uses.
+    /// Hidden strings read by code (MainWindow.MailboxList.cs). Inside namespace MSGConverter this
+    /// class is found before System.Windows.Forms.Message, which no file of the project uses.
     /// </summary>
     public static class Message
     {
@@ -83,8 +84,8 @@ namespace MSGConverter
     }
 
     /// <summary>
-    /// Strings of the mbox workers (23.cs). BS is the path separator; the numbered members are
-    /// hidden strings.
+    /// Strings of the mbox workers (MainWindow.MboxDocText.cs). BS is the path separator; the
+    /// numbered members are hidden strings.
     /// </summary>
     public static class Letters
     {
@@ -108,7 +109,7 @@ namespace MSGConverter
 namespace MSGConverter.xvb
 {
     /// <summary>
-    /// Hidden strings read by number (MainWindow_Events.cs).
+    /// Hidden strings read by number (MainWindow.Events.cs).
     /// </summary>
     public static class KeyChain
     {
@@ -122,7 +123,7 @@ namespace MSGConverter.xvb
 namespace C_sharp_generic_methods
 {
     /// <summary>
-    /// Hidden strings read by number (14.cs).
+    /// Hidden strings read by number (MainWindow.ActionBarLabels.cs).
     /// </summary>
     public static class Locator
     {

@@ -1,8 +1,9 @@
 namespace MSGConverter
 {
     /// <summary>
-    /// Named texts of ReadFolderStructure (19.cs): file extensions and names, path separators,
-    /// folder names, the HTML header table, CSV headers, server error texts and log lines.
+    /// Named texts of ReadFolderStructure (MainWindow.ReadFolderStructure.cs): file extensions and
+    /// names, path separators, folder names, the HTML header table, CSV headers, server error texts
+    /// and log lines.
     /// </summary>
     public static class LocalizedStrings
     {
