@@ -7,7 +7,7 @@ namespace MSGConverter
     public partial class MainWindow : Form
     {
         /// <summary>
-        /// Selects which label set TypeIndusTry writes. Only the values 1 to 8 have a branch.
+        /// Selects which label set SetIndustryActionBarLabels writes. Only the values 1 to 8 have a branch.
         /// </summary>
         private int IndustryMain;
 
@@ -16,7 +16,7 @@ namespace MSGConverter
         /// written back through ref, so the caller keeps whatever it passed in for any slot not
         /// assigned here. If IndustryMain is outside 1 to 8, nothing is changed at all.
         /// </summary>
-        private void TypeIndusTry(ref string ActionBarButton1, ref string ActionBarButton2, ref string ActionBarButton3, ref string ActionBarButton4, ref string ActionBarButton5, ref string ActionBarButton6, ref string ActionBarButton7)
+        private void SetIndustryActionBarLabels(ref string ActionBarButton1, ref string ActionBarButton2, ref string ActionBarButton3, ref string ActionBarButton4, ref string ActionBarButton5, ref string ActionBarButton6, ref string ActionBarButton7)
         {
             if (IndustryMain == 1)
             {

@@ -11,7 +11,7 @@ namespace MSGConverter
 		/// Collects addresses from the sender, To, CC, BCC and body of one message, each source
 		/// gated by its own check box and the whole by an outer one. Returns the newly added
 		/// addresses, each followed by the separator, or an empty string when nothing new was
-		/// found. The collection ce81fb1ccc57bdf3824ac1c4ee2bd631c persists across calls, so an
+		/// found. The collection reportedAddresses persists across calls, so an
 		/// address reported for one message is not reported again for later ones. The destination
 		/// path parameter is not read here.
 		/// </summary>
@@ -20,12 +20,12 @@ namespace MSGConverter
 			string result = string.Empty;
 			try
 			{
-				if (cbbe5bce3e36d579b309886c31a1a8be3.Checked)
+				if (collectAddressesCheckBox.Checked)
 				{
 					string separator = A.c2b81caf1b9741e232c6e1f0dd3390525.c5f37543d1dfbb514596adbe7c0298ba0(31793);
 					try
 					{
-						if (c353eb546c65a543f8d7c467edabb6145.Checked)
+						if (senderAddressCheckBox.Checked)
 						{
 							string sender = msg.SenderEmailAddress;
 							// A null sender address throws here; the surrounding catch then skips
@@ -55,9 +55,9 @@ namespace MSGConverter
 								// and body, and whichever source adds an address first is the one
 								// that reports it.
 								bool found = false;
-								for (int i = 0; i < ce81fb1ccc57bdf3824ac1c4ee2bd631c.Count; i++)
+								for (int i = 0; i < reportedAddresses.Count; i++)
 								{
-									string existing = ce81fb1ccc57bdf3824ac1c4ee2bd631c[i];
+									string existing = reportedAddresses[i];
 									// The duplicate test is a substring match, not equality: if a
 									// stored entry contains the candidate anywhere, ignoring case,
 									// the candidate counts as seen. A shorter address that is part
@@ -77,7 +77,7 @@ namespace MSGConverter
 								}
 								if (!found)
 								{
-									ce81fb1ccc57bdf3824ac1c4ee2bd631c.Add(sender);
+									reportedAddresses.Add(sender);
 									// The separator is appended after every address, so a
 									// non-empty result always ends with one separator.
 									result += sender + separator.ToString();
@@ -90,7 +90,7 @@ namespace MSGConverter
 					}
 					try
 					{
-						if (c73311066296150367e6c3d9812a9435c.Checked)
+						if (toAddressCheckBox.Checked)
 						{
 							string toAddress = string.Empty;
 							for (int toIndex = 0; toIndex < mailMessage.To.Count; toIndex++)
@@ -115,9 +115,9 @@ namespace MSGConverter
 											}
 										}
 										bool found = false;
-										for (int i = 0; i < ce81fb1ccc57bdf3824ac1c4ee2bd631c.Count; i++)
+										for (int i = 0; i < reportedAddresses.Count; i++)
 										{
-											string existing = ce81fb1ccc57bdf3824ac1c4ee2bd631c[i];
+											string existing = reportedAddresses[i];
 											if (existing.IndexOf(toAddress, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
 												found = true;
@@ -131,7 +131,7 @@ namespace MSGConverter
 										}
 										if (!found)
 										{
-											ce81fb1ccc57bdf3824ac1c4ee2bd631c.Add(toAddress);
+											reportedAddresses.Add(toAddress);
 											result += toAddress + separator.ToString();
 										}
 									}
@@ -147,7 +147,7 @@ namespace MSGConverter
 					}
 					try
 					{
-						if (c9aaf58aa1d66159937294c0c32b899e5.Checked)
+						if (ccAddressCheckBox.Checked)
 						{
 							string ccAddress = string.Empty;
 							for (int ccIndex = 0; ccIndex < mailMessage.CC.Count; ccIndex++)
@@ -170,9 +170,9 @@ namespace MSGConverter
 											}
 										}
 										bool found = false;
-										for (int i = 0; i < ce81fb1ccc57bdf3824ac1c4ee2bd631c.Count; i++)
+										for (int i = 0; i < reportedAddresses.Count; i++)
 										{
-											string existing = ce81fb1ccc57bdf3824ac1c4ee2bd631c[i];
+											string existing = reportedAddresses[i];
 											if (existing.IndexOf(ccAddress, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
 												found = true;
@@ -186,7 +186,7 @@ namespace MSGConverter
 										}
 										if (!found)
 										{
-											ce81fb1ccc57bdf3824ac1c4ee2bd631c.Add(ccAddress);
+											reportedAddresses.Add(ccAddress);
 											result += ccAddress + separator.ToString();
 										}
 									}
@@ -202,7 +202,7 @@ namespace MSGConverter
 					}
 					try
 					{
-						if (c1e8908fdf8590c437f7f8f5727a08d9b.Checked)
+						if (bccAddressCheckBox.Checked)
 						{
 							string bccAddress = string.Empty;
 							for (int bccIndex = 0; bccIndex < mailMessage.Bcc.Count; bccIndex++)
@@ -225,9 +225,9 @@ namespace MSGConverter
 											}
 										}
 										bool found = false;
-										for (int i = 0; i < ce81fb1ccc57bdf3824ac1c4ee2bd631c.Count; i++)
+										for (int i = 0; i < reportedAddresses.Count; i++)
 										{
-											string existing = ce81fb1ccc57bdf3824ac1c4ee2bd631c[i];
+											string existing = reportedAddresses[i];
 											if (existing.IndexOf(bccAddress, 0, StringComparison.OrdinalIgnoreCase) != -1)
 											{
 												found = true;
@@ -241,7 +241,7 @@ namespace MSGConverter
 										}
 										if (!found)
 										{
-											ce81fb1ccc57bdf3824ac1c4ee2bd631c.Add(bccAddress);
+											reportedAddresses.Add(bccAddress);
 											result += bccAddress + separator.ToString();
 										}
 									}
@@ -257,7 +257,7 @@ namespace MSGConverter
 					}
 					try
 					{
-						if (ca56fc66b9443c209161d3c44f9dcff44.Checked)
+						if (bodyAddressCheckBox.Checked)
 						{
 							// The body is cleaned of the same removed text before scanning, and
 							// each match is cleaned again before the same filters and dedup used
@@ -289,9 +289,9 @@ namespace MSGConverter
 												}
 											}
 											bool found = false;
-											for (int i = 0; i < ce81fb1ccc57bdf3824ac1c4ee2bd631c.Count; i++)
+											for (int i = 0; i < reportedAddresses.Count; i++)
 											{
-												string existing = ce81fb1ccc57bdf3824ac1c4ee2bd631c[i];
+												string existing = reportedAddresses[i];
 												if (existing.IndexOf(bodyAddress, 0, StringComparison.OrdinalIgnoreCase) != -1)
 												{
 													found = true;
@@ -305,7 +305,7 @@ namespace MSGConverter
 											}
 											if (!found)
 											{
-												ce81fb1ccc57bdf3824ac1c4ee2bd631c.Add(bodyAddress);
+												reportedAddresses.Add(bodyAddress);
 												result += bodyAddress + separator.ToString();
 											}
 										}

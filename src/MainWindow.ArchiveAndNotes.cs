@@ -19,7 +19,7 @@ namespace MSGConverter
                 string sPreviousMailDirectory = string.Empty;
                 int mailCount = 0;
 
-                for (int i = 0, size = srcMboxFiles.Count; i < size; i++)
+                for (int i = 0, size = srcMsgFiles.Count; i < size; i++)
                 {
                     try
                     {
@@ -34,15 +34,15 @@ namespace MSGConverter
                                 // "C:\Mail\Inbox\a.msg" the separator is at 7, so the source root
                                 // becomes "C:\Mail". Without a second separator the root is the
                                 // drive itself, "C:\" (length 3).
-                                int indexofseparator = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                int indexofseparator = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexofseparator != -1)
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, indexofseparator);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, indexofseparator);
                                     previousLength = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     previousLength = strSourceDirectory.Length;
                                 }
                             }
@@ -50,11 +50,11 @@ namespace MSGConverter
                         catch { }
 
                         string strmboxfilename = string.Empty;
-                        int nSeperator = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSeperator = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSeperator != -1)
                         {
-                            strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            strmboxfilename = srcMsgFiles[i].ToString().Substring(nSeperator + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, nSeperator);
                             string tempCurrentMailDir = currentFolderPath;
                             // Display text only. Longer paths keep their last 40 characters behind
                             // "...", giving at most 43 characters.
@@ -103,11 +103,11 @@ namespace MSGConverter
                         if (previousLength == 3)
                             previousLength = previousLength - 1;
 
-                        if (previousLength + 1 < srcMboxFiles[i].ToString().Length)
+                        if (previousLength + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             // Path relative to the source root. With root "C:\Mail" (length 7) and
                             // file "C:\Mail\Inbox\2\x.msg", this gives "Inbox\2\x.msg".
-                            string sMboxSubFolder = srcMboxFiles[i].ToString().Substring(previousLength + 1);
+                            string sMboxSubFolder = srcMsgFiles[i].ToString().Substring(previousLength + 1);
                             nSeperator = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (nSeperator != -1)
                             {
@@ -138,10 +138,10 @@ namespace MSGConverter
                         }
 
                         string strTempFolderName = string.Empty;
-                        int index1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int index1 = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (index1 != -1)
                         {
-                            strTempFolderName = srcMboxFiles[i].ToString().Substring(0, index1);
+                            strTempFolderName = srcMsgFiles[i].ToString().Substring(0, index1);
                             // mailCount numbers files within one folder. It restarts at 1 whenever
                             // the folder changes, so the numbering assumes the list keeps files of
                             // the same folder together. A path with no separator falls back to the
@@ -156,13 +156,13 @@ namespace MSGConverter
                             mailCount = i;
 
                         ReadFolderStructure(mailCount, 9, null, strFolderDirectory,
-                            srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            srcMsgFiles[i].ToString(), "", null, null, null, null);
                     }
                     catch (Exception ex)
                     {
                         // A failure on one file is logged and skips only that file; the loop
                         // goes on with the rest.
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                         continue;
                     }
                 }
@@ -172,7 +172,7 @@ namespace MSGConverter
                     string sArchiveFolder = outputPathTextBox.Text;
                     // The archive goes beside the output folder, named after it: the folder is
                     // deleted once packed.
-                    c5240ec55c36392b86f83bc0540170528 = sArchiveFolder.TrimEnd('\\') + ".tgz";
+                    archiveFilePath = sArchiveFolder.TrimEnd('\\') + ".tgz";
                     ShowErrorStatus(-1);
                     Chilkat.Tar tar = new Chilkat.Tar();
                     bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");
@@ -183,7 +183,7 @@ namespace MSGConverter
                         success = tar.AddDirRoot(sArchiveFolder);
                         if (success)
                         {
-                            success = tar.WriteTarGz(c5240ec55c36392b86f83bc0540170528);
+                            success = tar.WriteTarGz(archiveFilePath);
                             if (success)
                             {
                                 ShowErrorStatus(-2);
@@ -195,7 +195,7 @@ namespace MSGConverter
                         }
                     }
                     if (!success)
-                        throw new IOException("Failed to write the archive " + c5240ec55c36392b86f83bc0540170528);
+                        throw new IOException("Failed to write the archive " + archiveFilePath);
                 }
                 catch (Exception sExp)
                 {
@@ -212,15 +212,15 @@ namespace MSGConverter
                 else
                     results = _resources.GetString("MessageSummary");
 
-                results = results + @" " + c5240ec55c36392b86f83bc0540170528;
+                results = results + @" " + archiveFilePath;
 
                 string directoryName = string.Empty;
                 // directoryName is the archive's folder, kept with its trailing backslash. If the
                 // path has no backslash it stays empty, and Explorer is not opened for it.
-                int index = c5240ec55c36392b86f83bc0540170528.LastIndexOf('\\');
+                int index = archiveFilePath.LastIndexOf('\\');
                 if (index != -1)
                 {
-                    directoryName = c5240ec55c36392b86f83bc0540170528.Substring(0);
+                    directoryName = archiveFilePath.Substring(0);
                     directoryName = directoryName.Remove(index + 1);
                 }
 
@@ -324,7 +324,7 @@ namespace MSGConverter
                 string sPreviousMailDirectory = string.Empty;
                 int mailCount = 0;
 
-                for (int i = 0, size = srcMboxFiles.Count; i < size; i++)
+                for (int i = 0, size = srcMsgFiles.Count; i < size; i++)
                 {
                     try
                     {
@@ -332,11 +332,11 @@ namespace MSGConverter
                             break;
 
                         string strmboxfilename = string.Empty;
-                        int nSeperator = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSeperator = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSeperator != -1)
                         {
-                            strmboxfilename = srcMboxFiles[i].ToString().Substring(nSeperator + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, nSeperator);
+                            strmboxfilename = srcMsgFiles[i].ToString().Substring(nSeperator + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, nSeperator);
                             string tempCurrentMailDir = currentFolderPath;
                             if (tempCurrentMailDir.Length > 40)
                             {
@@ -359,13 +359,13 @@ namespace MSGConverter
                             // extension.
                             int chkIndex = strSourceDirectory.Length;
 
-                            if (chkIndex + 1 < srcMboxFiles[i].ToString().Length)
+                            if (chkIndex + 1 < srcMsgFiles[i].ToString().Length)
                             {
                                 //check for root folder
                                 chkIndex = strSourceDirectory.LastIndexOf('\\');
-                                if ((chkIndex + 1) < srcMboxFiles[i].ToString().Length)
+                                if ((chkIndex + 1) < srcMsgFiles[i].ToString().Length)
                                 {
-                                    rootFolder = srcMboxFiles[i].ToString().Substring(chkIndex + 1);
+                                    rootFolder = srcMsgFiles[i].ToString().Substring(chkIndex + 1);
                                     var newIndex = rootFolder.LastIndexOf('\\');
 
                                     if (newIndex != -1)
@@ -383,10 +383,10 @@ namespace MSGConverter
                                 rootFolder = strmboxfilename;
                             }
                             string strTempFolderName = string.Empty;
-                            int index1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            int index1 = srcMsgFiles[i].ToString().LastIndexOf('\\');
                             if (index1 != -1)
                             {
-                                strTempFolderName = srcMboxFiles[i].ToString().Substring(0, index1);
+                                strTempFolderName = srcMsgFiles[i].ToString().Substring(0, index1);
                                 if (strTempFolderName == sPreviousMailDirectory || sPreviousMailDirectory.Length == 0)
                                     mailCount = mailCount + 1;
                                 else
@@ -399,9 +399,9 @@ namespace MSGConverter
                             // Unlike the archive export, no folders are created on disk; the
                             // folder path travels as rootFolder instead.
                             ReadFolderStructure(mailCount, 10, null, "",
-                                srcMboxFiles[i].ToString(), rootFolder, null, null, null, null);
+                                srcMsgFiles[i].ToString(), rootFolder, null, null, null, null);
                         }
-                        catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
+                        catch (Exception ex) { LogFailure(srcMsgFiles[i].ToString(), ex); }
                     }
                     catch { }
                 }

@@ -10,13 +10,13 @@ namespace MSGConverter
         #region private methods
 
         /// <summary>
-        /// Converts every file in srcMboxFiles into an output tree under outputPathTextBox.Text that
+        /// Converts every file in srcMsgFiles into an output tree under outputPathTextBox.Text that
         /// mirrors each file's folders below its source root. It then logs the outcome, resets the
         /// UI, shows the summary, and opens the report and the output folder. An exception outside
         /// the per-file handling skips ResetUi and everything after it and only shows the exception
         /// message.
         /// </summary>
-        private void ExtractMailboxes()
+        private void ConvertToVCards()
         {
             try
             {
@@ -30,7 +30,7 @@ namespace MSGConverter
                 string strToOpen;
                 string strReportPath;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     // Any exception for one file is written to the log by the matching catch. That
                     // file is skipped and the loop continues with the next one.
@@ -59,16 +59,16 @@ namespace MSGConverter
                                 // "C:\Mail\Inbox\a.mbox" gives strSourceDirectory "C:\Mail". A
                                 // file sitting directly in the drive root has no such slash and
                                 // falls back to the first three characters, "C:\".
-                                int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMboxFiles[i].ToString().Substring(0, indexSlash);
+                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     strSourceDirectory = strCurrSrcPath;
                                     length = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     length = strSourceDirectory.Length;
                                 }
                             }
@@ -79,11 +79,11 @@ namespace MSGConverter
                         // The path is split at its last backslash into file name and parent
                         // folder. A path without one leaves strEmailFileName empty, and the field
                         // currentFolderPath keeps the previous file's value.
-                        int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int index = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strEmailFileName = srcMboxFiles[i].ToString().Substring(index + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, index);
+                            strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
                             string uploadPath = currentFolderPath;
                             // currentFolderPath keeps at most the last 40 characters of the parent
                             // folder, prefixed with "...\". A 55-character path loses its first 15
@@ -140,9 +140,9 @@ namespace MSGConverter
                             length = 2;
                         // A path no longer than the root plus its separator skips mirroring and is
                         // saved directly in strSaveDirPath.
-                        if (length + 1 < srcMboxFiles[i].ToString().Length)
+                        if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string currSourcePathLocal = srcMboxFiles[i].ToString().Substring(length + 1);
+                            string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
                             index = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (index != -1)
                             {
@@ -179,14 +179,14 @@ namespace MSGConverter
 
                         }
                         string strPathToDetectSubFolders = string.Empty;
-                        int nSlashIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSlashIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSlashIndex != -1)
                         {
-                            strPathToDetectSubFolders = srcMboxFiles[i].ToString().Substring(0, nSlashIndex);
+                            strPathToDetectSubFolders = srcMsgFiles[i].ToString().Substring(0, nSlashIndex);
                             // currentIndexNo numbers files within one parent folder. It counts up
                             // while consecutive files share a folder and restarts at 1 when the
                             // folder changes, so the first file gets 1. This relies on
-                            // srcMboxFiles listing each folder's files together; a folder that
+                            // srcMsgFiles listing each folder's files together; a folder that
                             // comes up again later restarts from 1. A path with no backslash uses
                             // the zero-based loop index instead.
                             if (strPathToDetectSubFolders == strCurrDir || strCurrDir.Length == 0)
@@ -200,12 +200,12 @@ namespace MSGConverter
                             currentIndexNo = i;
                         }
 
-                        // Apart from the PST step in ExtractMailboxesWithTimestampedLog, the
+                        // Apart from the PST step in ConvertToOpim, the
                         // second argument here is the only difference between the four methods:
                         // 18, 19, 13 or 1.
-                        ReadFolderStructure(currentIndexNo, 18, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(currentIndexNo, 18, null, strSaveDirPath, srcMsgFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
+                    catch (Exception ex) { LogFailure(srcMsgFiles[i].ToString(), ex); }
                 }
                 // This summary runs both after a cancel and after the last file.
                 if (isCancelled)
@@ -249,9 +249,9 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Same steps as ExtractMailboxes. Only the value 19 passed to ReadFolderStructure differs.
+        /// Same steps as ConvertToVCards. Only the value 19 passed to ReadFolderStructure differs.
         /// </summary>
-        private void ExtractMailboxesOpeningMessages()
+        private void ConvertToCsv()
         {
             try
             {
@@ -263,7 +263,7 @@ namespace MSGConverter
                 string strToOpen;
                 string strReportPath;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -279,16 +279,16 @@ namespace MSGConverter
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMboxFiles[i].ToString().Substring(0, indexSlash);
+                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     strSourceDirectory = strCurrSrcPath;
                                     length = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     length = strSourceDirectory.Length;
                                 }
                             }
@@ -296,11 +296,11 @@ namespace MSGConverter
                         catch { }
 
                         string strEmailFileName = string.Empty;
-                        int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int index = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strEmailFileName = srcMboxFiles[i].ToString().Substring(index + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, index);
+                            strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
                             string uploadPath = currentFolderPath;
                             if (uploadPath.Length > 40)
                             {
@@ -338,9 +338,9 @@ namespace MSGConverter
                         }
                         if (length == 3)
                             length = 2;
-                        if (length + 1 < srcMboxFiles[i].ToString().Length)
+                        if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string currSourcePathLocal = srcMboxFiles[i].ToString().Substring(length + 1);
+                            string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
                             index = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (index != -1)
                             {
@@ -369,10 +369,10 @@ namespace MSGConverter
 
                         }
                         string strPathToDetectSubFolders = string.Empty;
-                        int nSlashIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSlashIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSlashIndex != -1)
                         {
-                            strPathToDetectSubFolders = srcMboxFiles[i].ToString().Substring(0, nSlashIndex);
+                            strPathToDetectSubFolders = srcMsgFiles[i].ToString().Substring(0, nSlashIndex);
                             if (strPathToDetectSubFolders == strCurrDir || strCurrDir.Length == 0)
                                 currentIndexNo++;
                             else
@@ -384,9 +384,9 @@ namespace MSGConverter
                             currentIndexNo = i;
                         }
 
-                        ReadFolderStructure(currentIndexNo, 19, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(currentIndexNo, 19, null, strSaveDirPath, srcMsgFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
+                    catch (Exception ex) { LogFailure(srcMsgFiles[i].ToString(), ex); }
                 }
 
                 if (isCancelled)
@@ -425,10 +425,10 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Same per-file steps as ExtractMailboxes with the value 13. Before the summary, the
+        /// Same per-file steps as ConvertToVCards with the value 13. Before the summary, the
         /// output root is packed into a new PST and one working folder is deleted.
         /// </summary>
-        private void ExtractMailboxesWithTimestampedLog()
+        private void ConvertToOpim()
         {
             try
             {
@@ -440,7 +440,7 @@ namespace MSGConverter
                 string strToOpen;
                 string strReportPath;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -455,16 +455,16 @@ namespace MSGConverter
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMboxFiles[i].ToString().Substring(0, indexSlash);
+                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     strSourceDirectory = strCurrSrcPath;
                                     length = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     length = strSourceDirectory.Length;
                                 }
                             }
@@ -472,11 +472,11 @@ namespace MSGConverter
                         catch { }
 
                         string strEmailFileName = string.Empty;
-                        int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int index = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strEmailFileName = srcMboxFiles[i].ToString().Substring(index + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, index);
+                            strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
                             string uploadPath = currentFolderPath;
                             if (uploadPath.Length > 40)
                             {
@@ -514,9 +514,9 @@ namespace MSGConverter
                         }
                         if (length == 3)
                             length = 2;
-                        if (length + 1 < srcMboxFiles[i].ToString().Length)
+                        if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string currSourcePathLocal = srcMboxFiles[i].ToString().Substring(length + 1);
+                            string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
                             index = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (index != -1)
                             {
@@ -545,10 +545,10 @@ namespace MSGConverter
 
                         }
                         string strPathToDetectSubFolders = string.Empty;
-                        int nSlashIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSlashIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSlashIndex != -1)
                         {
-                            strPathToDetectSubFolders = srcMboxFiles[i].ToString().Substring(0, nSlashIndex);
+                            strPathToDetectSubFolders = srcMsgFiles[i].ToString().Substring(0, nSlashIndex);
                             if (strPathToDetectSubFolders == strCurrDir || strCurrDir.Length == 0)
                                 currentIndexNo++;
                             else
@@ -560,9 +560,9 @@ namespace MSGConverter
                             currentIndexNo = i;
                         }
 
-                        ReadFolderStructure(currentIndexNo, 13, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(currentIndexNo, 13, null, strSaveDirPath, srcMsgFiles[i].ToString(), "", null, null, null, null);
                     }
-                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
+                    catch (Exception ex) { LogFailure(srcMsgFiles[i].ToString(), ex); }
                 }
                 try
                 {
@@ -626,9 +626,9 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Same steps as ExtractMailboxes with the value 1.
+        /// Same steps as ConvertToVCards with the value 1.
         /// </summary>
-        private void ExtractMailboxesSilently()
+        private void ConvertToMsg()
         {
             try
             {
@@ -640,7 +640,7 @@ namespace MSGConverter
                 string strToOpen;
                 string strReportPath;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -656,16 +656,16 @@ namespace MSGConverter
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int indexSlash = srcMboxFiles[i].ToString().IndexOf(@"\", 3);
+                                int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMboxFiles[i].ToString().Substring(0, indexSlash);
+                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     strSourceDirectory = strCurrSrcPath;
                                     length = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     length = strSourceDirectory.Length;
                                 }
                             }
@@ -673,11 +673,11 @@ namespace MSGConverter
                         catch { }
 
                         string strEmailFileName = string.Empty;
-                        int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int index = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strEmailFileName = srcMboxFiles[i].ToString().Substring(index + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, index);
+                            strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
                             string uploadPath = currentFolderPath;
                             if (uploadPath.Length > 40)
                             {
@@ -715,9 +715,9 @@ namespace MSGConverter
                         }
                         if (length == 3)
                             length = 2;
-                        if (length + 1 < srcMboxFiles[i].ToString().Length)
+                        if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string currSourcePathLocal = srcMboxFiles[i].ToString().Substring(length + 1);
+                            string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
                             index = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (index != -1)
                             {
@@ -746,10 +746,10 @@ namespace MSGConverter
 
                         }
                         string strPathToDetectSubFolders = string.Empty;
-                        int nSlashIndex = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        int nSlashIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSlashIndex != -1)
                         {
-                            strPathToDetectSubFolders = srcMboxFiles[i].ToString().Substring(0, nSlashIndex);
+                            strPathToDetectSubFolders = srcMsgFiles[i].ToString().Substring(0, nSlashIndex);
                             if (strPathToDetectSubFolders == strCurrDir || strCurrDir.Length == 0)
                                 currentIndexNo++;
                             else
@@ -761,10 +761,10 @@ namespace MSGConverter
                             currentIndexNo = i;
                         }
 
-                        ReadFolderStructure(currentIndexNo, 1, null, strSaveDirPath, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(currentIndexNo, 1, null, strSaveDirPath, srcMsgFiles[i].ToString(), "", null, null, null, null);
 
                     }
-                    catch (Exception ex) { LogFailure(srcMboxFiles[i].ToString(), ex); }
+                    catch (Exception ex) { LogFailure(srcMsgFiles[i].ToString(), ex); }
                 }
                 if (isCancelled)
                     strMessage = "Conversion cancelled(s).";

@@ -73,12 +73,12 @@ namespace MSGConverter
         private Button btnBrowsRes;
         private GroupBox addressGroupBox;
         private FlowLayoutPanel addressFlowPanel;
-        private CheckBox cbbe5bce3e36d579b309886c31a1a8be3;
-        private CheckBox c353eb546c65a543f8d7c467edabb6145;
-        private CheckBox c73311066296150367e6c3d9812a9435c;
-        private CheckBox c9aaf58aa1d66159937294c0c32b899e5;
-        private CheckBox c1e8908fdf8590c437f7f8f5727a08d9b;
-        private CheckBox ca56fc66b9443c209161d3c44f9dcff44;
+        private CheckBox collectAddressesCheckBox;
+        private CheckBox senderAddressCheckBox;
+        private CheckBox toAddressCheckBox;
+        private CheckBox ccAddressCheckBox;
+        private CheckBox bccAddressCheckBox;
+        private CheckBox bodyAddressCheckBox;
         private Panel moreOptionsScrollPanel;
         private FlowLayoutPanel moreOptionsPanel;
         private CheckBox checkBox_NoDate;
@@ -113,7 +113,7 @@ namespace MSGConverter
         private TextBox txtRestoreFile;
         private Button btnBrwsRestoreFile;
         private Panel unusedControlsPanel;
-        private ComboBox ce2c2ce4841cbbae47a292f63d7530eea;
+        private ComboBox namingPatternComboBox;
         private ComboBox c1babdef7deb173cffc2e14b299f09ee0;
 
         /// <summary>
@@ -260,12 +260,12 @@ namespace MSGConverter
             this.applyFilterButton = new System.Windows.Forms.Button();
             this.addressGroupBox = new System.Windows.Forms.GroupBox();
             this.addressFlowPanel = new System.Windows.Forms.FlowLayoutPanel();
-            this.cbbe5bce3e36d579b309886c31a1a8be3 = new System.Windows.Forms.CheckBox();
-            this.c353eb546c65a543f8d7c467edabb6145 = new System.Windows.Forms.CheckBox();
-            this.c73311066296150367e6c3d9812a9435c = new System.Windows.Forms.CheckBox();
-            this.c9aaf58aa1d66159937294c0c32b899e5 = new System.Windows.Forms.CheckBox();
-            this.c1e8908fdf8590c437f7f8f5727a08d9b = new System.Windows.Forms.CheckBox();
-            this.ca56fc66b9443c209161d3c44f9dcff44 = new System.Windows.Forms.CheckBox();
+            this.collectAddressesCheckBox = new System.Windows.Forms.CheckBox();
+            this.senderAddressCheckBox = new System.Windows.Forms.CheckBox();
+            this.toAddressCheckBox = new System.Windows.Forms.CheckBox();
+            this.ccAddressCheckBox = new System.Windows.Forms.CheckBox();
+            this.bccAddressCheckBox = new System.Windows.Forms.CheckBox();
+            this.bodyAddressCheckBox = new System.Windows.Forms.CheckBox();
             this.moreOptionsScrollPanel = new System.Windows.Forms.Panel();
             this.moreOptionsPanel = new System.Windows.Forms.FlowLayoutPanel();
             this.checkBox_NoDate = new System.Windows.Forms.CheckBox();
@@ -311,7 +311,7 @@ namespace MSGConverter
             this.txtRestoreFile = new System.Windows.Forms.TextBox();
             this.btnBrwsRestoreFile = new System.Windows.Forms.Button();
             this.unusedControlsPanel = new System.Windows.Forms.Panel();
-            this.ce2c2ce4841cbbae47a292f63d7530eea = new System.Windows.Forms.ComboBox();
+            this.namingPatternComboBox = new System.Windows.Forms.ComboBox();
             this.c1babdef7deb173cffc2e14b299f09ee0 = new System.Windows.Forms.ComboBox();
             this.archiveCheckBox = new System.Windows.Forms.CheckBox();
             this.calendarCheckBox = new System.Windows.Forms.CheckBox();
@@ -1627,47 +1627,47 @@ namespace MSGConverter
             this.addressFlowPanel.Name = "addressFlowPanel";
             this.addressGroupBox.Controls.Add(this.addressFlowPanel);
             // 
-            // cbbe5bce3e36d579b309886c31a1a8be3
+            // collectAddressesCheckBox
             // 
-            this.cbbe5bce3e36d579b309886c31a1a8be3.AutoSize = true;
-            this.cbbe5bce3e36d579b309886c31a1a8be3.Text = "Collect addresses";
-            this.cbbe5bce3e36d579b309886c31a1a8be3.Name = "cbbe5bce3e36d579b309886c31a1a8be3";
-            this.addressFlowPanel.Controls.Add(this.cbbe5bce3e36d579b309886c31a1a8be3);
+            this.collectAddressesCheckBox.AutoSize = true;
+            this.collectAddressesCheckBox.Text = "Collect addresses";
+            this.collectAddressesCheckBox.Name = "collectAddressesCheckBox";
+            this.addressFlowPanel.Controls.Add(this.collectAddressesCheckBox);
             // 
-            // c353eb546c65a543f8d7c467edabb6145
+            // senderAddressCheckBox
             // 
-            this.c353eb546c65a543f8d7c467edabb6145.AutoSize = true;
-            this.c353eb546c65a543f8d7c467edabb6145.Text = "Sender";
-            this.c353eb546c65a543f8d7c467edabb6145.Name = "c353eb546c65a543f8d7c467edabb6145";
-            this.addressFlowPanel.Controls.Add(this.c353eb546c65a543f8d7c467edabb6145);
+            this.senderAddressCheckBox.AutoSize = true;
+            this.senderAddressCheckBox.Text = "Sender";
+            this.senderAddressCheckBox.Name = "senderAddressCheckBox";
+            this.addressFlowPanel.Controls.Add(this.senderAddressCheckBox);
             // 
-            // c73311066296150367e6c3d9812a9435c
+            // toAddressCheckBox
             // 
-            this.c73311066296150367e6c3d9812a9435c.AutoSize = true;
-            this.c73311066296150367e6c3d9812a9435c.Text = "To";
-            this.c73311066296150367e6c3d9812a9435c.Name = "c73311066296150367e6c3d9812a9435c";
-            this.addressFlowPanel.Controls.Add(this.c73311066296150367e6c3d9812a9435c);
+            this.toAddressCheckBox.AutoSize = true;
+            this.toAddressCheckBox.Text = "To";
+            this.toAddressCheckBox.Name = "toAddressCheckBox";
+            this.addressFlowPanel.Controls.Add(this.toAddressCheckBox);
             // 
-            // c9aaf58aa1d66159937294c0c32b899e5
+            // ccAddressCheckBox
             // 
-            this.c9aaf58aa1d66159937294c0c32b899e5.AutoSize = true;
-            this.c9aaf58aa1d66159937294c0c32b899e5.Text = "Cc";
-            this.c9aaf58aa1d66159937294c0c32b899e5.Name = "c9aaf58aa1d66159937294c0c32b899e5";
-            this.addressFlowPanel.Controls.Add(this.c9aaf58aa1d66159937294c0c32b899e5);
+            this.ccAddressCheckBox.AutoSize = true;
+            this.ccAddressCheckBox.Text = "Cc";
+            this.ccAddressCheckBox.Name = "ccAddressCheckBox";
+            this.addressFlowPanel.Controls.Add(this.ccAddressCheckBox);
             // 
-            // c1e8908fdf8590c437f7f8f5727a08d9b
+            // bccAddressCheckBox
             // 
-            this.c1e8908fdf8590c437f7f8f5727a08d9b.AutoSize = true;
-            this.c1e8908fdf8590c437f7f8f5727a08d9b.Text = "Bcc";
-            this.c1e8908fdf8590c437f7f8f5727a08d9b.Name = "c1e8908fdf8590c437f7f8f5727a08d9b";
-            this.addressFlowPanel.Controls.Add(this.c1e8908fdf8590c437f7f8f5727a08d9b);
+            this.bccAddressCheckBox.AutoSize = true;
+            this.bccAddressCheckBox.Text = "Bcc";
+            this.bccAddressCheckBox.Name = "bccAddressCheckBox";
+            this.addressFlowPanel.Controls.Add(this.bccAddressCheckBox);
             // 
-            // ca56fc66b9443c209161d3c44f9dcff44
+            // bodyAddressCheckBox
             // 
-            this.ca56fc66b9443c209161d3c44f9dcff44.AutoSize = true;
-            this.ca56fc66b9443c209161d3c44f9dcff44.Text = "Message body";
-            this.ca56fc66b9443c209161d3c44f9dcff44.Name = "ca56fc66b9443c209161d3c44f9dcff44";
-            this.addressFlowPanel.Controls.Add(this.ca56fc66b9443c209161d3c44f9dcff44);
+            this.bodyAddressCheckBox.AutoSize = true;
+            this.bodyAddressCheckBox.Text = "Message body";
+            this.bodyAddressCheckBox.Name = "bodyAddressCheckBox";
+            this.addressFlowPanel.Controls.Add(this.bodyAddressCheckBox);
             // 
             // moreOptionsScrollPanel
             // 
@@ -2005,10 +2005,10 @@ namespace MSGConverter
             this.unusedControlsPanel.Name = "unusedControlsPanel";
             this.optionsTabPage.Controls.Add(this.unusedControlsPanel);
             // 
-            // ce2c2ce4841cbbae47a292f63d7530eea
+            // namingPatternComboBox
             // 
-            this.ce2c2ce4841cbbae47a292f63d7530eea.Name = "ce2c2ce4841cbbae47a292f63d7530eea";
-            this.ce2c2ce4841cbbae47a292f63d7530eea.Items.AddRange(new object[] {
+            this.namingPatternComboBox.Name = "namingPatternComboBox";
+            this.namingPatternComboBox.Items.AddRange(new object[] {
             "Source file name",
             "Subject.DD-MM-YYYY",
             "From.Subject.YYYY-MM-DD",
@@ -2021,7 +2021,7 @@ namespace MSGConverter
             "YYYY-MM-DD.From.Subject",
             "Message number"
             });
-            this.unusedControlsPanel.Controls.Add(this.ce2c2ce4841cbbae47a292f63d7530eea);
+            this.unusedControlsPanel.Controls.Add(this.namingPatternComboBox);
             // 
             // c1babdef7deb173cffc2e14b299f09ee0
             // 

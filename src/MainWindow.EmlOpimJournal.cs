@@ -8,18 +8,18 @@ namespace MSGConverter
 	public partial class MainWindow : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Converts every file in srcMboxFiles to e-mail format. Each output folder mirrors the
+		/// Converts every file in srcMsgFiles to e-mail format. Each output folder mirrors the
 		/// file's source folder under the chosen output folder. Then it logs the result, reports
 		/// completion or cancellation, and opens the log and the output path.
 		/// </summary>
-		private void c5fcfaa916b8815030d2edee5c90ff862()
+		private void ConvertToEml()
 		{
 			try
 			{
 				int sourceLength = strSourceDirectory.Length;
 				string previousFolder = string.Empty;
 				int fileIndex = 0;
-				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				for (int fileNumber = 0; fileNumber < srcMsgFiles.Count; fileNumber++)
 				{
 					try
 					{
@@ -41,26 +41,26 @@ namespace MSGConverter
 								// "C:\". For "C:\Mail\Box\a.mbox" the first later separator is at
 								// 7, giving a root of "C:\Mail". With no further separator the
 								// root is the drive itself, "C:\", of length 3.
-								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								int rootSeparator = srcMsgFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, rootSeparator);
 									sourceLength = strSourceDirectory.Length;
 								}
 								else
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, 3);
 									sourceLength = strSourceDirectory.Length;
 								}
 							}
 						}
 						catch { }
 						string fileName = string.Empty;
-						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int position = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (position != -1)
 						{
-							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							fileName = srcMsgFiles[fileNumber].ToString().Substring(position + 1);
+							currentFolderPath = srcMsgFiles[fileNumber].ToString().Substring(0, position);
 							string shortPath = currentFolderPath;
 							// Keeps only the last 40 characters of a long folder path, behind
 							// "...", so the displayed path is at most 43 characters long.
@@ -107,9 +107,9 @@ namespace MSGConverter
 						// trailing separator. For the root "C:\Mail" (length 7) it starts at 8,
 						// after "C:\Mail\". A drive root "C:\" is lowered to 2 above, so it starts
 						// at 3 rather than 4.
-						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
-							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
 							position = strSourceDirectory.ToString().LastIndexOf('\\');
 							if (position != -1)
 							{
@@ -142,10 +142,10 @@ namespace MSGConverter
 						}
 
 						string parentFolder = string.Empty;
-						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int lastSeparator = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (lastSeparator != -1)
 						{
-							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							parentFolder = srcMsgFiles[fileNumber].ToString().Substring(0, lastSeparator);
 							// fileIndex counts files within one parent folder: the first file is
 							// 1, and it resets to 1 when the folder changes. The count only runs
 							// on while files of a folder are adjacent in the list. A folder that
@@ -161,11 +161,11 @@ namespace MSGConverter
 
 						// Each file sits in its own try block, so a failing file is skipped, with
 						// a line in the log, and the loop goes on to the next one.
-						ReadFolderStructure(fileIndex, OutputFormat.Email, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.Email, null, outputFolder, srcMsgFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch (Exception ex)
 					{
-						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
+						LogFailure(srcMsgFiles[fileNumber].ToString(), ex);
 					}
 				}
 				string message;
@@ -219,10 +219,10 @@ namespace MSGConverter
 		/// <summary>
 		/// Builds an archive package under the output folder. Archive.opim sits at the top, a
 		/// "message" folder holds Info.plist and PkgInfo, and "message.io" holds the converted
-		/// files in the mirrored folder tree. Each item is recorded through RGE.WriteOPIM. The
+		/// files in the mirrored folder tree. Each item is recorded through OpimWriter.WriteOPIM. The
 		/// package is then zipped to message.zip.
 		/// </summary>
-		private void c643478b8f886e247bffaefdeadf33d9c()
+		private void ConvertToOpimPackage()
 		{
 			try
 			{
@@ -240,7 +240,7 @@ namespace MSGConverter
 					sw.Flush();
 					sw.Close();
 
-					RGE.WriteOPIM(targetFolder + "\\" + "Archive.opim", OPIMType.Text);
+					OpimWriter.WriteOPIM(targetFolder + "\\" + "Archive.opim", OPIMType.Text);
 				}
 
 				// root folder
@@ -249,7 +249,7 @@ namespace MSGConverter
 				{
 					DirectoryInfo rootFolder = Directory.CreateDirectory(targetFolder);
 
-					RGE.WriteOPIM(targetFolder, OPIMType.Directory);
+					OpimWriter.WriteOPIM(targetFolder, OPIMType.Directory);
 				}
 
 				// info
@@ -260,7 +260,7 @@ namespace MSGConverter
 					fs.Write(Resources.Info, 0, Resources.Info.Length);
 					fs.Close();
 
-					RGE.WriteOPIM(targetFolder + "\\" + "Info.plist", OPIMType.Info);
+					OpimWriter.WriteOPIM(targetFolder + "\\" + "Info.plist", OPIMType.Info);
 				}
 				// pkginfo
 				filePath = targetFolder + "\\" + "PkgInfo";
@@ -270,7 +270,7 @@ namespace MSGConverter
 					fs.Write(Resources.PkgInfo, 0, Resources.PkgInfo.Length);
 					fs.Close();
 
-					RGE.WriteOPIM(targetFolder + "\\" + "PkgInfo", OPIMType.PkgInfo);
+					OpimWriter.WriteOPIM(targetFolder + "\\" + "PkgInfo", OPIMType.PkgInfo);
 				}
 
 				// io folder
@@ -280,10 +280,10 @@ namespace MSGConverter
 				{
 					DirectoryInfo ioFolder = Directory.CreateDirectory(targetFolder);
 
-					RGE.WriteOPIM(targetFolder, OPIMType.Directory);
+					OpimWriter.WriteOPIM(targetFolder, OPIMType.Directory);
 				}
 
-				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				for (int fileNumber = 0; fileNumber < srcMsgFiles.Count; fileNumber++)
 				{
 					try
 					{
@@ -296,26 +296,26 @@ namespace MSGConverter
 						{
 							if (rootPrefix.Length == 0)
 							{
-								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								int rootSeparator = srcMsgFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, rootSeparator);
 									sourceLength = strSourceDirectory.Length;
 								}
 								else
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, 3);
 									sourceLength = strSourceDirectory.Length;
 								}
 							}
 						}
 						catch { }
 						string fileName = string.Empty;
-						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int position = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (position != -1)
 						{
-							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							fileName = srcMsgFiles[fileNumber].ToString().Substring(position + 1);
+							currentFolderPath = srcMsgFiles[fileNumber].ToString().Substring(0, position);
 							string shortPath = currentFolderPath;
 							if (shortPath.Length > 40)
 							{
@@ -344,7 +344,7 @@ namespace MSGConverter
 
 									// Only newly created folders are recorded, so folders that
 									// already existed are not added to the package again.
-									RGE.WriteOPIM(outputFolder, OPIMType.Directory);
+									OpimWriter.WriteOPIM(outputFolder, OPIMType.Directory);
 								}
 							}
 							catch { }
@@ -357,9 +357,9 @@ namespace MSGConverter
 						// check length check... shifted string is 1 char longer
 						if (sourceLength == 3)
 							sourceLength = 2;
-						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
-							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
 							position = strSourceDirectory.ToString().LastIndexOf('\\');
 							if (position != -1)
 							{
@@ -375,7 +375,7 @@ namespace MSGConverter
 
 											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
 
-											RGE.WriteOPIM(outputFolder, OPIMType.Directory);
+											OpimWriter.WriteOPIM(outputFolder, OPIMType.Directory);
 										}
 										else
 											outputFolder = outputFolder + "\\" + subFolder;
@@ -390,10 +390,10 @@ namespace MSGConverter
 						}
 
 						string parentFolder = string.Empty;
-						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int lastSeparator = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (lastSeparator != -1)
 						{
-							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							parentFolder = srcMsgFiles[fileNumber].ToString().Substring(0, lastSeparator);
 							if ((parentFolder == previousFolder) || (previousFolder.Length == 0))
 								fileIndex++;
 							else
@@ -404,11 +404,11 @@ namespace MSGConverter
 							fileIndex = fileNumber;
 
 						// Same per-file steps as the e-mail conversion, with the IO output format.
-						ReadFolderStructure(fileIndex, OutputFormat.IO, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.IO, null, outputFolder, srcMsgFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch (Exception ex)
 					{
-						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
+						LogFailure(srcMsgFiles[fileNumber].ToString(), ex);
 					}
 				}
 
@@ -520,14 +520,14 @@ namespace MSGConverter
 		/// <summary>
 		/// Same flow as the e-mail conversion, but each file is converted to journal format.
 		/// </summary>
-		private void c224847dd9cb5968bbe04689f6de009ab()
+		private void ConvertToEmlJournal()
 		{
 			try
 			{
 				int sourceLength = strSourceDirectory.Length;
 				string previousFolder = string.Empty;
 				int fileIndex = 0;
-				for (int fileNumber = 0; fileNumber < srcMboxFiles.Count; fileNumber++)
+				for (int fileNumber = 0; fileNumber < srcMsgFiles.Count; fileNumber++)
 				{
 					try
 					{
@@ -540,26 +540,26 @@ namespace MSGConverter
 						{
 							if (rootPrefix.Length == 0)
 							{
-								int rootSeparator = srcMboxFiles[fileNumber].ToString().IndexOf("\\", 3);
+								int rootSeparator = srcMsgFiles[fileNumber].ToString().IndexOf("\\", 3);
 								if (rootSeparator != -1)
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, rootSeparator);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, rootSeparator);
 									sourceLength = strSourceDirectory.Length;
 								}
 								else
 								{
-									strSourceDirectory = srcMboxFiles[fileNumber].ToString().Substring(0, 3);
+									strSourceDirectory = srcMsgFiles[fileNumber].ToString().Substring(0, 3);
 									sourceLength = strSourceDirectory.Length;
 								}
 							}
 						}
 						catch { }
 						string fileName = string.Empty;
-						int position = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int position = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (position != -1)
 						{
-							fileName = srcMboxFiles[fileNumber].ToString().Substring(position + 1);
-							currentFolderPath = srcMboxFiles[fileNumber].ToString().Substring(0, position);
+							fileName = srcMsgFiles[fileNumber].ToString().Substring(position + 1);
+							currentFolderPath = srcMsgFiles[fileNumber].ToString().Substring(0, position);
 							string shortPath = currentFolderPath;
 							if (shortPath.Length > 40)
 							{
@@ -599,9 +599,9 @@ namespace MSGConverter
 							sourceLength = 2;
 						// The offset rules match the e-mail conversion: a drive root of length 3
 						// starts the relative path at index 3.
-						if (sourceLength + 1 < srcMboxFiles[fileNumber].ToString().Length)
+						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
-							string relativePath = srcMboxFiles[fileNumber].ToString().Substring(sourceLength + 1);
+							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
 							position = strSourceDirectory.ToString().LastIndexOf('\\');
 							if (position != -1)
 							{
@@ -629,10 +629,10 @@ namespace MSGConverter
 						}
 
 						string parentFolder = string.Empty;
-						int lastSeparator = srcMboxFiles[fileNumber].ToString().LastIndexOf('\\');
+						int lastSeparator = srcMsgFiles[fileNumber].ToString().LastIndexOf('\\');
 						if (lastSeparator != -1)
 						{
-							parentFolder = srcMboxFiles[fileNumber].ToString().Substring(0, lastSeparator);
+							parentFolder = srcMsgFiles[fileNumber].ToString().Substring(0, lastSeparator);
 							// Per-folder numbering, reset to 1 whenever the parent folder changes
 							// between adjacent files.
 							if ((parentFolder == previousFolder) || (previousFolder.Length == 0))
@@ -645,11 +645,11 @@ namespace MSGConverter
 							fileIndex = fileNumber;
 
 						// Each failing file is logged and skipped without stopping the batch.
-						ReadFolderStructure(fileIndex, OutputFormat.Journal, null, outputFolder, srcMboxFiles[fileNumber].ToString(), "", null, null, null, null);
+						ReadFolderStructure(fileIndex, OutputFormat.Journal, null, outputFolder, srcMsgFiles[fileNumber].ToString(), "", null, null, null, null);
 					}
 					catch (Exception ex)
 					{
-						LogFailure(srcMboxFiles[fileNumber].ToString(), ex);
+						LogFailure(srcMsgFiles[fileNumber].ToString(), ex);
 					}
 				}
 				string message;

@@ -24,9 +24,9 @@ namespace MSGConverter
             lbl3Intro.Visible = false;
             pnlPlstType.Visible = true;
             pnlDtType.Visible = true;
-            // With intMaxMB 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
+            // With selectedOutputIndex 31 both type labels stay hidden. ChkAddSkipLog_CheckedChanged can show
             // them again later.
-            if (intMaxMB == 31)
+            if (selectedOutputIndex == 31)
             {
                 lbl1Type.Visible = false;
                 lbl2Type.Visible = false;
@@ -64,9 +64,9 @@ namespace MSGConverter
                 if (statusLabel.Text != xvb.KeyChain.GetKeyUnlocked(871))
                     statusLabel.Text = xvb.KeyChain.GetKeyUnlocked(594);
 
-                // For intMaxMB 31 to 33 with browse mode selected, the browse status text
+                // For selectedOutputIndex 31 to 33 with browse mode selected, the browse status text
                 // overrides the one set just above.
-                if (intMaxMB == 31 || intMaxMB == 32 || intMaxMB == 33)
+                if (selectedOutputIndex == 31 || selectedOutputIndex == 32 || selectedOutputIndex == 33)
                 {
                     if (rdbBrowse.Checked)
                     {
@@ -546,19 +546,19 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Opens a help page chosen by intMaxMB. Tab 15 has its own page. Tabs 14 and 34 choose
+        /// Opens a help page chosen by selectedOutputIndex. Tab 15 has its own page. Tabs 14 and 34 choose
         /// between two pages by folder mode. Every other tab opens a shared default page.
         /// </summary>
         private void SelOne_Click(object sender, EventArgs e)
         {
-            if (intMaxMB == 15)
+            if (selectedOutputIndex == 15)
             {
                 // Process.Start with a ProcessStartInfo built from a string alone uses the .NET
                 // Framework default of UseShellExecute true. The shell therefore opens the target
                 // with its associated handler.
                 _ = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(xvb.KeyChain.GetKeyUnlocked(22569)));
             }
-            else if (intMaxMB == 14 || intMaxMB == 34)
+            else if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
             {
                 if (chkSelFodlr.Checked)
                 {
@@ -623,14 +623,14 @@ namespace MSGConverter
                 lblFileMode.Visible = true;
                 lbl1Type.Visible = true;
                 lbl2Type.Visible = true;
-                // In file mode the first type label always gets this text, whatever intMaxMB set
+                // In file mode the first type label always gets this text, whatever selectedOutputIndex set
                 // before.
                 lbl1Type.Text = xvb.KeyChain.GetKeyUnlocked(7023);
                 chkSkipLogAll.Visible = true;
                 chkAddSkipLog2.Visible = true;
                 // Tab 34 uses its own windowTitle for the skip-all box. All other tabs share one
                 // windowTitle.
-                if (intMaxMB == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
+                if (selectedOutputIndex == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
                 else chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(13803);
                 chkAddSkipLog2.Visible = true;
                 chkAddSkipLog2.Text = xvb.KeyChain.GetKeyUnlocked(13910);

@@ -45,7 +45,7 @@ namespace MSGConverter
 					// This overrides the windowTitle set a few lines above, so it must stay after that
 					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
 					// all" windowTitle.
-					if ((intMaxMB == 31) || (intMaxMB == 32) || (intMaxMB == 33))
+					if ((selectedOutputIndex == 31) || (selectedOutputIndex == 32) || (selectedOutputIndex == 33))
 					{
 						if (getMailboxesCheckBox.Checked)
 						{
@@ -53,27 +53,27 @@ namespace MSGConverter
 						}
 					}
 					if (
-						(intMaxMB == 0)
+						(selectedOutputIndex == 0)
 						||
-						(intMaxMB == 5)
+						(selectedOutputIndex == 5)
 						||
-						(intMaxMB == 12)
+						(selectedOutputIndex == 12)
 						||
-						(intMaxMB == 13)
+						(selectedOutputIndex == 13)
 						||
-						(intMaxMB == 21)
+						(selectedOutputIndex == 21)
 						||
-						(intMaxMB == 23)
+						(selectedOutputIndex == 23)
 						||
-						(intMaxMB == 24)
+						(selectedOutputIndex == 24)
 						||
-						(intMaxMB == 26)
+						(selectedOutputIndex == 26)
 						||
-						(intMaxMB == 27)
+						(selectedOutputIndex == 27)
 						||
-						(intMaxMB == 28)
+						(selectedOutputIndex == 28)
 						||
-						(intMaxMB == 29))
+						(selectedOutputIndex == 29))
 					{
 						accountComboBox.Enabled = false;
 						accountComboBox.Visible = false;
@@ -88,11 +88,11 @@ namespace MSGConverter
 					// Steps 14, 15 and 30 to 37 drop the server client and bring back the
 					// credential inputs for a new sign-in.
 					if (
-						(intMaxMB == 14)
+						(selectedOutputIndex == 14)
 						||
-						(intMaxMB == 15)
+						(selectedOutputIndex == 15)
 						||
-						(intMaxMB >= 30 && intMaxMB <= 37))
+						(selectedOutputIndex >= 30 && selectedOutputIndex <= 37))
 					{
 						// A failing Dispose is ignored so that Client is always cleared and the
 						// rest of the reset still runs.
@@ -119,7 +119,7 @@ namespace MSGConverter
 						// Step 31 always hides the password field. Other steps show it only when
 						// the hide box is unchecked. When it is checked, the field keeps its
 						// current visibility.
-						if (intMaxMB == 31)
+						if (selectedOutputIndex == 31)
 						{
 							passwordLabel.Visible = false;
 							passwordTextBox.Visible = false;
@@ -169,7 +169,7 @@ namespace MSGConverter
 		}
 
 		/// <summary>
-		/// Locks the connect button and the credential inputs, then runs cmdStart_Click on a new
+		/// Locks the connect button and the credential inputs, then runs UploadToExchange on a new
 		/// thread. Any failure to start resets the form.
 		/// </summary>
 		private void StartWorker()
@@ -184,7 +184,7 @@ namespace MSGConverter
 				else
 				{
 					convertButton.Enabled = true;
-					worker = new System.Threading.Thread(new System.Threading.ThreadStart(cmdStart_Click));
+					worker = new System.Threading.Thread(new System.Threading.ThreadStart(UploadToExchange));
 					if (worker != null)
 					{
 						convertButton.Text = CommonResourceManager.GetString("CANCEL_TASK_TEXT");

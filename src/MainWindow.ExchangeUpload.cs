@@ -33,7 +33,7 @@ namespace MSGConverter
         /// <summary>
         /// Creates the target folders in the mailboxes and imports the source files into them
         /// </summary>
-        private void cmdStart_Click()
+        private void UploadToExchange()
         {
             try
             {
@@ -72,10 +72,10 @@ namespace MSGConverter
                 string strPreviousFileFolder = string.Empty;
                 int iFolderFileCount = 0;
 
-                // Each file in srcMboxFiles is handled in order. When the checkbox at line 71 is
+                // Each file in srcMsgFiles is handled in order. When the checkbox at line 71 is
                 // set, the owner is resolved per file, and the target folder can change from one
                 // file to the next.
-                for (int iFile = 0; iFile < srcMboxFiles.Count; iFile++)
+                for (int iFile = 0; iFile < srcMsgFiles.Count; iFile++)
                 {
                     if (chkFullPath.Checked)
                     {
@@ -83,7 +83,7 @@ namespace MSGConverter
                         {
                             // the first folder below the source directory names the mailbox owner
                             string strMailboxOwner = string.Empty;
-                            string strUserFolder = srcMboxFiles[iFile].ToString();
+                            string strUserFolder = srcMsgFiles[iFile].ToString();
                             // This assumes every file path starts with the source directory plus
                             // one separator. A shorter path throws, and the outer catch then logs
                             // the file and skips it.
@@ -132,12 +132,12 @@ namespace MSGConverter
                                 {
                                     // Two kinds of failure get a reconnect before the single
                                     // retry: messages containing resource 26622, or messages
-                                    // containing 26701 while intMaxMB
+                                    // containing 26701 while selectedOutputIndex
                                     // equals 31. Any other failure waits 5 seconds and retries
                                     // once. If the retry also throws, the catch at line 146 skips
                                     // this file's import.
                                     if (objException.Message.IndexOf(StringResources.Get(26622), 0) != -1 ||
-                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && intMaxMB == 31))
+                                        (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && selectedOutputIndex == 31))
                                     {
                                         RefreshExchangeConnection();
                                     }
@@ -180,7 +180,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogFailure(srcMboxFiles[iFile].ToString(), ex);
+                                LogFailure(srcMsgFiles[iFile].ToString(), ex);
                                 continue;
                             }
 
@@ -202,7 +202,7 @@ namespace MSGConverter
                         {
                             // Without its owner's mailbox the file is not imported at all, rather
                             // than into the mailbox of the file before it.
-                            LogFailure(srcMboxFiles[iFile].ToString(), ex);
+                            LogFailure(srcMsgFiles[iFile].ToString(), ex);
                             continue;
                         }
                     }
@@ -214,7 +214,7 @@ namespace MSGConverter
                         if (isCancelled)
                             break;
 
-                        string strFile = srcMboxFiles[iFile].ToString();
+                        string strFile = srcMsgFiles[iFile].ToString();
 
                         try
                         {
@@ -503,7 +503,7 @@ namespace MSGConverter
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[iFile].ToString(), ex);
+                        LogFailure(srcMsgFiles[iFile].ToString(), ex);
                     }
                 }
 

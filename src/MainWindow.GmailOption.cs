@@ -121,7 +121,7 @@ namespace MSGConverter
 		public void GmailOption(){
             // Google authorization needs only the account name, so this branch does not check the
             // password box.
-            if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true)
+            if ((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked == true)
             {
                 //If gmail
                 try
@@ -131,11 +131,11 @@ namespace MSGConverter
                     if (this.userTextBox.Text.Trim() == string.Empty)
                     {
                         string warning = string.Empty;
-                        if (intMaxMB == 14)
+                        if (selectedOutputIndex == 14)
                         {
                             warning = "Please fill all required textbox!";
                         }
-                        else if (intMaxMB == 34)
+                        else if (selectedOutputIndex == 34)
                         {
                             warning = "Please fill all required textbox!";
                         }
@@ -225,27 +225,27 @@ namespace MSGConverter
                             this.passwordTextBox.Text.Trim() == string.Empty)
                         {
                             string warning = string.Empty;
-                            if (intMaxMB == 14)
+                            if (selectedOutputIndex == 14)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (intMaxMB == 15)
+                            else if (selectedOutputIndex == 15)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (intMaxMB == 34)
+                            else if (selectedOutputIndex == 34)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (intMaxMB == 35)
+                            else if (selectedOutputIndex == 35)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (intMaxMB == 36)
+                            else if (selectedOutputIndex == 36)
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            else if (intMaxMB == 37)
+                            else if (selectedOutputIndex == 37)
                             {
                                 warning = "Please fill all required textbox!";
                             }
@@ -266,31 +266,31 @@ namespace MSGConverter
                             string domain = string.Empty;
                             // Known providers fix the server and use port 993. Only option 37
                             // takes the server and port from the text boxes.
-                            if (intMaxMB == 14 || intMaxMB == 34)
+                            if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                             {
                                 domain = "@gmail.com";
                                 imapServer = "imap.gmail.com";
                                 imapPort = 993;
                             }
-                            else if (intMaxMB == 15)
+                            else if (selectedOutputIndex == 15)
                             {
                                 domain = "@yahoo.com";
                                 imapServer = "imap.mail.yahoo.com";
                                 imapPort = 993;
                             }
-                            else if (intMaxMB == 35)
+                            else if (selectedOutputIndex == 35)
                             {
                                 domain = "";
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
                             }
-                            else if (intMaxMB == 36)
+                            else if (selectedOutputIndex == 36)
                             {
                                 domain = "";
                                 imapServer = "imap.qq.com";
                                 imapPort = 993;
                             }
-                            else if (intMaxMB == 37)
+                            else if (selectedOutputIndex == 37)
                             {
                                 if (this.serverTextBox.Text.Trim() == string.Empty ||
                                     this.portTextBox.Text.Trim() == string.Empty)
@@ -368,12 +368,12 @@ namespace MSGConverter
                             // because the assignment to usernameImap is skipped when the first
                             // attempt throws. Options 35 and 36 are both sent to imap.mail.ru on
                             // this retry.
-                            if (intMaxMB == 35)
+                            if (selectedOutputIndex == 35)
                             {
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
                             }
-                            else if (intMaxMB == 36)
+                            else if (selectedOutputIndex == 36)
                             {
                                 imapServer = "imap.mail.ru";
                                 imapPort = 993;
@@ -410,7 +410,7 @@ namespace MSGConverter
                                     imap.Dispose();
                                 // Only option 36 gets a third attempt, against imap.qq.com,
                                 // repeating the same folder checks.
-                                if (intMaxMB == 36)
+                                if (selectedOutputIndex == 36)
                                 {
                                     imapServer = "imap.qq.com";
                                     imapPort = 993;
@@ -446,18 +446,18 @@ namespace MSGConverter
                                         // Gmail and Yahoo failures open the provider's account
                                         // security page in the default browser, after the warning
                                         // is shown.
-                                        if (intMaxMB == 14 || intMaxMB == 34)
+                                        if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                         {
                                             string warning2 = "Your machine not support IMAP TLS security";
                                             MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                         }
-                                        else if (intMaxMB == 15)
+                                        else if (selectedOutputIndex == 15)
                                         {
                                             DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start("https://login.yahoo.com/account/security");
                                         }
-                                        else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                                        else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                         {
                                             DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         }
@@ -468,18 +468,18 @@ namespace MSGConverter
                                 else
                                 {
                                     MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                                    if (intMaxMB == 14 || intMaxMB == 34)
+                                    if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                     {
                                         string warning2 = "Your machine not support IMAP TLS security";
                                         MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                     }
-                                    else if (intMaxMB == 15)
+                                    else if (selectedOutputIndex == 15)
                                     {
                                         DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start("https://login.yahoo.com/account/security");
                                     }
-                                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                                    else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                     {
                                         DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                     }
@@ -507,7 +507,7 @@ namespace MSGConverter
             }
         }
 		/// <summary>
-		/// Runs on the background worker and picks the login routine for intMaxMB. Any
+		/// Runs on the background worker and picks the login routine for selectedOutputIndex. Any
 		/// option not listed here does nothing. All exceptions are swallowed, so a failure in a
 		/// routine that does not call ResetUi itself leaves no message.
 		/// </summary>
@@ -515,7 +515,7 @@ namespace MSGConverter
 		{
             try
             {
-                if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 34 || intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                if (selectedOutputIndex == 14 || selectedOutputIndex == 15 || selectedOutputIndex == 34 || selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                 {
                     // For the IMAP-capable providers, imapCheckBox chooses IMAPOption over the
                     // provider-specific path in GmailOption.
@@ -529,11 +529,11 @@ namespace MSGConverter
                     }
                 }
                 else {
-                    if (intMaxMB == 30 || intMaxMB == 31)
+                    if (selectedOutputIndex == 30 || selectedOutputIndex == 31)
                     {
                         FrmUpConAsync_Shown(this, EventArgs.Empty);
                     }
-                    else if (intMaxMB == 32 || intMaxMB == 33)
+                    else if (selectedOutputIndex == 32 || selectedOutputIndex == 33)
                     {
                         ExchangeServerOption();
                     }
@@ -551,8 +551,8 @@ namespace MSGConverter
             string dt;
             string fullPath;
 
-            if (intMaxMB != 0 &&
-                    intMaxMB != 23)
+            if (selectedOutputIndex != 0 &&
+                    selectedOutputIndex != 23)
             {
                 if (outputFolderBrowserDialog.ShowDialog() == DialogResult.OK) {
                 	DateTime now = DateTime.Now;
@@ -572,7 +572,7 @@ namespace MSGConverter
 	                
 	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
 	            	// and the path is also stored in outputDirectory.
-	            	if (intMaxMB == 26 || intMaxMB == 27)
+	            	if (selectedOutputIndex == 26 || selectedOutputIndex == 27)
 	            	{
                         fullPath = outputFolderBrowserDialog.SelectedPath;
 	            		outputPathTextBox.Text = fullPath;
@@ -589,7 +589,7 @@ namespace MSGConverter
 	            	saveFileDialogFilter = "saved";
                 }
             }
-            else if (intMaxMB == 0) {
+            else if (selectedOutputIndex == 0) {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 string fullPathFile = string.Empty;
@@ -612,7 +612,7 @@ namespace MSGConverter
                     saveFileDialog.FileName = fullPathFile;
                 }
             }
-            else if (intMaxMB == 23)
+            else if (selectedOutputIndex == 23)
             {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");

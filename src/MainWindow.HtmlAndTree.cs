@@ -8,7 +8,7 @@ namespace MSGConverter
 
     public partial class MainWindow : System.Windows.Forms.Form
     {
-        private void ConvertMboxFiles()
+        private void ConvertToHtml()
         {
             try
             {
@@ -22,7 +22,7 @@ namespace MSGConverter
                 string strOutputDirectory2;
                 string confiUploadPath;
                 int iolk;
-                for (iolk = 0; (iolk <= (srcMboxFiles.Count - 1)); iolk++)
+                for (iolk = 0; (iolk <= (srcMsgFiles.Count - 1)); iolk++)
                 {
                     try
                     {
@@ -41,17 +41,17 @@ namespace MSGConverter
                                 // drive letter. For "C:\Mail\Inbox\a.msg" it finds index 7, so the
                                 // source directory becomes "C:\Mail" and ySave is 7. With no later
                                 // backslash, as in "C:\a.msg", the drive root "C:\" is used.
-                                it = srcMboxFiles[iolk].ToString().IndexOf(@"\", 3);
+                                it = srcMsgFiles[iolk].ToString().IndexOf(@"\", 3);
                                 if (!(it == -1))
                                 {
                                     string chj;
-                                    chj = srcMboxFiles[iolk].ToString().Substring(0, it);
+                                    chj = srcMsgFiles[iolk].ToString().Substring(0, it);
                                     strSourceDirectory = chj;
                                     ySave = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[iolk].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[iolk].ToString().Substring(0, 3);
                                     ySave = strSourceDirectory.Length;
                                 }
                             }
@@ -63,11 +63,11 @@ namespace MSGConverter
                         string ho;
                         ho = string.Empty;
                         int htm;
-                        htm = srcMboxFiles[iolk].ToString().LastIndexOf('\\');
+                        htm = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
                         if (htm != -1)
                         {
-                            ho = srcMboxFiles[iolk].ToString().Substring(htm + 1);
-                            currentFolderPath = srcMboxFiles[iolk].ToString().Substring(0, htm);
+                            ho = srcMsgFiles[iolk].ToString().Substring(htm + 1);
+                            currentFolderPath = srcMsgFiles[iolk].ToString().Substring(0, htm);
                             string biv;
                             biv = currentFolderPath;
                             // Shortens the shown folder to its last 40 characters with a ".."
@@ -105,7 +105,7 @@ namespace MSGConverter
                             }
                             catch (System.Exception ex)
                             {
-                                LogFailure(srcMboxFiles[iolk].ToString(), ex);
+                                LogFailure(srcMsgFiles[iolk].ToString(), ex);
                                 continue;
                             }
                         }
@@ -120,10 +120,10 @@ namespace MSGConverter
                         // "C:\Mail" and ySave 7, Substring(8) also drops "C:\Mail\".
                         if (ySave == 3)
                             ySave = 2;
-                        if (ySave + 1 < srcMboxFiles[iolk].ToString().Length)
+                        if (ySave + 1 < srcMsgFiles[iolk].ToString().Length)
                         {
                             string srcFile;
-                            srcFile = srcMboxFiles[iolk].ToString().Substring(ySave + 1);
+                            srcFile = srcMsgFiles[iolk].ToString().Substring(ySave + 1);
                             htm = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (htm != -1)
                             {
@@ -159,13 +159,13 @@ namespace MSGConverter
                         string strFileDirectory;
                         strFileDirectory = string.Empty;
                         int ibx;
-                        ibx = srcMboxFiles[iolk].ToString().LastIndexOf('\\');
+                        ibx = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
                         if (ibx != -1)
                         {
-                            strFileDirectory = srcMboxFiles[iolk].ToString().Substring(0, ibx);
+                            strFileDirectory = srcMsgFiles[iolk].ToString().Substring(0, ibx);
                             // This counts files one after another in the same folder and restarts
                             // at 1 when the folder changes. For A\1, A\2, B\1 it gives 1, 2, 1.
-                            // The count is only consistent if srcMboxFiles keeps each folder's
+                            // The count is only consistent if srcMsgFiles keeps each folder's
                             // files together.
                             if (strFileDirectory == strSourceDirectoryPrev || strSourceDirectoryPrev.Length == 0)
                                 iSourceDirectory++;
@@ -177,11 +177,11 @@ namespace MSGConverter
                             iSourceDirectory = iolk;
                         // Each file's failure is caught inside the loop, so one bad file never
                         // stops the remaining ones.
-                        ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMboxFiles[iolk].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMsgFiles[iolk].ToString(), "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        LogFailure(srcMboxFiles[iolk].ToString(), ex);
+                        LogFailure(srcMsgFiles[iolk].ToString(), ex);
                     }
                 }
                 if (isCancelled)
@@ -427,7 +427,7 @@ namespace MSGConverter
         /// Runs on the UI thread via Invoke. Callers read lastAddedNode right after Invoke returns
         /// to get the new node. treeNodes may be null only while the tree is empty.
         /// </summary>
-        public void Add1(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
         {
             statusLabel.Text = strSource + " - Source File";
 
@@ -521,7 +521,7 @@ namespace MSGConverter
                                 }
                                 string fdgd;
                                 fdgd = strChild + " (" + iMcount.ToString() + ")";
-                                object fgg = folderTreeView.Invoke(new Add(Add1), new object[]{PNode,
+                                object fgg = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{PNode,
                                                         fdgd, 2, 2});
                                 TreeNode Child;
                                 Child = lastAddedNode;
@@ -550,7 +550,7 @@ namespace MSGConverter
             {
                 if (sourceIsDefault == false)
                 {
-                    object gf = folderTreeView.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                    object gf = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                     TreeNode Parent;
                     Parent = lastAddedNode;
@@ -583,7 +583,7 @@ namespace MSGConverter
                     {
                         dgd = strSourceDirectory;
                     }
-                    folderTreeView.Invoke(new Add(Add1), new object[]{Parent,
+                    folderTreeView.Invoke(new Add(AddTreeNode), new object[]{Parent,
                                     dgd, 2, 2});
                     Parent = lastAddedNode;
                     Parent.Tag = strSourceDirectory;
@@ -611,11 +611,11 @@ namespace MSGConverter
                         {
                             Path = strFileNames[0].ToString().Substring(0, iFound + 1);
                             strSourceDirectory = strFileNames[0].ToString().Substring(0, iFound);
-                            object fgh = folderTreeView.Invoke(new Add(Add1), new object[]{null, System.Environment.MachineName,
+                            object fgh = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                             TreeNode strSource;
                             strSource = lastAddedNode;
-                            folderTreeView.Invoke(new Add(Add1), new object[]{strSource,
+                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
                                     strSourceDirectory, 2, 2});
                             strSource = lastAddedNode;
                             strSource.Tag = strSourceDirectory;
@@ -649,7 +649,7 @@ namespace MSGConverter
                                     if (res1 == ".html")
                                         strBrowseFile = strBrowseFile.Replace(".html", "");
                                 }
-                                folderTreeView.Invoke(new Add(Add1), new object[]{strSource,
+                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
                                         strBrowseFile, 23, 23});
                                 TreeNode tFiles;
                                 tFiles = lastAddedNode;
@@ -797,11 +797,11 @@ namespace MSGConverter
                 actionButton.Enabled = false;
                 mainTabControl.SelectedIndex = 0;
                 // Only steps 30, 31, 32 and 33 start work here.
-                if (intMaxMB == 30 || intMaxMB == 31)
+                if (selectedOutputIndex == 30 || selectedOutputIndex == 31)
                 {
                     StartWorker();
                 }
-                else if (intMaxMB == 32 || intMaxMB == 33)
+                else if (selectedOutputIndex == 32 || selectedOutputIndex == 33)
                 {
                     StartLoading();
                 }

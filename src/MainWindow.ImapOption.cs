@@ -27,17 +27,17 @@ namespace MSGConverter
                     string msg = string.Empty;
                     // The message depends on the provider value. Any value not listed here shows
                     // an empty warning text.
-                    if (intMaxMB == 14)
+                    if (selectedOutputIndex == 14)
                         msg = "Enter domain username and password";
-                    else if (intMaxMB == 15)
+                    else if (selectedOutputIndex == 15)
                         msg = "Enter email account username and password";
-                    else if (intMaxMB == 34)
+                    else if (selectedOutputIndex == 34)
                         msg = "Enter email account username and password";
-                    else if (intMaxMB == 35)
+                    else if (selectedOutputIndex == 35)
                         msg = "Enter email account username and password";
-                    else if (intMaxMB == 36)
+                    else if (selectedOutputIndex == 36)
                         msg = "Enter email account username and password";
-                    else if (intMaxMB == 37)
+                    else if (selectedOutputIndex == 37)
                         msg = "Enter email account username and password";
 
                     DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
@@ -84,31 +84,31 @@ namespace MSGConverter
                     UpdateStatus(-1);
 
                     string serverInfo = string.Empty;
-                    if (intMaxMB == 14 || intMaxMB == 34)
+                    if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                     {
                         serverInfo = "@partnerhost.example";
                         imapServer = "imap.partnerhost.example";
                         imapPort = 993;
                     }
-                    else if (intMaxMB == 15)
+                    else if (selectedOutputIndex == 15)
                     {
                         serverInfo = "@gmail.com";
                         imapServer = "imap.gmail.com";
                         imapPort = 993;
                     }
-                    else if (intMaxMB == 35)
+                    else if (selectedOutputIndex == 35)
                     {
                         serverInfo = "";
                         imapServer = "server.hostedmail.example";
                         imapPort = 993;
                     }
-                    else if (intMaxMB == 36)
+                    else if (selectedOutputIndex == 36)
                     {
                         serverInfo = "";
                         imapServer = "resource.hostedmail.example";
                         imapPort = 993;
                     }
-                    else if (intMaxMB == 37)
+                    else if (selectedOutputIndex == 37)
                     {
                         // Value 37 takes its server and port from the user, so both fields are
                         // required before connecting. When both are empty, the server message
@@ -160,7 +160,7 @@ namespace MSGConverter
                     // fallback.
                     if ((bConnected != true) || (bLogin != true))
                     {
-                        if (intMaxMB == 36)
+                        if (selectedOutputIndex == 36)
                         {
                             serverInfo = "";
                             imapServer = "server.vendormail.example";
@@ -203,7 +203,7 @@ namespace MSGConverter
                                 {
                                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                                    if (intMaxMB == 14 || intMaxMB == 34)
+                                    if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                     {
                                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                             + Environment.NewLine + Environment.NewLine
@@ -216,14 +216,14 @@ namespace MSGConverter
                                         if (dr == DialogResult.Yes)
                                             System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                                     }
-                                    else if (intMaxMB == 15)
+                                    else if (selectedOutputIndex == 15)
                                     {
                                         DialogResult dr = MessageBox.Show(
                                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                             windowTitle, bt, MessageBoxIcon.Warning);
                                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                                     }
-                                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                                    else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                     {
                                         DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                                     }
@@ -237,7 +237,7 @@ namespace MSGConverter
                         {
                             MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                            if (intMaxMB == 14 || intMaxMB == 34)
+                            if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                             {
                                 string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
@@ -248,14 +248,14 @@ namespace MSGConverter
                                 if (dr == DialogResult.Yes)
                                     System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                             }
-                            else if (intMaxMB == 15)
+                            else if (selectedOutputIndex == 15)
                             {
                                 DialogResult dr = MessageBox.Show(
                                     "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                     windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                             }
-                            else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                            else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                             {
                                 DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                             }
@@ -271,7 +271,7 @@ namespace MSGConverter
                 {
                     MessageBoxButtons bt = MessageBoxButtons.OK;
 
-                    if (intMaxMB == 14 || intMaxMB == 34)
+                    if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                     {
                         string str = "Recent updates to Zoho's IMAP service have affected your ability to enable IMAP access to your Obriras Mail account."
                                 + Environment.NewLine + Environment.NewLine
@@ -283,14 +283,14 @@ namespace MSGConverter
                         if (dr == DialogResult.Yes)
                             System.Diagnostics.Process.Start(new ProcessStartInfo("https://www.vendormail.example/support/mail-settings/"));
                     }
-                    else if (intMaxMB == 15)
+                    else if (selectedOutputIndex == 15)
                     {
                         DialogResult dr = MessageBox.Show(
                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                             windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                     }
-                    else if (intMaxMB == 35 || intMaxMB == 36 || intMaxMB == 37)
+                    else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                     {
                         DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                     }
@@ -331,17 +331,17 @@ namespace MSGConverter
                 || passwordTextBox.Text.Trim() == string.Empty)
             {
                 string msg = string.Empty;
-                if (intMaxMB == 14)
+                if (selectedOutputIndex == 14)
                     msg = "Enter domain username and password";
-                else if (intMaxMB == 15)
+                else if (selectedOutputIndex == 15)
                     msg = "Enter email account username and password";
-                else if (intMaxMB == 34)
+                else if (selectedOutputIndex == 34)
                     msg = "Enter email account username and password";
-                else if (intMaxMB == 35)
+                else if (selectedOutputIndex == 35)
                     msg = "Enter email account username and password";
-                else if (intMaxMB == 36)
+                else if (selectedOutputIndex == 36)
                     msg = "Enter email account username and password";
-                else if (intMaxMB == 37)
+                else if (selectedOutputIndex == 37)
                     msg = "Enter email account username and password";
 
                 DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
@@ -358,31 +358,31 @@ namespace MSGConverter
             {
                 UpdateStatus(-1);
                 string serverInfo = string.Empty;
-                if (intMaxMB == 14 || intMaxMB == 34)
+                if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                 {
                     serverInfo = "@partnerhost.example";
                     imapServer = "imap.partnerhost.example";
                     imapPort = 993;
                 }
-                else if (intMaxMB == 15)
+                else if (selectedOutputIndex == 15)
                 {
                     serverInfo = "@gmail.com";
                     imapServer = "imap.gmail.com";
                     imapPort = 993;
                 }
-                else if (intMaxMB == 35)
+                else if (selectedOutputIndex == 35)
                 {
                     serverInfo = "";
                     imapServer = "server.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (intMaxMB == 36)
+                else if (selectedOutputIndex == 36)
                 {
                     serverInfo = "";
                     imapServer = "resource.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (intMaxMB == 37)
+                else if (selectedOutputIndex == 37)
                 {
                     if (serverTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty)
                     {
@@ -495,12 +495,12 @@ namespace MSGConverter
             // the host stays the same, so this pass retries the same server.
             if (error == true)
             {
-                if (intMaxMB == 35)
+                if (selectedOutputIndex == 35)
                 {
                     imapServer = "imap.hostedmail.example";
                     imapPort = 993;
                 }
-                else if (intMaxMB == 36)
+                else if (selectedOutputIndex == 36)
                 {
                     imapServer = "server.vendormail.example";
                     imapPort = 993;
@@ -563,9 +563,9 @@ namespace MSGConverter
 
             // Only value 36 gets a third server. For every other value, a failure on the second
             // pass is final.
-            if (error == true && intMaxMB == 36)
+            if (error == true && selectedOutputIndex == 36)
             {
-                if (intMaxMB == 36)
+                if (selectedOutputIndex == 36)
                 {
                     imapServer = "mail.hostedmail.example";
                     imapPort = 993;

@@ -28,7 +28,7 @@ namespace MSGConverter
 	public partial class MainWindow : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Copies every file in srcMboxFiles to the destination account over one IMAP session. The
+		/// Copies every file in srcMsgFiles to the destination account over one IMAP session. The
 		/// session is Chilkat when imapCheckBox is checked, otherwise Aspose when
 		/// m_destination_mail_server_type is 0, otherwise MailBee. It then reports the result,
 		/// records task status and opens the log. Any exception shows its message and resets the
@@ -62,7 +62,7 @@ namespace MSGConverter
 
 
 				//Added this condition to check last zimbra source through WS
-				if((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true)
+				if((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked == true)
 				{
 					
 				}
@@ -188,7 +188,7 @@ namespace MSGConverter
 				string obj;
 				obj = "";
 				hmm_val = false;
-				for(int i = 0; i<srcMboxFiles.Count; i++ )
+				for(int i = 0; i<srcMsgFiles.Count; i++ )
 				{
 					try
 					{
@@ -205,9 +205,9 @@ namespace MSGConverter
 										{
 											//Added condition to check if folder contains subfolders or if there is no subfolders
 											currentdir = strSourceDirectory.ToString().Substring(nextslash + 1);
-											int slashloc = srcMboxFiles[i].ToString().LastIndexOf('\\');
+											int slashloc = srcMsgFiles[i].ToString().LastIndexOf('\\');
 
-											currentFolderPath = srcMboxFiles[i].ToString().Substring(0, slashloc); //To view status in main window
+											currentFolderPath = srcMsgFiles[i].ToString().Substring(0, slashloc); //To view status in main window
 
 											obj = currentFolderPath;
 											
@@ -258,7 +258,7 @@ namespace MSGConverter
 											// When the file path is no longer than the root,
 											// Substring throws and the relative path is treated as
 											// empty.
-											temval = srcMboxFiles[i].ToString().Substring(iStartDirectoryLength+1);
+											temval = srcMsgFiles[i].ToString().Substring(iStartDirectoryLength+1);
 
 										}
 										catch
@@ -307,12 +307,12 @@ namespace MSGConverter
 
 
 
-										if((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
+										if((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked == true) //Added this condition to check last zimbra source through WS
 										{
 											// The suffix is a hidden string (empty here), and Replace refuses an empty one.
 											if(MSGConverter.Languages.GetLanguageValue(24296).Length > 0)
 												strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296),""); 
-											ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,null, null,null);
+											ReadFolderStructure(i, 21, null, strSubpath, srcMsgFiles[i].ToString(), "", folderInfoCopy,null, null,null);
 										}
 										else 
 										{
@@ -337,7 +337,7 @@ namespace MSGConverter
 															this.imap = imap;
 															if(MSGConverter.Languages.GetLanguageValue(24296) != string.Empty)
 																strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), ""); 
-															ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy, null, imap,null);  
+															ReadFolderStructure(i, 21, null, strSubpath, srcMsgFiles[i].ToString(), "", folderInfoCopy, null, imap,null);  
 
 														}
 													}
@@ -417,7 +417,7 @@ namespace MSGConverter
 												// Both the Aspose and the MailBee clients are passed
 												// in. Whichever was not set up is null, or is a
 												// MailBee object that was never connected.
-												ReadFolderStructure(i, 21, null, strSubpath, srcMboxFiles[i].ToString(), "", folderInfoCopy,aspiop, null,m_imap);
+												ReadFolderStructure(i, 21, null, strSubpath, srcMsgFiles[i].ToString(), "", folderInfoCopy,aspiop, null,m_imap);
 											}
 
 										}
@@ -477,17 +477,17 @@ namespace MSGConverter
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 
 									
-									if(intMaxMB == 14)
+									if(selectedOutputIndex == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + imp;
-									else if(intMaxMB == 15)
+									else if(selectedOutputIndex == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + imp;
-									else if(intMaxMB == 34)
+									else if(selectedOutputIndex == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + imp;
-									else if(intMaxMB == 35)
+									else if(selectedOutputIndex == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + imp;
-									else if(intMaxMB == 36)
+									else if(selectedOutputIndex == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + imp;
-									else if(intMaxMB == 37)
+									else if(selectedOutputIndex == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + imp;
 								}
 								else
@@ -497,17 +497,17 @@ namespace MSGConverter
 									else
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 				
-									if(intMaxMB == 14)
+									if(selectedOutputIndex == 14)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + imp;
-									else if(intMaxMB == 15)
+									else if(selectedOutputIndex == 15)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + imp;
-									else if(intMaxMB == 34)
+									else if(selectedOutputIndex == 34)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + imp;
-									else if(intMaxMB == 35)
+									else if(selectedOutputIndex == 35)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + imp;
-									else if(intMaxMB == 36)
+									else if(selectedOutputIndex == 36)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + imp;
-									else if(intMaxMB == 37)
+									else if(selectedOutputIndex == 37)
 										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + imp;
 								}
 
@@ -516,17 +516,17 @@ namespace MSGConverter
 									//Added to update this status only inside destination account creation
 									string strDestDetails = string.Empty;
 
-									if(intMaxMB == 14)
+									if(selectedOutputIndex == 14)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + imp;
-									else if(intMaxMB == 15)
+									else if(selectedOutputIndex == 15)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + imp;
-									else if(intMaxMB == 34)
+									else if(selectedOutputIndex == 34)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + imp;
-									else if(intMaxMB == 35)
+									else if(selectedOutputIndex == 35)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + imp;
-									else if(intMaxMB == 36)
+									else if(selectedOutputIndex == 36)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + imp;
-									else if(intMaxMB == 37)
+									else if(selectedOutputIndex == 37)
 										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + imp;
 
 

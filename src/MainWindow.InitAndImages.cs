@@ -24,7 +24,7 @@ namespace MSGConverter
         {
             try
             {
-                c01f03ee8150b2415dc30e14886483b56 = "MSGConverter_Logs";
+                customFileName = "MSGConverter_Logs";
 
                 if (namingCheckBox.Checked)
                 {
@@ -32,22 +32,22 @@ namespace MSGConverter
                     {
                         if (namingTextBox.Text.Length > 0)
                         {
-                            c01f03ee8150b2415dc30e14886483b56 = namingTextBox.Text;
+                            customFileName = namingTextBox.Text;
                         }
                     }
                 }
 
-                ce2c2ce4841cbbae47a292f63d7530eea.SelectedIndex = 0;
-                cda8b9585375db59edade5ca69ec237ec = 0;
+                namingPatternComboBox.SelectedIndex = 0;
+                namingPattern = 0;
                 c1babdef7deb173cffc2e14b299f09ee0.SelectedIndex = 0;
                 formatComboBox.SelectedIndex = 0;
-                intMaxMB = 0;
+                selectedOutputIndex = 0;
 
                 c1babdef7deb173cffc2e14b299f09ee0.Enabled = false;
                 outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathTextBox.Text;
 
-                ca40c6b06b1fe3ddfc32893bedfc9aef6 = "Export";
+                exportName = "Export";
 
 
                 string strFormattedDT;
@@ -56,9 +56,9 @@ namespace MSGConverter
                 string strFileName = string.Empty;
                 // A custom log name is used as typed. The default name gets a "." and a timestamp
                 // in the form yyyyMMdd_HHmmss, so runs never share a folder.
-                if(c01f03ee8150b2415dc30e14886483b56 != "MSGConverter_Logs")
-                    strFileName = c01f03ee8150b2415dc30e14886483b56;
-                else strFileName = c01f03ee8150b2415dc30e14886483b56 + "." + strFormattedDT;
+                if(customFileName != "MSGConverter_Logs")
+                    strFileName = customFileName;
+                else strFileName = customFileName + "." + strFormattedDT;
 
                 saveFileDialog.FileName = strFileName;
                 // The output path becomes Desktop\<log name>\Export. It is built after FileName is
@@ -244,9 +244,9 @@ namespace MSGConverter
 
 
 
-            // Each value of cda8b9585375db59edade5ca69ec237ec selects one naming pattern. Any
+            // Each value of namingPattern selects one naming pattern. Any
             // value outside 0 to 10 returns an empty string.
-            if (cda8b9585375db59edade5ca69ec237ec == 0)
+            if (namingPattern == 0)
             {
                 string strTempFileName = string.Empty;
             
@@ -266,54 +266,54 @@ namespace MSGConverter
                 strFileName = strTempFileName;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 1)
+            if (namingPattern == 1)
             {          
                     strFileName = strSubject + "." + strDay + @"-" + strMonth + @"-" + strYear1;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 2)
+            if (namingPattern == 2)
             {
                 strFileName = strFrom + "." + strSubject + "." + strYear1 + @"-" + strMonth + @"-" + strDay;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 3)
+            if (namingPattern == 3)
             {
                 strFileName = strFrom + "." + strSubject + "." + strDay + @"-" + strMonth + @"-" + strYear1;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 4)
+            if (namingPattern == 4)
             {
                 strFileName = strDay + @"-" + strMonth + @"-" + strYear1 + "." + strFrom + "." + strSubject;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 5)
+            if (namingPattern == 5)
             {
                 strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + "." + strHour + "." + strMin + "." + strSec + "." + strFrom + "." + strSubject;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 6)
+            if (namingPattern == 6)
             {
                 // Patterns 6 and 7 stop at the minute, so two messages sent in the same minute get
                 // the same name.
                 strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + @"-" + strHour + strMin;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 7)
+            if (namingPattern == 7)
             {
                 strFileName = strFrom + "." + strYear1 + @"-" + strMonth + @"-" + strDay + @"-" + strHour + strMin;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 8)
+            if (namingPattern == 8)
             {
                 strFileName = strMonth + @"-" + strDay + @"-" + strYear1 + "." + strSubject + "." + strFrom;
             }
             else
-            if (cda8b9585375db59edade5ca69ec237ec == 9)
+            if (namingPattern == 9)
             {
                 strFileName = strYear1 + @"-" + strMonth + @"-" + strDay + "." + strFrom + "." + strSubject;
             }
             else
-                if (cda8b9585375db59edade5ca69ec237ec == 10)
+                if (namingPattern == 10)
             {
                 // Pattern 10 uses the caller's MsgCount alone, so the name is only unique if the
                 // caller passes unique counts.
@@ -325,7 +325,7 @@ namespace MSGConverter
             return strFileName;
         }
 
-        private void RunConversion16()
+        private void ConvertToImages()
         {
             try
             {
@@ -336,7 +336,7 @@ namespace MSGConverter
                 string strBackUpDirPath;
                 string strLogFilePath;
 
-                for(int iFileCount=0; iFileCount < srcMboxFiles.Count; iFileCount++)
+                for(int iFileCount=0; iFileCount < srcMsgFiles.Count; iFileCount++)
                 {
                     try
                     {
@@ -359,16 +359,16 @@ namespace MSGConverter
                                 // "C:\". For "C:\Mail\x\y.msg" the source directory becomes
                                 // "C:\Mail". When there is no further backslash, the 3-character
                                 // drive root is used instead.
-                                int iSubStr3 = srcMboxFiles[iFileCount].ToString().IndexOf("\\", 3);
+                                int iSubStr3 = srcMsgFiles[iFileCount].ToString().IndexOf("\\", 3);
                                 if (iSubStr3 != -1)
                                 {
-                                    string sStr = srcMboxFiles[iFileCount].ToString().Substring(0, iSubStr3);
+                                    string sStr = srcMsgFiles[iFileCount].ToString().Substring(0, iSubStr3);
                                     strSourceDirectory = sStr;
                                     iLength = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[iFileCount].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[iFileCount].ToString().Substring(0, 3);
                                     iLength = strSourceDirectory.Length;
                                 }
                             }
@@ -378,10 +378,10 @@ namespace MSGConverter
 
                         }
 
-                        int iIndex = srcMboxFiles[iFileCount].ToString().LastIndexOf('\\');
+                        int iIndex = srcMsgFiles[iFileCount].ToString().LastIndexOf('\\');
                         if (iIndex != -1)
                         {
-                            currentFolderPath = srcMboxFiles[iFileCount].ToString().Substring(0, iIndex);
+                            currentFolderPath = srcMsgFiles[iFileCount].ToString().Substring(0, iIndex);
                             string strPskPath = currentFolderPath;
 
                             // Long paths keep only their last 40 characters behind "...", so the
@@ -412,7 +412,7 @@ namespace MSGConverter
                             }
                             catch (Exception ex)
                             {
-                                LogFailure(srcMboxFiles[iFileCount].ToString(), ex);
+                                LogFailure(srcMsgFiles[iFileCount].ToString(), ex);
                                 continue;
                             }
                         }
@@ -428,9 +428,9 @@ namespace MSGConverter
                         // Each folder segment of the path below the source directory is recreated
                         // under the destination, one level per pass. The last segment is the file
                         // name, has no backslash, and is not turned into a folder.
-                        if (iLength + 1 < srcMboxFiles[iFileCount].ToString().Length)
+                        if (iLength + 1 < srcMsgFiles[iFileCount].ToString().Length)
                         {
-                            string strRelativePath = srcMboxFiles[iFileCount].ToString().Substring(iLength + 1);
+                            string strRelativePath = srcMsgFiles[iFileCount].ToString().Substring(iLength + 1);
                             iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                             while (iIndex != -1)
                             {
@@ -446,13 +446,13 @@ namespace MSGConverter
                         }
 
                         string strParent = string.Empty;
-                        int iIndexOfSlash = srcMboxFiles[iFileCount].ToString().LastIndexOf('\\');
+                        int iIndexOfSlash = srcMsgFiles[iFileCount].ToString().LastIndexOf('\\');
                         if (iIndexOfSlash != -1)
                         {
-                            strParent = srcMboxFiles[iFileCount].ToString().Substring(0, iIndexOfSlash);
+                            strParent = srcMsgFiles[iFileCount].ToString().Substring(0, iIndexOfSlash);
                             // The counter goes up while files come from the same parent folder as
                             // the previous file, and goes back to 1 when the parent changes. It
-                            // only counts per folder correctly if srcMboxFiles is grouped by
+                            // only counts per folder correctly if srcMsgFiles is grouped by
                             // folder.
                             if (strParent == sParent || sParent.Length == 0)
                                 iFolderCount = iFolderCount + 1;
@@ -463,11 +463,11 @@ namespace MSGConverter
                         else
                             iFolderCount = iFileCount;
 
-                        ReadFolderStructure(iFolderCount, 25, null, strDestinationFolder, srcMboxFiles[iFileCount].ToString(), string.Empty, null, null, null, null);
+                        ReadFolderStructure(iFolderCount, 25, null, strDestinationFolder, srcMsgFiles[iFileCount].ToString(), string.Empty, null, null, null, null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[iFileCount].ToString(), ex);
+                        LogFailure(srcMsgFiles[iFileCount].ToString(), ex);
                     }
                 }
 

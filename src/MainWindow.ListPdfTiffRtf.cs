@@ -9,12 +9,12 @@ namespace MSGConverter
         #region Mbox Section
 
         /// <summary>
-        /// Converts every path in srcMboxFiles in mode 26, mirroring each file's folders under the
+        /// Converts every path in srcMsgFiles in mode 26, mirroring each file's folders under the
         /// output folder held in outputPathTextBox.Text, then logs, reports and opens the results. The
         /// per-file steps are repeated in the other mode methods, so path handling must be changed
         /// in all four.
         /// </summary>
-        private void ConvertMboxFilesMode26()
+        private void ConvertToMessageList()
         {
             try
             {
@@ -25,7 +25,7 @@ namespace MSGConverter
                 string strPrevFileParent = "";
                 int intConvert = 0;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     // An exception for one file is written to the log so the batch goes on with
                     // the next file. Such failures never reach the outer catch or the final message.
@@ -47,15 +47,15 @@ namespace MSGConverter
                             // gives "C:\". Searching from index 3 skips the backslash of "C:\".
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,3);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                             }
@@ -66,11 +66,11 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strFileName = srcMboxFiles[i].ToString().Substring(intLastSlashLoc + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0,intLastSlashLoc);
+                            strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0,intLastSlashLoc);
                             string strWPLogSourceFolderName = currentFolderPath;
                             // currentFolderPath is kept to at most 43 characters: a 50-character
                             // folder keeps its last 40 characters behind "...". The stored value
@@ -123,9 +123,9 @@ namespace MSGConverter
                             intPrevSourceLen = 2;
                         // A path no longer than the root plus one character has nothing to mirror,
                         // so the file goes to the top output folder.
-                        if(intPrevSourceLen + 1 < srcMboxFiles[i].ToString().Length)
+                        if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string strSourceWOSrcDir = srcMboxFiles[i].ToString().Substring(intPrevSourceLen + 1);
+                            string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
                             intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
@@ -160,10 +160,10 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastParentSlash != -1)
                         {
-                            strNewFileParent = srcMboxFiles[i].ToString().Substring(0,intLastParentSlash);
+                            strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
                             // intConvert counts files within one parent folder. It is 1 for the
                             // first file, rises while consecutive files share a parent, and goes
                             // back to 1 when the parent changes. A folder that reappears after
@@ -180,11 +180,11 @@ namespace MSGConverter
 
                         // strDestination is the mirrored folder built above; mode 26 is the only
                         // argument that differs from the other methods.
-                        ReadFolderStructure(intConvert, 26, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
+                        ReadFolderStructure(intConvert, 26, null, strDestination,srcMsgFiles[i].ToString(),"",null,null,null,null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                     }
                 }
 
@@ -248,10 +248,10 @@ namespace MSGConverter
 
         }
         /// <summary>
-        /// Same steps as ConvertMboxFilesMode26, but passes mode 5 to ReadFolderStructure; keep the
+        /// Same steps as ConvertToMessageList, but passes mode 5 to ReadFolderStructure; keep the
         /// path handling of both in step.
         /// </summary>
-        private void ConvertMboxFilesMode5()
+        private void ConvertToPdf()
         {
             try
             {
@@ -260,7 +260,7 @@ namespace MSGConverter
                 string strPrevFileParent = "";
                 int intConvert = 0;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -274,15 +274,15 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,3);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                             }
@@ -293,11 +293,11 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strFileName = srcMboxFiles[i].ToString().Substring(intLastSlashLoc + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0,intLastSlashLoc);
+                            strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0,intLastSlashLoc);
                             string strWPLogSourceFolderName = currentFolderPath;
                             if (strWPLogSourceFolderName.Length > 40)
                             {
@@ -338,9 +338,9 @@ namespace MSGConverter
                         // "C:\".
                         if(intPrevSourceLen == 3)
                             intPrevSourceLen = 2;
-                        if(intPrevSourceLen + 1 < srcMboxFiles[i].ToString().Length)
+                        if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string strSourceWOSrcDir = srcMboxFiles[i].ToString().Substring(intPrevSourceLen + 1);
+                            string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
                             intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
@@ -369,10 +369,10 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastParentSlash != -1)
                         {
-                            strNewFileParent = srcMboxFiles[i].ToString().Substring(0,intLastParentSlash);
+                            strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
                             // Count per parent folder, reset to 1 when the parent changes; this
                             // relies on each folder's files being listed together.
                             if(strNewFileParent == strPrevFileParent || strPrevFileParent.Length == 0)
@@ -385,11 +385,11 @@ namespace MSGConverter
                             intConvert = i;
 
                         // Mode 5 is the only argument that differs from the other mode methods.
-                        ReadFolderStructure(intConvert, 5, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
+                        ReadFolderStructure(intConvert, 5, null, strDestination,srcMsgFiles[i].ToString(),"",null,null,null,null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                     }
                 }
 
@@ -438,9 +438,9 @@ namespace MSGConverter
 
         }
         /// <summary>
-        /// Same steps as ConvertMboxFilesMode26, but passes mode 6 to ReadFolderStructure.
+        /// Same steps as ConvertToMessageList, but passes mode 6 to ReadFolderStructure.
         /// </summary>
-        private void ConvertMboxFilesMode6()
+        private void ConvertToPrintedTiff()
         {
 
             try
@@ -449,7 +449,7 @@ namespace MSGConverter
                 string strPrevFileParent = "";
                 int intConvert = 0;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -464,15 +464,15 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,3);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                             }
@@ -483,11 +483,11 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strFileName = srcMboxFiles[i].ToString().Substring(intLastSlashLoc + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0,intLastSlashLoc);
+                            strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0,intLastSlashLoc);
                             string strWPLogSourceFolderName = currentFolderPath;
                             if (strWPLogSourceFolderName.Length > 40)
                             {
@@ -528,9 +528,9 @@ namespace MSGConverter
                         // "C:\".
                         if(intPrevSourceLen == 3)
                             intPrevSourceLen = 2;
-                        if(intPrevSourceLen + 1 < srcMboxFiles[i].ToString().Length)
+                        if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string strSourceWOSrcDir = srcMboxFiles[i].ToString().Substring(intPrevSourceLen + 1);
+                            string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
                             intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
@@ -559,10 +559,10 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastParentSlash != -1)
                         {
-                            strNewFileParent = srcMboxFiles[i].ToString().Substring(0,intLastParentSlash);
+                            strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
                             // Count per parent folder, reset to 1 when the parent changes.
                             if(strNewFileParent == strPrevFileParent || strPrevFileParent.Length == 0)
                                 intConvert = intConvert + 1;
@@ -574,11 +574,11 @@ namespace MSGConverter
                             intConvert = i;
 
                         // Mode 6 is the only argument that differs from the other mode methods.
-                        ReadFolderStructure(intConvert, 6, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
+                        ReadFolderStructure(intConvert, 6, null, strDestination,srcMsgFiles[i].ToString(),"",null,null,null,null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                     }
                 }
 
@@ -631,9 +631,9 @@ namespace MSGConverter
 
         }
         /// <summary>
-        /// Same steps as ConvertMboxFilesMode26, but passes mode 7 to ReadFolderStructure.
+        /// Same steps as ConvertToMessageList, but passes mode 7 to ReadFolderStructure.
         /// </summary>
-        private void ConvertMboxFilesMode7()
+        private void ConvertToRtf()
         {
             try
             {
@@ -642,7 +642,7 @@ namespace MSGConverter
                 string strPrevFileParent = "";
                 int intConvert = 0;
 
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     try
                     {
@@ -657,15 +657,15 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMboxFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
                                 if(intslashee != -1)
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,3);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                             }
@@ -676,11 +676,11 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strFileName = srcMboxFiles[i].ToString().Substring(intLastSlashLoc + 1);
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0,intLastSlashLoc);
+                            strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0,intLastSlashLoc);
                             string strWPLogSourceFolderName = currentFolderPath;
                             if (strWPLogSourceFolderName.Length > 40)
                             {
@@ -721,9 +721,9 @@ namespace MSGConverter
                         // "C:\".
                         if(intPrevSourceLen == 3)
                             intPrevSourceLen = 2;
-                        if(intPrevSourceLen + 1 < srcMboxFiles[i].ToString().Length)
+                        if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
-                            string strSourceWOSrcDir = srcMboxFiles[i].ToString().Substring(intPrevSourceLen + 1);
+                            string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
                             intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
@@ -752,10 +752,10 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMboxFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
                         if(intLastParentSlash != -1)
                         {
-                            strNewFileParent = srcMboxFiles[i].ToString().Substring(0,intLastParentSlash);
+                            strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
                             // Count per parent folder, reset to 1 when the parent changes.
                             if(strNewFileParent == strPrevFileParent || strPrevFileParent.Length == 0)
                                 intConvert = intConvert + 1;
@@ -767,11 +767,11 @@ namespace MSGConverter
                             intConvert = i;
 
                         // Mode 7 is the only argument that differs from the other mode methods.
-                        ReadFolderStructure(intConvert, 7, null, strDestination,srcMboxFiles[i].ToString(),"",null,null,null,null);
+                        ReadFolderStructure(intConvert, 7, null, strDestination,srcMsgFiles[i].ToString(),"",null,null,null,null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                     }
                 }
 

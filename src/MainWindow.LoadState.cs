@@ -72,11 +72,11 @@ namespace MSGConverter
                             // The column header names what the files are merged with, depending on
                             // the current step: 31 uses a contacts file, 32 and 33 an address
                             // book.
-                            if (intMaxMB == 31)
+                            if (selectedOutputIndex == 31)
                             {
                                 filesDataGridView.Columns[1].HeaderText = "Contacts file to merge with";
                             }
-                            else if (intMaxMB == 32 || intMaxMB == 33)
+                            else if (selectedOutputIndex == 32 || selectedOutputIndex == 33)
                             {
                                 filesDataGridView.Columns[1].HeaderText = "Address Book to merge with";
                             }
@@ -90,13 +90,13 @@ namespace MSGConverter
                             // it, the full list below is built instead.
                             if (contactPersnal.Length >= 100)
                             {
-                                SearchMails search = new SearchMails(contactPersnal, intMaxMB);
+                                SearchMails search = new SearchMails(contactPersnal, selectedOutputIndex);
                                 // Failures setting these properties are ignored and the dialog is
                                 // still shown.
                                 try
                                 {
                                     search.strMessageBoxCaption = windowTitle;
-                                    search.iListViewSelectedIndex = intMaxMB;
+                                    search.iListViewSelectedIndex = selectedOutputIndex;
                                 }
                                 catch
                                 {
@@ -405,7 +405,7 @@ namespace MSGConverter
             }
         }
         /// <summary>
-        /// Shows error codes -1, -2 and -3, whose wording depends on intMaxMB (28 and 29 have
+        /// Shows error codes -1, -2 and -3, whose wording depends on selectedOutputIndex (28 and 29 have
         /// their own messages). Positive values advance the bar. The second block sets the same
         /// messages and adds the texts for 0, 1 and counts above 1.
         /// </summary>
@@ -418,7 +418,7 @@ namespace MSGConverter
                     if (index == -1)
                     {
                         progressLabel.Visible = true;
-                        if (intMaxMB == 28)
+                        if (selectedOutputIndex == 28)
                             progressLabel.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                         else
                             progressLabel.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
@@ -427,9 +427,9 @@ namespace MSGConverter
                     else if (index == -2)
                     {
                         progressLabel.Visible = true;
-                        if (intMaxMB == 28)
+                        if (selectedOutputIndex == 28)
                             progressLabel.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
-                        else if (intMaxMB == 29)
+                        else if (selectedOutputIndex == 29)
                             progressLabel.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                         else
                             progressLabel.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
@@ -470,7 +470,7 @@ namespace MSGConverter
                 else if (index == -1)
                 {
                     progressLabel.Visible = true;
-                    if (intMaxMB == 28)
+                    if (selectedOutputIndex == 28)
                         progressLabel.Text = "User is required to sign in to Outlook if user has not yet signed in OR 'Do not set profile prompt option' not selected in Outlook Profile configuration.";
                     else
                         progressLabel.Text = "There is currently no input mail file selected or there are no contacts to be merged for the selected input file.";
@@ -479,9 +479,9 @@ namespace MSGConverter
                 else if (index == -2)
                 {
                     progressLabel.Visible = true;
-                    if (intMaxMB == 28)
+                    if (selectedOutputIndex == 28)
                         progressLabel.Text = "Files to be converted are not available to be merged. You may remove these files from the list and try again or you may try merging different files.";
-                    else if (intMaxMB == 29)
+                    else if (selectedOutputIndex == 29)
                         progressLabel.Text = "There are no contacts to be merged with CSV files. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";
                     else
                         progressLabel.Text = "No contact files found to be merged. First merge contacts to other files. To convert CSV files, drop them on the drop area of CSV file converter.";

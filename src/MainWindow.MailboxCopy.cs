@@ -83,14 +83,14 @@ namespace MSGConverter
                 // The file index i drives the whole upload. Every failure inside one iteration is
                 // swallowed or skipped, so one bad file never stops the remaining ones. The only
                 // exception is the isCancelled break.
-                for (int i = 0; i < srcMboxFiles.Count; i++)
+                for (int i = 0; i < srcMsgFiles.Count; i++)
                 {
                     if (chkFullPath.Checked)
                     {
                         try
                         {
                             string _strDomain = string.Empty;
-                            string _strImpersonateEmail = srcMboxFiles[i].ToString();
+                            string _strImpersonateEmail = srcMsgFiles[i].ToString();
                             // The source directory and the following separator are removed, and
                             // then only the first segment is kept as the mailbox name. For
                             // example, "D:\Mail\jdoe\Inbox\a.msg" with source "D:\Mail" gives
@@ -153,10 +153,10 @@ namespace MSGConverter
                                     catch (Exception exc)
                                     {
                                         // && binds tighter than ||, so the invalid-id message only
-                                        // counts when intMaxMB is exactly 31. The conversion
+                                        // counts when selectedOutputIndex is exactly 31. The conversion
                                         // message counts on its own.
                                         if ( (exc.Message.IndexOf( "Conversion failed when converting from a character string to uniqueidentifier.", 0) != -1) ||
-                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && intMaxMB == 31)
+                                              exc.Message.IndexOf( "Additional information: The email id is invalid.", 0) != -1 && selectedOutputIndex == 31)
                                         {
                                             RefreshExchangeConnection();
                                         }
@@ -209,7 +209,7 @@ namespace MSGConverter
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    LogFailure(srcMboxFiles[i].ToString(), ex);
+                                    LogFailure(srcMsgFiles[i].ToString(), ex);
                                     continue;
                                 }
                             }
@@ -228,16 +228,16 @@ namespace MSGConverter
                                     string _strFolder1 = string.Empty;
                                     string _strFolderLast = string.Empty;
 
-                                    for (int j = 0; j < srcMboxFiles.Count; j++)
+                                    for (int j = 0; j < srcMsgFiles.Count; j++)
                                     {
                                         // intStartPos points at the end of the source prefix, so
                                         // the search finds the separator that follows it. Paths
                                         // shorter than intStartPos throw, and the empty catch ends
                                         // the scan.
-                                        intTarget = srcMboxFiles[j].ToString().IndexOf('\\', intStartPos);
+                                        intTarget = srcMsgFiles[j].ToString().IndexOf('\\', intStartPos);
                                         if (intTarget != -1)
                                         {
-                                            _strFolder1 = srcMboxFiles[j].ToString().Substring(intTarget + 1);
+                                            _strFolder1 = srcMsgFiles[j].ToString().Substring(intTarget + 1);
 
                                             if (j > 0)
                                             {
@@ -287,7 +287,7 @@ namespace MSGConverter
                         {
                             // Without its mailbox the file is not uploaded at all, rather than into
                             // the mailbox of the user impersonated before.
-                            LogFailure(srcMboxFiles[i].ToString(), ex);
+                            LogFailure(srcMsgFiles[i].ToString(), ex);
                             continue;
                         }
                     }
@@ -310,11 +310,11 @@ namespace MSGConverter
                             // extracting the mailbox name.
                             if (rootPrefix.Length == 0)
                             {
-                                int intPos = srcMboxFiles[i].ToString().IndexOf("\\", 3);
+                                int intPos = srcMsgFiles[i].ToString().IndexOf("\\", 3);
 
                                 if (intPos != -1)
                                 {
-                                    string strSub = srcMboxFiles[i].ToString().Substring(0, intPos);
+                                    string strSub = srcMsgFiles[i].ToString().Substring(0, intPos);
                                     strSourceDirectory = strSub;
                                     intStartPos = strSourceDirectory.Length;
                                 }
@@ -322,7 +322,7 @@ namespace MSGConverter
                                 {
                                     // A path with no backslash after index 3 falls back to its
                                     // first three characters, such as "C:\".
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
                                     intStartPos = strSourceDirectory.Length;
                                 }
                             }
@@ -341,17 +341,17 @@ namespace MSGConverter
                         // strPrefix set here is a temporary value. It is replaced by the relative
                         // folder further down.
                         strPrefix = string.Empty;
-                        if ((intStartPos + 1) < srcMboxFiles[i].ToString().Length)
+                        if ((intStartPos + 1) < srcMsgFiles[i].ToString().Length)
                         {
-                            string _strPrefix = srcMboxFiles[i].ToString().Substring(intStartPos + 1);
+                            string _strPrefix = srcMsgFiles[i].ToString().Substring(intStartPos + 1);
                             int pos_ = _strPrefix.LastIndexOf("\\");
                             if (pos_ != -1)
                             {
                                 _strPrefix = _strPrefix.Substring(0, pos_);
                                 strPrefix = _strPrefix;
 
-                                int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                                int intLen = srcMsgFiles[i].ToString().LastIndexOf('\\');
+                                currentFolderPath = srcMsgFiles[i].ToString().Substring(0, intLen);
                                 string strTemp = currentFolderPath;
                                 // The stored file path is shortened for display to its last 40
                                 // characters, with the marker in front. A 55-character directory
@@ -367,8 +367,8 @@ namespace MSGConverter
                             {
                                 // A file with no backslash makes LastIndexOf return -1, so
                                 // Substring throws. The outer catch then logs the file and skips it.
-                                int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                                int intLen = srcMsgFiles[i].ToString().LastIndexOf('\\');
+                                currentFolderPath = srcMsgFiles[i].ToString().Substring(0, intLen);
                                 string strTemp = currentFolderPath;
                                 if (strTemp.Length > 40)
                                 {
@@ -380,8 +380,8 @@ namespace MSGConverter
                         }
                         else
                         {
-                            int intLen = srcMboxFiles[i].ToString().LastIndexOf('\\');
-                            currentFolderPath = srcMboxFiles[i].ToString().Substring(0, intLen);
+                            int intLen = srcMsgFiles[i].ToString().LastIndexOf('\\');
+                            currentFolderPath = srcMsgFiles[i].ToString().Substring(0, intLen);
                             string strTemp = currentFolderPath;
                             if (strTemp.Length > 40)
                             {
@@ -396,10 +396,10 @@ namespace MSGConverter
                         // in A followed by one in B give 1, 2, 3, 1. Without a backslash the file
                         // index is used instead.
                         string _strCurrentDir = string.Empty;
-                        intTarget = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        intTarget = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (intTarget != -1)
                         {
-                            _strCurrentDir = srcMboxFiles[i].ToString().Substring(0, intTarget);
+                            _strCurrentDir = srcMsgFiles[i].ToString().Substring(0, intTarget);
                             if (_strCurrentDir == currentDirectory || currentDirectory.Length == 0)
                                 subjectLevel++;
                             else
@@ -417,7 +417,7 @@ namespace MSGConverter
                         try
                         {
                             string strFolders = string.Empty;
-                            strFolders = srcMboxFiles[i].ToString().Substring(intStartPos + 1);
+                            strFolders = srcMsgFiles[i].ToString().Substring(intStartPos + 1);
                             intTarget = strSourceDirectory.ToString().LastIndexOf('\\');
                             if (intTarget != -1)
                             {
@@ -668,7 +668,7 @@ namespace MSGConverter
                                             }
                                             catch (Exception ex)
                                             {
-                                                LogFailure(srcMboxFiles[i].ToString(), ex);
+                                                LogFailure(srcMsgFiles[i].ToString(), ex);
                                                 continue;
                                             }
                                         }
@@ -676,7 +676,7 @@ namespace MSGConverter
                                 }
                                 catch (Exception ex)
                                 {
-                                    LogFailure(srcMboxFiles[i].ToString(), ex);
+                                    LogFailure(srcMsgFiles[i].ToString(), ex);
                                     continue;
                                 }
                             }
@@ -698,17 +698,17 @@ namespace MSGConverter
                         }
                         catch (Exception ex)
                         {
-                            LogFailure(srcMboxFiles[i].ToString(), ex);
+                            LogFailure(srcMsgFiles[i].ToString(), ex);
                             continue;
                         }
 
                         // 24 and the null or empty arguments are passed as they stand. The file
                         // path is passed in full, not the shortened display form.
-                        ReadFolderStructure(subjectLevel, 24, null, "", srcMboxFiles[i].ToString(), "", _parentFolder, null, null, null);
+                        ReadFolderStructure(subjectLevel, 24, null, "", srcMsgFiles[i].ToString(), "", _parentFolder, null, null, null);
                     }
                     catch (Exception ex)
                     {
-                        LogFailure(srcMboxFiles[i].ToString(), ex);
+                        LogFailure(srcMsgFiles[i].ToString(), ex);
                     }
                 }
 

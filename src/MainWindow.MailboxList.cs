@@ -95,7 +95,7 @@ namespace MSGConverter
             try
             {
                 // Exchange Login Check Begin
-                if (intMaxMB == 31)
+                if (selectedOutputIndex == 31)
                 {
                     if (userTextBox.Text.Trim() == string.Empty)
                     {
@@ -135,7 +135,7 @@ namespace MSGConverter
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
 
-                if (intMaxMB == 31)
+                if (selectedOutputIndex == 31)
                 {
                     // The redirect URI must match one registered for this client ID, or sign-in
                     // fails.
@@ -170,7 +170,7 @@ namespace MSGConverter
                 {
                     try
                     {
-                        if(intMaxMB == 31) this.Client = EWSClient.GetEWSClient(strURL[i], networkCredential);
+                        if(selectedOutputIndex == 31) this.Client = EWSClient.GetEWSClient(strURL[i], networkCredential);
                         else  this.Client = EWSClient.GetEWSClient(strURL[i], credential);
                             
                         exchangeServerUrl = strURL[i];

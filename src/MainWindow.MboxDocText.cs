@@ -12,7 +12,7 @@ namespace MSGConverter
         /// ReadFolderStructure, and opens a combined mailbox writer for each newly created folder.
         /// It then reports, logs, and opens the log and output folder.
         /// </summary>
-        private void startMbox2PST()
+        private void ConvertToQuotedFromMbox()
         {
             try
             {
@@ -21,7 +21,7 @@ namespace MSGConverter
                 int file_name_index = 0;
                 int mbox_file_index = 0;
 
-                while (mbox_file_index < this.srcMboxFiles.Count)
+                while (mbox_file_index < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -41,17 +41,17 @@ namespace MSGConverter
                             // ignored and the earlier root is kept.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMboxFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
+                                int pos2 = this.srcMsgFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
                                 {
-                                    string str = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, pos2);
+                                    string str = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, pos2);
                                     this.strSourceDirectory = str;
                                     posSI = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, 3);
+                                    this.strSourceDirectory = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, 3);
                                     posSI = this.strSourceDirectory.Length;
 
                                 }
@@ -66,11 +66,11 @@ namespace MSGConverter
 
                         //Getting Sub
                         string strSubject = string.Empty;
-                        int length = this.srcMboxFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        int length = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
                         if (length != -1)
                         {
-                            strSubject = this.srcMboxFiles[mbox_file_index].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, length);
+                            strSubject = this.srcMsgFiles[mbox_file_index].ToString().Substring(length + 1);
+                            this.currentFolderPath = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, length);
                             string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front. A 55-character path loses its first 15
@@ -140,12 +140,12 @@ namespace MSGConverter
                             posSI = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMboxFiles[mbox_file_index].ToString().Length)
+                        if (posSI + 1 < this.srcMsgFiles[mbox_file_index].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The segment after the last backslash is the file name
                             // itself, so it ends the loop without making a folder.
-                            string remainder = this.srcMboxFiles[mbox_file_index].ToString().Substring(posSI + 1);
+                            string remainder = this.srcMsgFiles[mbox_file_index].ToString().Substring(posSI + 1);
                             length = this.strSourceDirectory.ToString().LastIndexOf('\\');
                             if (length != -1)
                             {
@@ -204,10 +204,10 @@ namespace MSGConverter
                         }
 
                         string previous_dir2 = string.Empty;
-                        int a = this.srcMboxFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        int a = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
                         if (a != -1)
                         {
-                            previous_dir2 = this.srcMboxFiles[mbox_file_index].ToString().Substring(0, a);
+                            previous_dir2 = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, a);
                             // This is a per-folder counter. Three files in one folder get 1, 2, 3,
                             // and the first file of the next folder restarts at 1. The very first
                             // file goes from 0 to 1 because no previous folder is set.
@@ -223,11 +223,11 @@ namespace MSGConverter
 
                         // Across the four loops in this file, the second argument is the only
                         // value passed here that differs.
-                        ReadFolderStructure(file_name_index, 12, null, dirname, this.srcMboxFiles[mbox_file_index].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(file_name_index, 12, null, dirname, this.srcMsgFiles[mbox_file_index].ToString(), "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMboxFiles[mbox_file_index].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[mbox_file_index].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a file that throws is
                     // skipped and the batch still moves on.
@@ -254,7 +254,7 @@ namespace MSGConverter
 
                 // Only the value 26 selects the Letters.S82 wording. Every other value uses
                 // Letters.S83. The other three methods always use S82.
-                if (this.intMaxMB == 26)
+                if (this.selectedOutputIndex == 26)
                     status = status + Letters.S82 + destination;
                 else
                     status = status + Letters.S83 + destination;
@@ -306,10 +306,10 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Works the same way as startMbox2PST, but without combined mailbox writers. Only the
+        /// Works the same way as ConvertToQuotedFromMbox, but without combined mailbox writers. Only the
         /// folder tree is recreated.
         /// </summary>
-        private void startMsg2MSG()
+        private void ConvertToMbox()
         {
             try
             {
@@ -318,7 +318,7 @@ namespace MSGConverter
                 int PointNumber = 0;
                 int PointNumber1 = 0;
 
-                while (PointNumber1 < this.srcMboxFiles.Count)
+                while (PointNumber1 < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -334,17 +334,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
                                 {
-                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
                                     this.strSourceDirectory = str;
                                     posSI = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
                                     posSI = this.strSourceDirectory.Length;
 
                                 }
@@ -359,11 +359,11 @@ namespace MSGConverter
 
                         //Getting Sub
                         string strSubject = string.Empty;
-                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (length != -1)
                         {
-                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
                             string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
@@ -409,11 +409,11 @@ namespace MSGConverter
                             posSI = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
                             length = this.strSourceDirectory.ToString().LastIndexOf('\\');
                             if (length != -1)
                             {
@@ -447,10 +447,10 @@ namespace MSGConverter
                         }
 
                         string previous_dir2 = string.Empty;
-                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (a != -1)
                         {
-                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
                             if (previous_dir2 == prevFolder || prevFolder.Length == 0)
@@ -463,12 +463,12 @@ namespace MSGConverter
                         else
                             PointNumber = PointNumber1;
 
-                        ReadFolderStructure(PointNumber, 4, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(PointNumber, 4, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -529,10 +529,10 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Works the same way as startMsg2MSG, with a different mode value for ReadFolderStructure
+        /// Works the same way as ConvertToMbox, with a different mode value for ReadFolderStructure
         /// and no writer cleanup afterwards.
         /// </summary>
-        private void startMbox2MBOX()
+        private void ConvertToDoc()
         {
             try
             {
@@ -544,7 +544,7 @@ namespace MSGConverter
                 int PointNumber = 0;
                 int PointNumber1 = 0;
 
-                while (PointNumber1 < this.srcMboxFiles.Count)
+                while (PointNumber1 < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -560,17 +560,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
                                 {
-                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
                                     this.strSourceDirectory = str;
                                     posSI = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
                                     posSI = this.strSourceDirectory.Length;
 
                                 }
@@ -585,11 +585,11 @@ namespace MSGConverter
 
                         //Getting Sub
                         string strSubject = string.Empty;
-                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (length != -1)
                         {
-                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
                             string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
@@ -635,11 +635,11 @@ namespace MSGConverter
                             posSI = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
                             length = this.strSourceDirectory.ToString().LastIndexOf('\\');
                             if (length != -1)
                             {
@@ -673,10 +673,10 @@ namespace MSGConverter
                         }
 
                         string previous_dir2 = string.Empty;
-                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (a != -1)
                         {
-                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
                             if (previous_dir2 == prevFolder || prevFolder.Length == 0)
@@ -689,12 +689,12 @@ namespace MSGConverter
                         else
                             PointNumber = PointNumber1;
 
-                        ReadFolderStructure(PointNumber, 8, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(PointNumber, 8, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
@@ -750,10 +750,10 @@ namespace MSGConverter
         }
       
         /// <summary>
-        /// Works the same way as startMbox2MBOX, with a different mode value for
+        /// Works the same way as ConvertToDoc, with a different mode value for
         /// ReadFolderStructure.
         /// </summary>
-        private void startMbox2EML()
+        private void ConvertToText()
         {
             try
             {
@@ -763,7 +763,7 @@ namespace MSGConverter
                 int PointNumber = 0;
                 int PointNumber1 = 0;
 
-                while (PointNumber1 < this.srcMboxFiles.Count)
+                while (PointNumber1 < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -779,17 +779,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMboxFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
+                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
                                 if (pos2 != -1)
                                 {
-                                    string str = this.srcMboxFiles[PointNumber1].ToString().Substring(0, pos2);
+                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
                                     this.strSourceDirectory = str;
                                     posSI = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMboxFiles[PointNumber1].ToString().Substring(0, 3);
+                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
                                     posSI = this.strSourceDirectory.Length;
 
                                 }
@@ -804,11 +804,11 @@ namespace MSGConverter
 
                         //Getting Sub
                         string strSubject = string.Empty;
-                        int length = this.srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (length != -1)
                         {
-                            strSubject = this.srcMboxFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMboxFiles[PointNumber1].ToString().Substring(0, length);
+                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
+                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
                             string tmp = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
@@ -855,11 +855,11 @@ namespace MSGConverter
                             posSI = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMboxFiles[PointNumber1].ToString().Length)
+                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMboxFiles[PointNumber1].ToString().Substring(posSI + 1);
+                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
                             length = this.strSourceDirectory.ToString().LastIndexOf('\\');
                             if (length != -1)
                             {
@@ -893,10 +893,10 @@ namespace MSGConverter
                         }
 
                         string previous_dir2 = string.Empty;
-                        int a = srcMboxFiles[PointNumber1].ToString().LastIndexOf('\\');
+                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
                         if (a != -1)
                         {
-                            previous_dir2 = srcMboxFiles[PointNumber1].ToString().Substring(0, a);
+                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
                             if (previous_dir2 == prevFolder || prevFolder.Length == 0)
@@ -909,12 +909,12 @@ namespace MSGConverter
                         else
                             PointNumber = PointNumber1;
 
-                        ReadFolderStructure(PointNumber, 20, null, dirname, this.srcMboxFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(PointNumber, 20, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMboxFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.

@@ -43,12 +43,12 @@ namespace MSGConverter
                 // Both lists are cleared first so that going back and forward again does not add
                 // the same files twice.
                 folderNames.Clear();
-                srcMboxFiles.Clear();
+                srcMsgFiles.Clear();
                 strSourceDirectory = sourceDirectoryTextBox.Text;
                 ListSelectedPath = lstSelectedPath;
                 for (int i = 0; i < lstSelectedPath.Count; i++)
                 {
-                    int iIndex = srcMboxFiles.Add(lstSelectedPath[i].ToString());
+                    int iIndex = srcMsgFiles.Add(lstSelectedPath[i].ToString());
                     try
                     {
                         string strPath = lstSelectedPath[i].ToString();
@@ -56,7 +56,7 @@ namespace MSGConverter
                         // and "C:\in\a\b.mbx" this leaves "a\b.mbx", and so it does for "C:\" and
                         // "C:\a\b.mbx". If a checked path is shorter than the directory, Substring
                         // throws and the outer catch skips only that folder entry; the file stays
-                        // in srcMboxFiles.
+                        // in srcMsgFiles.
                         strPath = strPath.Substring(strSourceDirectory.Length).TrimStart('\\');
                         // Only the first path segment is kept, so "a\b.mbx" gives "a". A file
                         // directly in the source directory gives "b.mbx" with no backslash.
@@ -125,12 +125,12 @@ namespace MSGConverter
                     {
 
                         // strSourceDirectory is the value captured on page 4. If page 4 was never
-                        // passed, srcMboxFiles is empty and the check below stops here.
+                        // passed, srcMsgFiles is empty and the check below stops here.
                         rootPrefix = strSourceDirectory;
                         // The progress maximum is set before the empty check. An empty list leaves
                         // the maximum at 0 and returns.
-                        progressBar.Maximum = srcMboxFiles.Count;
-                        if (srcMboxFiles.Count == 0)
+                        progressBar.Maximum = srcMsgFiles.Count;
+                        if (srcMsgFiles.Count == 0)
                         {
                             string strMsgText = "Please select *.mbx file(s) to proceed.";
                             MessageBoxButtons buttons3 = MessageBoxButtons.OK;
@@ -247,84 +247,84 @@ namespace MSGConverter
                             LogText("----------------------------------------");
                             LogText(strStartLine);
                             LogText("----------------------------------------");
-                            // intMaxMB is an option index, not a size in MB. The same index
+                            // selectedOutputIndex is an option index, not a size in MB. The same index
                             // selects the conversion routine below, so the log text and the
                             // dispatch must change together.
-                            if (intMaxMB == 0)
+                            if (selectedOutputIndex == 0)
                                 LogText("Split file into multiple files, no size limit");
-                            else if (intMaxMB == 1)
+                            else if (selectedOutputIndex == 1)
                                 LogText("Split file into multiple files, file size limit = 500MB");
-                            else if (intMaxMB == 2)
+                            else if (selectedOutputIndex == 2)
                                 LogText("Split file into multiple files, file size limit = 1GB");
-                            else if (intMaxMB == 3)
+                            else if (selectedOutputIndex == 3)
                                 LogText("Split file into multiple files, file size limit = 2GB");
-                            else if (intMaxMB == 4)
+                            else if (selectedOutputIndex == 4)
                                 LogText("Split file into multiple files, file size limit = 5GB");
-                            else if (intMaxMB == 5)
+                            else if (selectedOutputIndex == 5)
                                 LogText("Split file into multiple files, file size limit =10GB");
-                            else if (intMaxMB == 6)
+                            else if (selectedOutputIndex == 6)
                                 LogText("Split file into multiple files, file size limit = 20GB");
-                            else if (intMaxMB == 7)
+                            else if (selectedOutputIndex == 7)
                                 LogText("Split file into multiple files, file size limit = 30GB");
-                            else if (intMaxMB == 8)
+                            else if (selectedOutputIndex == 8)
                                 LogText("Split file into multiple files, file size limit = 35GB");
-                            else if (intMaxMB == 9)
+                            else if (selectedOutputIndex == 9)
                                 LogText("Split file into multiple files, file size limit = 40GB");
-                            else if (intMaxMB == 10)
+                            else if (selectedOutputIndex == 10)
                                 LogText("Split file into multiple files, file size limit = 45GB");
-                            else if (intMaxMB == 11)
+                            else if (selectedOutputIndex == 11)
                                 LogText("Split file into multiple files, file size limit = 50GB");
-                            else if (intMaxMB == 12)
+                            else if (selectedOutputIndex == 12)
                                 LogText("Split file into multiple files, file size limit = 60GB");
-                            else if (intMaxMB == 13)
+                            else if (selectedOutputIndex == 13)
                                 LogText("Split file into multiple files, file size limit = 100GB");
-                            else if (intMaxMB == 14)
+                            else if (selectedOutputIndex == 14)
                                 LogText("Split file into multiple files, file size limit = 150GB");
-                            else if (intMaxMB == 15)
+                            else if (selectedOutputIndex == 15)
                                 LogText("Split file into multiple files, file size limit = 200GB");
-                            else if (intMaxMB == 16)
+                            else if (selectedOutputIndex == 16)
                                 LogText("Split file into multiple files, file size limit = 250GB");
-                            else if (intMaxMB == 17)
+                            else if (selectedOutputIndex == 17)
                                 LogText("Split file into multiple files, file size limit = 300GB");
-                            else if (intMaxMB == 18)
+                            else if (selectedOutputIndex == 18)
                                 LogText("Split file into multiple files, file size limit = 350GB");
-                            else if (intMaxMB == 19)
+                            else if (selectedOutputIndex == 19)
                                 LogText("Split file into multiple files, file size limit = 400GB");
-                            else if (intMaxMB == 20)
+                            else if (selectedOutputIndex == 20)
                                 LogText("Split file into multiple files, file size limit = 500GB");
-                            else if (intMaxMB == 21)
+                            else if (selectedOutputIndex == 21)
                                 LogText("Split file into multiple files, file size limit = 600GB");
-                            else if (intMaxMB == 22)
+                            else if (selectedOutputIndex == 22)
                                 LogText("Split file into multiple files, file size limit = 700GB");
-                            else if (intMaxMB == 23)
+                            else if (selectedOutputIndex == 23)
                                 LogText("Split file into multiple files, file size limit = 800GB");
-                            else if (intMaxMB == 24)
+                            else if (selectedOutputIndex == 24)
                                 LogText("Split file into multiple files, file size limit = 850GB");
-                            else if (intMaxMB == 25)
+                            else if (selectedOutputIndex == 25)
                                 LogText("Split file into multiple files, file size limit = 900GB");
-                            else if (intMaxMB == 26)
+                            else if (selectedOutputIndex == 26)
                                 LogText("Split file into multiple files, file size limit = 950GB");
-                            else if (intMaxMB == 27)
+                            else if (selectedOutputIndex == 27)
                                 LogText("Split file into multiple files, file size limit = 1TB");
-                            else if (intMaxMB == 28)
+                            else if (selectedOutputIndex == 28)
                                 LogText("Split file into multiple files, file size limit = 2.5TB");
-                            else if (intMaxMB == 29)
+                            else if (selectedOutputIndex == 29)
                                 LogText("Split file into multiple files, file size limit = 5TB");
-                            else if (intMaxMB == 30)
+                            else if (selectedOutputIndex == 30)
                                 LogText("Split file into multiple files, file size limit = 7.5TB");
-                            else if (intMaxMB == 31)
+                            else if (selectedOutputIndex == 31)
                                 LogText("Split file into multiple files, file size limit = 10TB");
-                            else if (intMaxMB == 32)
+                            else if (selectedOutputIndex == 32)
                                 LogText("Split file into multiple files, file size limit = 12.5TB");
-                            else if (intMaxMB == 33)
+                            else if (selectedOutputIndex == 33)
                                 LogText("Split file into multiple files, file size limit = 15TB");
-                            else if (intMaxMB == 34)
+                            else if (selectedOutputIndex == 34)
                                 LogText("Split file into multiple files, file size limit = 17.5TB");
-                            else if (intMaxMB == 35)
+                            else if (selectedOutputIndex == 35)
                                 LogText("Split file into multiple files, file size limit = 20TB");
-                            else if (intMaxMB == 36)
+                            else if (selectedOutputIndex == 36)
                                 LogText("Split file into multiple files, file size limit = 25TB");
-                            else if (intMaxMB == 37)
+                            else if (selectedOutputIndex == 37)
                                 LogText("Split file into multiple files, file size limit = 30TB");
 
                         }
@@ -344,9 +344,9 @@ namespace MSGConverter
 
                         // These option indexes skip the folder and file branches. They run
                         // convertWorker instead and do not use worker.
-                        if (intMaxMB == 14 || intMaxMB == 15 || intMaxMB == 30 || intMaxMB == 31 ||
-                            intMaxMB == 32 || intMaxMB == 33 || intMaxMB == 34 || intMaxMB == 35 ||
-                            intMaxMB == 36 || intMaxMB == 37)
+                        if (selectedOutputIndex == 14 || selectedOutputIndex == 15 || selectedOutputIndex == 30 || selectedOutputIndex == 31 ||
+                            selectedOutputIndex == 32 || selectedOutputIndex == 33 || selectedOutputIndex == 34 || selectedOutputIndex == 35 ||
+                            selectedOutputIndex == 36 || selectedOutputIndex == 37)
                         {
                             string strCloudTime = DateTime.Now.ToString("MM-dd-yyyy_HHmmss");
                             if (strFilenameBase != "ASPOSE_MBOX_")
@@ -377,7 +377,7 @@ namespace MSGConverter
                             {
                                 // Option 26 builds its own folder under strExportRoot, so
                                 // outputPathTextBox is not created for it.
-                                if (!Directory.Exists(outputPathTextBox.Text) && intMaxMB != 26)
+                                if (!Directory.Exists(outputPathTextBox.Text) && selectedOutputIndex != 26)
                                     Directory.CreateDirectory(outputPathTextBox.Text);
 
                                 // Option 11 is tested in a second, separate if chain below. Any
@@ -385,66 +385,66 @@ namespace MSGConverter
                                 // If no branch matches, as for option 0 on a folder target,
                                 // worker keeps its value from an earlier run and may be started
                                 // again.
-                                if (intMaxMB == 2 || intMaxMB == 3)
+                                if (selectedOutputIndex == 2 || selectedOutputIndex == 3)
                                 {
                                     // Options 2 and 3 share one routine, and so do 6 and 7.
-                                    worker = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
+                                    worker = new Thread(new ThreadStart(ConvertToEml));
                                 }
-                                else if (intMaxMB == 1)
+                                else if (selectedOutputIndex == 1)
                                 {
-                                    worker = new Thread(new ThreadStart(ExtractMailboxesSilently));
+                                    worker = new Thread(new ThreadStart(ConvertToMsg));
                                 }
-                                else if (intMaxMB == 4)
+                                else if (selectedOutputIndex == 4)
                                 {
-                                    worker = new Thread(new ThreadStart(startMsg2MSG));
+                                    worker = new Thread(new ThreadStart(ConvertToMbox));
                                 }
-                                else if (intMaxMB == 5)
+                                else if (selectedOutputIndex == 5)
                                 {
-                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode5));
+                                    worker = new Thread(new ThreadStart(ConvertToPdf));
                                 }
-                                else if (intMaxMB == 6 || intMaxMB == 7)
+                                else if (selectedOutputIndex == 6 || selectedOutputIndex == 7)
                                 {
-                                    worker = new Thread(new ThreadStart(ConvertMboxFiles));
+                                    worker = new Thread(new ThreadStart(ConvertToHtml));
                                 }
-                                else if (intMaxMB == 8)
+                                else if (selectedOutputIndex == 8)
                                 {
-                                    worker = new Thread(new ThreadStart(startMbox2MBOX));
+                                    worker = new Thread(new ThreadStart(ConvertToDoc));
                                 }
-                                else if (intMaxMB == 9)
+                                else if (selectedOutputIndex == 9)
                                 {
                                     worker = new Thread(new ThreadStart(ExportMessagestoTGZ));
                                 }
-                                else if (intMaxMB == 10)
+                                else if (selectedOutputIndex == 10)
                                 {
-                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode6));
+                                    worker = new Thread(new ThreadStart(ConvertToPrintedTiff));
                                 }
 
-                                // Option 11 also uses RunConversion2.
-                                if (intMaxMB == 11)
+                                // Option 11 also uses ConvertToEml.
+                                if (selectedOutputIndex == 11)
                                 {
-                                    worker = new Thread(new ThreadStart(c5fcfaa916b8815030d2edee5c90ff862));
+                                    worker = new Thread(new ThreadStart(ConvertToEml));
                                 }
-                                else if (intMaxMB == 12)
+                                else if (selectedOutputIndex == 12)
                                 {
-                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode7));
+                                    worker = new Thread(new ThreadStart(ConvertToRtf));
                                 }
-                                else if (intMaxMB == 13)
+                                else if (selectedOutputIndex == 13)
                                 {
-                                    worker = new Thread(new ThreadStart(ExtractMailboxesWithTimestampedLog));
+                                    worker = new Thread(new ThreadStart(ConvertToOpim));
                                 }
-                                else if (intMaxMB >= 16 && intMaxMB <= 20)
+                                else if (selectedOutputIndex >= 16 && selectedOutputIndex <= 20)
                                 {
-                                    worker = new Thread(new ThreadStart(RunConversion16));
+                                    worker = new Thread(new ThreadStart(ConvertToImages));
                                 }
-                                else if (intMaxMB == 21)
+                                else if (selectedOutputIndex == 21)
                                 {
-                                    worker = new Thread(new ThreadStart(startMbox2EML));
+                                    worker = new Thread(new ThreadStart(ConvertToText));
                                 }
-                                else if (intMaxMB == 22)
+                                else if (selectedOutputIndex == 22)
                                 {
-                                    worker = new Thread(new ThreadStart(c643478b8f886e247bffaefdeadf33d9c));
+                                    worker = new Thread(new ThreadStart(ConvertToOpimPackage));
                                 }
-                                else if (intMaxMB == 24)
+                                else if (selectedOutputIndex == 24)
                                 {
                                     // The report file sits in the chosen folder, and the output
                                     // goes to an Output subfolder made here. For "D:\out" this
@@ -454,13 +454,13 @@ namespace MSGConverter
                                     strReportFile = strReportFile + "\\" + strReportTime + ".txt";
                                     outputPathTextBox.Text = outputPathTextBox.Text + "\\Output";
                                     Directory.CreateDirectory(outputPathTextBox.Text);
-                                    worker = new Thread(new ThreadStart(ConvertMboxFilesMode26));
+                                    worker = new Thread(new ThreadStart(ConvertToMessageList));
                                 }
-                                else if (intMaxMB == 25)
+                                else if (selectedOutputIndex == 25)
                                 {
-                                    worker = new Thread(new ThreadStart(c224847dd9cb5968bbe04689f6de009ab));
+                                    worker = new Thread(new ThreadStart(ConvertToEmlJournal));
                                 }
-                                else if (intMaxMB == 26 || intMaxMB == 27)
+                                else if (selectedOutputIndex == 26 || selectedOutputIndex == 27)
                                 {
                                     // Back is disabled at once, because this branch makes files on
                                     // disk before the thread starts.
@@ -487,15 +487,15 @@ namespace MSGConverter
                                     // outputPathTextBox is pointed at the export folder so that the
                                     // conversion writes there.
                                     outputPathTextBox.Text = strExportPath;
-                                    worker = new Thread(new ThreadStart(startMbox2PST));
+                                    worker = new Thread(new ThreadStart(ConvertToQuotedFromMbox));
                                 }
-                                else if (intMaxMB == 28)
+                                else if (selectedOutputIndex == 28)
                                 {
-                                    worker = new Thread(new ThreadStart(ExtractMailboxes));
+                                    worker = new Thread(new ThreadStart(ConvertToVCards));
                                 }
-                                else if (intMaxMB == 29)
+                                else if (selectedOutputIndex == 29)
                                 {
-                                    worker = new Thread(new ThreadStart(ExtractMailboxesOpeningMessages));
+                                    worker = new Thread(new ThreadStart(ConvertToCsv));
                                 }
 
                                 // worker can be left over from an earlier run. In that case the
@@ -517,9 +517,9 @@ namespace MSGConverter
                             {
                                 // On a file target only options 0 and 23 choose a routine. Other
                                 // indexes leave worker as it was.
-                                if (intMaxMB == 0)
+                                if (selectedOutputIndex == 0)
                                     worker = new Thread(new ThreadStart(ImportEMail));
-                                else if (intMaxMB == 23)
+                                else if (selectedOutputIndex == 23)
                                     worker = new Thread(new ThreadStart(ExportMessagestoNotesFormat));
 
                                 if (worker != null)

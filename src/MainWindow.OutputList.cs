@@ -80,7 +80,7 @@ namespace MSGConverter
             mainTabControl.TabPages.Remove(filesTabPage);
 
             // Begin switch on format as
-            intMaxMB = formatComboBox.SelectedIndex;
+            selectedOutputIndex = formatComboBox.SelectedIndex;
             // These locals are only assigned inside some branches. Each one is given a value
             // before it is read on every path that uses it.
             string startTextFile;
@@ -90,7 +90,7 @@ namespace MSGConverter
 
             // Index 0 is the only format that shows gb_MsgOptions. It offers a save dialog
             // filtered to .msg and .l2m files.
-            if (intMaxMB == 0)
+            if (selectedOutputIndex == 0)
             {
                 // .msg, .l2m
                 outputPanel.Visible = true;
@@ -142,19 +142,19 @@ namespace MSGConverter
                 // These indexes form the "format this field" group. They show the format question
                 // and input, hide the destination controls, and overwrite the destination text
                 // with a bare timestamp.
-                if (intMaxMB == 14 ||
-                    intMaxMB == 15 ||
-                    intMaxMB == 30 ||
-                    intMaxMB == 31 ||
-                    intMaxMB == 32 ||
-                    intMaxMB == 33 ||
-                    intMaxMB == 34 ||
-                    intMaxMB == 35 ||
-                    intMaxMB == 36 ||
-                    intMaxMB == 37
+                if (selectedOutputIndex == 14 ||
+                    selectedOutputIndex == 15 ||
+                    selectedOutputIndex == 30 ||
+                    selectedOutputIndex == 31 ||
+                    selectedOutputIndex == 32 ||
+                    selectedOutputIndex == 33 ||
+                    selectedOutputIndex == 34 ||
+                    selectedOutputIndex == 35 ||
+                    selectedOutputIndex == 36 ||
+                    selectedOutputIndex == 37
                     )
                 {
-                    if (intMaxMB == 14)
+                    if (selectedOutputIndex == 14)
                     {
                         b_BlankImage.Visible = true;
                         b_SelectImage.Visible = true;
@@ -197,7 +197,7 @@ namespace MSGConverter
                             b_BlankImage.Text = "Blank Image";
                         }
                     }
-                    else if (intMaxMB == 15)
+                    else if (selectedOutputIndex == 15)
                     {
                         // hr with row number
                         gb_Attachments.Visible = true;
@@ -218,7 +218,7 @@ namespace MSGConverter
                         b_BlankImage.Text = "Blank Image";
                         userLabel.Text = "Format this Field for hr tag with radio button image and row number?";
                     }
-                    else if (intMaxMB == 30)
+                    else if (selectedOutputIndex == 30)
                     {
                         userLabel.Text = "Format this Field for image as direct link?";
                         // img as direct link
@@ -235,7 +235,7 @@ namespace MSGConverter
                             chb_EmbedAttachments.Enabled = false;
                         }
                     }
-                    else if (intMaxMB == 31)
+                    else if (selectedOutputIndex == 31)
                     {
                         // location of img for styled string input
                         filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
@@ -269,7 +269,7 @@ namespace MSGConverter
                             tb_Extension.Text = ".pdf";
                         }
                     }
-                    else if (intMaxMB == 32)
+                    else if (selectedOutputIndex == 32)
                     {
                         // location of img for styled string no input
                         filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
@@ -294,7 +294,7 @@ namespace MSGConverter
                         lbl_UseExtension.Text = "Use before page no.";
                         if (getMailboxesCheckBox.Checked == true) { tb_Extension.Text = ".pdf"; }
                     }
-                    else if (intMaxMB == 33)
+                    else if (selectedOutputIndex == 33)
                     {
                         // location of img for MIS styled string no input
                         filesTabPage.Text = "Enter your injecting text for the image that has the below html style: ";
@@ -318,7 +318,7 @@ namespace MSGConverter
                         lbl_UseExtension.Text = "Use before page no.";
                         if (getMailboxesCheckBox.Checked == true) { tb_Extension.Text = ".pdf"; }
                     }
-                    else if (intMaxMB == 34)
+                    else if (selectedOutputIndex == 34)
                     {
                         // import html form field to IMS
                         b_BlankImage.Visible = true;
@@ -358,17 +358,17 @@ namespace MSGConverter
                             b_BlankImage.Text = "Blank Image";
                         }
                     }
-                    else if (intMaxMB == 35)
+                    else if (selectedOutputIndex == 35)
                     {
                         // Special Stripping of IMS form field
                         userLabel.Text = "Strip special special Form?";
                     }
-                    else if (intMaxMB == 36)
+                    else if (selectedOutputIndex == 36)
                     {
                         // Special Stripping of IMS form field format 1
                         userLabel.Text = "Strip special special Form?";
                     }
-                    else if (intMaxMB == 37)
+                    else if (selectedOutputIndex == 37)
                     {
                         // img for radio button default, no inputs required
                         userLabel.Text = "Should all radio buttons images be reformated?";
@@ -383,8 +383,8 @@ namespace MSGConverter
                     // Indexes 30–33 never use the image picker. The other indexes in this group
                     // show it only when the default image is not in use, which means indexes 15,
                     // 35, 36 and 37, where saveToGmailCheckBox stays false after the reset.
-                    if (!(intMaxMB == 30 || intMaxMB == 31 ||
-                        intMaxMB == 32 || intMaxMB == 33))
+                    if (!(selectedOutputIndex == 30 || selectedOutputIndex == 31 ||
+                        selectedOutputIndex == 32 || selectedOutputIndex == 33))
                     { 
                         if (!(saveToGmailCheckBox.Checked == true)) 
                         { 
@@ -401,7 +401,7 @@ namespace MSGConverter
                     userTextBox.Visible = true;
                     // Index 31 never asks for a password. The other indexes show it only when no
                     // default image is checked, so it is shown for 15, 30, 32, 33, 35, 36 and 37.
-                    if (intMaxMB == 31)
+                    if (selectedOutputIndex == 31)
                     {
                         passwordLabel.Visible = false;
                         passwordTextBox.Visible = false;
@@ -424,11 +424,11 @@ namespace MSGConverter
 
                     // getMailboxesCheckBox is enabled only for indexes 31–33, the ones that also make
                     // it visible above.
-                    if (intMaxMB == 31)
+                    if (selectedOutputIndex == 31)
                     {
                         getMailboxesCheckBox.Enabled = true;
                     }
-                    else if (intMaxMB == 32 || intMaxMB == 33)
+                    else if (selectedOutputIndex == 32 || selectedOutputIndex == 33)
                     {
                         serverLabel.Visible = true;
                         serverLabel.Text = "Text before image filename";
@@ -437,7 +437,7 @@ namespace MSGConverter
                         portTextBox.Visible = false;
                         getMailboxesCheckBox.Enabled = true;
                     }
-                    else if (intMaxMB == 37)
+                    else if (selectedOutputIndex == 37)
                     {
                         // Index 37 shows the attachment group here, after the common block,
                         // instead of in its earlier branch. The combined-page header and footer
@@ -470,7 +470,7 @@ namespace MSGConverter
                     }
                     // Could have used switch, but I wanted to see the notation on IF vs SWITCH 
                 }
-                else if (intMaxMB == 23)
+                else if (selectedOutputIndex == 23)
                 {
                     // .html
                     outputPanel.Visible = true;
@@ -521,7 +521,7 @@ namespace MSGConverter
                     portTextBox.Visible = false;
 
                     // Formats that need previous page(s) name
-                    if (intMaxMB == 21)
+                    if (selectedOutputIndex == 21)
                     {
                         chb_Folder1.Visible = true;
                         chb_Folder2.Visible = true;
@@ -552,7 +552,7 @@ namespace MSGConverter
                         outputPathTextBox.Text = startTextFile;
                         strErrorMsg = "";// String.Empty;
                     }
-                    else if (intMaxMB == 26)
+                    else if (selectedOutputIndex == 26)
                     {
                         // jet1 .template
                         sameFolderCheckBox.Visible = false;
@@ -646,7 +646,7 @@ namespace MSGConverter
                         }
 
                     }
-                    else if (intMaxMB == 27)
+                    else if (selectedOutputIndex == 27)
                     {
                         sameFolderCheckBox.Visible = false;
                         isJetDirExists = false;
@@ -675,12 +675,12 @@ namespace MSGConverter
                         // Indexes 26 and 27 are handled by the branches above, so within this else
                         // block their entries in this test are never reached.
                         if (
-                            intMaxMB == 5 ||
-                            intMaxMB == 12 ||
-                            intMaxMB == 13 ||
-                            intMaxMB == 24 ||
-                            intMaxMB == 26 ||
-                            intMaxMB == 27
+                            selectedOutputIndex == 5 ||
+                            selectedOutputIndex == 12 ||
+                            selectedOutputIndex == 13 ||
+                            selectedOutputIndex == 24 ||
+                            selectedOutputIndex == 26 ||
+                            selectedOutputIndex == 27
                             )
                         {
                             accountComboBox.Enabled = false;
@@ -691,7 +691,7 @@ namespace MSGConverter
                             // stays visible only if it was shown earlier, and it never is.
                             sameFolderCheckBox.Visible = false;
 
-                            if (intMaxMB == 13)
+                            if (selectedOutputIndex == 13)
                             {
                                 // txt
                                 chb_NoCrLf.Visible = true;
@@ -706,7 +706,7 @@ namespace MSGConverter
                         }
 
                         // Last set in group
-                        if (intMaxMB == 25)
+                        if (selectedOutputIndex == 25)
                         {
                             // xml
                             sameFolderCheckBox.Visible = false;
@@ -714,7 +714,7 @@ namespace MSGConverter
 
                         // The tiff folder choices are shown but not checked. chb_Folder7 is
                         // visible only for this format.
-                        if (intMaxMB == 22)
+                        if (selectedOutputIndex == 22)
                         {
                             // tiff
                             chb_Folder1.Text = "Users/your profile/My Documents";
@@ -755,7 +755,7 @@ namespace MSGConverter
                             // For zip, the destination is a file named zipped_files.zip inside a
                             // folder named after the save-as name, for example
                             // Desktop\name\zipped_files.zip.
-                            if (intMaxMB == 28)
+                            if (selectedOutputIndex == 28)
                             {
                                 // zip
                                 if (strSaveAS_txtbx != "saveAs...")

@@ -12,7 +12,7 @@ namespace MSGConverter
 	{
 		#region "Folder Structure"
 		/// <summary>
-		/// Imports every file in srcMboxFiles into PST storage. This is one store when
+		/// Imports every file in srcMsgFiles into PST storage. This is one store when
 		/// m_checkCreateMultiple is off, or one store per user folder under the output directory
 		/// when it is on. A file that fails is logged and counted, and does not stop the run.
 		/// </summary>
@@ -41,7 +41,7 @@ namespace MSGConverter
 				bool bCreateCompleted = false;
 				string strPrevDir = string.Empty;
 				int folderCount = 0;
-				for (int i = 0; i < srcMboxFiles.Count; i++)
+				for (int i = 0; i < srcMsgFiles.Count; i++)
 				{
 					try
 					{
@@ -60,10 +60,10 @@ namespace MSGConverter
 								// The search starts at index 3 to skip a drive prefix such as
 								// "C:\". For "C:\Mail\a.mbx" the source directory becomes
 								// "C:\Mail".
-								int find = srcMboxFiles[i].ToString().IndexOf("\\", 3);
+								int find = srcMsgFiles[i].ToString().IndexOf("\\", 3);
 								if (find != -1)
 								{
-									string sourceDir = srcMboxFiles[i].ToString().Substring(0, find);
+									string sourceDir = srcMsgFiles[i].ToString().Substring(0, find);
 									strSourceDirectory = sourceDir;
 									lastIndex = strSourceDirectory.Length;
 								}
@@ -71,7 +71,7 @@ namespace MSGConverter
 								{
 									// A file directly under a drive root leaves only the
 									// three-char drive prefix as the source directory.
-									strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+									strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, 3);
 									lastIndex = strSourceDirectory.Length;
 								}
 							}
@@ -89,27 +89,27 @@ namespace MSGConverter
 							// "user" folder below the source directory (a profile folder such as
 							// "C:\Users" above it does not count) or a "server" folder. Otherwise it
 							// is the first folder below the source directory.
-							find = srcMboxFiles[i].ToString().IndexOf("user", strSourceDirectory.Length, StringComparison.CurrentCultureIgnoreCase);
+							find = srcMsgFiles[i].ToString().IndexOf("user", strSourceDirectory.Length, StringComparison.CurrentCultureIgnoreCase);
 							if (find != -1)
 							{
-								find = srcMboxFiles[i].ToString().IndexOf("\\", find, StringComparison.CurrentCultureIgnoreCase);
+								find = srcMsgFiles[i].ToString().IndexOf("\\", find, StringComparison.CurrentCultureIgnoreCase);
 							}
 
 							if (find == -1)
 							{
-								find = srcMboxFiles[i].ToString().IndexOf("server", 0, StringComparison.CurrentCultureIgnoreCase);
+								find = srcMsgFiles[i].ToString().IndexOf("server", 0, StringComparison.CurrentCultureIgnoreCase);
 								if (find == -1)
 								{
-									find = srcMboxFiles[i].ToString().IndexOf("\\", strSourceDirectory.Length,
+									find = srcMsgFiles[i].ToString().IndexOf("\\", strSourceDirectory.Length,
 																				StringComparison.CurrentCultureIgnoreCase);
 								}
 								else
 								{
-									find = srcMboxFiles[i].ToString().IndexOf("\\", find,
+									find = srcMsgFiles[i].ToString().IndexOf("\\", find,
 																				StringComparison.CurrentCultureIgnoreCase);
 									if (find != -1)
 									{
-										int secondfind = srcMboxFiles[i].ToString().IndexOf("\\", find + 1,
+										int secondfind = srcMsgFiles[i].ToString().IndexOf("\\", find + 1,
 																				StringComparison.CurrentCultureIgnoreCase);
 										if (secondfind != -1)
 										{
@@ -152,14 +152,14 @@ namespace MSGConverter
 							{
 								if (!bFound)
 								{
-									int findTo = srcMboxFiles[i].ToString().IndexOf("\\", find);
+									int findTo = srcMsgFiles[i].ToString().IndexOf("\\", find);
 									if (findTo != -1)
 									{
-										filename = srcMboxFiles[i].ToString().Substring(find, findTo - find);
+										filename = srcMsgFiles[i].ToString().Substring(find, findTo - find);
 									}
 									else
 									{
-										filename = srcMboxFiles[i].ToString().Substring(find, srcMboxFiles[i].ToString().Length - find);
+										filename = srcMsgFiles[i].ToString().Substring(find, srcMsgFiles[i].ToString().Length - find);
 									}
 								}
 								else
@@ -167,22 +167,22 @@ namespace MSGConverter
 									// The offset 8 is added to the position of the match in "user"
 									// paths before searching for the next separator.
 									find = find + 8;
-									int findTo = srcMboxFiles[i].ToString().IndexOf("\\", find);
+									int findTo = srcMsgFiles[i].ToString().IndexOf("\\", find);
 									if (findTo != -1)
 									{
 										findTo = findTo + 1;
-										int findLastMail = srcMboxFiles[i].ToString().IndexOf("\\", findTo);
+										int findLastMail = srcMsgFiles[i].ToString().IndexOf("\\", findTo);
 										if (findLastMail != -1)
 										{
 											bCreateCompleted = true;
-											filename = srcMboxFiles[i].ToString().Substring(findTo, findLastMail - findTo);
+											filename = srcMsgFiles[i].ToString().Substring(findTo, findLastMail - findTo);
 											// This simplifies to findLastMail, so the mail path is
 											// taken from just after the user segment.
 											lastIndex = findTo + findLastMail - findTo;
 										}
 										else
 										{
-											filename = srcMboxFiles[i].ToString().Substring(findTo, srcMboxFiles[i].ToString().Length - findTo);
+											filename = srcMsgFiles[i].ToString().Substring(findTo, srcMsgFiles[i].ToString().Length - findTo);
 										}
 									}
 								}
@@ -234,11 +234,11 @@ namespace MSGConverter
 							index = strSourceDirectory.ToString().LastIndexOf('\\');
 							if (index != -1)
 							{
-								int find_new = srcMboxFiles[i].ToString().LastIndexOf('\\');
+								int find_new = srcMsgFiles[i].ToString().LastIndexOf('\\');
 								if (find_new != -1)
 								{
-									string strNewHostFile = srcMboxFiles[i].ToString().Substring(find_new + 1);
-									m_strCurrentDirectory = srcMboxFiles[i].ToString().Substring(0, find_new);
+									string strNewHostFile = srcMsgFiles[i].ToString().Substring(find_new + 1);
+									m_strCurrentDirectory = srcMsgFiles[i].ToString().Substring(0, find_new);
 									string dirTemp = m_strCurrentDirectory;
 									// Only the last 40 chars are kept, prefixed with "...", for
 									// display. A 50-char directory keeps its final 40 chars.
@@ -275,9 +275,9 @@ namespace MSGConverter
 						// keeps the relative path from losing its first char.
 						if (lastIndex == 3)
 							lastIndex = 2;
-						if ((lastIndex + 1) < srcMboxFiles[i].ToString().Length)
+						if ((lastIndex + 1) < srcMsgFiles[i].ToString().Length)
 						{
-							string filePath = srcMboxFiles[i].ToString().Substring(lastIndex + 1);
+							string filePath = srcMsgFiles[i].ToString().Substring(lastIndex + 1);
 							if (bCreateCompleted)
 							{
 								try
@@ -291,11 +291,11 @@ namespace MSGConverter
 							index = strSourceDirectory.ToString().LastIndexOf('\\');
 							if (index != -1)
 							{
-								int find_new = srcMboxFiles[i].ToString().LastIndexOf('\\');
+								int find_new = srcMsgFiles[i].ToString().LastIndexOf('\\');
 								if (find_new != -1)
 								{
-									string strNewHostFile = srcMboxFiles[i].ToString().Substring(find_new + 1);
-									m_strCurrentDirectory = srcMboxFiles[i].ToString().Substring(0, find_new);
+									string strNewHostFile = srcMsgFiles[i].ToString().Substring(find_new + 1);
+									m_strCurrentDirectory = srcMsgFiles[i].ToString().Substring(0, find_new);
 									string dirTemp = m_strCurrentDirectory;
 									if (dirTemp.Length > 40)
 									{
@@ -335,10 +335,10 @@ namespace MSGConverter
 						}
 
 						string strPrevHostDir = string.Empty;
-						int find1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
+						int find1 = srcMsgFiles[i].ToString().LastIndexOf('\\');
 						if (find1 != -1)
 						{
-							strPrevHostDir = srcMboxFiles[i].ToString().Substring(0, find1);
+							strPrevHostDir = srcMsgFiles[i].ToString().Substring(0, find1);
 							// folderCount counts consecutive files in the same directory and
 							// resets to 1 when the directory changes. It is passed on as the
 							// per-folder index.
@@ -352,12 +352,12 @@ namespace MSGConverter
 						else
 							folderCount = i;
 
-						ReadFolderStructure(folderCount, 0, curFolder, "", srcMboxFiles[i].ToString(), "",
+						ReadFolderStructure(folderCount, 0, curFolder, "", srcMsgFiles[i].ToString(), "",
 											null, null, null, null);
 					}
 					catch (Exception ex)
 					{
-						LogFailure(srcMboxFiles[i].ToString(), ex);
+						LogFailure(srcMsgFiles[i].ToString(), ex);
 					}
 				}
 				// This is the last store opened. In per-user mode pst is still null if no store

@@ -40,7 +40,7 @@ namespace MSGConverter
 
                 if (iSavingType == 21)
                 {
-                    bool bGmailTarget = (intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked;
+                    bool bGmailTarget = (selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked;
 
                     if (bGmailTarget)
                     {
@@ -52,7 +52,7 @@ namespace MSGConverter
                             strGoogle_UserEmailAddress = userTextBox.Text;
                     }
 
-                    if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
+                    if ((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked)
                     {
                         gmailService = this.gmailService;
 
@@ -84,7 +84,7 @@ namespace MSGConverter
 
                                 strSegment_ForGoogle = strSegment_ForGoogle.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (selectedOutputIndex == 14 || selectedOutputIndex == 34))
                                 {
                                     if (strSegment_ForGoogle.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -132,7 +132,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (intMaxMB == 32)
+                                        if (selectedOutputIndex == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_ForGoogle;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_ForGoogle;
@@ -193,7 +193,7 @@ namespace MSGConverter
 
                                 strSegment_AsRead = strSegment_AsRead.Trim();
 
-                                if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
+                                if (checkBox_Google_ReplacePeriods.Checked && (selectedOutputIndex == 14 || selectedOutputIndex == 34))
                                 {
                                     if (strSegment_AsRead.IndexOf(LocalizedStrings.strGmail_Sent, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                     {
@@ -242,7 +242,7 @@ namespace MSGConverter
                                     }
                                     else
                                     {
-                                        if (intMaxMB == 32)
+                                        if (selectedOutputIndex == 32)
                                             strToTest_ForGoogle = LocalizedStrings.strSegmentPathSeparator + strSegment_AsRead;
                                         else
                                             strToTest_ForGoogle = LocalizedStrings.strPathSeparator + strSegment_AsRead;
@@ -761,7 +761,7 @@ namespace MSGConverter
                                     if (strTemp_Category.Length > 0)
                                         strSegment_ForImap = strTemp_Category;      //strTemp_Category is either destination email, or category name
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (selectedOutputIndex == 14 || selectedOutputIndex == 34))
                                     {
                                         if (strSegment_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -902,7 +902,7 @@ namespace MSGConverter
                                     if (strCategory_Name.Length > 0)
                                         strPathTemp_ForImap = strCategory_Name;
 
-                                    if (checkBox_Google_ReplacePeriods.Checked && (intMaxMB == 14 || intMaxMB == 34))
+                                    if (checkBox_Google_ReplacePeriods.Checked && (selectedOutputIndex == 14 || selectedOutputIndex == 34))
                                     {
                                         if (strPathTemp_ForImap.IndexOf(LocalizedStrings.strGmail_Spam, 0) != -1)
                                         {
@@ -1037,7 +1037,7 @@ namespace MSGConverter
                     }
                 }
 
-                if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
+                if ((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked)
                 {
                     listRequest = gmailService.Users.Messages.List(strGoogle_UserEmailAddress);
                     listRequest.LabelIds = strGoogle_UserEmailAddress_Category;
@@ -1058,7 +1058,7 @@ namespace MSGConverter
                     if (iSavingType == 22)
                     {
                         string strFileOPIM = folderPath + LocalizedStrings.strSegmentPathSeparator + strCurrentFolder2 + LocalizedStrings.strExt_OPIM;
-                        RGE.WriteOPIM(strFileOPIM, OPIMType.MBox);
+                        OpimWriter.WriteOPIM(strFileOPIM, OPIMType.MBox);
                     }
                     else
                     {
@@ -1277,7 +1277,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 3)      //MHT
                                             {
-                                                if (intMaxMB == 7)
+                                                if (selectedOutputIndex == 7)
                                                 {
                                                     string strFileSave = string.Empty;
                                                     string strFullPath_Save = string.Empty;
@@ -1546,7 +1546,7 @@ namespace MSGConverter
                                                     strFileEML = strTemp;
                                                 }
 
-                                                if (intMaxMB == 3)
+                                                if (selectedOutputIndex == 3)
                                                 {
                                                     strFileEML = strFileEML + LocalizedStrings.strExt_EMLX_Suffix;
                                                 }
@@ -2823,7 +2823,7 @@ namespace MSGConverter
 
                                                     if (Ex.Message.IndexOf(LocalizedStrings.strExc_Google_FailCommunication, 0) == -1)
                                                     {
-                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && intMaxMB == 31;
+                                                        bRequeue = Ex.Message.IndexOf(LocalizedStrings.strExc_Google_InvalidMailFileFormat, 0) != -1 && selectedOutputIndex == 31;
                                                     }
                                                     else
                                                         bRequeue = true;
@@ -3288,7 +3288,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 21)     //Gmail and IMAP
                                             {
-                                                if ((intMaxMB == 14 || intMaxMB == 34) && saveToGmailCheckBox.Checked)
+                                                if ((selectedOutputIndex == 14 || selectedOutputIndex == 34) && saveToGmailCheckBox.Checked)
                                                 {
                                                     bool bUpload_Allowed = false;
                                                     string strUploadFilePath = tempFolder;
@@ -3296,7 +3296,7 @@ namespace MSGConverter
 
                                                     try
                                                     {
-                                                        if (intMaxMB == 14 || intMaxMB == 34)
+                                                        if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                                         {
                                                             strUploadFilePath = strUploadFilePath + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_EML;
                                                             m.Save(strUploadFilePath, SaveOptions.DefaultEml);
@@ -3821,30 +3821,30 @@ namespace MSGConverter
 
                                                     strFileSave = GetFileName(mapiMessage, m, num, strTreePath);
 
-                                                    if (intMaxMB == 16)
+                                                    if (selectedOutputIndex == 16)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_JPG;
-                                                    else if (intMaxMB == 17)
+                                                    else if (selectedOutputIndex == 17)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_GIF;
-                                                    else if (intMaxMB == 18)
+                                                    else if (selectedOutputIndex == 18)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_TIF;
-                                                    else if (intMaxMB == 19)
+                                                    else if (selectedOutputIndex == 19)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_BMP;
-                                                    else if (intMaxMB == 20)
+                                                    else if (selectedOutputIndex == 20)
                                                         strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strExt_PNG;
 
                                                     if (File.Exists(strImageFilePath))
                                                     {
                                                         strImageFilePath = string.Empty;
 
-                                                        if (intMaxMB == 16)
+                                                        if (selectedOutputIndex == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (intMaxMB == 17)
+                                                        else if (selectedOutputIndex == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (intMaxMB == 18)
+                                                        else if (selectedOutputIndex == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (intMaxMB == 19)
+                                                        else if (selectedOutputIndex == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (intMaxMB == 20)
+                                                        else if (selectedOutputIndex == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + strFileSave + LocalizedStrings.strUnderscore + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -3865,15 +3865,15 @@ namespace MSGConverter
                                                     }
                                                     else
                                                     {
-                                                        if (intMaxMB == 16)
+                                                        if (selectedOutputIndex == 16)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_JPG;
-                                                        else if (intMaxMB == 17)
+                                                        else if (selectedOutputIndex == 17)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_GIF;
-                                                        else if (intMaxMB == 18)
+                                                        else if (selectedOutputIndex == 18)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_TIF;
-                                                        else if (intMaxMB == 19)
+                                                        else if (selectedOutputIndex == 19)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_BMP;
-                                                        else if (intMaxMB == 20)
+                                                        else if (selectedOutputIndex == 20)
                                                             strImageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_PNG;
                                                     }
 
@@ -4026,7 +4026,7 @@ namespace MSGConverter
 
                                                     System.IO.File.WriteAllBytes(strFullPath_Save_Intermediate, System.Text.Encoding.UTF8.GetBytes(strFinalHtmlCode));
 
-                                                    if (intMaxMB == 16)       //JPG
+                                                    if (selectedOutputIndex == 16)       //JPG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4034,7 +4034,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (intMaxMB == 17)       //GIF
+                                                    else if (selectedOutputIndex == 17)       //GIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4042,7 +4042,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (intMaxMB == 18)       //TIF
+                                                    else if (selectedOutputIndex == 18)       //TIF
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4050,7 +4050,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (intMaxMB == 19)       //BMP
+                                                    else if (selectedOutputIndex == 19)       //BMP
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {
@@ -4058,7 +4058,7 @@ namespace MSGConverter
                                                             Aspose.Html.Converters.Converter.ConvertHTML(htmlDoc, saveOptions, strImageFilePath);
                                                         }
                                                     }
-                                                    else if (intMaxMB == 20)       //PNG
+                                                    else if (selectedOutputIndex == 20)       //PNG
                                                     {
                                                         using (Aspose.Html.HTMLDocument htmlDoc = new Aspose.Html.HTMLDocument(strFullPath_Save_Intermediate))
                                                         {

@@ -66,10 +66,10 @@ namespace MSGConverter
         private string strMailLogin = string.Empty;
 
         // .tgz written by ExportMessagestoTGZ
-        private string c5240ec55c36392b86f83bc0540170528 = string.Empty;
+        private string archiveFilePath = string.Empty;
 
         // addresses already reported by ExtractEmail
-        private List<string> ce81fb1ccc57bdf3824ac1c4ee2bd631c = new List<string>();
+        private List<string> reportedAddresses = new List<string>();
 
         /// <summary>
         /// The OAuth sign-in is chosen by hiding the password.
@@ -95,7 +95,7 @@ namespace MSGConverter
         {
             try
             {
-                if (intMaxMB == 31)
+                if (selectedOutputIndex == 31)
                 {
                     string[] Scopes = { "https://outlook.office365.com/full_access_as_app" };
                     IAccount account = publicClientApp.GetAccountsAsync().Result.FirstOrDefault();

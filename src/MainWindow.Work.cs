@@ -17,7 +17,7 @@ namespace MSGConverter
     public partial class MainWindow : Form
     {
         // index 0 to 37 of the output list (formatComboBox)
-        private int intMaxMB = 0;
+        private int selectedOutputIndex = 0;
         // the running conversion
         private Thread worker;
         private bool bVariablesShouldTerminate_Global = false;
@@ -43,15 +43,15 @@ namespace MSGConverter
         private string strReportFile = string.Empty;
         private string strDesktopFolder = string.Empty;
         // entries 0 and 23 write one file, the others a folder
-        private string strOutputType { get { return (intMaxMB == 0 || intMaxMB == 23) ? "File" : "Folder"; } }
+        private string strOutputType { get { return (selectedOutputIndex == 0 || selectedOutputIndex == 23) ? "File" : "Folder"; } }
         private string strFilenameBase = "ASPOSE_MBOX_";
         private string strSaveAS_txtbx = "saveAs...";
         private string strErrorMsg = string.Empty;
         private string strExportRoot = string.Empty;
         private string strExportPath = string.Empty;
         private bool isJetDirExists = false;
-        private string c01f03ee8150b2415dc30e14886483b56 = "MSGConverter_Logs";
-        private string ca40c6b06b1fe3ddfc32893bedfc9aef6 = string.Empty;
+        private string customFileName = "MSGConverter_Logs";
+        private string exportName = string.Empty;
         private string outputFolderName = "MSGConverter";
         private string outputPrefix = "MSGConverter";
         private string converkit = string.Empty;
@@ -61,7 +61,7 @@ namespace MSGConverter
         private int txtMessageIDBase = 0;
 
         // GetFileName: naming pattern 0 to 10; GetOutputExtension: naming option 1 to 8
-        private int cda8b9585375db59edade5ca69ec237ec = 0;
+        private int namingPattern = 0;
         private int rbn_sel_margin_text_suffix = 0;
 
         // ReadFolderStructure's per-folder list of message ids and its switches
@@ -290,7 +290,7 @@ namespace MSGConverter
         /// </summary>
         private bool CheckMissing()
         {
-            foreach (object oPath in srcMboxFiles)
+            foreach (object oPath in srcMsgFiles)
             {
                 if (!File.Exists(oPath.ToString()) && !Directory.Exists(oPath.ToString()))
                 {
@@ -336,7 +336,7 @@ namespace MSGConverter
     /// Writes the items of an OPIM package: folders are made, files that are not there yet are
     /// made empty, so that later steps can append to them.
     /// </summary>
-    public static class RGE
+    public static class OpimWriter
     {
         public static void WriteOPIM(string strPath, OPIMType type)
         {

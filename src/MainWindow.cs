@@ -265,7 +265,7 @@ namespace MSGConverter
         private string gmailUserId = string.Empty;
         private List<string> messageIds = new List<string>();
         private string mboxFilePath = string.Empty;
-        public ArrayList srcMboxFiles = new ArrayList();
+        public ArrayList srcMsgFiles = new ArrayList();
         private bool isMboxSelected = false;
         private string nsfFilePath = string.Empty;
         private string nsfPassword = string.Empty;

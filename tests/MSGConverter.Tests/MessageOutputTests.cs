@@ -181,7 +181,7 @@ namespace MSGConverter.Tests
                     var mapi = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                     for (int pattern = 0; pattern < expected.Length; pattern++)
                     {
-                        Ui.Set(window, "cda8b9585375db59edade5ca69ec237ec", pattern);
+                        Ui.Set(window, "namingPattern", pattern);
                         Assert.Equal(expected[pattern], Ui.Call(window, "GetFileName", mapi, mail, 7, "\\in\\Inbox\\report.v2.msg"));
                     }
                 }

@@ -85,7 +85,7 @@ namespace MSGConverter.Tests
 
                     wizard.Next();
                     Assert.Equal(4, Ui.Get<int>(wizard.Window, "currentStep"));
-                    var work = Ui.Get<System.Collections.ArrayList>(wizard.Window, "srcMboxFiles").Cast<string>().ToList();
+                    var work = Ui.Get<System.Collections.ArrayList>(wizard.Window, "srcMsgFiles").Cast<string>().ToList();
                     Assert.Equal(new[] { inbox.Tag, old.Tag }, work);
                     Assert.Contains("Inbox", Ui.Get<System.Collections.Generic.List<string>>(wizard.Window, "folderNames"));
                     Assert.Empty(wizard.Messages);
