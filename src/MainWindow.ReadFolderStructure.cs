@@ -19,7 +19,6 @@ using NReco.PdfGenerator;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-using ChilkatX64 = Chilkat;
 
 namespace MSGConverter
 {
@@ -28,7 +27,7 @@ namespace MSGConverter
         // The mbox file that mboxWriter writes for the MBOX output.
         private string strMbox_WriterFileName = string.Empty;
 
-        public void ReadFolderStructure(int num, int iSavingType, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ExchangeFolderInfo parentOffice365Folder, ImapClient clientImapTarget, ChilkatX64.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
+        public void ReadFolderStructure(int num, int iSavingType, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder, ExchangeFolderInfo parentOffice365Folder, ImapClient clientImapTarget, Chilkat.Imap clientImapTargetChilkat, MailBee.ImapMail.Imap clientImapTargetX)
         {
             try
             {
@@ -345,7 +344,7 @@ namespace MSGConverter
 
                                     try
                                     {
-                                        ChilkatX64.Mailboxes mailboxes = clientImapTargetChilkat.ListMailboxes(folderPath + strToAppendSegment, "*");
+                                        Chilkat.Mailboxes mailboxes = clientImapTargetChilkat.ListMailboxes(folderPath + strToAppendSegment, "*");
                                         bool bNameFound = false;
 
                                         if (mailboxes.Count > 0)
@@ -518,7 +517,7 @@ namespace MSGConverter
 
                                     try
                                     {
-                                        ChilkatX64.Mailboxes mailboxes = clientImapTargetChilkat.ListMailboxes(folderPath + strToAppendSegment, "*");
+                                        Chilkat.Mailboxes mailboxes = clientImapTargetChilkat.ListMailboxes(folderPath + strToAppendSegment, "*");
                                         bool bNameFound = false;
 
                                         if (mailboxes.Count > 0)
@@ -3372,7 +3371,7 @@ namespace MSGConverter
                                                         {
                                                             if (bUpload_Allowed)
                                                             {
-                                                                ChilkatX64.Email chilkatEmail = new ChilkatX64.Email();
+                                                                Chilkat.Email chilkatEmail = new Chilkat.Email();
                                                                 if (chilkatEmail.LoadEml(strUploadFilePath))
                                                                 {
                                                                     bAppended = clientImapTargetChilkat.AppendMail(folderPath, chilkatEmail);
