@@ -1044,7 +1044,7 @@ namespace MSGConverter
                     var listResponse = listRequest.Execute();
                 }
 
-                if (iSavingType == 22 || iSavingType == 4)
+                if (iSavingType == OutputFormat.IO || iSavingType == 4)
                 {
                     string strCurrentFolder2 = string.Empty;
                     int i4 = folderPath.LastIndexOf('\\');
@@ -1054,7 +1054,7 @@ namespace MSGConverter
                         strCurrentFolder2 = folderPath.Substring(i4 + 1);
                     }
 
-                    if (iSavingType == 22)
+                    if (iSavingType == OutputFormat.IO)
                     {
                         string strFileOPIM = folderPath + LocalizedStrings.strSegmentPathSeparator + strCurrentFolder2 + LocalizedStrings.strExt_OPIM;
                         OpimWriter.WriteOPIM(strFileOPIM, OPIMType.MBox);
@@ -1509,7 +1509,7 @@ namespace MSGConverter
                                                     }
                                                 }
                                             }
-                                            else if (iSavingType == 2)      //EML
+                                            else if (iSavingType == OutputFormat.Email)      //EML
                                             {
                                                 string strFileSave = string.Empty;
                                                 string strFileEML = string.Empty;
@@ -2915,7 +2915,7 @@ namespace MSGConverter
                                                 SaveOpimMessage(m, mapiMessage, strOpimFilePath, folderPath);
                                                 iIndex++;
                                             }
-                                            else if (iSavingType == 16)     //EML with size in the name
+                                            else if (iSavingType == OutputFormat.Journal)     //EML with size in the name
                                             {
                                                 string strEmlTempPath = tempFolder;
                                                 strEmlTempPath = strEmlTempPath + num.ToString() + LocalizedStrings.strUnderscore + LocalizedStrings.strExt_EML_Temp;
@@ -3690,7 +3690,7 @@ namespace MSGConverter
                                                     }
                                                 }
                                             }
-                                            else if (iSavingType == 22)     //MBOX file per folder
+                                            else if (iSavingType == OutputFormat.IO)     //MBOX file per folder
                                             {
                                                 try
                                                 {
