@@ -643,7 +643,7 @@ namespace MSGConverter
                                                                 //Reconnect and retry with the alternate separator and without the leading character
                                                                 try
                                                                 {
-                                                                    bool bDisconnected = clientImapTargetChilkat.Disconnect();
+                                                                    clientImapTargetChilkat.Disconnect();
                                                                 }
                                                                 catch
                                                                 {
@@ -653,11 +653,9 @@ namespace MSGConverter
                                                                 {
                                                                     bool bConnected = clientImapTargetChilkat.Connect(imapServer);
 
-                                                                    bool bLoggedIn = true;
-
                                                                     if (bConnected == true)
                                                                     {
-                                                                        bLoggedIn = clientImapTargetChilkat.Login(imapUser, imapPassword);
+                                                                        clientImapTargetChilkat.Login(imapUser, imapPassword);
                                                                     }
                                                                 }
                                                                 catch
@@ -833,7 +831,7 @@ namespace MSGConverter
                                                 try
                                                 {
                                                     folderPath = folderPath.Trim();
-                                                    bool bCreateFolder_Status = clientImapTargetX.CreateFolder(folderPath);
+                                                    clientImapTargetX.CreateFolder(folderPath);
                                                 }
                                                 catch (Exception Ex_create_folder)
                                                 {
@@ -858,7 +856,7 @@ namespace MSGConverter
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_Comma, string.Empty);
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_Colon, string.Empty);
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_DoubleQuote, string.Empty);
-                                                        bool bCreateFolder_Status = clientImapTargetX.CreateFolder(folderPath);
+                                                        clientImapTargetX.CreateFolder(folderPath);
                                                     }
                                                 }
                                             }
@@ -1001,7 +999,7 @@ namespace MSGConverter
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_Comma, string.Empty);
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_Colon, string.Empty);
                                                         folderPath = folderPath.Replace(LocalizedStrings.strReservedChar_DoubleQuote, string.Empty);
-                                                        bool bCreateFolder_Status = clientImapTargetX.CreateFolder(folderPath);
+                                                        clientImapTargetX.CreateFolder(folderPath);
                                                     }
                                                     if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_Message_NoDelimiter, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
@@ -1012,7 +1010,7 @@ namespace MSGConverter
                                                         try
                                                         {
                                                             folderPath = folderPath.Trim();
-                                                            bool bCreateFolder_Status = clientImapTargetX.CreateFolder(folderPath);
+                                                            clientImapTargetX.CreateFolder(folderPath);
                                                         }
                                                         catch
                                                         {
@@ -1041,7 +1039,7 @@ namespace MSGConverter
                     listRequest = gmailService.Users.Messages.List(strGoogle_UserEmailAddress);
                     listRequest.LabelIds = strGoogle_UserEmailAddress_Category;
                     listRequest.IncludeSpamTrash = false;
-                    var listResponse = listRequest.Execute();
+                    listRequest.Execute();
                 }
 
                 if (iSavingType == OutputFormat.IO || iSavingType == 4)
@@ -1228,7 +1226,7 @@ namespace MSGConverter
                                         {
                                             if (iSavingType == 0)       //PST
                                             {
-                                                string strName_Message = folderInfo_Write.AddMessage(mapiMessage);
+                                                folderInfo_Write.AddMessage(mapiMessage);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 1)      //MSG
@@ -1555,7 +1553,7 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 4)      //MBOX
                                             {
-                                                string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
+                                                this.mboxWriter.WriteMessage(m);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 5)      //PDF
@@ -2336,7 +2334,7 @@ namespace MSGConverter
 
                                                             if (!Directory.Exists(strAttachmentFolder))
                                                             {
-                                                                DirectoryInfo di = Directory.CreateDirectory(strAttachmentFolder);
+                                                                Directory.CreateDirectory(strAttachmentFolder);
                                                             }
 
                                                             string strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
@@ -2571,7 +2569,6 @@ namespace MSGConverter
                                                         try
                                                         {
                                                             string tmpfilepath = null;
-                                                            Domino.NotesEmbeddedObject nobj;
 
                                                             LinkedResourceCollection lres = m.LinkedResources;
                                                             ArrayList inlineatttractemove = new ArrayList();
@@ -2579,7 +2576,7 @@ namespace MSGConverter
                                                             var lnpathtemp = tempFolder + @"\Data\1000\";
                                                             if (!Directory.Exists(lnpathtemp))
                                                             {
-                                                                DirectoryInfo di = Directory.CreateDirectory(lnpathtemp);
+                                                                Directory.CreateDirectory(lnpathtemp);
                                                             }
                                                             foreach (LinkedResource lrinl in lres)
                                                             {
@@ -2591,7 +2588,7 @@ namespace MSGConverter
 
                                                                     ArrayList lratemp = inlineatttractemove;
                                                                     string lrsavex = lnpathtemp + Path.GetFileName(lrinl.ContentType.Name);
-                                                                    int addresingetemp = lratemp.Add(lrsavex);
+                                                                    lratemp.Add(lrsavex);
                                                                 }
                                                                 catch
                                                                 {
@@ -2611,7 +2608,7 @@ namespace MSGConverter
                                                             else
                                                             {
                                                                 //Reads the accessible body section only
-                                                                int intstreamsize = streamInt.WriteText(mapiMessage.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
+                                                                streamInt.WriteText(mapiMessage.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
                                                             }
 
                                                             Domino.NotesMIMEEntity mimeEntity = docInt.CreateMIMEEntity("Body");
@@ -2620,36 +2617,36 @@ namespace MSGConverter
                                                             docInt.ReplaceItemValue("Form", "E3IntermediateforLN");
                                                             try
                                                             {
-                                                                Domino.NotesItem nitemsb = docInt.ReplaceItemValue("Subject", mapiMessage.Subject);
+                                                                docInt.ReplaceItemValue("Subject", mapiMessage.Subject);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                Domino.NotesItem nitemsb = docInt.ReplaceItemValue("SendTo", mapiMessage.DisplayTo);
+                                                                docInt.ReplaceItemValue("SendTo", mapiMessage.DisplayTo);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                Domino.NotesItem nitemcc = docInt.ReplaceItemValue("CopyTo", mapiMessage.DisplayCc);
+                                                                docInt.ReplaceItemValue("CopyTo", mapiMessage.DisplayCc);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                Domino.NotesItem nitembcc = docInt.ReplaceItemValue("BlindCopyTo", mapiMessage.DisplayBcc);
+                                                                docInt.ReplaceItemValue("BlindCopyTo", mapiMessage.DisplayBcc);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                Domino.NotesItem nitemfr = docInt.ReplaceItemValue("From", ((mAttachments.From)).ToString());
+                                                                docInt.ReplaceItemValue("From", ((mAttachments.From)).ToString());
                                                             }
                                                             catch { }
                                                             try
                                                             {
-                                                                Domino.NotesItem nitemdt = docInt.ReplaceItemValue("PostedDate", mailMessage.Date);
+                                                                docInt.ReplaceItemValue("PostedDate", mailMessage.Date);
                                                             }
                                                             catch { }
 
@@ -2658,7 +2655,7 @@ namespace MSGConverter
                                                             {
                                                                 try
                                                                 {
-                                                                    nobj = richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", s, "LargeBody");
+                                                                    richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", s, "LargeBody");
                                                                     System.IO.File.Delete(tmpfilepath);
                                                                 }
                                                                 catch
@@ -2676,7 +2673,7 @@ namespace MSGConverter
 
                                                                     attr.Save(tmpfilepath2);
                                                                     inlineatttractemove.Add(tmpfilepath2);
-                                                                    nobj = richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", tmpfilepath2, "LargeBody");
+                                                                    richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", tmpfilepath2, "LargeBody");
                                                                 }
                                                                 catch
                                                                 {
@@ -2906,7 +2903,7 @@ namespace MSGConverter
                                                     strBody = strTemp;
                                                     m.Body = strBody;
                                                 }
-                                                string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
+                                                this.mboxWriter.WriteMessage(m);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 13)     //OPIM
@@ -3111,7 +3108,7 @@ namespace MSGConverter
 
                                                             if (!Directory.Exists(strAttachmentFolder))
                                                             {
-                                                                DirectoryInfo di = Directory.CreateDirectory(strAttachmentFolder);
+                                                                Directory.CreateDirectory(strAttachmentFolder);
                                                             }
 
                                                             string strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
@@ -3328,7 +3325,7 @@ namespace MSGConverter
                                                             gmailMessage.Raw = strRaw_Base64;
 
                                                             var importRequest = gmailService.Users.Messages.Import(gmailMessage, listRequest.UserId);
-                                                            var importedMessage = importRequest.Execute();
+                                                            importRequest.Execute();
                                                             iIndex++;
                                                         }
                                                         catch (Exception ex)
@@ -3406,7 +3403,7 @@ namespace MSGConverter
                                                             {
                                                                 try
                                                                 {
-                                                                    bool bDisconnected = clientImapTargetChilkat.Disconnect();
+                                                                    clientImapTargetChilkat.Disconnect();
                                                                 }
                                                                 catch
                                                                 {
@@ -3415,10 +3412,9 @@ namespace MSGConverter
                                                                 try
                                                                 {
                                                                     bool bConnected = clientImapTargetChilkat.Connect(imapServer);
-                                                                    bool bLoggedIn = true;
                                                                     if (bConnected)
                                                                     {
-                                                                        bLoggedIn = clientImapTargetChilkat.Login(imapUser, imapPassword);
+                                                                        clientImapTargetChilkat.Login(imapUser, imapPassword);
                                                                     }
                                                                 }
                                                                 catch
@@ -3461,7 +3457,7 @@ namespace MSGConverter
                                                             {
                                                                 if (repeat1)
                                                                 {
-                                                                    string strAppended_ID = clientImapTarget.AppendMessage(folderPath, m);
+                                                                    clientImapTarget.AppendMessage(folderPath, m);
                                                                     iIndex++;
                                                                 }
                                                                 break;
@@ -3555,7 +3551,6 @@ namespace MSGConverter
                                                             catch (Exception exc_IMAP_X3)
                                                             {
                                                                 b_Result = false;
-                                                                string strMsgIMAP2 = exc_IMAP_X3.Message;
 
                                                                 if (exc_IMAP_X3.Message.IndexOf(LocalizedStrings.strExc_ConnectToSecurely, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                                                 {
@@ -3609,7 +3604,7 @@ namespace MSGConverter
                                                                 {
                                                                     try
                                                                     {
-                                                                        bool b_status = clientImapTargetX.Disconnect();
+                                                                        clientImapTargetX.Disconnect();
                                                                     }
                                                                     catch
                                                                     {
@@ -3623,7 +3618,7 @@ namespace MSGConverter
                                                                         {
                                                                             if (clientImapTargetX.Login(imapUser, imapPassword))
                                                                             {
-                                                                                bool b_status2 = clientImapTargetX.SelectFolder(folderPath);
+                                                                                clientImapTargetX.SelectFolder(folderPath);
                                                                                 try
                                                                                 {
                                                                                     if (bCkEnableLogging)
@@ -3655,7 +3650,7 @@ namespace MSGConverter
                                                                             {
                                                                                 if (clientImapTargetX.Login(imapUser, imapPassword))
                                                                                 {
-                                                                                    bool b_status2 = clientImapTargetX.SelectFolder(folderPath);
+                                                                                    clientImapTargetX.SelectFolder(folderPath);
                                                                                     try
                                                                                     {
                                                                                         if (bCkEnableLogging)
@@ -3705,7 +3700,7 @@ namespace MSGConverter
                                                     strMbox_TempFile = strMbox_TempFile + LocalizedStrings.strPdfAttachmentSaveFilename + num.ToString() + LocalizedStrings.strExt_OPIM;
 
                                                     this.mboxWriter = new MboxrdStorageWriter(strMbox_TempFile, false);
-                                                    string strUniqueID_Mbox = this.mboxWriter.WriteMessage(m);
+                                                    this.mboxWriter.WriteMessage(m);
                                                     this.mboxWriter.Dispose();
                                                     this.mboxWriter = null;
 
@@ -3720,7 +3715,7 @@ namespace MSGConverter
                                                     else
                                                     {
                                                         fs = new FileStream(strMbox_FileName, FileMode.Append);
-                                                        long lngPosition = fs.Seek(0L, SeekOrigin.End);
+                                                        fs.Seek(0L, SeekOrigin.End);
                                                         writer = new StreamWriter(fs);
                                                     }
 
@@ -3907,7 +3902,7 @@ namespace MSGConverter
 
                                                             if (!Directory.Exists(strAttachmentFolder))
                                                             {
-                                                                DirectoryInfo di = Directory.CreateDirectory(strAttachmentFolder);
+                                                                Directory.CreateDirectory(strAttachmentFolder);
                                                             }
 
                                                             string strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
