@@ -175,17 +175,14 @@ namespace MSGConverter
                                 int k_ForGoogle = strPath_AsLeft_ForGoogle.IndexOf('!', 0);
                                 if (k_ForGoogle != -1)
                                 {
-                                    string strPath_AsLeft_ForGoogle_Temp = strPath_AsLeft_ForGoogle.Remove(k_ForGoogle, strPath_AsLeft_ForGoogle.Length - k_ForGoogle);
-
-                                    strPath_AsLeft_ForGoogle = strPath_AsLeft_ForGoogle_Temp;
+                                    strPath_AsLeft_ForGoogle = strPath_AsLeft_ForGoogle.Remove(k_ForGoogle, strPath_AsLeft_ForGoogle.Length - k_ForGoogle);
                                 }
 
                                 string strSegment_AsRead = strPath_AsLeft_ForGoogle;
 
                                 try
                                 {
-                                    string strTemp_ForGoogle = strSegment_AsRead;
-                                    strSegment_AsRead = strTemp_ForGoogle.Substring(0, strSegment_AsRead.LastIndexOf(LocalizedStrings.strSemicolon));
+                                    strSegment_AsRead = strSegment_AsRead.Substring(0, strSegment_AsRead.LastIndexOf(LocalizedStrings.strSemicolon));
                                 }
                                 catch
                                 { }
@@ -286,8 +283,7 @@ namespace MSGConverter
                         }
 
                         folderPath = strFolderPath_ForGoogle;
-                        string strToClear = folderPath.Replace(LocalizedStrings.strSegmentPathSeparator, LocalizedStrings.strPathSeparator);
-                        folderPath = strToClear;
+                        folderPath = folderPath.Replace(LocalizedStrings.strSegmentPathSeparator, LocalizedStrings.strPathSeparator);
                     }
                     else
                     {
@@ -480,17 +476,14 @@ namespace MSGConverter
                                     int k = strPathForIMAP.IndexOf('!', 0);
                                     if (k != -1)
                                     {
-                                        string s_temp = strPathForIMAP.Remove(k, strPathForIMAP.Length - k);
-
-                                        strPathForIMAP = s_temp;
+                                        strPathForIMAP = strPathForIMAP.Remove(k, strPathForIMAP.Length - k);
                                     }
 
                                     string strSegment_Final = strPathForIMAP;
 
                                     try
                                     {
-                                        string strTemp = strSegment_Final;
-                                        strSegment_Final = strTemp.Substring(0, strSegment_Final.LastIndexOf(LocalizedStrings.strSemicolon));
+                                        strSegment_Final = strSegment_Final.Substring(0, strSegment_Final.LastIndexOf(LocalizedStrings.strSemicolon));
                                     }
                                     catch
                                     { }
@@ -662,8 +655,7 @@ namespace MSGConverter
                                                                 {
                                                                 }
 
-                                                                string strTemp = folderPath;
-                                                                folderPath = strTemp.Replace(LocalizedStrings.strPathSeparator, LocalizedStrings.strUnderscore);
+                                                                folderPath = folderPath.Replace(LocalizedStrings.strPathSeparator, LocalizedStrings.strUnderscore);
 
                                                                 folderPath = folderPath.Remove(0, 1);
 
@@ -735,9 +727,7 @@ namespace MSGConverter
                                     int k = strSegment_ForImap.IndexOf('!', 0);
                                     if (k != -1)
                                     {
-                                        string s_temp = strSegment_ForImap.Remove(k, strSegment_ForImap.Length - k);
-
-                                        strSegment_ForImap = s_temp;
+                                        strSegment_ForImap = strSegment_ForImap.Remove(k, strSegment_ForImap.Length - k);
                                     }
 
                                     try
@@ -883,8 +873,7 @@ namespace MSGConverter
 
                                     try
                                     {
-                                        string strTemp = strPathTemp_ForImap;
-                                        strPathTemp_ForImap = strTemp.Substring(0, strPathTemp_ForImap.LastIndexOf(LocalizedStrings.strSemicolon));
+                                        strPathTemp_ForImap = strPathTemp_ForImap.Substring(0, strPathTemp_ForImap.LastIndexOf(LocalizedStrings.strSemicolon));
                                     }
                                     catch
                                     { }
@@ -965,8 +954,7 @@ namespace MSGConverter
                                         }
                                         else
                                         {
-                                            MailBee.ImapMail.Imap clientImapTargetX_Temp = clientImapTargetX;
-                                            MailBee.ImapMail.FolderCollection fc = clientImapTargetX_Temp.DownloadFolders(false, null, folderPath + strSegmentToAppend);
+                                            MailBee.ImapMail.FolderCollection fc = clientImapTargetX.DownloadFolders(false, null, folderPath + strSegmentToAppend);
                                             if (fc.Count == 0)
                                             {
                                                 folderPath = folderPath + strSegmentToAppend;
@@ -1004,8 +992,7 @@ namespace MSGConverter
                                                     if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_Message_NoDelimiter, 0, System.StringComparison.OrdinalIgnoreCase) != -1)
                                                     {
                                                         //sometimes no hierarchy delimiter exists for IMAP to use
-                                                        string strTemp_2 = folderPath.Replace(LocalizedStrings.strPathSeparator, LocalizedStrings.strUnderscore);
-                                                        folderPath = strTemp_2;
+                                                        folderPath = folderPath.Replace(LocalizedStrings.strPathSeparator, LocalizedStrings.strUnderscore);
 
                                                         try
                                                         {
@@ -1213,8 +1200,7 @@ namespace MSGConverter
                                         {
                                             try
                                             {
-                                                bool bDateFilterFromAndDate = Check_DateFilter_Passing_FromAndDate(mapiMessage, (mailMessage.From).ToString(), mailMessage.Date);
-                                                bDateFilterPass = bDateFilterFromAndDate;
+                                                bDateFilterPass = Check_DateFilter_Passing_FromAndDate(mapiMessage, (mailMessage.From).ToString(), mailMessage.Date);
                                             }
                                             catch
                                             {
@@ -1261,8 +1247,7 @@ namespace MSGConverter
                                                 }
                                                 else
                                                 {
-                                                    string strTemp = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
-                                                    strFullPath_Save = strTemp;
+                                                    strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
                                                 }
 
                                                 //Define the save options
@@ -1306,8 +1291,7 @@ namespace MSGConverter
                                                     }
                                                     else
                                                     {
-                                                        string strTemp = folderPath;
-                                                        strFullPath_Save = strTemp + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_MHTML;
+                                                        strFullPath_Save = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_MHTML;
                                                     }
 
                                                     m.Save(strFullPath_Save, SaveOptions.DefaultMhtml);
@@ -1539,8 +1523,7 @@ namespace MSGConverter
                                                 }
                                                 else
                                                 {
-                                                    string strTemp = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_EML;
-                                                    strFileEML = strTemp;
+                                                    strFileEML = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_EML;
                                                 }
 
                                                 if (selectedOutputIndex == 3)
@@ -2341,8 +2324,7 @@ namespace MSGConverter
 
                                                             if (File.Exists(strAttachmentSaveFullFileName))
                                                             {
-                                                                string strTemp = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
-                                                                strFilename = strTemp;
+                                                                strFilename = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
                                                                 strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
                                                             }
 
@@ -2541,13 +2523,11 @@ namespace MSGConverter
                                                 }
                                                 else
                                                 {
-                                                    string strTemp = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_EML;
-                                                    strFileEML = strTemp;
+                                                    strFileEML = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_EML;
                                                 }
 
                                                 m.Save(strFileEML, SaveOptions.DefaultEml);
-                                                System.DateTime createdTime = m.Date;
-                                                File.SetLastWriteTime(strFileEML, createdTime);
+                                                File.SetLastWriteTime(strFileEML, m.Date);
                                                 iIndex++;
                                             }
                                             else if (iSavingType == 10)     //Lotus
@@ -2582,13 +2562,10 @@ namespace MSGConverter
                                                             {
                                                                 try
                                                                 {
-                                                                    LinkedResource lrinlx = lrinl;
                                                                     string lrsave = lnpathtemp + Path.GetFileName(lrinl.ContentType.Name);
-                                                                    lrinlx.Save(lrsave);
+                                                                    lrinl.Save(lrsave);
 
-                                                                    ArrayList lratemp = inlineatttractemove;
-                                                                    string lrsavex = lnpathtemp + Path.GetFileName(lrinl.ContentType.Name);
-                                                                    lratemp.Add(lrsavex);
+                                                                    inlineatttractemove.Add(lnpathtemp + Path.GetFileName(lrinl.ContentType.Name));
                                                                 }
                                                                 catch
                                                                 {
@@ -2695,8 +2672,7 @@ namespace MSGConverter
                                                             }
                                                             try
                                                             {
-                                                                string tmpfiledirpath = tempFolder + LocalizedStrings.strMailbox_Data;
-                                                                System.IO.Directory.Delete(tmpfiledirpath, true);
+                                                                System.IO.Directory.Delete(tempFolder + LocalizedStrings.strMailbox_Data, true);
                                                             }
                                                             catch
                                                             {
@@ -2721,9 +2697,8 @@ namespace MSGConverter
                                                     if (iRound == 1)
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 26214400L)      //25MB in bytes
+                                                        if (finfo.Length >= 26214400L)      //25MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -2734,9 +2709,8 @@ namespace MSGConverter
                                                     else if (iRound == 2)
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 20971520L)      //20MB in bytes
+                                                        if (finfo.Length >= 20971520L)      //20MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -2747,9 +2721,8 @@ namespace MSGConverter
                                                     else
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 15728640L)      //15MB in bytes
+                                                        if (finfo.Length >= 15728640L)      //15MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -2899,8 +2872,7 @@ namespace MSGConverter
                                                 string strBody = m.Body;
                                                 if (strBody.IndexOf(LocalizedStrings.strBody_FromLine, 0) != -1)
                                                 {
-                                                    string strTemp = strBody.Replace(LocalizedStrings.strBody_FromLine, LocalizedStrings.strBody_FromLine_Quoted);
-                                                    strBody = strTemp;
+                                                    strBody = strBody.Replace(LocalizedStrings.strBody_FromLine, LocalizedStrings.strBody_FromLine_Quoted);
                                                     m.Body = strBody;
                                                 }
                                                 this.mboxWriter.WriteMessage(m);
@@ -3010,8 +2982,7 @@ namespace MSGConverter
                                                     }
                                                     catch
                                                     {
-                                                        string strLog = LocalizedStrings.strLogFailed + strTreePath;
-                                                        LogText(strLog);
+                                                        LogText(LocalizedStrings.strLogFailed + strTreePath);
                                                     }
                                                 }
                                             }
@@ -3033,13 +3004,11 @@ namespace MSGConverter
                                                     {
                                                         if (mapiMessage.MessageClass == LocalizedStrings.strIPM_Contact)
                                                         {
-                                                            string strHeader = LocalizedStrings.strCsvHeader_Contacts;
-                                                            File.WriteAllText(strCsvFilePath, strHeader);
+                                                            File.WriteAllText(strCsvFilePath, LocalizedStrings.strCsvHeader_Contacts);
                                                         }
                                                         else
                                                         {
-                                                            string strHeader = LocalizedStrings.strCsvHeader_Messages;
-                                                            File.WriteAllText(strCsvFilePath, strHeader, System.Text.Encoding.UTF8);
+                                                            File.WriteAllText(strCsvFilePath, LocalizedStrings.strCsvHeader_Messages, System.Text.Encoding.UTF8);
                                                         }
                                                     }
 
@@ -3066,8 +3035,7 @@ namespace MSGConverter
                                                 }
                                                 catch
                                                 {
-                                                    string strLog = LocalizedStrings.strLogFailed + strTreePath;
-                                                    LogText(strLog);
+                                                    LogText(LocalizedStrings.strLogFailed + strTreePath);
                                                 }
                                             }
                                             else if (iSavingType == 20)     //Text
@@ -3115,8 +3083,7 @@ namespace MSGConverter
 
                                                             if (File.Exists(strAttachmentSaveFullFileName))
                                                             {
-                                                                string strTemp = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
-                                                                strFilename = strTemp;
+                                                                strFilename = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
                                                                 strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
                                                             }
 
@@ -3537,8 +3504,7 @@ namespace MSGConverter
                                                                     MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();
                                                                     if (mailBeeMessage.LoadMessage(strUploadFilePath))
                                                                     {
-                                                                        MailBee.ImapMail.Imap imapTemp = clientImapTargetX;
-                                                                        b_Result = imapTemp.UploadMessage(mailBeeMessage, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBeeMessage.Date);
+                                                                        b_Result = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBeeMessage.Date);
                                                                     }
                                                                 }
 
@@ -3743,9 +3709,8 @@ namespace MSGConverter
                                                     if (iRound == 1)
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 26214400L)      //25MB in bytes
+                                                        if (finfo.Length >= 26214400L)      //25MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -3756,9 +3721,8 @@ namespace MSGConverter
                                                     else if (iRound == 2)
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 20971520L)      //20MB in bytes
+                                                        if (finfo.Length >= 20971520L)      //20MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -3769,9 +3733,8 @@ namespace MSGConverter
                                                     else
                                                     {
                                                         FileInfo finfo = new FileInfo(strTreePath);
-                                                        long fsizehere = finfo.Length;
 
-                                                        if (fsizehere >= 15728640L)      //15MB in bytes
+                                                        if (finfo.Length >= 15728640L)      //15MB in bytes
                                                         {
                                                             TruncateMessage(mapiMessage, mailMessage.Subject);
 
@@ -3909,8 +3872,7 @@ namespace MSGConverter
 
                                                             if (File.Exists(strAttachmentSaveFullFileName))
                                                             {
-                                                                string strTemp = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
-                                                                strFilename = strTemp;
+                                                                strFilename = num.ToString() + LocalizedStrings.strUnderscore + strFilename;
                                                                 strAttachmentSaveFullFileName = strAttachmentFolder + LocalizedStrings.strSegmentPathSeparator + strFilename;
                                                             }
 
@@ -4080,8 +4042,7 @@ namespace MSGConverter
 
                                                 if (!File.Exists(strListFilePath))
                                                 {
-                                                    string strHeader = LocalizedStrings.strCsvHeader_List;
-                                                    File.WriteAllText(strListFilePath, strHeader, System.Text.Encoding.UTF8);
+                                                    File.WriteAllText(strListFilePath, LocalizedStrings.strCsvHeader_List, System.Text.Encoding.UTF8);
                                                     File.AppendAllText(strListFilePath, LocalizedStrings.strTableBeginningFinal);
                                                 }
 
