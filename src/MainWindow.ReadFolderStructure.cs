@@ -1032,11 +1032,11 @@ namespace MSGConverter
                 if (iSavingType == OutputFormat.IO || iSavingType == 4)
                 {
                     string strCurrentFolder2 = string.Empty;
-                    int i4 = folderPath.LastIndexOf('\\');
+                    int iLastSeparator = folderPath.LastIndexOf('\\');
 
-                    if (i4 != -1)
+                    if (iLastSeparator != -1)
                     {
-                        strCurrentFolder2 = folderPath.Substring(i4 + 1);
+                        strCurrentFolder2 = folderPath.Substring(iLastSeparator + 1);
                     }
 
                     if (iSavingType == OutputFormat.IO)
@@ -1064,11 +1064,11 @@ namespace MSGConverter
                 else if (iSavingType == 12)
                 {
                     string strCurrentFolder2 = string.Empty;
-                    int i4 = folderPath.LastIndexOf('\\');
+                    int iLastSeparator = folderPath.LastIndexOf('\\');
 
-                    if (i4 != -1)
+                    if (iLastSeparator != -1)
                     {
-                        strCurrentFolder2 = folderPath.Substring(i4 + 1);
+                        strCurrentFolder2 = folderPath.Substring(iLastSeparator + 1);
                         strCurrentFolder2 = strCurrentFolder2.Replace("%5C", "");
                     }
 
@@ -1084,8 +1084,8 @@ namespace MSGConverter
                     int iFilesCount = 0;
                     int iIndex = 0;
 
-                    string str = strTreePath.ToString();
-                    System.IO.FileAttributes attributes = System.IO.File.GetAttributes(str);
+                    string strSourcePath = strTreePath.ToString();
+                    System.IO.FileAttributes attributes = System.IO.File.GetAttributes(strSourcePath);
 
                     string[] fileEntries;
 
@@ -1094,7 +1094,7 @@ namespace MSGConverter
                     if ((attributes.ToString().IndexOf("Directory") != -1) || (attributes == System.IO.FileAttributes.Directory))
                     {
                         // Listings use the platform's separator; the names below are split on backslashes.
-                        fileEntries = Array.ConvertAll(System.IO.Directory.GetFiles(str, LocalizedStrings.strMask_MSG, System.IO.SearchOption.TopDirectoryOnly), f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
+                        fileEntries = Array.ConvertAll(System.IO.Directory.GetFiles(strSourcePath, LocalizedStrings.strMask_MSG, System.IO.SearchOption.TopDirectoryOnly), f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
                         num = 0;
                         bAppendsRecursion = true;
 
@@ -1759,8 +1759,8 @@ namespace MSGConverter
                                                                 Aspose.Pdf.HtmlLoadOptions htmlLoadOptions2 = new Aspose.Pdf.HtmlLoadOptions(strHtmlFinalPath_To_Remove);
                                                                 htmlLoadOptions2.PageInfo.IsLandscape = false;
 
-                                                                Aspose.Pdf.Document test2 = new Aspose.Pdf.Document(fileStream2, htmlLoadOptions2);
-                                                                test2.Save(strAttachmentSaveFullFileName);
+                                                                Aspose.Pdf.Document pdfDocument2 = new Aspose.Pdf.Document(fileStream2, htmlLoadOptions2);
+                                                                pdfDocument2.Save(strAttachmentSaveFullFileName);
                                                             }
                                                         }
                                                     }
@@ -1773,8 +1773,8 @@ namespace MSGConverter
                                                                 Aspose.Pdf.HtmlLoadOptions htmlLoadOptions = new Aspose.Pdf.HtmlLoadOptions(strHtmlFinalPath_To_Remove);
                                                                 htmlLoadOptions.PageInfo.IsLandscape = false;
 
-                                                                Aspose.Pdf.Document test = new Aspose.Pdf.Document(fileStream, htmlLoadOptions);
-                                                                test.Save(strAttachmentSaveFullFileName);
+                                                                Aspose.Pdf.Document pdfDocument = new Aspose.Pdf.Document(fileStream, htmlLoadOptions);
+                                                                pdfDocument.Save(strAttachmentSaveFullFileName);
                                                             }
                                                         }
                                                         catch
@@ -1803,10 +1803,10 @@ namespace MSGConverter
                                                         File.Delete(strTo);
                                                     }
 
-                                                    string strFile_2 = folderPath + LocalizedStrings.strSegmentPathSeparator + LocalizedStrings.strPdfLastSaveFilename + LocalizedStrings.strExt_PDF;
+                                                    string strStampedPdfPath = folderPath + LocalizedStrings.strSegmentPathSeparator + LocalizedStrings.strPdfLastSaveFilename + LocalizedStrings.strExt_PDF;
 
                                                     PdfReader pdfReader = new PdfReader(strAttachmentSaveFullFileName);
-                                                    FileStream outputStream = new FileStream(strFile_2, FileMode.Create);
+                                                    FileStream outputStream = new FileStream(strStampedPdfPath, FileMode.Create);
                                                     PdfStamper pdfStamper = new PdfStamper(pdfReader, outputStream);
                                                     PdfWriter pdfWriter = pdfStamper.Writer;
 
@@ -1870,17 +1870,17 @@ namespace MSGConverter
                                                     pdfStamper.Close();
                                                     pdfReader.Close();
 
-                                                    if (File.Exists(strFile_2) && (mapiMessageOnFile.Attachments.Count > 0))
+                                                    if (File.Exists(strStampedPdfPath) && (mapiMessageOnFile.Attachments.Count > 0))
                                                     {
                                                         if (File.Exists(strAttachmentSaveFullFileName))
                                                             File.Delete(strAttachmentSaveFullFileName);
-                                                        File.Copy(strFile_2, strPdfFilePath);
-                                                        File.Delete(strFile_2);
+                                                        File.Copy(strStampedPdfPath, strPdfFilePath);
+                                                        File.Delete(strStampedPdfPath);
                                                     }
                                                     else
                                                     {
-                                                        if (File.Exists(strFile_2))
-                                                            File.Delete(strFile_2);
+                                                        if (File.Exists(strStampedPdfPath))
+                                                            File.Delete(strStampedPdfPath);
                                                     }
 
                                                     if (File.Exists(strHtmlFinalPath_To_Remove))
@@ -2267,8 +2267,8 @@ namespace MSGConverter
                                                         strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_RTF;
                                                     }
 
-                                                    Aspose.Words.Document doc_3 = new Aspose.Words.Document(strHtmlPath);
-                                                    doc_3.Save(strMessageFilePath, Aspose.Words.SaveFormat.Rtf);
+                                                    Aspose.Words.Document wordDocument = new Aspose.Words.Document(strHtmlPath);
+                                                    wordDocument.Save(strMessageFilePath, Aspose.Words.SaveFormat.Rtf);
 
                                                     if (File.Exists(strHtmlPath))
                                                         File.Delete(strHtmlPath);
@@ -2478,9 +2478,9 @@ namespace MSGConverter
                                                         strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_RTF;
                                                     }
 
-                                                    Aspose.Words.Document doc_3 = null;
-                                                    doc_3 = new Aspose.Words.Document(strHtmlFinalPath_AsSaved);
-                                                    doc_3.Save(strMessageFilePath, Aspose.Words.SaveFormat.Doc);
+                                                    Aspose.Words.Document wordDocument = null;
+                                                    wordDocument = new Aspose.Words.Document(strHtmlFinalPath_AsSaved);
+                                                    wordDocument.Save(strMessageFilePath, Aspose.Words.SaveFormat.Doc);
 
                                                     if (File.Exists(strHtmlFinalPath_AsSaved))
                                                         File.Delete(strHtmlFinalPath_AsSaved);
@@ -2532,17 +2532,17 @@ namespace MSGConverter
                                             }
                                             else if (iSavingType == 10)     //Lotus
                                             {
-                                                string strMbox_Filename_Temp = tempFolder;
+                                                string strTempFolder = tempFolder;
 
-                                                string strFileName_Lotus = strMbox_Filename_Temp + LocalizedStrings.strMailbox_Image + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
+                                                string strFileName_Lotus = strTempFolder + LocalizedStrings.strMailbox_Image + num.ToString() + LocalizedStrings.strExt_MSG_Dot_LowerCase;
 
                                                 m.Save(strFileName_Lotus, SaveOptions.DefaultMsgUnicode);
 
                                                 try
                                                 {
-                                                    var mAttachments = MailMessage.Load(strFileName_Lotus);
-                                                    string strFilePath = strMbox_Filename_Temp + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_HTML;
-                                                    mAttachments.Save(strFilePath, SaveOptions.DefaultHtml);
+                                                    var reloadedMessage = MailMessage.Load(strFileName_Lotus);
+                                                    string strFilePath = strTempFolder + LocalizedStrings.strSegmentPathSeparator_Database + num.ToString() + LocalizedStrings.strExt_HTML;
+                                                    reloadedMessage.Save(strFilePath, SaveOptions.DefaultHtml);
 
                                                     if (File.Exists(strFilePath))
                                                     {
@@ -2550,85 +2550,85 @@ namespace MSGConverter
                                                         {
                                                             string tmpfilepath = null;
 
-                                                            LinkedResourceCollection lres = m.LinkedResources;
-                                                            ArrayList inlineatttractemove = new ArrayList();
+                                                            LinkedResourceCollection linkedResources = m.LinkedResources;
+                                                            ArrayList filesToRemove = new ArrayList();
 
-                                                            var lnpathtemp = tempFolder + @"\Data\1000\";
-                                                            if (!Directory.Exists(lnpathtemp))
+                                                            var lotusAttachmentFolder = tempFolder + @"\Data\1000\";
+                                                            if (!Directory.Exists(lotusAttachmentFolder))
                                                             {
-                                                                Directory.CreateDirectory(lnpathtemp);
+                                                                Directory.CreateDirectory(lotusAttachmentFolder);
                                                             }
-                                                            foreach (LinkedResource lrinl in lres)
+                                                            foreach (LinkedResource linkedResource in linkedResources)
                                                             {
                                                                 try
                                                                 {
-                                                                    string lrsave = lnpathtemp + Path.GetFileName(lrinl.ContentType.Name);
-                                                                    lrinl.Save(lrsave);
+                                                                    string linkedResourcePath = lotusAttachmentFolder + Path.GetFileName(linkedResource.ContentType.Name);
+                                                                    linkedResource.Save(linkedResourcePath);
 
-                                                                    inlineatttractemove.Add(lnpathtemp + Path.GetFileName(lrinl.ContentType.Name));
+                                                                    filesToRemove.Add(lotusAttachmentFolder + Path.GetFileName(linkedResource.ContentType.Name));
                                                                 }
                                                                 catch
                                                                 {
                                                                 }
                                                             }
 
-                                                            Domino.NotesDocument docInt = notesDatabase.CreateDocument();
-                                                            Domino.NotesStream streamInt = notesSession.CreateStream();
+                                                            Domino.NotesDocument notesDocument = notesDatabase.CreateDocument();
+                                                            Domino.NotesStream notesStream = notesSession.CreateStream();
 
                                                             if (mapiMessage.BodyHtml.Length == 0)
                                                             {
                                                                 //Reads the full file
                                                                 byte[] binData_Html2 = File.ReadAllBytes(strFilePath);
                                                                 string strMessageBodyText3 = System.Text.Encoding.UTF8.GetString(binData_Html2);
-                                                                streamInt.WriteText(strMessageBodyText3, Domino.EOL_TYPE.EOL_NONE);
+                                                                notesStream.WriteText(strMessageBodyText3, Domino.EOL_TYPE.EOL_NONE);
                                                             }
                                                             else
                                                             {
                                                                 //Reads the accessible body section only
-                                                                streamInt.WriteText(mapiMessage.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
+                                                                notesStream.WriteText(mapiMessage.BodyHtml, Domino.EOL_TYPE.EOL_NONE);
                                                             }
 
-                                                            Domino.NotesMIMEEntity mimeEntity = docInt.CreateMIMEEntity("Body");
-                                                            mimeEntity.SetContentFromText(streamInt, "text/html;charset=UTF-8", Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
+                                                            Domino.NotesMIMEEntity mimeEntity = notesDocument.CreateMIMEEntity("Body");
+                                                            mimeEntity.SetContentFromText(notesStream, "text/html;charset=UTF-8", Domino.MIME_ENCODING.ENC_IDENTITY_8BIT);
 
-                                                            docInt.ReplaceItemValue("Form", "E3IntermediateforLN");
+                                                            notesDocument.ReplaceItemValue("Form", "E3IntermediateforLN");
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("Subject", mapiMessage.Subject);
+                                                                notesDocument.ReplaceItemValue("Subject", mapiMessage.Subject);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("SendTo", mapiMessage.DisplayTo);
+                                                                notesDocument.ReplaceItemValue("SendTo", mapiMessage.DisplayTo);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("CopyTo", mapiMessage.DisplayCc);
+                                                                notesDocument.ReplaceItemValue("CopyTo", mapiMessage.DisplayCc);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("BlindCopyTo", mapiMessage.DisplayBcc);
+                                                                notesDocument.ReplaceItemValue("BlindCopyTo", mapiMessage.DisplayBcc);
                                                             }
                                                             catch { }
 
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("From", ((mAttachments.From)).ToString());
+                                                                notesDocument.ReplaceItemValue("From", ((reloadedMessage.From)).ToString());
                                                             }
                                                             catch { }
                                                             try
                                                             {
-                                                                docInt.ReplaceItemValue("PostedDate", mailMessage.Date);
+                                                                notesDocument.ReplaceItemValue("PostedDate", mailMessage.Date);
                                                             }
                                                             catch { }
 
-                                                            Domino.NotesRichTextItem richTextItem = docInt.CreateRichTextItem("LargeBody");
-                                                            foreach (string s in inlineatttractemove)
+                                                            Domino.NotesRichTextItem richTextItem = notesDocument.CreateRichTextItem("LargeBody");
+                                                            foreach (string s in filesToRemove)
                                                             {
                                                                 try
                                                                 {
@@ -2640,27 +2640,27 @@ namespace MSGConverter
                                                                 }
                                                             }
 
-                                                            inlineatttractemove.Clear();
+                                                            filesToRemove.Clear();
 
-                                                            foreach (Aspose.Email.Attachment attr in mailMessage.Attachments)
+                                                            foreach (Aspose.Email.Attachment attachment in mailMessage.Attachments)
                                                             {
                                                                 try
                                                                 {
-                                                                    string tmpfilepath2 = lnpathtemp + Path.GetFileName(attr.Name);
+                                                                    string attachmentPath = lotusAttachmentFolder + Path.GetFileName(attachment.Name);
 
-                                                                    attr.Save(tmpfilepath2);
-                                                                    inlineatttractemove.Add(tmpfilepath2);
-                                                                    richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", tmpfilepath2, "LargeBody");
+                                                                    attachment.Save(attachmentPath);
+                                                                    filesToRemove.Add(attachmentPath);
+                                                                    richTextItem.EmbedObject(Domino.EMBED_TYPE.EMBED_ATTACHMENT, "", attachmentPath, "LargeBody");
                                                                 }
                                                                 catch
                                                                 {
                                                                 }
                                                             }
 
-                                                            docInt.Save(true, true, false);
-                                                            docInt.PutInFolder(strCurrentFolder, true);
+                                                            notesDocument.Save(true, true, false);
+                                                            notesDocument.PutInFolder(strCurrentFolder, true);
 
-                                                            foreach (string s in inlineatttractemove)
+                                                            foreach (string s in filesToRemove)
                                                             {
                                                                 try
                                                                 {
@@ -3237,8 +3237,8 @@ namespace MSGConverter
                                                         strMessageFilePath = folderPath + LocalizedStrings.strSegmentPathSeparator + num.ToString() + LocalizedStrings.strExt_RTF;
                                                     }
 
-                                                    Aspose.Words.Document doc_3 = new Aspose.Words.Document(strHtmlPath);
-                                                    doc_3.Save(strMessageFilePath, Aspose.Words.SaveFormat.Text);
+                                                    Aspose.Words.Document wordDocument = new Aspose.Words.Document(strHtmlPath);
+                                                    wordDocument.Save(strMessageFilePath, Aspose.Words.SaveFormat.Text);
 
                                                     if (File.Exists(strHtmlPath))
                                                         File.Delete(strHtmlPath);
@@ -3400,7 +3400,7 @@ namespace MSGConverter
                                                 {
                                                     if (m_destination_mail_server_type == 0)
                                                     {
-                                                        bool repeat1 = false;
+                                                        bool bUpload_Allowed = false;
 
                                                         try
                                                         {
@@ -3410,7 +3410,7 @@ namespace MSGConverter
 
                                                             FileInfo finfo = new FileInfo(strUploadFilePath);
                                                             if (finfo.Length < 26214400L)      //25MB in bytes
-                                                                repeat1 = true;
+                                                                bUpload_Allowed = true;
 
                                                             File.Delete(strUploadFilePath);
                                                         }
@@ -3422,7 +3422,7 @@ namespace MSGConverter
                                                         {
                                                             try
                                                             {
-                                                                if (repeat1)
+                                                                if (bUpload_Allowed)
                                                                 {
                                                                     clientImapTarget.AppendMessage(folderPath, m);
                                                                     iIndex++;
@@ -3656,10 +3656,10 @@ namespace MSGConverter
                                                 try
                                                 {
                                                     string strCurrentFolder2 = string.Empty;
-                                                    int i4 = folderPath.LastIndexOf('\\');
-                                                    if (i4 != -1)
+                                                    int iLastSeparator = folderPath.LastIndexOf('\\');
+                                                    if (iLastSeparator != -1)
                                                     {
-                                                        strCurrentFolder2 = folderPath.Substring(i4 + 1);
+                                                        strCurrentFolder2 = folderPath.Substring(iLastSeparator + 1);
                                                     }
 
                                                     string strMbox_TempFile = tempFolder;
@@ -4071,24 +4071,24 @@ namespace MSGConverter
 
                     try
                     {
-                        int strSourceDirectoryLength = strSourceDirectory.Length;
+                        int iSourceDirectoryLength = strSourceDirectory.Length;
                         string strSegmentLog = String.Empty;
 
-                        if ((strSourceDirectoryLength + 1) < strTreePath.Length && bAppendsRecursion)
+                        if ((iSourceDirectoryLength + 1) < strTreePath.Length && bAppendsRecursion)
                         {
-                            strSegmentLog = strTreePath.ToString().Substring(strSourceDirectoryLength + 1);
-                            int j7 = strSegmentLog.LastIndexOf('\\');
-                            if (j7 != -1)
+                            strSegmentLog = strTreePath.ToString().Substring(iSourceDirectoryLength + 1);
+                            int iLastSeparator = strSegmentLog.LastIndexOf('\\');
+                            if (iLastSeparator != -1)
                             {
-                                strSegmentLog = strSegmentLog.Substring(0, j7);
+                                strSegmentLog = strSegmentLog.Substring(0, iLastSeparator);
                             }
                             else
                             {
                                 strSegmentLog = strSourceDirectory;
-                                j7 = strSegmentLog.LastIndexOf('\\');
-                                if (j7 != -1)
+                                iLastSeparator = strSegmentLog.LastIndexOf('\\');
+                                if (iLastSeparator != -1)
                                 {
-                                    strSegmentLog = strSegmentLog.Substring(j7 + 1);
+                                    strSegmentLog = strSegmentLog.Substring(iLastSeparator + 1);
                                 }
                                 else
                                     strSegmentLog = "";
