@@ -23,7 +23,7 @@ namespace MSGConverter
                 mainTabControl.SelectedTab.Text = "Warning";
                 string strMsgText = "SubsValuePath is required field.";
                 MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                DialogResult result1 = MessageBox.Show(strMsgText, windowTitle, buttons1,
+                MessageBox.Show(strMsgText, windowTitle, buttons1,
                     MessageBoxIcon.Warning);
                 return;
             }
@@ -36,7 +36,7 @@ namespace MSGConverter
                 {
                     string strMsgText = "Please check the *.mbx file(s) to continue.";
                     MessageBoxButtons buttons3 = MessageBoxButtons.OK;
-                    DialogResult result3 = MessageBox.Show(strMsgText, windowTitle, buttons3,
+                    MessageBox.Show(strMsgText, windowTitle, buttons3,
                         MessageBoxIcon.Warning);
                     return;
                 }
@@ -48,10 +48,10 @@ namespace MSGConverter
                 ListSelectedPath = lstSelectedPath;
                 for (int i = 0; i < lstSelectedPath.Count; i++)
                 {
-                    int iIndex = srcMsgFiles.Add(lstSelectedPath[i].ToString());
+                    srcMsgFiles.Add(lstSelectedPath[i]);
                     try
                     {
-                        string strPath = lstSelectedPath[i].ToString();
+                        string strPath = lstSelectedPath[i];
                         // Removes the source directory and the separators after it. For "C:\in"
                         // and "C:\in\a\b.mbx" this leaves "a\b.mbx", and so it does for "C:\" and
                         // "C:\a\b.mbx". If a checked path is shorter than the directory, Substring
@@ -168,7 +168,7 @@ namespace MSGConverter
                                     string strMsgText =
                                                   "Database Value Field is required field.";
                                     MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-                                    DialogResult result2 = MessageBox.Show(strMsgText, windowTitle, buttons2,
+                                    MessageBox.Show(strMsgText, windowTitle, buttons2,
                                         MessageBoxIcon.Warning);
                                     return;
                                 }
@@ -538,7 +538,7 @@ namespace MSGConverter
                             ResetUi();
                             string strMsgText = "Please select a destination folder.";
                             MessageBoxButtons buttons7 = MessageBoxButtons.OK;
-                            DialogResult result7 = MessageBox.Show(strMsgText, windowTitle, buttons7,
+                            MessageBox.Show(strMsgText, windowTitle, buttons7,
                                 MessageBoxIcon.Warning);
                             return;
                         }
@@ -549,7 +549,7 @@ namespace MSGConverter
 
                     // Any exception not handled above, from directory creation or from starting a
                     // thread or worker, is shown as its full text and the step ends.
-                    DialogResult result3 = MessageBox.Show (ez.ToString ());
+                    MessageBox.Show (ez.ToString ());
                 }
 
                 return;
