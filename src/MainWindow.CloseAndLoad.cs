@@ -17,7 +17,7 @@ namespace MSGConverter
 			string message;
 			MessageBoxButtons btns;
 
-			// While t is set, closing is refused: t is paused for the warning and resumed
+			// While worker is set, closing is refused: worker is paused for the warning and resumed
 			// afterwards.
 			if (worker != null)
 			{
@@ -29,8 +29,7 @@ namespace MSGConverter
 
 				message = A.StringTable.Get(3614);
 				btns = MessageBoxButtons.OK;
-				DialogResult result =
-					MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Warning);
+				MessageBox.Show(message, windowTitle, btns, MessageBoxIcon.Warning);
 
 				if (worker != null)
 				{
@@ -69,12 +68,12 @@ namespace MSGConverter
 			target.Text = outputPathTextBox.Text;
 			// The placeholder child makes the target node show an expand glyph before its contents
 			// are loaded.
-			TreeNode dummy = target.Nodes.Add(A.StringTable.Get(3980));
+			target.Nodes.Add(A.StringTable.Get(3980));
 			rootNode.Nodes.Add(target);
 
 			// Invoke runs the tree view update on the UI thread, so this method may be called from
 			// another thread.
-			var dummy2 = this.Invoke(new MethodInvoker(PopulateTree));
+			this.Invoke(new MethodInvoker(PopulateTree));
 		}
 
 		/// <summary>
@@ -166,7 +165,6 @@ namespace MSGConverter
 			// Exactly one dropped path is accepted; several are refused with a message.
 			if (dirList.Length != 1)
 			{
-				DialogResult result = 
 				MessageBox.Show(this, A.Messages.error_only_one_folder);
 				return;
 			}
@@ -204,8 +202,7 @@ namespace MSGConverter
 			try
 			{
 				string sDT;
-				DateTime dt = DateTime.Now;
-				sDT = dt.ToString(A.StringTable.Get(1508));
+				sDT = DateTime.Now.ToString(A.StringTable.Get(1508));
 				tempFolder = tempFolder + A.StringTable.Get(3994) + A.StringTable.Get(3455) + sDT;
 				// Create the directory.
 				try
@@ -219,7 +216,7 @@ namespace MSGConverter
 					else
 					{
 						Directory.Delete(tempFolder, true);
-						DirectoryInfo di = Directory.CreateDirectory(tempFolder);
+						Directory.CreateDirectory(tempFolder);
 					}
 				}
 				catch
@@ -233,7 +230,7 @@ namespace MSGConverter
 
 
 			// The temp folder is prepared before the tree view is built.
-			bool test = TestTheTempDir();
+			TestTheTempDir();
 			CrawlDirectory();
 			BypassCertificateError();
 		}
