@@ -65,19 +65,19 @@ namespace MSGConverter
 
         private void SetChildNodesChecked(System.Windows.Forms.TreeNode node)
         {
-            foreach ( System.Windows.Forms.TreeNode labelXPrivate in node.Nodes )
+            foreach ( System.Windows.Forms.TreeNode childNode in node.Nodes )
             {
                 // Each child copies the parent's current state rather than a fixed value, so it
                 // follows whatever the parent holds when this runs.
-                labelXPrivate.Checked = node.Checked;
+                childNode.Checked = node.Checked;
             }
         }
 
         private void SetChildNodesUnchecked(System.Windows.Forms.TreeNode node)
         {
-            foreach ( System.Windows.Forms.TreeNode labelXPrivate in node.Nodes )
+            foreach ( System.Windows.Forms.TreeNode childNode in node.Nodes )
             {
-                labelXPrivate.Checked = node.Checked;
+                childNode.Checked = node.Checked;
             }
         }
 
@@ -195,12 +195,12 @@ namespace MSGConverter
 
         private void OpenSupportPage(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
-            var labelXPrivate = System.Diagnostics.Process.Start( new System.Diagnostics.ProcessStartInfo( StringResources.StringLookup.GetString( 13688 ) ) );
+            System.Diagnostics.Process.Start( new System.Diagnostics.ProcessStartInfo( StringResources.StringLookup.GetString( 13688 ) ) );
         }
 
         private void OpenWebsite(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
-            var labelXPrivate = System.Diagnostics.Process.Start( new System.Diagnostics.ProcessStartInfo( StringResources.StringLookup.GetString( 3891 ) ) );
+            System.Diagnostics.Process.Start( new System.Diagnostics.ProcessStartInfo( StringResources.StringLookup.GetString( 3891 ) ) );
         }
 
         private void OnInitialized(object sender, System.EventArgs e)
