@@ -566,14 +566,13 @@ namespace MSGConverter
                         dirPath += @"\Jet";
                         string errMsg;
                         MessageBoxButtons buttons;
-                        DialogResult result;
                         if (!Directory.Exists(dirPath))
                         {
                             // Jet Home Dir not found, send error message.
                             errMsg = "Error in finding Jet Home Directory! Exiting...";
                             buttons = MessageBoxButtons.OK;
                             //  Displays the MessageBox.
-                            result = MessageBox.Show(errMsg, windowTitle, buttons, MessageBoxIcon.Warning);
+                            MessageBox.Show(errMsg, windowTitle, buttons, MessageBoxIcon.Warning);
                         }
                         else
                         {
@@ -582,15 +581,15 @@ namespace MSGConverter
                             string strKey = string.Empty;
                             try
                             {
-                                string dirPath1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-                                dirPath1 = dirPath1 + @"\Jet\Settings\JetSettings.xml";
+                                string settingsFilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+                                settingsFilePath = settingsFilePath + @"\Jet\Settings\JetSettings.xml";
                                 // The second line of JetSettings.xml is read as the key, with its
                                 // opening tag stripped. Any read failure is swallowed and leaves
                                 // strKey empty, and the folder search below then handles that
                                 // case.
-                                using (System.IO.StreamReader file = new System.IO.StreamReader(dirPath1))
+                                using (System.IO.StreamReader file = new System.IO.StreamReader(settingsFilePath))
                                 {
-                                    String fisrtLine = file.ReadLine();
+                                    file.ReadLine();
                                     strKey = file.ReadLine();
                                     // If the file has fewer than two lines, ReadLine returns null
                                     // and Replace throws. The catch turns that into an empty key.
@@ -641,7 +640,7 @@ namespace MSGConverter
                                 // Did not find Installed Jet, give error message
                                 string errMsg1 = "Did not find Installed Jet! Exiting...";
                                 MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                                DialogResult result1 = MessageBox.Show(errMsg1, windowTitle, buttons1, MessageBoxIcon.Warning);
+                                MessageBox.Show(errMsg1, windowTitle, buttons1, MessageBoxIcon.Warning);
                             }
                         }
 
@@ -737,7 +736,7 @@ namespace MSGConverter
                             // This branch takes the part of strSourceDirectory before its last
                             // backslash. For example, "C:\Mail\inbox" gives "C:\Mail", and a path
                             // with no backslash is used whole.
-                            int idx = strSourceDirectory.ToString().LastIndexOf('\\');
+                            int idx = strSourceDirectory.LastIndexOf('\\');
                             if (!(idx == -1))
                             {
                                 outputPathTextBox.Text = strSourceDirectory.Substring(0, idx);
