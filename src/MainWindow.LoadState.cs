@@ -101,7 +101,7 @@ namespace MSGConverter
                                 catch
                                 {
                                 }
-                                DialogResult dialog = search.ShowDialog();
+                                search.ShowDialog();
                                 // Entries are taken only when iButtonPressed is 2; any other way
                                 // of closing the dialog leaves gridPaths empty.
                                 if (search.iButtonPressed == 2)
@@ -149,11 +149,9 @@ namespace MSGConverter
                                                 szAddr = ((Aspose.Email.MailAddress)contactPersnal[i].EmailAddresses[1]).Address;
                                             }
                                         }
-                                        string tempEmailAdd = szAddr;
 
-                                        ListViewItem lvi = new ListViewItem();
                                         string[] items;
-                                        items = tempEmailAdd.Split(',');
+                                        items = szAddr.Split(',');
                                         String Email = contactPersnal[i].DisplayName + " (" + items[0] + ")";
 
                                         gridPaths.Add(Email);
@@ -324,9 +322,7 @@ namespace MSGConverter
                     else
                     {
                         fileProgressLabel.Visible = true;
-                        string strFileNameToDisplay2 = string.Empty;
-                        strFileNameToDisplay2 = labelText;
-                        string strFileNameToDisplay = strFileNameToDisplay2;
+                        string strFileNameToDisplay = labelText;
                         // Long texts keep their last 80 characters behind an ellipsis. A
                         // 100-character path becomes "…" plus its final 80 characters, 81 in all.
                         if (strFileNameToDisplay.Length > 80)
