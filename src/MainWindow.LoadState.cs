@@ -25,7 +25,7 @@ namespace MSGConverter
         #region "Events"
 
         /// <summary>
-        /// SelectedIndex is -1 when the selection is cleared, so selectedIndex can hold -1.
+        /// SelectedIndex is -1 when the selection is cleared, so MailboxSelectIndex can hold -1.
         /// </summary>
         private void AccountComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
