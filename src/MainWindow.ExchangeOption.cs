@@ -29,8 +29,7 @@ namespace MSGConverter
 			{
 				if (stepPanel.InvokeRequired)
 				{
-					MainWindow.ResetHandler m = new MainWindow.ResetHandler(ResetUi);
-					this.Invoke(m);
+					this.Invoke(new MainWindow.ResetHandler(ResetUi));
 				}
 				else
 				{
@@ -42,9 +41,9 @@ namespace MSGConverter
 					convertButton.Text = CommonResourceManager.GetString("SAVE_MBX_TO_PST_TEXT");
 					isCancelled = false;
 					formatComboBox.Enabled = true;
-					// This overrides the windowTitle set a few lines above, so it must stay after that
+					// This overrides the caption set a few lines above, so it must stay after that
 					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
-					// all" windowTitle.
+					// all" caption.
 					if ((selectedOutputIndex == 31) || (selectedOutputIndex == 32) || (selectedOutputIndex == 33))
 					{
 						if (getMailboxesCheckBox.Checked)
@@ -178,8 +177,7 @@ namespace MSGConverter
 			{
 				if (stepPanel.InvokeRequired)
 				{
-					MainWindow.StartHandler m = new MainWindow.StartHandler(StartWorker);
-					this.Invoke(m);
+					this.Invoke(new MainWindow.StartHandler(StartWorker));
 				}
 				else
 				{
@@ -217,11 +215,10 @@ namespace MSGConverter
 					String Message = CommonResourceManager.GetString("EXCH_FIELDS_EMPTY_TEXT");
 					String Caption = windowTitle;
 					MessageBoxButtons Buttons = MessageBoxButtons.OK;
-					DialogResult Result;
 
 					// Displays the MessageBox.
 
-					Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+					MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
 
 					ResetUi();
 					return;
@@ -249,42 +246,42 @@ namespace MSGConverter
 					catch { }
 
 					// A typed server name gets the standard EWS path; a typed URL is used as it is.
-					string MailBoxInfo = serverTextBox.Text.Contains("://") ? serverTextBox.Text : "https://" + serverTextBox.Text + "/EWS/Exchange.asmx";
+					string mailboxUri = serverTextBox.Text.Contains("://") ? serverTextBox.Text : "https://" + serverTextBox.Text + "/EWS/Exchange.asmx";
 
 					// The text is split at the first '@', or at the first '\' if there is no '@'.
-					// password takes the user name and usrname the domain: "ab@cd" gives user "ab"
+					// userName takes the user name and domain the domain: "ab@cd" gives user "ab"
 					// and domain "cd", "cd\ab" gives the same. Text with neither separator goes
-					// whole into password, and usrname stays empty.
+					// whole into userName, and domain stays empty.
 					int pos = userTextBox.Text.IndexOf("@");
 					if (pos == -1)
 					{
 						pos = userTextBox.Text.IndexOf("\\");
 					}
 
-					string password = string.Empty;
-					string usrname = string.Empty;
+					string userName = string.Empty;
+					string domain = string.Empty;
 
 					if (pos != -1)
 					{
 						bool userFirst = userTextBox.Text[pos] == '@';
-						usrname = userFirst ? userTextBox.Text.Substring(pos + 1) : userTextBox.Text.Substring(0, pos);
-						password = userFirst ? userTextBox.Text.Substring(0, pos) : userTextBox.Text.Substring(pos + 1);
+						domain = userFirst ? userTextBox.Text.Substring(pos + 1) : userTextBox.Text.Substring(0, pos);
+						userName = userFirst ? userTextBox.Text.Substring(0, pos) : userTextBox.Text.Substring(pos + 1);
 
 					}
 					else
 					{
-						password = userTextBox.Text;
+						userName = userTextBox.Text;
 					}
 
 					try
 					{
-						usrname = usrname.Trim();
-						password = password.Trim();
+						domain = domain.Trim();
+						userName = userName.Trim();
 					}
 					catch
 					{
 					}
-					Client = EWSClient.GetEWSClient(MailBoxInfo, password, passwordTextBox.Text, usrname);
+					Client = EWSClient.GetEWSClient(mailboxUri, userName, passwordTextBox.Text, domain);
 
 					Client.UseSlashAsFolderSeparator = true;
 					sharedMailboxMsg = Client.GetMailboxInfo();
@@ -294,11 +291,10 @@ namespace MSGConverter
 						String Message = "Connection Failed. Please re-check repository url, user name, and password";
 						String Caption = windowTitle;
 						MessageBoxButtons Buttons = MessageBoxButtons.OK;
-						DialogResult Result;
 
 						// Displays the MessageBox.
 
-						Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+						MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
 						ResetUi();
 						return;
 					}
@@ -329,11 +325,10 @@ namespace MSGConverter
 						String Message = "Connection Failed. Please re-check repository url, user name, and password";
 						String Caption = windowTitle;
 						MessageBoxButtons Buttons = MessageBoxButtons.OK;
-						DialogResult Result;
 
 						// Displays the MessageBox.
 
-						Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+						MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
 						ResetUi();
 						return;
 					}
@@ -350,11 +345,10 @@ namespace MSGConverter
 				String Message = "Connection Failed. Please re-check the connectton settings";
 				String Caption = windowTitle;
 				MessageBoxButtons Buttons = MessageBoxButtons.OK;
-				DialogResult Result;
 
 				// Displays the MessageBox.
 
-				Result = MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
+				MessageBox.Show(Message, Caption, Buttons, MessageBoxIcon.Warning);
 
 				ResetUi();
 				return;
@@ -372,8 +366,7 @@ namespace MSGConverter
 			{
 				if (stepPanel.InvokeRequired)
 				{
-					MainWindow.RefreshHandler m = new MainWindow.RefreshHandler(StartLoading);
-					this.Invoke(m);
+					this.Invoke(new MainWindow.RefreshHandler(StartLoading));
 				}
 				else
 				{
