@@ -40,7 +40,7 @@ namespace MSGConverter
                     else if (selectedOutputIndex == 37)
                         msg = "Enter email account username and password";
 
-                    DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
+                    MessageBox.Show(msg, windowTitle,
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                     ResetUi();
@@ -121,7 +121,7 @@ namespace MSGConverter
                             else
                                 msg = "Enter Destination IMAP port";
 
-                            DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
+                            MessageBox.Show(msg, windowTitle,
                                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             ResetUi();
                             return;
@@ -149,7 +149,7 @@ namespace MSGConverter
                         {
                             // This check only proves the credentials; the folder work happens in
                             // performTask.
-                            bool retVal = imap.Disconnect();
+                            imap.Disconnect();
                         }
                         else
                             imap.Disconnect();
@@ -179,7 +179,7 @@ namespace MSGConverter
                                 // Here Disconnect runs after any successful connect, whether or
                                 // not the login worked, so the same Imap object can connect to the
                                 // next host.
-                                bool retVal = imap.Disconnect();
+                                imap.Disconnect();
                             }
                             if ((bConnected != true) || (bLogin != true))
                             {
@@ -218,14 +218,14 @@ namespace MSGConverter
                                     }
                                     else if (selectedOutputIndex == 15)
                                     {
-                                        DialogResult dr = MessageBox.Show(
+                                        MessageBox.Show(
                                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                             windowTitle, bt, MessageBoxIcon.Warning);
                                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                                     }
                                     else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                     {
-                                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
+                                        MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                                     }
 
                                     ResetUi();
@@ -250,14 +250,14 @@ namespace MSGConverter
                             }
                             else if (selectedOutputIndex == 15)
                             {
-                                DialogResult dr = MessageBox.Show(
+                                MessageBox.Show(
                                     "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                                     windowTitle, bt, MessageBoxIcon.Warning);
                                 System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                             }
                             else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                             {
-                                DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
+                                MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                             }
 
                             ResetUi();
@@ -285,14 +285,14 @@ namespace MSGConverter
                     }
                     else if (selectedOutputIndex == 15)
                     {
-                        DialogResult dr = MessageBox.Show(
+                        MessageBox.Show(
                             "Google has changed their security policy. Therfore, please allow the internet access to your gmail account to free.",
                             windowTitle, bt, MessageBoxIcon.Warning);
                         System.Diagnostics.Process.Start("https://myaccount.google.com/lesssecureapps");
                     }
                     else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                     {
-                        DialogResult dr = MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
+                        MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, bt, MessageBoxIcon.Warning);
                     }
 
                     ResetUi();
@@ -308,8 +308,7 @@ namespace MSGConverter
             {
                 // Catches anything raised outside the inner handlers, such as a failure inside
                 // performTask, and shows the generic failure message.
-                string strMsg = "Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting."; 
-                DialogResult dlgResult = MessageBox.Show(strMsg, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Failed in conversion. if you are Obrira's partner, please inform to Obrira support team for fast troubleshooting.", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 ResetUi();
             }
         }
@@ -344,7 +343,7 @@ namespace MSGConverter
                 else if (selectedOutputIndex == 37)
                     msg = "Enter email account username and password";
 
-                DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
+                MessageBox.Show(msg, windowTitle,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                 ResetUi();
@@ -392,7 +391,7 @@ namespace MSGConverter
                         else
                             msg = "Enter Destination IMAP port";
 
-                        DialogResult dlgResult = MessageBox.Show(msg, windowTitle,
+                        MessageBox.Show(msg, windowTitle,
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         ResetUi();
                         return false;
@@ -427,8 +426,7 @@ namespace MSGConverter
                     {
                         // The selection result is not checked, so a failure here does not stop the
                         // folder lookup.
-                        bool successBaseFolder = mailbee.SelectFolder("INBOX");
-                        bool successFolder = true;
+                        mailbee.SelectFolder("INBOX");
                         MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
                         // An empty result means no folder matched the name, so creation is
                         // attempted. An existing folder is used without change.
@@ -465,7 +463,7 @@ namespace MSGConverter
                     }
                     // Runs after both a successful and a failed login so the connection is closed
                     // before any fallback pass.
-                    bool bRetVal = mailbee.Disconnect();
+                    mailbee.Disconnect();
                 }
                 else
                     error = true;
@@ -517,13 +515,11 @@ namespace MSGConverter
                     mailbee = new MailBee.ImapMail.Imap();
                     if (mailbee.Connect(imapServer, imapPort))
                     {
-                        bool logon = false;
-                        logon = mailbee.Login(imapUser, imapPassword);
+                        bool logon = mailbee.Login(imapUser, imapPassword);
 
                         if (logon)
                         {
-                            bool successBaseFolder = mailbee.SelectFolder("INBOX");
-                            bool successFolder = true;
+                            mailbee.SelectFolder("INBOX");
                             MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
                             if (foldersColl.Count == 0)
                             {
@@ -579,13 +575,11 @@ namespace MSGConverter
                     mailbee = new MailBee.ImapMail.Imap();
                     if (mailbee.Connect(imapServer, imapPort))
                     {
-                        bool logon = false;
-                        logon = mailbee.Login(imapUser, imapPassword);
+                        bool logon = mailbee.Login(imapUser, imapPassword);
 
                         if (logon)
                         {
-                            bool successBaseFolder = mailbee.SelectFolder("INBOX");
-                            bool successFolder = true;
+                            mailbee.SelectFolder("INBOX");
                             MailBee.ImapMail.FolderCollection foldersColl = mailbee.DownloadFolders(false, null, folderName);
                             if (foldersColl.Count == 0)
                             {
