@@ -100,7 +100,7 @@ namespace MSGConverter
                     MethodInvoker performerDelegate = new MethodInvoker(performTask);
                     // The return value of Invoke is not used; the call only waits until the UI
                     // thread has started the worker.
-                    object ret = this.Invoke(performerDelegate);
+                    this.Invoke(performerDelegate);
                 }
             }
             catch
@@ -139,8 +139,7 @@ namespace MSGConverter
                         {
                             warning = "Please fill all required textbox!";
                         }
-                        MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                        DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                        MessageBox.Show(warning, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                         ResetUi();
                         return;
@@ -148,26 +147,25 @@ namespace MSGConverter
 
                     //Initializing thread status
                     UpdateStatus(-1);
-                    string userCertificate = string.Empty;
+                    string userToken = string.Empty;
 
                     //creating credential folder for gmail user profile
                     if ((!Directory.Exists(gmailTargetDir + "\\.credentials")))
                     {
-                        DirectoryInfo credential = Directory.CreateDirectory(gmailTargetDir + "\\.credentials");
+                        Directory.CreateDirectory(gmailTargetDir + "\\.credentials");
                     }
 
                     //start authorization by google
                     gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSsc, gmailAppName2,
                         this.userTextBox.Text, string.Empty, string.Empty,
-                        ref userCertificate, ref credentialG, gmailTargetDir + "\\.credentials");
+                        ref userToken, ref credentialG, gmailTargetDir + "\\.credentials");
 
                     //check if authorization succeed
-                    if (userCertificate.Length > 0)
+                    if (userToken.Length > 0)
                     {
-                        accessToken = userCertificate;
-                        String user = this.userTextBox.Text;
+                        accessToken = userToken;
 
-                        if (user.IndexOf('@') == -1)
+                        if (this.userTextBox.Text.IndexOf('@') == -1)
                         {
                             pathFiles.Add(this.userTextBox.Text + "@gmail.com");
                             imapUser = this.userTextBox.Text + "@gmail.com";
@@ -249,8 +247,7 @@ namespace MSGConverter
                             {
                                 warning = "Please fill all required textbox!";
                             }
-                            MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                            MessageBox.Show(warning, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             ResetUi();
                             return;
                         }
@@ -304,8 +301,7 @@ namespace MSGConverter
                                     else {
                                         warning = "Please fill port connection textbox!";
                                     }
-                                    MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warning, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                    MessageBox.Show(warning, windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     ResetUi();
                                     return;
                                 }
@@ -335,7 +331,7 @@ namespace MSGConverter
                             imap.Timeout = 40000;
                             // Reading INBOX fails early if the login or connection is bad, before
                             // the target folder is touched.
-                            Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+                            imap.GetFolderInfo("INBOX");
 
                             if (imap.ExistFolder(targetFolder) == false)
                             {
@@ -362,7 +358,7 @@ namespace MSGConverter
                             imapUser = usernameImap;
 
                         }
-                        catch (System.Exception err)
+                        catch (System.Exception)
                         {
                             // The retry runs with imapUser as typed. It has no domain appended,
                             // because the assignment to usernameImap is skipped when the first
@@ -386,7 +382,7 @@ namespace MSGConverter
                                 imap.Dispose();
                                 imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                 imap.Timeout = 15000;
-                                Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+                                imap.GetFolderInfo("INBOX");
                                 if (imap.ExistFolder(targetFolder) == false)
                                 {
                                     try
@@ -420,7 +416,7 @@ namespace MSGConverter
                                         imap.Dispose();
                                         imap = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, imapUser, imapPassword);
                                         imap.Timeout = 15000;
-                                        Aspose.Email.Clients.Imap.ImapFolderInfo folder = imap.GetFolderInfo("INBOX");
+                                        imap.GetFolderInfo("INBOX");
                                         if (imap.ExistFolder(targetFolder) == false)
                                         {
                                             try
@@ -448,18 +444,17 @@ namespace MSGConverter
                                         // is shown.
                                         if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                         {
-                                            string warning2 = "Your machine not support IMAP TLS security";
-                                            MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            MessageBox.Show("Your machine not support IMAP TLS security", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                         }
                                         else if (selectedOutputIndex == 15)
                                         {
-                                            DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                             Process.Start("https://login.yahoo.com/account/security");
                                         }
                                         else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                         {
-                                            DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                            MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         }
                                         ResetUi();
                                         return;
@@ -470,18 +465,17 @@ namespace MSGConverter
                                     MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
                                     if (selectedOutputIndex == 14 || selectedOutputIndex == 34)
                                     {
-                                        string warning2 = "Your machine not support IMAP TLS security";
-                                        MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        MessageBox.Show("Your machine not support IMAP TLS security", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start(new ProcessStartInfo("https://myaccount.google.com/lesssecureapps"));
                                     }
                                     else if (selectedOutputIndex == 15)
                                     {
-                                        DialogResult result = MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        MessageBox.Show("Make sure your yahoo account allow less secure apps!", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                         Process.Start("https://login.yahoo.com/account/security");
                                     }
                                     else if (selectedOutputIndex == 35 || selectedOutputIndex == 36 || selectedOutputIndex == 37)
                                     {
-                                        DialogResult result = MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                                        MessageBox.Show("Make sure connection and configuration settings are true! ", windowTitle, msgboxbtn, MessageBoxIcon.Warning);
                                     }
                                     ResetUi();
                                     return;
@@ -494,13 +488,11 @@ namespace MSGConverter
                         // path above returns first.
                         performTask();
                     }
-                    catch (System.Exception err)
+                    catch (System.Exception)
                     {
                         // Catches failures outside the connection retries, such as errors while
                         // showing the dialogs, and reports them as invalid login data.
-                        string warning2 = "Please make sure your login data is valid!";
-                        MessageBoxButtons msgboxbtn = MessageBoxButtons.OK;
-                        MessageBox.Show(warning2, windowTitle, msgboxbtn, MessageBoxIcon.Warning);
+                        MessageBox.Show("Please make sure your login data is valid!", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         ResetUi();
                     }
                 }
@@ -581,7 +573,7 @@ namespace MSGConverter
                         // Creates the subfolder right away, so the path shown in the text box
                         // already exists. CreateDirectory does not fail if the folder already
                         // exists.
-                        DirectoryInfo credential = Directory.CreateDirectory(fullPath);
+                        Directory.CreateDirectory(fullPath);
 	                	outputPathTextBox.Text = fullPath;
 	            	}
 	            	// saveFileDialogFilter is set to "saved" only when the user confirms the
