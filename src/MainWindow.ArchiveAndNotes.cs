@@ -49,11 +49,9 @@ namespace MSGConverter
                         }
                         catch { }
 
-                        string strmboxfilename = string.Empty;
                         int nSeperator = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSeperator != -1)
                         {
-                            strmboxfilename = srcMsgFiles[i].ToString().Substring(nSeperator + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, nSeperator);
                             string tempCurrentMailDir = currentFolderPath;
                             // Display text only. Longer paths keep their last 40 characters behind
@@ -64,29 +62,24 @@ namespace MSGConverter
                                 tempCurrentMailDir = @"..." + tempCurrentMailDir;
                             }
                             currentFolderPath = tempCurrentMailDir;
-                            // The extension is stripped from the file name; a name without a dot
-                            // is kept whole.
-                            nSeperator = strmboxfilename.ToString().LastIndexOf('.');
-                            if (nSeperator != -1)
-                                strmboxfilename = strmboxfilename.ToString().Substring(0, nSeperator);
                         }
 
                         string strFolderDirectory = string.Empty;
                         string strmaindirectory = string.Empty;
-                        nSeperator = strSourceDirectory.ToString().LastIndexOf('\\');
+                        nSeperator = strSourceDirectory.LastIndexOf('\\');
                         if (nSeperator != -1)
                         {
                             // The last segment of the source root becomes the top folder inside
                             // the destination, so "C:\Mail" maps to dest\Mail. A root with no
                             // backslash uses the destination itself.
-                            strmaindirectory = strSourceDirectory.ToString().Substring(nSeperator + 1);
+                            strmaindirectory = strSourceDirectory.Substring(nSeperator + 1);
                             strFolderDirectory = strmaindirectory;
                             try
                             {
                                 strFolderDirectory = outputPathTextBox.Text + @"\" + strFolderDirectory;
                                 if (!Directory.Exists(strFolderDirectory))
                                 {
-                                    DirectoryInfo di = Directory.CreateDirectory(strFolderDirectory);
+                                    Directory.CreateDirectory(strFolderDirectory);
                                 }
                             }
                             catch { }
@@ -107,8 +100,8 @@ namespace MSGConverter
                         {
                             // Path relative to the source root. With root "C:\Mail" (length 7) and
                             // file "C:\Mail\Inbox\2\x.msg", this gives "Inbox\2\x.msg".
-                            string sMboxSubFolder = srcMsgFiles[i].ToString().Substring(previousLength + 1);
-                            nSeperator = strSourceDirectory.ToString().LastIndexOf('\\');
+                            string sRelativePath = srcMsgFiles[i].ToString().Substring(previousLength + 1);
+                            nSeperator = strSourceDirectory.LastIndexOf('\\');
                             if (nSeperator != -1)
                             {
                                 // Each segment before a backslash becomes one nested folder under
@@ -118,18 +111,18 @@ namespace MSGConverter
                                 // deepest level.
                                 while (nSeperator != -1)
                                 {
-                                    nSeperator = sMboxSubFolder.IndexOf('\\');
+                                    nSeperator = sRelativePath.IndexOf('\\');
                                     if (nSeperator != -1)
                                     {
-                                        string strSubFolderName = sMboxSubFolder.Substring(0, nSeperator);
+                                        string strSubFolderName = sRelativePath.Substring(0, nSeperator);
                                         if (!Directory.Exists(strFolderDirectory + @"\" + strSubFolderName))
                                         {
                                             strFolderDirectory = strFolderDirectory + @"\" + strSubFolderName;
-                                            DirectoryInfo di = Directory.CreateDirectory(strFolderDirectory);
+                                            Directory.CreateDirectory(strFolderDirectory);
                                         }
                                         else
                                             strFolderDirectory = strFolderDirectory + @"\" + strSubFolderName;
-                                        sMboxSubFolder = sMboxSubFolder.Remove(0, nSeperator + 1);
+                                        sRelativePath = sRelativePath.Remove(0, nSeperator + 1);
                                     }
                                     else
                                         break;
@@ -138,10 +131,10 @@ namespace MSGConverter
                         }
 
                         string strTempFolderName = string.Empty;
-                        int index1 = srcMsgFiles[i].ToString().LastIndexOf('\\');
-                        if (index1 != -1)
+                        int lastSeparatorIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSeparatorIndex != -1)
                         {
-                            strTempFolderName = srcMsgFiles[i].ToString().Substring(0, index1);
+                            strTempFolderName = srcMsgFiles[i].ToString().Substring(0, lastSeparatorIndex);
                             // mailCount numbers files within one folder. It restarts at 1 whenever
                             // the folder changes, so the numbering assumes the list keeps files of
                             // the same folder together. A path with no separator falls back to the
@@ -226,8 +219,7 @@ namespace MSGConverter
 
                 try
                 {
-                    string logLine = _resources.GetString("LogDestination") + directoryName;
-                    LogText(logLine);
+                    LogText(_resources.GetString("LogDestination") + directoryName);
                     if (isCancelled)
                         LogText(_resources.GetString("LogCancelled"));
                     else
@@ -238,7 +230,7 @@ namespace MSGConverter
                 // The window is reset before the summary dialogs, which block until dismissed.
                 ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
                 if (isDemoVersion)
                 {
                     results = _resources.GetString("MessageHeader");
@@ -246,21 +238,20 @@ namespace MSGConverter
                 }
 
                 // The log is opened only if it exists, since logging failures above are swallowed.
-                string thFile = reportFolder + ".log";
-                if (File.Exists(thFile))
+                string logFileName = reportFolder + ".log";
+                if (File.Exists(logFileName))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", thFile);
+                    System.Diagnostics.Process.Start("explorer.exe", logFileName);
                 }
 
                 if (System.IO.Directory.Exists(directoryName))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", directoryName);
+                    System.Diagnostics.Process.Start("explorer.exe", directoryName);
                 }
             }
             catch (Exception sExp)
             {
-                DialogResult result;
-                result = MessageBox.Show(sExp.Message);
+                MessageBox.Show(sExp.Message);
             }
         }
 
@@ -290,7 +281,7 @@ namespace MSGConverter
                 catch (Exception)
                 {
                     // A failed session stops the export before any database is created.
-                    DialogResult result1 = MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26016"), windowTitle, MessageBoxButtons.OK);
+                    MainWindow.TopMostMessageBox.Show(_resources.GetString("Err26016"), windowTitle, MessageBoxButtons.OK);
                     ResetUi();
                     return;
                 }
@@ -331,11 +322,11 @@ namespace MSGConverter
                         if (isCancelled)
                             break;
 
-                        string strmboxfilename = string.Empty;
+                        string strFileName = string.Empty;
                         int nSeperator = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if (nSeperator != -1)
                         {
-                            strmboxfilename = srcMsgFiles[i].ToString().Substring(nSeperator + 1);
+                            strFileName = srcMsgFiles[i].ToString().Substring(nSeperator + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, nSeperator);
                             string tempCurrentMailDir = currentFolderPath;
                             if (tempCurrentMailDir.Length > 40)
@@ -344,9 +335,9 @@ namespace MSGConverter
                                 tempCurrentMailDir = @"..." + tempCurrentMailDir;
                             }
                             currentFolderPath = tempCurrentMailDir;
-                            nSeperator = strmboxfilename.ToString().LastIndexOf('.');
+                            nSeperator = strFileName.LastIndexOf('.');
                             if (nSeperator != -1)
-                                strmboxfilename = strmboxfilename.ToString().Substring(0, nSeperator);
+                                strFileName = strFileName.Substring(0, nSeperator);
                         }
 
                         try
@@ -380,13 +371,13 @@ namespace MSGConverter
                             }
                             else
                             {
-                                rootFolder = strmboxfilename;
+                                rootFolder = strFileName;
                             }
                             string strTempFolderName = string.Empty;
-                            int index1 = srcMsgFiles[i].ToString().LastIndexOf('\\');
-                            if (index1 != -1)
+                            int lastSeparatorIndex = srcMsgFiles[i].ToString().LastIndexOf('\\');
+                            if (lastSeparatorIndex != -1)
                             {
-                                strTempFolderName = srcMsgFiles[i].ToString().Substring(0, index1);
+                                strTempFolderName = srcMsgFiles[i].ToString().Substring(0, lastSeparatorIndex);
                                 if (strTempFolderName == sPreviousMailDirectory || sPreviousMailDirectory.Length == 0)
                                     mailCount = mailCount + 1;
                                 else
@@ -425,13 +416,11 @@ namespace MSGConverter
                 else
                     results = _resources.GetString("MessageSummary");
 
-                string sDestination = outputPathTextBox.Text.Trim();
-                results = results + @" " + sDestination;
+                results = results + @" " + outputPathTextBox.Text.Trim();
 
                 try
                 {
-                    string logLine = _resources.GetString("LogDestination") + outputPathTextBox.Text.Trim();
-                    LogText(logLine);
+                    LogText(_resources.GetString("LogDestination") + outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(_resources.GetString("LogCancelled"));
                     else
@@ -451,7 +440,7 @@ namespace MSGConverter
 
                 ResetUi();
 
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(results), windowTitle);
 
                 if (isDemoVersion)
                 {
@@ -465,7 +454,7 @@ namespace MSGConverter
 
                 if (System.IO.Directory.Exists(directoryName))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", directoryName);
+                    System.Diagnostics.Process.Start("explorer.exe", directoryName);
                 }
             }
             catch (Exception sExp)
