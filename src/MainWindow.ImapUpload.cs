@@ -45,18 +45,16 @@ namespace MSGConverter
 				int iStartDirectoryLength = strSourceDirectory.Length;
 				//Chilkat
 				Chilkat.Imap imap = null;
-				ImapClient aspiop = null; 
+				ImapClient asposeClient = null; 
 				// Created up front so the disconnect after the loop has an object even when the
 				// MailBee branch never runs.
-				Imap m_imap = new Imap();
+				Imap mailbeeImap = new Imap();
 
 				//chilkat
 				bool success = true;
-				bool hmm_val;
+				bool bConnected;
 				string strMsg2;
 				string strLogFilename;
-				bool success_rework;
-				bool retval;
 
 			
 
@@ -92,11 +90,11 @@ namespace MSGConverter
 					imap.Ssl=true;
 					imap.Port = imapPort;
 				
-					hmm_val = imap.Connect(imapServer);
+					bConnected = imap.Connect(imapServer);
 
 					// success starts true, so a failed Connect with no Login call still leaves
 					// success true.
-					if (hmm_val == true) 
+					if (bConnected == true) 
 					{
 						success = imap.Login(imapUser, imapPassword);
 					}
@@ -123,15 +121,15 @@ namespace MSGConverter
 				
 					if(m_destination_mail_server_type == 0)
 					{
-						aspiop = new ImapClient(imapServer, imapPort , imapUser, imapPassword);
+						asposeClient = new ImapClient(imapServer, imapPort , imapUser, imapPassword);
 						// The timeout is raised so long server responses do not end the session
 						// early.
-						aspiop.Timeout = System.Convert.ToInt32(400000); //Added on 23 Jan 2017 to wait till publish response comes before timeout
+						asposeClient.Timeout = 400000; //Added on 23 Jan 2017 to wait till publish response comes before timeout
 						try
 						{
-							if(aspiop.Delimiter != null)
+							if(asposeClient.Delimiter != null)
 							{
-								strImapSeparator_Global = aspiop.Delimiter;
+								strImapSeparator_Global = asposeClient.Delimiter;
 							}
 						}
 						catch{}
@@ -141,12 +139,12 @@ namespace MSGConverter
 					// Create and assign a new IMAP object
 						try
 						{
-							m_imap = new Imap();
+							mailbeeImap = new Imap();
 							 
-							if (m_imap.Connect(imapServer, imapPort))
+							if (mailbeeImap.Connect(imapServer, imapPort))
 								{
 							        
-								 if (m_imap.Login(imapUser, imapPassword) == true)
+								 if (mailbeeImap.Login(imapUser, imapPassword) == true)
 							     {
 								   
 									
@@ -156,7 +154,7 @@ namespace MSGConverter
 										// The separator is taken from the first folder the server
 										// lists. With no folders, strImapSeparator_Global keeps its prior
 										// value.
-										FolderCollection fCol = m_imap.DownloadFolders(false, string.Empty, string.Empty);
+										FolderCollection fCol = mailbeeImap.DownloadFolders(false, string.Empty, string.Empty);
 										if(fCol.Count > 0)
 										{
 											if(fCol[0].Delimiter != null)
@@ -172,9 +170,9 @@ namespace MSGConverter
 									    // 5,242,880 bytes.
 									    if( bCkEnableLogging == true ) 
 										{		        	
-											m_imap.Log.Enabled = true;
-											m_imap.Log.Filename = reportFolder +  MSGConverter.Languages.GetLanguageValue(24279);
-											m_imap.Log.MaxSize = 5 * 1024 * 1024;
+											mailbeeImap.Log.Enabled = true;
+											mailbeeImap.Log.Filename = reportFolder +  MSGConverter.Languages.GetLanguageValue(24279);
+											mailbeeImap.Log.MaxSize = 5 * 1024 * 1024;
 										}	
 									}
 									catch{}
@@ -185,9 +183,8 @@ namespace MSGConverter
 					}
 				}
 
-				string obj;
-				obj = "";
-				hmm_val = false;
+				string strDisplayPath;
+				strDisplayPath = "";
 				for(int i = 0; i<srcMsgFiles.Count; i++ )
 				{
 					try
@@ -200,26 +197,26 @@ namespace MSGConverter
 										// The target path starts as the target folder, a
 										// separator, then the last segment of the source root. For
 										// example, root C:\Mail\Archive gives target\Archive.
-										int nextslash = strSourceDirectory.ToString().LastIndexOf('\\');
+										int nextslash = strSourceDirectory.LastIndexOf('\\');
 										if(nextslash != -1)
 										{
 											//Added condition to check if folder contains subfolders or if there is no subfolders
-											currentdir = strSourceDirectory.ToString().Substring(nextslash + 1);
+											currentdir = strSourceDirectory.Substring(nextslash + 1);
 											int slashloc = srcMsgFiles[i].ToString().LastIndexOf('\\');
 
 											currentFolderPath = srcMsgFiles[i].ToString().Substring(0, slashloc); //To view status in main window
 
-											obj = currentFolderPath;
+											strDisplayPath = currentFolderPath;
 											
 
 											// Only the last 40 characters of a long source path
 											// are shown, after a prefix from the language table.
-											if(obj.Length > 40)
+											if(strDisplayPath.Length > 40)
 											{
-												obj = obj.Remove(0, obj.Length - 40);
-												obj = MSGConverter.Languages.GetLanguageValue(3980) + obj;
+												strDisplayPath = strDisplayPath.Remove(0, strDisplayPath.Length - 40);
+												strDisplayPath = MSGConverter.Languages.GetLanguageValue(3980) + strDisplayPath;
 											}
-											currentFolderPath = obj;
+											currentFolderPath = strDisplayPath;
 											
 											strSubpath = currentdir;
 										
@@ -231,8 +228,7 @@ namespace MSGConverter
 												// When the path ends with a fixed five-character
 												// suffix, that text is removed wherever it appears
 												// in the path, not only at the end.
-												string xx = strSubpath.Substring(strSubpath.Length - 5, 5);
-												if(xx == MSGConverter.Languages.GetLanguageValue(24296))
+												if(strSubpath.Substring(strSubpath.Length - 5, 5) == MSGConverter.Languages.GetLanguageValue(24296))
 													strSubpath = strSubpath.Replace(MSGConverter.Languages.GetLanguageValue(24296), "");
 											}
 										}
@@ -251,23 +247,23 @@ namespace MSGConverter
 											strSubpath = string.Empty;
 										}
 
-										string temval = string.Empty;
+										string strRelativePath = string.Empty;
 
 										try
 										{
 											// When the file path is no longer than the root,
 											// Substring throws and the relative path is treated as
 											// empty.
-											temval = srcMsgFiles[i].ToString().Substring(iStartDirectoryLength+1);
+											strRelativePath = srcMsgFiles[i].ToString().Substring(iStartDirectoryLength+1);
 
 										}
 										catch
 										{
-											temval = string.Empty;
+											strRelativePath = string.Empty;
 										}
 										
 
-										nextslash  = strSourceDirectory.ToString().LastIndexOf('\\');
+										nextslash  = strSourceDirectory.LastIndexOf('\\');
 										if(nextslash != -1)
 										{
 											
@@ -278,13 +274,12 @@ namespace MSGConverter
 											// off. For example, A\B\x.mbox adds \A\B.
 											while(nextslash != -1)
 											{
-												nextslash = temval.IndexOf('\\');
+												nextslash = strRelativePath.IndexOf('\\');
 												if(nextslash!= -1)
 												{
-													string t = temval.Substring(0, nextslash);
 									
-													strSubpath = strSubpath + MSGConverter.Languages.GetLanguageValue(3452) + t;
-													temval = temval.Remove(0, nextslash+1);
+													strSubpath = strSubpath + MSGConverter.Languages.GetLanguageValue(3452) + strRelativePath.Substring(0, nextslash);
+													strRelativePath = strRelativePath.Remove(0, nextslash+1);
 												} 
 												else
 													break;
@@ -298,7 +293,7 @@ namespace MSGConverter
 										// C:\.
 										if(strSubpath.Length == 0 && strSourceDirectory.Length > 3)
 										{
-											nextslash  = strSourceDirectory.ToString().LastIndexOf('\\');
+											nextslash  = strSourceDirectory.LastIndexOf('\\');
 											if(nextslash != -1)
 											{
 												strSubpath = strSourceDirectory.Substring(nextslash + 1);
@@ -361,9 +356,9 @@ namespace MSGConverter
 															// The target folder is made to exist before copying.
 															// Failures are ignored, and ReadFolderStructure runs
 															// anyway.
-															if(aspiop.ExistFolder((outputPathTextBox.Text).ToString()) == false)
+															if(asposeClient.ExistFolder(outputPathTextBox.Text) == false)
 															{
-																aspiop.CreateFolder(outputPathTextBox.Text.ToString());
+																asposeClient.CreateFolder(outputPathTextBox.Text);
 															}
 
 														}
@@ -373,11 +368,11 @@ namespace MSGConverter
 													{
 														try
 														{
-															FolderCollection imapFolders = m_imap.DownloadFolders(false, null, outputPathTextBox.Text.ToString());
+															FolderCollection imapFolders = mailbeeImap.DownloadFolders(false, null, outputPathTextBox.Text);
 												
 															if (imapFolders.Count == 0)
 															{
-																retval = m_imap.CreateFolder(outputPathTextBox.Text.ToString());
+																mailbeeImap.CreateFolder(outputPathTextBox.Text);
 													                             
 															}
 														}
@@ -395,7 +390,7 @@ namespace MSGConverter
 													{
 														try
 														{	
-															aspiop.DeleteFolder(outputPathTextBox.Text.ToString());
+															asposeClient.DeleteFolder(outputPathTextBox.Text);
 														}
 														catch{}
 													}
@@ -403,7 +398,7 @@ namespace MSGConverter
 													{
 														try
 														{
-															success_rework = m_imap.DeleteFolder(outputPathTextBox.Text.ToString());
+															mailbeeImap.DeleteFolder(outputPathTextBox.Text);
 														}
 														catch{}
 
@@ -413,27 +408,27 @@ namespace MSGConverter
 												}
 
 												////call read folders here
-												client = aspiop;
+												client = asposeClient;
 												// Both the Aspose and the MailBee clients are passed
 												// in. Whichever was not set up is null, or is a
 												// MailBee object that was never connected.
-												ReadFolderStructure(i, 21, null, strSubpath, srcMsgFiles[i].ToString(), "", folderInfoCopy,aspiop, null,m_imap);
+												ReadFolderStructure(i, 21, null, strSubpath, srcMsgFiles[i].ToString(), "", folderInfoCopy,asposeClient, null,mailbeeImap);
 											}
 
 										}
 									}
-									catch(Exception io)
+									catch(Exception ex)
 									{
-										DialogResult rs = MessageBox.Show(io.Message);
+										MessageBox.Show(ex.Message);
 										// The session is closed as after the loop.
 										try
 										{
 											if(imapCheckBox.Checked == true)
 												imap.Disconnect();
 											else if(m_destination_mail_server_type == 0)
-												aspiop.Dispose();
+												asposeClient.Dispose();
 											else
-												m_imap.Disconnect();
+												mailbeeImap.Disconnect();
 										}
 										catch{}
 										ResetUi();
@@ -447,7 +442,7 @@ namespace MSGConverter
 
 									try
 									{
-										bool sucess = imap.Disconnect();
+										imap.Disconnect();
 									}
 									catch{}
 								}
@@ -456,21 +451,21 @@ namespace MSGConverter
 									try
 									{
 										if(m_destination_mail_server_type == 0)
-											aspiop.Dispose();
+											asposeClient.Dispose();
 										else
-											m_imap.Disconnect();
+											mailbeeImap.Disconnect();
 									}
 									catch{}
 								}
 								
-								string imp;
-								imp = outputPathTextBox.Text.Trim();
+								string strDestination;
+								strDestination = outputPathTextBox.Text.Trim();
 
 								//To append in summary-To finish the task message
 								if(chkAllMessageToInbox.Checked == true)
 								{
 									// In inbox mode the summary leaves out the folder name.
-									imp = "";
+									strDestination = "";
 									if(isCancelled)
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23343);
 									else
@@ -478,17 +473,17 @@ namespace MSGConverter
 
 									
 									if(selectedOutputIndex == 14)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24307) + strDestination;
 									else if(selectedOutputIndex == 15)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24471) + strDestination;
 									else if(selectedOutputIndex == 34)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24635) + strDestination;
 									else if(selectedOutputIndex == 35)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24803) + strDestination;
 									else if(selectedOutputIndex == 36)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(24975) + strDestination;
 									else if(selectedOutputIndex == 37)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25159) + strDestination;
 								}
 								else
 								{
@@ -498,17 +493,17 @@ namespace MSGConverter
 										strMsg2 = MSGConverter.Languages.GetLanguageValue(23382);
 				
 									if(selectedOutputIndex == 14)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25311) + strDestination;
 									else if(selectedOutputIndex == 15)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25443) + strDestination;
 									else if(selectedOutputIndex == 34)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25575) + strDestination;
 									else if(selectedOutputIndex == 35)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25711) + strDestination;
 									else if(selectedOutputIndex == 36)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(25851) + strDestination;
 									else if(selectedOutputIndex == 37)
-										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + imp;
+										strMsg2 = strMsg2 + MSGConverter.Languages.GetLanguageValue(26003) + strDestination;
 								}
 
 								try
@@ -517,17 +512,17 @@ namespace MSGConverter
 									string strDestDetails = string.Empty;
 
 									if(selectedOutputIndex == 14)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26122) + strDestination;
 									else if(selectedOutputIndex == 15)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26153) + strDestination;
 									else if(selectedOutputIndex == 34)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26184) + strDestination;
 									else if(selectedOutputIndex == 35)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26219) + strDestination;
 									else if(selectedOutputIndex == 36)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26258) + strDestination;
 									else if(selectedOutputIndex == 37)
-										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + imp;
+										strDestDetails = MSGConverter.Languages.GetLanguageValue(26309) + strDestination;
 
 
 									// Records the destination details, then a completed or stopped
@@ -550,7 +545,7 @@ namespace MSGConverter
 								// the finished state while they are open.
 								ResetUi();
 
-								DialogResult dr = TopMostMessageBox.Show(WithFailures(strMsg2), windowTitle);
+								TopMostMessageBox.Show(WithFailures(strMsg2), windowTitle);
 
 								//Red and Green status for messages
 								if(isDemoVersion == true) 
@@ -565,7 +560,7 @@ namespace MSGConverter
 								// error on a missing path.
 								if (System.IO.File.Exists(strLogFilename))
 								{
-									System.Diagnostics.Process myProcess = System.Diagnostics.Process.Start(MSGConverter.Languages.GetLanguageValue(23921), strLogFilename);
+									System.Diagnostics.Process.Start(MSGConverter.Languages.GetLanguageValue(23921), strLogFilename);
 								}
 
 						//-----------------------------------------------------------------------------------
