@@ -41,16 +41,16 @@ namespace MSGConverter
                 // using resource 20099 as the separator. It is stored in
                 // strTargetURI because the per-file branch at line 382 builds
                 // its folder paths from that stored value.
-                string strTargetFolderName = outputPathTextBox.Text.ToString();
+                string strTargetFolderName = outputPathTextBox.Text;
 
                 // get source folder name
                 string strSourceFolderName = string.Empty;
                 // If the source directory contains no backslash, the source folder name stays
                 // empty, so the target name ends with the separator and nothing after it.
-                int i = strSourceDirectory.ToString().LastIndexOf('\\');
-                if (i != -1)
+                int iSourceSlash = strSourceDirectory.LastIndexOf('\\');
+                if (iSourceSlash != -1)
                 {
-                    strSourceFolderName = strSourceDirectory.ToString().Substring(i + 1);
+                    strSourceFolderName = strSourceDirectory.Substring(iSourceSlash + 1);
                 }
 
                 strTargetFolderName = strTargetFolderName + StringResources.Get(20099) + strSourceFolderName;
@@ -282,7 +282,7 @@ namespace MSGConverter
                             // "D:\src\Inbox\Sub\a.msg" with source "D:\src" gives "Inbox" + sep +
                             // "Sub", where sep is resource 3452.
                             string strRemaining = strFile.Substring(iSourceLength + 1);
-                            if (strSourceDirectory.ToString().LastIndexOf('\\') != -1)
+                            if (strSourceDirectory.LastIndexOf('\\') != -1)
                             {
                                 int iSeparator = strRemaining.IndexOf('\\');
                                 while (iSeparator != -1)
@@ -304,10 +304,10 @@ namespace MSGConverter
                         // characters or fewer are excluded from this fallback.
                         if (strFolderPath.Length == 0 && strSourceDirectory.Length > 3)
                         {
-                            i = strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (i != -1)
+                            iSourceSlash = strSourceDirectory.LastIndexOf('\\');
+                            if (iSourceSlash != -1)
                             {
-                                strFolderPath = strSourceDirectory.Substring(i + 1);
+                                strFolderPath = strSourceDirectory.Substring(iSourceSlash + 1);
                             }
                         }
 
@@ -522,8 +522,7 @@ namespace MSGConverter
 
                 try
                 {
-                    string strStatus = StringResources.Get(27373) + strTargetName;
-                    LogText(strStatus);
+                    LogText(StringResources.Get(27373) + strTargetName);
                     if (isCancelled)
                         LogText(StringResources.Get(23557));
                     else
@@ -542,10 +541,10 @@ namespace MSGConverter
 
                 // The results file is opened only if it exists. It is started through resource
                 // 23921, with its path in quotes so that paths containing spaces still work.
-                string strMessage = reportFolder + StringResources.Get(1479);
-                if (System.IO.File.Exists(strMessage))
+                string strLogFilename = reportFolder + StringResources.Get(1479);
+                if (System.IO.File.Exists(strLogFilename))
                 {
-                    System.Diagnostics.Process Proc1 = System.Diagnostics.Process.Start(StringResources.Get(23921), "\"" + strMessage + "\"");
+                    System.Diagnostics.Process.Start(StringResources.Get(23921), "\"" + strLogFilename + "\"");
                 }
             }
             catch (Exception objException)
