@@ -70,27 +70,25 @@ namespace MSGConverter
 								shortPath = "..." + shortPath;
 							}
 							currentFolderPath = shortPath;
-							position = fileName.ToString().LastIndexOf('.');
+							position = fileName.LastIndexOf('.');
 							if (position != -1)
-								fileName = fileName.ToString().Substring(0, position);
+								fileName = fileName.Substring(0, position);
 						}
 
 						string outputFolder = string.Empty;
-						string sourceFolderName = string.Empty;
 						// The last segment of the source root becomes the top folder under the
 						// output folder. For "C:\Mail" that is "Mail". A root with no separator
 						// puts output directly in the output folder.
-						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						position = strSourceDirectory.LastIndexOf('\\');
 						if (position != -1)
 						{
-							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
-							outputFolder = sourceFolderName;
+							outputFolder = strSourceDirectory.Substring(position + 1);
 							try
 							{
 								outputFolder = outputPathTextBox.Text + "\\" + outputFolder;
 								if (!Directory.Exists(outputFolder))
 								{
-									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+									Directory.CreateDirectory(outputFolder);
 								}
 							}
 							catch { }
@@ -110,7 +108,7 @@ namespace MSGConverter
 						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
 							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
-							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							position = strSourceDirectory.LastIndexOf('\\');
 							if (position != -1)
 							{
 								// Each segment that ends in a separator becomes one nested output
@@ -125,7 +123,7 @@ namespace MSGConverter
 										if (!Directory.Exists(outputFolder + "\\" + subFolder))
 										{
 											outputFolder += "\\" + subFolder;
-											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+											Directory.CreateDirectory(outputFolder);
 										}
 										else
 											outputFolder = outputFolder + "\\" + subFolder;
@@ -179,8 +177,7 @@ namespace MSGConverter
 				// opened below.
 				try
 				{
-					string logText = "Converted from file: " + outputPathTextBox.Text.Trim();
-					LogText(logText);
+					LogText("Converted from file: " + outputPathTextBox.Text.Trim());
 					if (isCancelled)
 						LogText("Conversion was canceled");
 					else
@@ -191,28 +188,28 @@ namespace MSGConverter
 				}
 				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
+				TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				// A second notice is shown only when this flag was set during conversion.
 				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, windowTitle);
+					TopMostMessageBox.Show(message, windowTitle);
 				}
 
 				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
-					Process logProcess = Process.Start("notepad.exe", logFile);
+					Process.Start("notepad.exe", logFile);
 				}
 
 				if (Directory.Exists(outputDirectory))
 				{
-					Process folderProcess = Process.Start("explorer.exe", outputDirectory);
+					Process.Start("explorer.exe", outputDirectory);
 				}
 			}
 			catch (Exception ex)
 			{
-				DialogResult errorResult = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -247,7 +244,7 @@ namespace MSGConverter
 				targetFolder += "\\" + "message";
 				if (!Directory.Exists(targetFolder))
 				{
-					DirectoryInfo rootFolder = Directory.CreateDirectory(targetFolder);
+					Directory.CreateDirectory(targetFolder);
 
 					OpimWriter.WriteOPIM(targetFolder, OPIMType.Directory);
 				}
@@ -278,7 +275,7 @@ namespace MSGConverter
 				targetFolder += "\\" + "message.io";
 				if (!Directory.Exists(targetFolder))
 				{
-					DirectoryInfo ioFolder = Directory.CreateDirectory(targetFolder);
+					Directory.CreateDirectory(targetFolder);
 
 					OpimWriter.WriteOPIM(targetFolder, OPIMType.Directory);
 				}
@@ -323,24 +320,22 @@ namespace MSGConverter
 								shortPath = "..." + shortPath;
 							}
 							currentFolderPath = shortPath;
-							position = fileName.ToString().LastIndexOf('.');
+							position = fileName.LastIndexOf('.');
 							if (position != -1)
-								fileName = fileName.ToString().Substring(0, position);
+								fileName = fileName.Substring(0, position);
 						}
 
 						string outputFolder = string.Empty;
-						string sourceFolderName = string.Empty;
-						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						position = strSourceDirectory.LastIndexOf('\\');
 						if (position != -1)
 						{
-							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
-							outputFolder = sourceFolderName;
+							outputFolder = strSourceDirectory.Substring(position + 1);
 							try
 							{
 								outputFolder = targetFolder + "\\" + outputFolder;
 								if (!Directory.Exists(outputFolder))
 								{
-									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+									Directory.CreateDirectory(outputFolder);
 
 									// Only newly created folders are recorded, so folders that
 									// already existed are not added to the package again.
@@ -360,7 +355,7 @@ namespace MSGConverter
 						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
 							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
-							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							position = strSourceDirectory.LastIndexOf('\\');
 							if (position != -1)
 							{
 								while (position != -1)
@@ -373,7 +368,7 @@ namespace MSGConverter
 										{
 											outputFolder += "\\" + subFolder;
 
-											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+											Directory.CreateDirectory(outputFolder);
 
 											OpimWriter.WriteOPIM(outputFolder, OPIMType.Directory);
 										}
@@ -454,7 +449,7 @@ namespace MSGConverter
 				}
 				catch
 				{
-					DialogResult compressResult = MessageBox.Show(@"Failed to compress the folder");
+					MessageBox.Show(@"Failed to compress the folder");
 				}
 
 				string message;
@@ -484,8 +479,7 @@ namespace MSGConverter
 				}
 				try
 				{
-					string logText = "Converted from file: " + resultFolder;
-					LogText(logText);
+					LogText("Converted from file: " + resultFolder);
 					if (isCancelled)
 						LogText("Conversion was canceled");
 					else
@@ -495,17 +489,17 @@ namespace MSGConverter
 				{
 				}
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
+				TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, windowTitle);
+					TopMostMessageBox.Show(message, windowTitle);
 				}
 
 				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
-					Process logProcess = Process.Start("notepad.exe", logFile);
+					Process.Start("notepad.exe", logFile);
 				}
 
 				if (Directory.Exists(resultFolder))
@@ -513,7 +507,7 @@ namespace MSGConverter
 			}
 			catch (Exception ex)
 			{
-				DialogResult errorResult = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -567,24 +561,22 @@ namespace MSGConverter
 								shortPath = "..." + shortPath;
 							}
 							currentFolderPath = shortPath;
-							position = fileName.ToString().LastIndexOf('.');
+							position = fileName.LastIndexOf('.');
 							if (position != -1)
-								fileName = fileName.ToString().Substring(0, position);
+								fileName = fileName.Substring(0, position);
 						}
 
 						string outputFolder = string.Empty;
-						string sourceFolderName = string.Empty;
-						position = strSourceDirectory.ToString().LastIndexOf('\\');
+						position = strSourceDirectory.LastIndexOf('\\');
 						if (position != -1)
 						{
-							sourceFolderName = strSourceDirectory.ToString().Substring(position + 1);
-							outputFolder = sourceFolderName;
+							outputFolder = strSourceDirectory.Substring(position + 1);
 							try
 							{
 								outputFolder = outputPathTextBox.Text + "\\" + outputFolder;
 								if (!Directory.Exists(outputFolder))
 								{
-									DirectoryInfo createdFolder = Directory.CreateDirectory(outputFolder);
+									Directory.CreateDirectory(outputFolder);
 								}
 							}
 							catch { }
@@ -602,7 +594,7 @@ namespace MSGConverter
 						if (sourceLength + 1 < srcMsgFiles[fileNumber].ToString().Length)
 						{
 							string relativePath = srcMsgFiles[fileNumber].ToString().Substring(sourceLength + 1);
-							position = strSourceDirectory.ToString().LastIndexOf('\\');
+							position = strSourceDirectory.LastIndexOf('\\');
 							if (position != -1)
 							{
 								while (position != -1)
@@ -614,7 +606,7 @@ namespace MSGConverter
 										if (!Directory.Exists(outputFolder + "\\" + subFolder))
 										{
 											outputFolder += "\\" + subFolder;
-											DirectoryInfo createdSubFolder = Directory.CreateDirectory(outputFolder);
+											Directory.CreateDirectory(outputFolder);
 										}
 										else
 											outputFolder = outputFolder + "\\" + subFolder;
@@ -662,8 +654,7 @@ namespace MSGConverter
 
 				try
 				{
-					string logText = "Converted from file: " + outputPathTextBox.Text.Trim();
-					LogText(logText);
+					LogText("Converted from file: " + outputPathTextBox.Text.Trim());
 					if (isCancelled)
 						LogText("Conversion was canceled");
 					else
@@ -674,27 +665,27 @@ namespace MSGConverter
 				}
 				string outputDirectory = outputPathTextBox.Text;
 				ResetUi();
-				DialogResult result = TopMostMessageBox.Show(WithFailures(message), windowTitle);
+				TopMostMessageBox.Show(WithFailures(message), windowTitle);
 				if (isDemoVersion)
 				{
 					message = "Error: No attachments to your message? Proceeding updates the log file.\n";
-					result = TopMostMessageBox.Show(message, windowTitle);
+					TopMostMessageBox.Show(message, windowTitle);
 				}
 
 				string logFile = reportFolder + @"\log_file.txt";
 				if (File.Exists(logFile))
 				{
-					Process logProcess = Process.Start("notepad.exe", logFile);
+					Process.Start("notepad.exe", logFile);
 				}
 
 				if (Directory.Exists(outputDirectory))
 				{
-					Process folderProcess = Process.Start("explorer.exe", outputDirectory);
+					Process.Start("explorer.exe", outputDirectory);
 				}
 			}
 			catch (Exception ex)
 			{
-				DialogResult errorResult = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 	}
