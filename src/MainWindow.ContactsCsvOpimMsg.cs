@@ -62,8 +62,7 @@ namespace MSGConverter
                                 int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
-                                    strSourceDirectory = strCurrSrcPath;
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     length = strSourceDirectory.Length;
                                 }
                                 else
@@ -84,36 +83,34 @@ namespace MSGConverter
                         {
                             strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
-                            string uploadPath = currentFolderPath;
+                            string shortFolderPath = currentFolderPath;
                             // currentFolderPath keeps at most the last 40 characters of the parent
                             // folder, prefixed with "...\". A 55-character path loses its first 15
                             // characters and becomes 44 characters long. Paths of 40 characters or
                             // fewer stay whole.
-                            if (uploadPath.Length > 40)
+                            if (shortFolderPath.Length > 40)
                             {
-                                uploadPath = uploadPath.Remove(0, uploadPath.Length - 40);
-                                uploadPath = @"...\" + uploadPath;
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = @"...\" + shortFolderPath;
                             }
-                            currentFolderPath = uploadPath;
+                            currentFolderPath = shortFolderPath;
                             // Only the last dot counts, so "a.b.mbox" becomes "a.b". A name
                             // without a dot stays as it is.
-                            index = strEmailFileName.ToString().LastIndexOf('.');
+                            index = strEmailFileName.LastIndexOf('.');
                             if (index != -1)
-                                strEmailFileName = strEmailFileName.ToString().Substring(0, index);
+                                strEmailFileName = strEmailFileName.Substring(0, index);
 
                         }
                         string strSaveDirPath = string.Empty;
-                        string strCurrFolderToCreate = string.Empty;
                         // The last segment of the source root becomes the top folder under the
                         // output root, which is the text of outputPathTextBox. For example, "C:\Mail"
                         // gives <output>\Mail. For a drive root "C:\" the segment is empty, so the
                         // path ends in a backslash. A root with no backslash at all writes
                         // straight into the output root.
-                        index = strSourceDirectory.ToString().LastIndexOf('\\');
+                        index = strSourceDirectory.LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strCurrFolderToCreate = strSourceDirectory.ToString().Substring(index + 1);
-                            strSaveDirPath = strCurrFolderToCreate;
+                            strSaveDirPath = strSourceDirectory.Substring(index + 1);
 
                             try
                             {
@@ -122,7 +119,7 @@ namespace MSGConverter
                                 strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
-                                    DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                    Directory.CreateDirectory(strSaveDirPath);
                                 }
                             }
                             catch { }
@@ -143,7 +140,7 @@ namespace MSGConverter
                         if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
-                            index = strSourceDirectory.ToString().LastIndexOf('\\');
+                            index = strSourceDirectory.LastIndexOf('\\');
                             if (index != -1)
                             {
                                 // Each pass takes the next folder segment of the relative path,
@@ -163,7 +160,7 @@ namespace MSGConverter
                                         if (Directory.Exists(strSaveDirPath + @"\" + strCurrentFolder) == false)
                                         {
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
-                                            DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                            Directory.CreateDirectory(strSaveDirPath);
                                         }
                                         else
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
@@ -215,8 +212,7 @@ namespace MSGConverter
                 strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
-                    LogText(strLogMessage);
+                    LogText(@"\\Files are saved in \" + outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
                     else
@@ -227,11 +223,11 @@ namespace MSGConverter
                 // it stood during the run.
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
                 strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 // Each open is guarded by an existence check, so a missing report or output folder
@@ -243,7 +239,7 @@ namespace MSGConverter
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -282,8 +278,7 @@ namespace MSGConverter
                                 int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
-                                    strSourceDirectory = strCurrSrcPath;
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     length = strSourceDirectory.Length;
                                 }
                                 else
@@ -301,32 +296,30 @@ namespace MSGConverter
                         {
                             strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
-                            string uploadPath = currentFolderPath;
-                            if (uploadPath.Length > 40)
+                            string shortFolderPath = currentFolderPath;
+                            if (shortFolderPath.Length > 40)
                             {
-                                uploadPath = uploadPath.Remove(0, uploadPath.Length - 40);
-                                uploadPath = @"...\" + uploadPath;
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = @"...\" + shortFolderPath;
                             }
-                            currentFolderPath = uploadPath;
-                            index = strEmailFileName.ToString().LastIndexOf('.');
+                            currentFolderPath = shortFolderPath;
+                            index = strEmailFileName.LastIndexOf('.');
                             if (index != -1)
-                                strEmailFileName = strEmailFileName.ToString().Substring(0, index);
+                                strEmailFileName = strEmailFileName.Substring(0, index);
 
                         }
                         string strSaveDirPath = string.Empty;
-                        string strCurrFolderToCreate = string.Empty;
-                        index = strSourceDirectory.ToString().LastIndexOf('\\');
+                        index = strSourceDirectory.LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strCurrFolderToCreate = strSourceDirectory.ToString().Substring(index + 1);
-                            strSaveDirPath = strCurrFolderToCreate;
+                            strSaveDirPath = strSourceDirectory.Substring(index + 1);
 
                             try
                             {
                                 strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
-                                    DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                    Directory.CreateDirectory(strSaveDirPath);
                                 }
                             }
                             catch { }
@@ -341,7 +334,7 @@ namespace MSGConverter
                         if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
-                            index = strSourceDirectory.ToString().LastIndexOf('\\');
+                            index = strSourceDirectory.LastIndexOf('\\');
                             if (index != -1)
                             {
                                 while (index != -1)
@@ -353,7 +346,7 @@ namespace MSGConverter
                                         if (Directory.Exists(strSaveDirPath + @"\" + strCurrentFolder) == false)
                                         {
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
-                                            DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                            Directory.CreateDirectory(strSaveDirPath);
                                         }
                                         else
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
@@ -396,8 +389,7 @@ namespace MSGConverter
                 strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
-                    LogText(strLogMessage);
+                    LogText(@"\\Files are saved in \" + outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
                     else
@@ -406,11 +398,11 @@ namespace MSGConverter
                 catch { }
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
                 strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
@@ -458,8 +450,7 @@ namespace MSGConverter
                                 int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
-                                    strSourceDirectory = strCurrSrcPath;
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     length = strSourceDirectory.Length;
                                 }
                                 else
@@ -477,32 +468,30 @@ namespace MSGConverter
                         {
                             strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
-                            string uploadPath = currentFolderPath;
-                            if (uploadPath.Length > 40)
+                            string shortFolderPath = currentFolderPath;
+                            if (shortFolderPath.Length > 40)
                             {
-                                uploadPath = uploadPath.Remove(0, uploadPath.Length - 40);
-                                uploadPath = @"...\" + uploadPath;
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = @"...\" + shortFolderPath;
                             }
-                            currentFolderPath = uploadPath;
-                            index = strEmailFileName.ToString().LastIndexOf('.');
+                            currentFolderPath = shortFolderPath;
+                            index = strEmailFileName.LastIndexOf('.');
                             if (index != -1)
-                                strEmailFileName = strEmailFileName.ToString().Substring(0, index);
+                                strEmailFileName = strEmailFileName.Substring(0, index);
 
                         }
                         string strSaveDirPath = string.Empty;
-                        string strCurrFolderToCreate = string.Empty;
-                        index = strSourceDirectory.ToString().LastIndexOf('\\');
+                        index = strSourceDirectory.LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strCurrFolderToCreate = strSourceDirectory.ToString().Substring(index + 1);
-                            strSaveDirPath = strCurrFolderToCreate;
+                            strSaveDirPath = strSourceDirectory.Substring(index + 1);
 
                             try
                             {
                                 strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
-                                    DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                    Directory.CreateDirectory(strSaveDirPath);
                                 }
                             }
                             catch { }
@@ -517,7 +506,7 @@ namespace MSGConverter
                         if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
-                            index = strSourceDirectory.ToString().LastIndexOf('\\');
+                            index = strSourceDirectory.LastIndexOf('\\');
                             if (index != -1)
                             {
                                 while (index != -1)
@@ -529,7 +518,7 @@ namespace MSGConverter
                                         if (Directory.Exists(strSaveDirPath + @"\" + strCurrentFolder) == false)
                                         {
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
-                                            DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                            Directory.CreateDirectory(strSaveDirPath);
                                         }
                                         else
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
@@ -571,11 +560,11 @@ namespace MSGConverter
                     // only to the second. The PST is built even after a cancel, from whatever
                     // reached the output root, and a failure here is swallowed.
                     string strTimeStamp = DateTime.Now.ToString("yyMMddTHHmmss");
-                    string strNarrationName = "Emails_PST_" + strTimeStamp + ".pst";
+                    string strPstFileName = "Emails_PST_" + strTimeStamp + ".pst";
                     // The PST file is placed inside the same folder that CreatePst receives as its
                     // source.
-                    string strCompletePath = outputPathTextBox.Text.ToString() + @"\" + strNarrationName;
-                    CreatePst(outputPathTextBox.Text.ToString(), strCompletePath);
+                    string strCompletePath = outputPathTextBox.Text + @"\" + strPstFileName;
+                    CreatePst(outputPathTextBox.Text, strCompletePath);
                 }
                 catch { }
                 try
@@ -583,7 +572,7 @@ namespace MSGConverter
                     // This runs only after CreatePst has returned or thrown. Directory.Delete with
                     // true removes the folder and everything in it. A missing folder throws, and
                     // the empty catch absorbs that.
-                    string strDirPath = outputPathTextBox.Text.ToString() + @"\" + StringResources.StringLookup.GetString(37715);
+                    string strDirPath = outputPathTextBox.Text + @"\" + StringResources.StringLookup.GetString(37715);
                     ShowErrorStatus(-2);
                     // With an empty sub folder name the path is the output folder itself, which stays.
                     if (StringResources.StringLookup.GetString(37715).Length > 0)
@@ -597,8 +586,7 @@ namespace MSGConverter
                 strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
-                    LogText(strLogMessage);
+                    LogText(@"\\Files are saved in \" + outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
                     else
@@ -607,7 +595,7 @@ namespace MSGConverter
                 catch { }
                 strToOpen = outputPathTextBox.Text;
                 ResetUi();
-                DialogResult dlg = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
@@ -621,7 +609,7 @@ namespace MSGConverter
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -659,8 +647,7 @@ namespace MSGConverter
                                 int indexSlash = srcMsgFiles[i].ToString().IndexOf(@"\", 3);
                                 if (indexSlash != -1)
                                 {
-                                    string strCurrSrcPath = srcMsgFiles[i].ToString().Substring(0, indexSlash);
-                                    strSourceDirectory = strCurrSrcPath;
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, indexSlash);
                                     length = strSourceDirectory.Length;
                                 }
                                 else
@@ -678,32 +665,30 @@ namespace MSGConverter
                         {
                             strEmailFileName = srcMsgFiles[i].ToString().Substring(index + 1);
                             currentFolderPath = srcMsgFiles[i].ToString().Substring(0, index);
-                            string uploadPath = currentFolderPath;
-                            if (uploadPath.Length > 40)
+                            string shortFolderPath = currentFolderPath;
+                            if (shortFolderPath.Length > 40)
                             {
-                                uploadPath = uploadPath.Remove(0, uploadPath.Length - 40);
-                                uploadPath = @"...\" + uploadPath;
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = @"...\" + shortFolderPath;
                             }
-                            currentFolderPath = uploadPath;
-                            index = strEmailFileName.ToString().LastIndexOf('.');
+                            currentFolderPath = shortFolderPath;
+                            index = strEmailFileName.LastIndexOf('.');
                             if (index != -1)
-                                strEmailFileName = strEmailFileName.ToString().Substring(0, index);
+                                strEmailFileName = strEmailFileName.Substring(0, index);
 
                         }
                         string strSaveDirPath = string.Empty;
-                        string strCurrFolderToCreate = string.Empty;
-                        index = strSourceDirectory.ToString().LastIndexOf('\\');
+                        index = strSourceDirectory.LastIndexOf('\\');
                         if (index != -1)
                         {
-                            strCurrFolderToCreate = strSourceDirectory.ToString().Substring(index + 1);
-                            strSaveDirPath = strCurrFolderToCreate;
+                            strSaveDirPath = strSourceDirectory.Substring(index + 1);
 
                             try
                             {
                                 strSaveDirPath = (outputPathTextBox.Text + @"\" + strSaveDirPath);
                                 if (Directory.Exists(strSaveDirPath) == false)
                                 {
-                                    DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                    Directory.CreateDirectory(strSaveDirPath);
                                 }
                             }
                             catch { }
@@ -718,7 +703,7 @@ namespace MSGConverter
                         if (length + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string currSourcePathLocal = srcMsgFiles[i].ToString().Substring(length + 1);
-                            index = strSourceDirectory.ToString().LastIndexOf('\\');
+                            index = strSourceDirectory.LastIndexOf('\\');
                             if (index != -1)
                             {
                                 while (index != -1)
@@ -730,7 +715,7 @@ namespace MSGConverter
                                         if (Directory.Exists(strSaveDirPath + @"\" + strCurrentFolder) == false)
                                         {
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
-                                            DirectoryInfo dir = Directory.CreateDirectory(strSaveDirPath);
+                                            Directory.CreateDirectory(strSaveDirPath);
                                         }
                                         else
                                             strSaveDirPath = strSaveDirPath + @"\" + strCurrentFolder;
@@ -773,8 +758,7 @@ namespace MSGConverter
                 strMessage = strMessage + "\r\nFiles are saved in \"" + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strLogMessage = @"\\Files are saved in \" + outputPathTextBox.Text.Trim();
-                    LogText(strLogMessage);
+                    LogText(@"\\Files are saved in \" + outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(StringResources.StringLookup.GetString(23557));
                     else
@@ -787,7 +771,7 @@ namespace MSGConverter
                 if (isDemoVersion)
                 {
                     strMessage = StringResources.StringLookup.GetString(23697);
-                    DialogResult dlg = TopMostMessageBox.Show(strMessage, windowTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
                 strReportPath = reportFolder + StringResources.StringLookup.GetString(1479);
                 if (File.Exists(strReportPath))
@@ -797,7 +781,7 @@ namespace MSGConverter
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
