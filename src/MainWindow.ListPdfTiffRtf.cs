@@ -47,10 +47,10 @@ namespace MSGConverter
                             // gives "C:\". Searching from index 3 skips the backslash of "C:\".
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
-                                if(intslashee != -1)
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                if(intRootSlash != -1)
                                 {
-                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
@@ -81,28 +81,26 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.ToString().LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
                             if(intLastSlashLoc != -1)
-                                strFileName = strFileName.ToString().Substring(0,intLastSlashLoc);
+                                strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        string strSourceDirName = string.Empty;
                         // The top output folder is named after the last segment of
                         // strSourceDirectory, so "C:\Mail" maps to a "Mail" folder under the
                         // output folder. For a drive root "C:\" the segment is empty and files go
                         // directly under the output folder.
-                        intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strSourceDirName = strSourceDirectory.ToString().Substring(intLastSlashLoc + 1);
-                            strDestination = strSourceDirName;
+                            strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
                                 strDestination = outputPathTextBox.Text + (char)92 + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
-                                    System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
+                                    System.IO.Directory.CreateDirectory(strDestination);
                                 }
                             }
                             catch
@@ -126,7 +124,7 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
                                 // Walks the remainder one segment at a time, appending each folder
@@ -144,7 +142,7 @@ namespace MSGConverter
                                         if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
                                         {
                                             strDestination = strDestination + (char)92 + strCrDir;
-                                            System.IO.DirectoryInfo dirCreated =   System.IO.Directory.CreateDirectory(strDestination);
+                                            System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
                                             strDestination = strDestination + (char)92 + strCrDir;
@@ -204,8 +202,7 @@ namespace MSGConverter
                     // The log always gets the "completed" line first, then the canceled or over
                     // line. A failure while writing is ignored so the dialogs and the opening
                     // still happen.
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
-                    LogText(strWPLogMessage);
+                    LogText("Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim());
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
                     else
@@ -219,7 +216,7 @@ namespace MSGConverter
                 // one this run used, even if the reset changes the box.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 // Preview-limited runs get a second dialog after the summary.
                 if(isDemoVersion == true)
@@ -233,7 +230,7 @@ namespace MSGConverter
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
                 }
 
                 if(Directory.Exists(strLogDir))
@@ -274,10 +271,10 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
-                                if(intslashee != -1)
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                if(intRootSlash != -1)
                                 {
-                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
@@ -305,24 +302,22 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.ToString().LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
                             if(intLastSlashLoc != -1)
-                                strFileName = strFileName.ToString().Substring(0,intLastSlashLoc);
+                                strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        string strSourceDirName = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strSourceDirName = strSourceDirectory.ToString().Substring(intLastSlashLoc + 1);
-                            strDestination = strSourceDirName ;
+                            strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
                                 strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
-                                    System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
+                                    System.IO.Directory.CreateDirectory(strDestination);
                                 }
                             }
                             catch
@@ -341,7 +336,7 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
@@ -353,7 +348,7 @@ namespace MSGConverter
                                         if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
                                         {
                                             strDestination = strDestination + (char)92 + strCrDir;
-                                            System.IO.DirectoryInfo dirCreated =   System.IO.Directory.CreateDirectory(strDestination);
+                                            System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
                                             strDestination = strDestination + (char)92 + strCrDir;
@@ -402,8 +397,7 @@ namespace MSGConverter
                 strMessage = strMessage + " Messages saved to " + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
-                    LogText(strWPLogMessage);
+                    LogText("Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim());
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
                     else
@@ -416,12 +410,12 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
@@ -433,7 +427,7 @@ namespace MSGConverter
             }
             catch(Exception ex)
             {
-                System.Windows.Forms.DialogResult dsRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -464,10 +458,10 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
-                                if(intslashee != -1)
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                if(intRootSlash != -1)
                                 {
-                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
@@ -495,24 +489,22 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.ToString().LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
                             if(intLastSlashLoc != -1)
-                                strFileName = strFileName.ToString().Substring(0,intLastSlashLoc);
+                                strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        string strSourceDirName = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strSourceDirName = strSourceDirectory.ToString().Substring(intLastSlashLoc + 1);
-                            strDestination = strSourceDirName ;
+                            strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
                                 strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
-                                    System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
+                                    System.IO.Directory.CreateDirectory(strDestination);
                                 }
                             }
                             catch
@@ -531,7 +523,7 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
@@ -543,7 +535,7 @@ namespace MSGConverter
                                         if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
                                         {
                                             strDestination = strDestination + (char)92 + strCrDir;
-                                            System.IO.DirectoryInfo dirCreated =   System.IO.Directory.CreateDirectory(strDestination);
+                                            System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
                                             strDestination = strDestination + (char)92 + strCrDir;
@@ -592,8 +584,7 @@ namespace MSGConverter
 
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
-                    LogText(strWPLogMessage);
+                    LogText("Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim());
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
                     else
@@ -606,7 +597,7 @@ namespace MSGConverter
                 // Read before ResetUi so the folder opened is the one this run used.
                 string strLogDir = outputPathTextBox.Text;
                 ResetUi();
-                System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
+                TopMostMessageBox.Show(WithFailures(strMessage), windowTitle);
 
                 if(isDemoVersion == true)
                 {
@@ -617,16 +608,16 @@ namespace MSGConverter
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
                 }
                 if(Directory.Exists(strLogDir))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
                 }
             }
             catch(Exception ex)
             {
-                System.Windows.Forms.DialogResult dsRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
 
         }
@@ -657,10 +648,10 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intslashee = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
-                                if(intslashee != -1)
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                if(intRootSlash != -1)
                                 {
-                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intslashee);
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
                                     intPrevSourceLen = strSourceDirectory.Length;
                                 }
                                 else
@@ -688,24 +679,22 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.ToString().LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
                             if(intLastSlashLoc != -1)
-                                strFileName = strFileName.ToString().Substring(0,intLastSlashLoc);
+                                strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        string strSourceDirName = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                         if(intLastSlashLoc != -1)
                         {
-                            strSourceDirName = strSourceDirectory.ToString().Substring(intLastSlashLoc + 1);
-                            strDestination = strSourceDirName ;
+                            strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
                                 strDestination = outputPathTextBox.Text + (char)92  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
-                                    System.IO.DirectoryInfo dirCreated =  System.IO.Directory.CreateDirectory(strDestination);
+                                    System.IO.Directory.CreateDirectory(strDestination);
                                 }
                             }
                             catch
@@ -724,7 +713,7 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.ToString().LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
@@ -736,7 +725,7 @@ namespace MSGConverter
                                         if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
                                         {
                                             strDestination = strDestination + (char)92 + strCrDir;
-                                            System.IO.DirectoryInfo dirCreated =   System.IO.Directory.CreateDirectory(strDestination);
+                                            System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
                                             strDestination = strDestination + (char)92 + strCrDir;
@@ -785,8 +774,7 @@ namespace MSGConverter
 
                 try
                 {
-                    string strWPLogMessage = "Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim();
-                    LogText(strWPLogMessage);
+                    LogText("Conversion process completed. Messages saved to " + outputPathTextBox.Text.Trim());
                     if(isCancelled == true)
                         LogText("Conversion process has been canceled.");
                     else
@@ -804,18 +792,18 @@ namespace MSGConverter
                 if(isDemoVersion == true)
                 {
                     strMessage = "Processing Completed";
-                    System.Windows.Forms.DialogResult dsRes = TopMostMessageBox.Show(strMessage, windowTitle);
+                    TopMostMessageBox.Show(strMessage, windowTitle);
                 }
 
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
                 }
 
                 if(Directory.Exists(strLogDir))
                 {
-                    System.Diagnostics.Process prStart  =  System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
+                    System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
                 }
             }
             catch(Exception ex)
