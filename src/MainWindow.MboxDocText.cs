@@ -16,7 +16,7 @@ namespace MSGConverter
         {
             try
             {
-                int posSI = this.strSourceDirectory.Length;
+                int sourceRootLength = this.strSourceDirectory.Length;
                 string previous_dir = string.Empty;
                 int file_name_index = 0;
                 int mbox_file_index = 0;
@@ -41,18 +41,17 @@ namespace MSGConverter
                             // ignored and the earlier root is kept.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMsgFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
-                                if (pos2 != -1)
+                                int rootSeparator = this.srcMsgFiles[mbox_file_index].ToString().IndexOf(Letters.BS, 3);
+                                if (rootSeparator != -1)
                                 {
-                                    string str = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, pos2);
-                                    this.strSourceDirectory = str;
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, rootSeparator);
+                                    sourceRootLength = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
                                     this.strSourceDirectory = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, 3);
-                                    posSI = this.strSourceDirectory.Length;
+                                    sourceRootLength = this.strSourceDirectory.Length;
 
                                 }
                             }
@@ -65,37 +64,37 @@ namespace MSGConverter
 
 
                         //Getting Sub
-                        string strSubject = string.Empty;
-                        int length = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        string strFileName = string.Empty;
+                        int position = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        if (position != -1)
                         {
-                            strSubject = this.srcMsgFiles[mbox_file_index].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, length);
-                            string tmp = this.currentFolderPath;
+                            strFileName = this.srcMsgFiles[mbox_file_index].ToString().Substring(position + 1);
+                            this.currentFolderPath = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, position);
+                            string shortPath = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front. A 55-character path loses its first 15
                             // characters.
-                            if (tmp.Length > 40)
+                            if (shortPath.Length > 40)
                             {
-                                tmp = tmp.Remove(0, tmp.Length - 40);
-                                tmp = Letters.S20 + tmp;
+                                shortPath = shortPath.Remove(0, shortPath.Length - 40);
+                                shortPath = Letters.S20 + shortPath;
                             }
-                            this.currentFolderPath = tmp;
+                            this.currentFolderPath = shortPath;
                             // The text after the last dot is removed, so "inbox.mbox" becomes
                             // "inbox". A name with no dot is kept whole.
-                            length = strSubject.ToString().LastIndexOf('.');
-                            if (length != -1)
-                                strSubject = strSubject.ToString().Substring(0, length);
+                            position = strFileName.LastIndexOf('.');
+                            if (position != -1)
+                                strFileName = strFileName.Substring(0, position);
                         }
 
                         string dirname = string.Empty;
-                        string dirname2 = string.Empty;
-                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        string sourceFolderName = string.Empty;
+                        position = this.strSourceDirectory.LastIndexOf('\\');
+                        if (position != -1)
                         {
 
-                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
-                            dirname = dirname2;
+                            sourceFolderName = this.strSourceDirectory.Substring(position + 1);
+                            dirname = sourceFolderName;
                             try
                             {
                                 // The folder name gets Letters.S5 appended, but the combined
@@ -105,11 +104,11 @@ namespace MSGConverter
                                 dirname = this.outputPathTextBox.Text + Letters.BS + dirname + Letters.S5;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
-                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                    System.IO.Directory.CreateDirectory(dirname);
                                     // A combined mailbox is only opened when its folder was just
                                     // created and no file of that name exists yet. Files already
                                     // on disk are never reopened here.
-                                    this.mboxOutputPath = this.outputPathTextBox.Text + Letters.BS + dirname2;
+                                    this.mboxOutputPath = this.outputPathTextBox.Text + Letters.BS + sourceFolderName;
                                     if (!System.IO.File.Exists(this.mboxOutputPath))
                                     {
                                         // Only one combined writer is open at a time. The previous
@@ -134,42 +133,42 @@ namespace MSGConverter
                             dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
-                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // Substring(sourceRootLength + 1) below then starts right after the root backslash:
                         // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
-                        if (posSI == 3)
-                            posSI = 2;
+                        if (sourceRootLength == 3)
+                            sourceRootLength = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMsgFiles[mbox_file_index].ToString().Length)
+                        if (sourceRootLength + 1 < this.srcMsgFiles[mbox_file_index].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The segment after the last backslash is the file name
                             // itself, so it ends the loop without making a folder.
-                            string remainder = this.srcMsgFiles[mbox_file_index].ToString().Substring(posSI + 1);
-                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (length != -1)
+                            string remainder = this.srcMsgFiles[mbox_file_index].ToString().Substring(sourceRootLength + 1);
+                            position = this.strSourceDirectory.LastIndexOf('\\');
+                            if (position != -1)
                             {
-                                while (length != -1)
+                                while (position != -1)
                                 {
 
-                                    length = remainder.IndexOf('\\');
+                                    position = remainder.IndexOf('\\');
 
-                                    if (length != -1)
+                                    if (position != -1)
                                     {
-                                        string tmp = remainder.Substring(0, length);
+                                        string subFolder = remainder.Substring(0, position);
 
 
-                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + subFolder))
                                         {
 
                                             // curDirectory has no Letters.S5 suffix, so the
                                             // mailbox file for this subfolder lands next to the
                                             // created folder rather than inside it.
-                                            string curDirectory = (dirname + Letters.BS + tmp);
+                                            string curDirectory = (dirname + Letters.BS + subFolder);
                                             // dirname carries the suffix forward, so deeper
                                             // subfolders are nested inside the suffixed folder.
-                                            dirname = dirname + Letters.BS + tmp + Letters.S5;
-                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                            dirname = dirname + Letters.BS + subFolder + Letters.S5;
+                                            System.IO.Directory.CreateDirectory(dirname);
 
                                             this.mboxOutputPath = curDirectory;
                                             if (!System.IO.File.Exists(this.mboxOutputPath))
@@ -188,11 +187,11 @@ namespace MSGConverter
                                             }
                                         }
                                         else
-                                            dirname = dirname + Letters.BS + tmp;
+                                            dirname = dirname + Letters.BS + subFolder;
 
                                         // The segment and its backslash are dropped: "a\b\c.mbox"
                                         // becomes "b\c.mbox", then "c.mbox".
-                                        remainder = remainder.Remove(0, length + 1);
+                                        remainder = remainder.Remove(0, position + 1);
 
                                     }
                                     else
@@ -203,20 +202,20 @@ namespace MSGConverter
                             }
                         }
 
-                        string previous_dir2 = string.Empty;
-                        int a = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
-                        if (a != -1)
+                        string parent_dir = string.Empty;
+                        int lastSeparator = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
+                        if (lastSeparator != -1)
                         {
-                            previous_dir2 = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, a);
+                            parent_dir = this.srcMsgFiles[mbox_file_index].ToString().Substring(0, lastSeparator);
                             // This is a per-folder counter. Three files in one folder get 1, 2, 3,
                             // and the first file of the next folder restarts at 1. The very first
                             // file goes from 0 to 1 because no previous folder is set.
-                            if (previous_dir2 == previous_dir || previous_dir.Length == 0)
+                            if (parent_dir == previous_dir || previous_dir.Length == 0)
                                 file_name_index++;
                             else
                                 file_name_index = 1;
 
-                            previous_dir = previous_dir2;
+                            previous_dir = parent_dir;
                         }
                         else
                             file_name_index = mbox_file_index;
@@ -264,8 +263,7 @@ namespace MSGConverter
                 {
                     // Logging failures are swallowed so the summary message and the opening of the
                     // log and folder still happen.
-                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
-                    this.LogText(strLogMessage);
+                    this.LogText(Letters.S84 + this.outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(Letters.S85);
                     else
@@ -276,14 +274,14 @@ namespace MSGConverter
                 // open the folder.
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
+                MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 // A second notice is shown only when this flag is set, after the first message box
                 // has been closed.
                 if (this.isDemoVersion)
                 {
                     status = Letters.S87;
-                    DialogResult result3 = MainWindow.TopMostMessageBox.Show(status,
+                    MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
                 }
                 string pathToLog = this.reportFolder + Letters.S88;
@@ -291,7 +289,7 @@ namespace MSGConverter
                 // exists, so a missing path starts no process.
                 if (System.IO.File.Exists(pathToLog))
                 {
-                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                    Process.Start(Letters.S89, pathToLog);
                 }
 
                 if (System.IO.Directory.Exists(dest))
@@ -301,7 +299,7 @@ namespace MSGConverter
             {
                 // Anything escaping the per-file handling, including the reporting steps, ends up
                 // in a plain message box.
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -313,12 +311,12 @@ namespace MSGConverter
         {
             try
             {
-                int posSI = this.strSourceDirectory.Length;
+                int sourceRootLength = this.strSourceDirectory.Length;
                 string prevFolder = string.Empty;
-                int PointNumber = 0;
-                int PointNumber1 = 0;
+                int file_name_index = 0;
+                int file_index = 0;
 
-                while (PointNumber1 < this.srcMsgFiles.Count)
+                while (file_index < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -334,18 +332,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
-                                if (pos2 != -1)
+                                int rootSeparator = this.srcMsgFiles[file_index].ToString().IndexOf(Letters.BS, 3);
+                                if (rootSeparator != -1)
                                 {
-                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
-                                    this.strSourceDirectory = str;
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, rootSeparator);
+                                    sourceRootLength = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, 3);
+                                    sourceRootLength = this.strSourceDirectory.Length;
 
                                 }
                             }
@@ -358,40 +355,38 @@ namespace MSGConverter
 
 
                         //Getting Sub
-                        string strSubject = string.Empty;
-                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        string strFileName = string.Empty;
+                        int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (position != -1)
                         {
-                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.currentFolderPath;
+                            strFileName = this.srcMsgFiles[file_index].ToString().Substring(position + 1);
+                            this.currentFolderPath = this.srcMsgFiles[file_index].ToString().Substring(0, position);
+                            string shortPath = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
-                            if (tmp.Length > 40)
+                            if (shortPath.Length > 40)
                             {
-                                tmp = tmp.Remove(0, tmp.Length - 40);
-                                tmp = Letters.S20 + tmp;
+                                shortPath = shortPath.Remove(0, shortPath.Length - 40);
+                                shortPath = Letters.S20 + shortPath;
                             }
-                            this.currentFolderPath = tmp;
-                            length = strSubject.ToString().LastIndexOf('.');
-                            if (length != -1)
-                                strSubject = strSubject.ToString().Substring(0, length);
+                            this.currentFolderPath = shortPath;
+                            position = strFileName.LastIndexOf('.');
+                            if (position != -1)
+                                strFileName = strFileName.Substring(0, position);
                         }
 
                         string dirname = string.Empty;
-                        string dirname2 = string.Empty;
-                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        position = this.strSourceDirectory.LastIndexOf('\\');
+                        if (position != -1)
                         {
 
-                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
-                            dirname = dirname2;
+                            dirname = this.strSourceDirectory.Substring(position + 1);
                             try
                             {
                                 dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
-                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                    System.IO.Directory.CreateDirectory(dirname);
                                 }
                             }
                             catch (System.Exception ex)
@@ -403,39 +398,39 @@ namespace MSGConverter
                             dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
-                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // Substring(sourceRootLength + 1) below then starts right after the root backslash:
                         // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
-                        if (posSI == 3)
-                            posSI = 2;
+                        if (sourceRootLength == 3)
+                            sourceRootLength = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
+                        if (sourceRootLength + 1 < this.srcMsgFiles[file_index].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
-                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (length != -1)
+                            string remainder = this.srcMsgFiles[file_index].ToString().Substring(sourceRootLength + 1);
+                            position = this.strSourceDirectory.LastIndexOf('\\');
+                            if (position != -1)
                             {
-                                while (length != -1)
+                                while (position != -1)
                                 {
 
-                                    length = remainder.IndexOf('\\');
+                                    position = remainder.IndexOf('\\');
 
-                                    if (length != -1)
+                                    if (position != -1)
                                     {
-                                        string tmp = remainder.Substring(0, length);
+                                        string subFolder = remainder.Substring(0, position);
 
 
-                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + subFolder))
                                         {
-                                            dirname = dirname + Letters.BS + tmp;
-                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                            dirname = dirname + Letters.BS + subFolder;
+                                            System.IO.Directory.CreateDirectory(dirname);
                                         }
                                         else
-                                            dirname = dirname + Letters.BS + tmp;
+                                            dirname = dirname + Letters.BS + subFolder;
 
-                                        remainder = remainder.Remove(0, length + 1);
+                                        remainder = remainder.Remove(0, position + 1);
 
                                     }
                                     else
@@ -446,33 +441,33 @@ namespace MSGConverter
                             }
                         }
 
-                        string previous_dir2 = string.Empty;
-                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (a != -1)
+                        string parent_dir = string.Empty;
+                        int lastSeparator = srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (lastSeparator != -1)
                         {
-                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
+                            parent_dir = srcMsgFiles[file_index].ToString().Substring(0, lastSeparator);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
-                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
-                                PointNumber++;
+                            if (parent_dir == prevFolder || prevFolder.Length == 0)
+                                file_name_index++;
                             else
-                                PointNumber = 1;
+                                file_name_index = 1;
 
-                            prevFolder = previous_dir2;
+                            prevFolder = parent_dir;
                         }
                         else
-                            PointNumber = PointNumber1;
+                            file_name_index = file_index;
 
-                        ReadFolderStructure(PointNumber, 4, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(file_name_index, 4, null, dirname, this.srcMsgFiles[file_index].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[file_index].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
-                    PointNumber1++;
+                    file_index++;
                 }
                 // Any writer left open is disposed and cleared before reporting. This method never
                 // creates one itself.
@@ -492,8 +487,7 @@ namespace MSGConverter
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
-                    this.LogText(strLogMessage);
+                    this.LogText(Letters.S84 + this.outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(Letters.S85);
                     else
@@ -502,24 +496,23 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
+                MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 if (this.isDemoVersion)
                 {
                     status = Letters.S87;
-                    DialogResult result2 =
                         MainWindow.TopMostMessageBox.Show(status,
                         windowTitle);
                 }
                 string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
-                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                    Process.Start(Letters.S89, pathToLog);
                 }
 
                 if (System.IO.Directory.Exists(dest))
                 {
-                    Process Proc2 = Process.Start(Letters.S89, dest);
+                    Process.Start(Letters.S89, dest);
                 }
             }
             catch (System.Exception ex)
@@ -539,12 +532,12 @@ namespace MSGConverter
 
 
 
-                int posSI = this.strSourceDirectory.Length;
+                int sourceRootLength = this.strSourceDirectory.Length;
                 string prevFolder = string.Empty;
-                int PointNumber = 0;
-                int PointNumber1 = 0;
+                int file_name_index = 0;
+                int file_index = 0;
 
-                while (PointNumber1 < this.srcMsgFiles.Count)
+                while (file_index < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -560,18 +553,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
-                                if (pos2 != -1)
+                                int rootSeparator = this.srcMsgFiles[file_index].ToString().IndexOf(Letters.BS, 3);
+                                if (rootSeparator != -1)
                                 {
-                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
-                                    this.strSourceDirectory = str;
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, rootSeparator);
+                                    sourceRootLength = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, 3);
+                                    sourceRootLength = this.strSourceDirectory.Length;
 
                                 }
                             }
@@ -584,40 +576,38 @@ namespace MSGConverter
 
 
                         //Getting Sub
-                        string strSubject = string.Empty;
-                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        string strFileName = string.Empty;
+                        int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (position != -1)
                         {
-                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.currentFolderPath;
+                            strFileName = this.srcMsgFiles[file_index].ToString().Substring(position + 1);
+                            this.currentFolderPath = this.srcMsgFiles[file_index].ToString().Substring(0, position);
+                            string shortPath = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
-                            if (tmp.Length > 40)
+                            if (shortPath.Length > 40)
                             {
-                                tmp = tmp.Remove(0, tmp.Length - 40);
-                                tmp = Letters.S20 + tmp;
+                                shortPath = shortPath.Remove(0, shortPath.Length - 40);
+                                shortPath = Letters.S20 + shortPath;
                             }
-                            this.currentFolderPath = tmp;
-                            length = strSubject.ToString().LastIndexOf('.');
-                            if (length != -1)
-                                strSubject = strSubject.ToString().Substring(0, length);
+                            this.currentFolderPath = shortPath;
+                            position = strFileName.LastIndexOf('.');
+                            if (position != -1)
+                                strFileName = strFileName.Substring(0, position);
                         }
 
                         string dirname = string.Empty;
-                        string dirname2 = string.Empty;
-                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        position = this.strSourceDirectory.LastIndexOf('\\');
+                        if (position != -1)
                         {
 
-                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
-                            dirname = dirname2;
+                            dirname = this.strSourceDirectory.Substring(position + 1);
                             try
                             {
                                 dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
-                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                    System.IO.Directory.CreateDirectory(dirname);
                                 }
                             }
                             catch (System.Exception ex)
@@ -629,39 +619,39 @@ namespace MSGConverter
                             dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
-                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // Substring(sourceRootLength + 1) below then starts right after the root backslash:
                         // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
-                        if (posSI == 3)
-                            posSI = 2;
+                        if (sourceRootLength == 3)
+                            sourceRootLength = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
+                        if (sourceRootLength + 1 < this.srcMsgFiles[file_index].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
-                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (length != -1)
+                            string remainder = this.srcMsgFiles[file_index].ToString().Substring(sourceRootLength + 1);
+                            position = this.strSourceDirectory.LastIndexOf('\\');
+                            if (position != -1)
                             {
-                                while (length != -1)
+                                while (position != -1)
                                 {
 
-                                    length = remainder.IndexOf('\\');
+                                    position = remainder.IndexOf('\\');
 
-                                    if (length != -1)
+                                    if (position != -1)
                                     {
-                                        string tmp = remainder.Substring(0, length);
+                                        string subFolder = remainder.Substring(0, position);
 
 
-                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + subFolder))
                                         {
-                                            dirname = dirname + Letters.BS + tmp;
-                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                            dirname = dirname + Letters.BS + subFolder;
+                                            System.IO.Directory.CreateDirectory(dirname);
                                         }
                                         else
-                                            dirname = dirname + Letters.BS + tmp;
+                                            dirname = dirname + Letters.BS + subFolder;
 
-                                        remainder = remainder.Remove(0, length + 1);
+                                        remainder = remainder.Remove(0, position + 1);
 
                                     }
                                     else
@@ -672,33 +662,33 @@ namespace MSGConverter
                             }
                         }
 
-                        string previous_dir2 = string.Empty;
-                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (a != -1)
+                        string parent_dir = string.Empty;
+                        int lastSeparator = srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (lastSeparator != -1)
                         {
-                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
+                            parent_dir = srcMsgFiles[file_index].ToString().Substring(0, lastSeparator);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
-                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
-                                PointNumber++;
+                            if (parent_dir == prevFolder || prevFolder.Length == 0)
+                                file_name_index++;
                             else
-                                PointNumber = 1;
+                                file_name_index = 1;
 
-                            prevFolder = previous_dir2;
+                            prevFolder = parent_dir;
                         }
                         else
-                            PointNumber = PointNumber1;
+                            file_name_index = file_index;
 
-                        ReadFolderStructure(PointNumber, 8, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(file_name_index, 8, null, dirname, this.srcMsgFiles[file_index].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[file_index].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
-                    PointNumber1++;
+                    file_index++;
                 }
 
 
@@ -713,8 +703,7 @@ namespace MSGConverter
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
-                    this.LogText(strLogMessage);
+                    this.LogText(Letters.S84 + this.outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(Letters.S85);
                     else
@@ -723,24 +712,23 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
+                MainWindow.TopMostMessageBox.Show(WithFailures(status),
                     windowTitle);
                 if (this.isDemoVersion)
                 {
                     status = Letters.S87;
-                    DialogResult result2 =
                         MainWindow.TopMostMessageBox.Show(status,
                         windowTitle);
                 }
                 string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
-                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                    Process.Start(Letters.S89, pathToLog);
                 }
 
                 if (System.IO.Directory.Exists(dest))
                 {
-                    Process Proc2 = Process.Start(Letters.S89, dest);
+                    Process.Start(Letters.S89, dest);
                 }
             }
             catch (System.Exception ex)
@@ -758,12 +746,12 @@ namespace MSGConverter
             try
             {
         
-                int posSI = this.strSourceDirectory.Length;
+                int sourceRootLength = this.strSourceDirectory.Length;
                 string prevFolder = string.Empty;
-                int PointNumber = 0;
-                int PointNumber1 = 0;
+                int file_name_index = 0;
+                int file_index = 0;
 
-                while (PointNumber1 < this.srcMsgFiles.Count)
+                while (file_index < this.srcMsgFiles.Count)
                 {
                     try
                     {
@@ -779,18 +767,17 @@ namespace MSGConverter
                             // file's own path. Any error here leaves the previous root in place.
                             if (this.rootPrefix.Length == 0)
                             {
-                                int pos2 = this.srcMsgFiles[PointNumber1].ToString().IndexOf(Letters.BS, 3);
-                                if (pos2 != -1)
+                                int rootSeparator = this.srcMsgFiles[file_index].ToString().IndexOf(Letters.BS, 3);
+                                if (rootSeparator != -1)
                                 {
-                                    string str = this.srcMsgFiles[PointNumber1].ToString().Substring(0, pos2);
-                                    this.strSourceDirectory = str;
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, rootSeparator);
+                                    sourceRootLength = this.strSourceDirectory.Length;
                                 }
                                 else
                                 {
 
-                                    this.strSourceDirectory = this.srcMsgFiles[PointNumber1].ToString().Substring(0, 3);
-                                    posSI = this.strSourceDirectory.Length;
+                                    this.strSourceDirectory = this.srcMsgFiles[file_index].ToString().Substring(0, 3);
+                                    sourceRootLength = this.strSourceDirectory.Length;
 
                                 }
                             }
@@ -803,41 +790,39 @@ namespace MSGConverter
 
 
                         //Getting Sub
-                        string strSubject = string.Empty;
-                        int length = this.srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        string strFileName = string.Empty;
+                        int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (position != -1)
                         {
-                            strSubject = this.srcMsgFiles[PointNumber1].ToString().Substring(length + 1);
-                            this.currentFolderPath = this.srcMsgFiles[PointNumber1].ToString().Substring(0, length);
-                            string tmp = this.currentFolderPath;
+                            strFileName = this.srcMsgFiles[file_index].ToString().Substring(position + 1);
+                            this.currentFolderPath = this.srcMsgFiles[file_index].ToString().Substring(0, position);
+                            string shortPath = this.currentFolderPath;
                             // Only the last 40 characters of the folder path are kept, with
                             // Letters.S20 in front.
-                            if (tmp.Length > 40)
+                            if (shortPath.Length > 40)
                             {
-                                tmp = tmp.Remove(0, tmp.Length - 40);
-                                tmp = Letters.S20 + tmp;
+                                shortPath = shortPath.Remove(0, shortPath.Length - 40);
+                                shortPath = Letters.S20 + shortPath;
                             }
-                            this.currentFolderPath = tmp;
-                            length = strSubject.ToString().LastIndexOf('.');
-                            if (length != -1)
-                                strSubject = strSubject.ToString().Substring(0, length);
+                            this.currentFolderPath = shortPath;
+                            position = strFileName.LastIndexOf('.');
+                            if (position != -1)
+                                strFileName = strFileName.Substring(0, position);
                         }
 
                         string dirname = string.Empty;
-                        string dirname2 = string.Empty;
                         
-                        length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (length != -1)
+                        position = this.strSourceDirectory.LastIndexOf('\\');
+                        if (position != -1)
                         {
 
-                            dirname2 = this.strSourceDirectory.ToString().Substring(length + 1);
-                            dirname = dirname2;
+                            dirname = this.strSourceDirectory.Substring(position + 1);
                             try
                             {
                                 dirname = this.outputPathTextBox.Text + Letters.BS + dirname;
                                 if (!System.IO.Directory.Exists(dirname))
                                 {
-                                    DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                    System.IO.Directory.CreateDirectory(dirname);
                                 }
                             }
                             catch (System.Exception ex)
@@ -849,39 +834,39 @@ namespace MSGConverter
                             dirname = this.outputPathTextBox.Text;
 
                         // For a drive root such as "C:\" the length is 3, so it drops to 2. The
-                        // Substring(posSI + 1) below then starts right after the root backslash:
+                        // Substring(sourceRootLength + 1) below then starts right after the root backslash:
                         // "C:\a\b.mbox" gives "a\b.mbox", where 3 would cut off the "a".
-                        if (posSI == 3)
-                            posSI = 2;
+                        if (sourceRootLength == 3)
+                            sourceRootLength = 2;
 
                         //Folder to Folder Structure
-                        if (posSI + 1 < this.srcMsgFiles[PointNumber1].ToString().Length)
+                        if (sourceRootLength + 1 < this.srcMsgFiles[file_index].ToString().Length)
                         {
                             // Each remaining path segment before a backslash becomes an output
                             // subfolder. The file name segment ends the loop.
-                            string remainder = this.srcMsgFiles[PointNumber1].ToString().Substring(posSI + 1);
-                            length = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (length != -1)
+                            string remainder = this.srcMsgFiles[file_index].ToString().Substring(sourceRootLength + 1);
+                            position = this.strSourceDirectory.LastIndexOf('\\');
+                            if (position != -1)
                             {
-                                while (length != -1)
+                                while (position != -1)
                                 {
 
-                                    length = remainder.IndexOf('\\');
+                                    position = remainder.IndexOf('\\');
 
-                                    if (length != -1)
+                                    if (position != -1)
                                     {
-                                        string tmp = remainder.Substring(0, length);
+                                        string subFolder = remainder.Substring(0, position);
 
 
-                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + tmp))
+                                        if (!System.IO.Directory.Exists(dirname + Letters.BS + subFolder))
                                         {
-                                            dirname = dirname + Letters.BS + tmp;
-                                            DirectoryInfo di = System.IO.Directory.CreateDirectory(dirname);
+                                            dirname = dirname + Letters.BS + subFolder;
+                                            System.IO.Directory.CreateDirectory(dirname);
                                         }
                                         else
-                                            dirname = dirname + Letters.BS + tmp;
+                                            dirname = dirname + Letters.BS + subFolder;
 
-                                        remainder = remainder.Remove(0, length + 1);
+                                        remainder = remainder.Remove(0, position + 1);
 
                                     }
                                     else
@@ -892,33 +877,33 @@ namespace MSGConverter
                             }
                         }
 
-                        string previous_dir2 = string.Empty;
-                        int a = srcMsgFiles[PointNumber1].ToString().LastIndexOf('\\');
-                        if (a != -1)
+                        string parent_dir = string.Empty;
+                        int lastSeparator = srcMsgFiles[file_index].ToString().LastIndexOf('\\');
+                        if (lastSeparator != -1)
                         {
-                            previous_dir2 = srcMsgFiles[PointNumber1].ToString().Substring(0, a);
+                            parent_dir = srcMsgFiles[file_index].ToString().Substring(0, lastSeparator);
                             // This is a per-folder counter. Files in one folder count 1, 2, 3, and
                             // a new folder restarts at 1.
-                            if (previous_dir2 == prevFolder || prevFolder.Length == 0)
-                                PointNumber++;
+                            if (parent_dir == prevFolder || prevFolder.Length == 0)
+                                file_name_index++;
                             else
-                                PointNumber = 1;
+                                file_name_index = 1;
 
-                            prevFolder = previous_dir2;
+                            prevFolder = parent_dir;
                         }
                         else
-                            PointNumber = PointNumber1;
+                            file_name_index = file_index;
 
-                        ReadFolderStructure(PointNumber, 20, null, dirname, this.srcMsgFiles[PointNumber1].ToString(),
+                        ReadFolderStructure(file_name_index, 20, null, dirname, this.srcMsgFiles[file_index].ToString(),
                             "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        this.LogFailure(this.srcMsgFiles[PointNumber1].ToString(), ex);
+                        this.LogFailure(this.srcMsgFiles[file_index].ToString(), ex);
                     }
                     // The increment sits outside the per-file try block, so a failing file is
                     // skipped rather than retried forever.
-                    PointNumber1++;
+                    file_index++;
                 }
 
 
@@ -933,8 +918,7 @@ namespace MSGConverter
                 //Add to footer to log if logging is enabled
                 try
                 {
-                    string strLogMessage = Letters.S84 + this.outputPathTextBox.Text.Trim();
-                    this.LogText(strLogMessage);
+                    this.LogText(Letters.S84 + this.outputPathTextBox.Text.Trim());
                     if (isCancelled)
                         LogText(Letters.S85);
                     else
@@ -943,24 +927,23 @@ namespace MSGConverter
                 catch { }
                 string dest = this.outputPathTextBox.Text;
                 ResetUi();
-                DialogResult result = MainWindow.TopMostMessageBox.Show(WithFailures(status),
+                MainWindow.TopMostMessageBox.Show(WithFailures(status),
                    windowTitle);
                 if (this.isDemoVersion)
                 {
                     status = Letters.S87;
-                    DialogResult result2 =
                     MainWindow.TopMostMessageBox.Show(status,
                     windowTitle);
                 }
                 string pathToLog = this.reportFolder + Letters.S88;
                 if (System.IO.File.Exists(pathToLog))
                 {
-                    Process Proc = Process.Start(Letters.S89, pathToLog);
+                    Process.Start(Letters.S89, pathToLog);
                 }
 
                 if (System.IO.Directory.Exists(dest))
                 {
-                    Process Proc2 = Process.Start(Letters.S89, dest);
+                    Process.Start(Letters.S89, dest);
                 }
             }
             catch (System.Exception ex)
