@@ -12,17 +12,16 @@ namespace MSGConverter
         {
             try
             {
-                int ySave;
-                ySave = strSourceDirectory.Length;
+                int iSourceDirectoryLength;
+                iSourceDirectoryLength = strSourceDirectory.Length;
                 string strSourceDirectoryPrev;
                 strSourceDirectoryPrev = string.Empty;
                 int iSourceDirectory;
                 iSourceDirectory = 0;
                 string htmlFolder;
-                string strOutputDirectory2;
-                string confiUploadPath;
-                int iolk;
-                for (iolk = 0; (iolk <= (srcMsgFiles.Count - 1)); iolk++)
+                string strCompletionMessage;
+                int iFileIndex;
+                for (iFileIndex = 0; (iFileIndex <= (srcMsgFiles.Count - 1)); iFileIndex++)
                 {
                     try
                     {
@@ -36,23 +35,21 @@ namespace MSGConverter
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int it;
+                                int iSeparatorIndex;
                                 // The search starts at index 3 to skip the separator after the
                                 // drive letter. For "C:\Mail\Inbox\a.msg" it finds index 7, so the
-                                // source directory becomes "C:\Mail" and ySave is 7. With no later
+                                // source directory becomes "C:\Mail" and iSourceDirectoryLength is 7. With no later
                                 // backslash, as in "C:\a.msg", the drive root "C:\" is used.
-                                it = srcMsgFiles[iolk].ToString().IndexOf(@"\", 3);
-                                if (!(it == -1))
+                                iSeparatorIndex = srcMsgFiles[iFileIndex].ToString().IndexOf(@"\", 3);
+                                if (!(iSeparatorIndex == -1))
                                 {
-                                    string chj;
-                                    chj = srcMsgFiles[iolk].ToString().Substring(0, it);
-                                    strSourceDirectory = chj;
-                                    ySave = strSourceDirectory.Length;
+                                    strSourceDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, iSeparatorIndex);
+                                    iSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMsgFiles[iolk].ToString().Substring(0, 3);
-                                    ySave = strSourceDirectory.Length;
+                                    strSourceDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, 3);
+                                    iSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                             }
                         }
@@ -60,94 +57,89 @@ namespace MSGConverter
                         {
                         }
 
-                        string ho;
-                        ho = string.Empty;
-                        int htm;
-                        htm = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
-                        if (htm != -1)
+                        string strFileName;
+                        strFileName = string.Empty;
+                        int iIndex;
+                        iIndex = srcMsgFiles[iFileIndex].ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
                         {
-                            ho = srcMsgFiles[iolk].ToString().Substring(htm + 1);
-                            currentFolderPath = srcMsgFiles[iolk].ToString().Substring(0, htm);
-                            string biv;
-                            biv = currentFolderPath;
+                            strFileName = srcMsgFiles[iFileIndex].ToString().Substring(iIndex + 1);
+                            currentFolderPath = srcMsgFiles[iFileIndex].ToString().Substring(0, iIndex);
+                            string strShortPath;
+                            strShortPath = currentFolderPath;
                             // Shortens the shown folder to its last 40 characters with a ".."
                             // prefix. A 55-character path becomes 42 characters.
-                            if (biv.Length > 40)
+                            if (strShortPath.Length > 40)
                             {
-                                biv = biv.Remove(0, biv.Length - 40);
-                                biv = ".." + biv;
+                                strShortPath = strShortPath.Remove(0, strShortPath.Length - 40);
+                                strShortPath = ".." + strShortPath;
                             }
-                            currentFolderPath = biv;
-                            htm = ho.ToString().LastIndexOf('.');
-                            if (htm != -1)
-                                ho = ho.ToString().Substring(0, htm);
+                            currentFolderPath = strShortPath;
+                            iIndex = strFileName.ToString().LastIndexOf('.');
+                            if (iIndex != -1)
+                                strFileName = strFileName.ToString().Substring(0, iIndex);
                         }
-                        string outpf;
-                        outpf = string.Empty;
-                        string bid;
-                        bid = string.Empty;
+                        string strOutputFolder;
+                        strOutputFolder = string.Empty;
                         // The output root is the output folder plus the last segment of the source
                         // directory. "C:\Mail" writes under <output>\Mail. A creation error is
                         // logged and the file is skipped.
-                        htm = strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (htm != -1)
+                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
                         {
-                            bid = strSourceDirectory.ToString().Substring(htm + 1);
-                            outpf = bid;
+                            strOutputFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
                             try
                             {
-                                outpf = outputPathTextBox.Text + @"\" + outpf;
-                                if (!System.IO.Directory.Exists(outpf))
+                                strOutputFolder = outputPathTextBox.Text + @"\" + strOutputFolder;
+                                if (!System.IO.Directory.Exists(strOutputFolder))
                                 {
-                                    System.IO.DirectoryInfo di;
-                                    di = System.IO.Directory.CreateDirectory(outpf);
+                                    System.IO.Directory.CreateDirectory(strOutputFolder);
                                 }
                             }
                             catch (System.Exception ex)
                             {
-                                LogFailure(srcMsgFiles[iolk].ToString(), ex);
+                                LogFailure(srcMsgFiles[iFileIndex].ToString(), ex);
                                 continue;
                             }
                         }
                         else
                         {
-                            outpf = outputPathTextBox.Text;
+                            strOutputFolder = outputPathTextBox.Text;
                         }
 
                         // For a drive root such as "C:\" the length 3 already counts the trailing
                         // backslash, so it drops to 2 to make the +1 below land just past it. With
-                        // "C:\Sub\a.msg" and ySave 2, Substring(3) gives "Sub\a.msg"; with
-                        // "C:\Mail" and ySave 7, Substring(8) also drops "C:\Mail\".
-                        if (ySave == 3)
-                            ySave = 2;
-                        if (ySave + 1 < srcMsgFiles[iolk].ToString().Length)
+                        // "C:\Sub\a.msg" and iSourceDirectoryLength 2, Substring(3) gives "Sub\a.msg"; with
+                        // "C:\Mail" and iSourceDirectoryLength 7, Substring(8) also drops "C:\Mail\".
+                        if (iSourceDirectoryLength == 3)
+                            iSourceDirectoryLength = 2;
+                        if (iSourceDirectoryLength + 1 < srcMsgFiles[iFileIndex].ToString().Length)
                         {
                             string srcFile;
-                            srcFile = srcMsgFiles[iolk].ToString().Substring(ySave + 1);
-                            htm = strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (htm != -1)
+                            srcFile = srcMsgFiles[iFileIndex].ToString().Substring(iSourceDirectoryLength + 1);
+                            iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (iIndex != -1)
                             {
                                 // The source directory's own backslash position is tested only to
-                                // enter the loop. Inside, htm is reused for the relative path, so
-                                // each leading segment gets a folder under outpf. The file name,
+                                // enter the loop. Inside, iIndex is reused for the relative path, so
+                                // each leading segment gets a folder under strOutputFolder. The file name,
                                 // having no backslash, ends the loop. "Inbox\Old\a.msg" creates
-                                // outpf\Inbox and then outpf\Inbox\Old.
-                                while ((htm != -1))
+                                // strOutputFolder\Inbox and then strOutputFolder\Inbox\Old.
+                                while ((iIndex != -1))
                                 {
-                                    htm = srcFile.IndexOf('\\');
-                                    if (htm != -1)
+                                    iIndex = srcFile.IndexOf('\\');
+                                    if (iIndex != -1)
                                     {
-                                        string bsm;
-                                        bsm = srcFile.Substring(0, htm);
-                                        if (!System.IO.Directory.Exists(outpf + @"\" + bsm))
+                                        string strSegment;
+                                        strSegment = srcFile.Substring(0, iIndex);
+                                        if (!System.IO.Directory.Exists(strOutputFolder + @"\" + strSegment))
                                         {
-                                            outpf = outpf + @"\" + bsm;
-                                            System.IO.DirectoryInfo di;
-                                            di = System.IO.Directory.CreateDirectory(outpf);
+                                            strOutputFolder = strOutputFolder + @"\" + strSegment;
+                                            System.IO.Directory.CreateDirectory(strOutputFolder);
                                         }
                                         else
-                                            outpf = outpf + @"\" + bsm;
-                                        srcFile = srcFile.Remove(0, htm + 1);
+                                            strOutputFolder = strOutputFolder + @"\" + strSegment;
+                                        srcFile = srcFile.Remove(0, iIndex + 1);
                                     }
                                     else
                                     {
@@ -158,11 +150,11 @@ namespace MSGConverter
                         }
                         string strFileDirectory;
                         strFileDirectory = string.Empty;
-                        int ibx;
-                        ibx = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
-                        if (ibx != -1)
+                        int iIndexOfSlash;
+                        iIndexOfSlash = srcMsgFiles[iFileIndex].ToString().LastIndexOf('\\');
+                        if (iIndexOfSlash != -1)
                         {
-                            strFileDirectory = srcMsgFiles[iolk].ToString().Substring(0, ibx);
+                            strFileDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, iIndexOfSlash);
                             // This counts files one after another in the same folder and restarts
                             // at 1 when the folder changes. For A\1, A\2, B\1 it gives 1, 2, 1.
                             // The count is only consistent if srcMsgFiles keeps each folder's
@@ -174,28 +166,27 @@ namespace MSGConverter
                             strSourceDirectoryPrev = strFileDirectory;
                         }
                         else
-                            iSourceDirectory = iolk;
+                            iSourceDirectory = iFileIndex;
                         // Each file's failure is caught inside the loop, so one bad file never
                         // stops the remaining ones.
-                        ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMsgFiles[iolk].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(iSourceDirectory, 3, null, strOutputFolder, srcMsgFiles[iFileIndex].ToString(), "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        LogFailure(srcMsgFiles[iolk].ToString(), ex);
+                        LogFailure(srcMsgFiles[iFileIndex].ToString(), ex);
                     }
                 }
                 if (isCancelled)
-                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction as terminated by User";
+                    strCompletionMessage = "ObleRa Exchange Converter: Extraction as terminated by User";
                 else
-                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
-                strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
+                    strCompletionMessage = "ObleRa Exchange Converter: Extraction completed";
+                strCompletionMessage = strCompletionMessage + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
 
                 try
                 {
                     // The upload path line is written before the status line. A failure here is
                     // swallowed so the completion message is still shown.
-                    confiUploadPath = StringResources.StringLookup.GetString(23518) + outputPathTextBox.Text.Trim();
-                    LogText(confiUploadPath);
+                    LogText(StringResources.StringLookup.GetString(23518) + outputPathTextBox.Text.Trim());
                     // Exactly one of EXPORTSTOPPED or EXPORTCOMPLETED is written, matching the
                     // message text chosen above.
                     if (isCancelled)
@@ -210,19 +201,19 @@ namespace MSGConverter
                 // Explorer.
                 htmlFolder = outputPathTextBox.Text;
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(WithFailures(strOutputDirectory2), windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(strCompletionMessage), windowTitle);
                 if (isDemoVersion)
                 {
-                    strOutputDirectory2 = "Target output folder beneath Source folder";
-                    MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
+                    strCompletionMessage = "Target output folder beneath Source folder";
+                    MainWindow.TopMostMessageBox.Show(strCompletionMessage, windowTitle);
                 }
-                string stat1;
+                string strListFile;
                 // The CSV list is opened only if it exists. The output folder is opened next only
                 // if that exists.
-                stat1 = reportFolder + @"\MsgFolderList.csv";
-                if (File.Exists(stat1))
+                strListFile = reportFolder + @"\MsgFolderList.csv";
+                if (File.Exists(strListFile))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", stat1);
+                    System.Diagnostics.Process.Start("explorer.exe", strListFile);
                 }
                 if (System.IO.Directory.Exists(htmlFolder))
                 {
