@@ -227,11 +227,9 @@ namespace MSGConverter
         }
         private string GetParentPath(string BrowseFile)
         {
-            string S;
-            int Ps;
-            Ps = BrowseFile.LastIndexOf("\\");
-            S = Ps != -1 ? BrowseFile.Substring(0, Ps) : BrowseFile;
-            return S;
+            int iIndex;
+            iIndex = BrowseFile.LastIndexOf("\\");
+            return iIndex != -1 ? BrowseFile.Substring(0, iIndex) : BrowseFile;
         }
         private void HandleFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
@@ -323,17 +321,17 @@ namespace MSGConverter
                 }
                 else
                 {
-                    string fDat;
+                    string strTimeStamp;
                     System.DateTime CDate = System.DateTime.Now;
                     // The millisecond timestamp is appended only for "Lotus Notes". It gives each
                     // new output folder name a distinct suffix.
-                    fDat = CDate.ToString("yyyy-MM-dd-HH-mm-ss-fff");
-                    string strFolderDate = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    strTimeStamp = CDate.ToString("yyyy-MM-dd-HH-mm-ss-fff");
+                    string strOutputFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                     if (outputFolderName != "Lotus Notes")
-                        strFolderDate = strFolderDate + @"\" + outputFolderName;
+                        strOutputFolder = strOutputFolder + @"\" + outputFolderName;
                     else
-                        strFolderDate = strFolderDate + @"\" + outputFolderName + @"_" + fDat;
-                    outputPathTextBox.Text = strFolderDate;
+                        strOutputFolder = strOutputFolder + @"\" + outputFolderName + @"_" + strTimeStamp;
+                    outputPathTextBox.Text = strOutputFolder;
                     converkit = StringResources.StringLookup.GetString(3458);
                     browseButton.Enabled = true;
                 }
@@ -351,10 +349,8 @@ namespace MSGConverter
                     // Waits for the tool to exit before generating the log and checking, so both
                     // see its finished output. This blocks the calling thread meanwhile.
                     p.WaitForExit();
-                    bool Rst;
-                    Rst = generateLogFile();
-                    bool cp;
-                    cp = CheckMissing();
+                    generateLogFile();
+                    CheckMissing();
                 }
             }
             catch
@@ -378,18 +374,16 @@ namespace MSGConverter
                     var strFileNames = openFileDialog.FileNames;
                     // The program splits paths on '\\'; under Mono the dialog gives them with '/'.
                     strFileNames = Array.ConvertAll(strFileNames, f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
-                    int imargin;
-                    imargin = strFileNames.Length;
-                    if (imargin > 0)
+                    int iFileCount;
+                    iFileCount = strFileNames.Length;
+                    if (iFileCount > 0)
                     {
-                        int iRejCount2;
+                        int iIndex;
                         // The source box shows the folder of the first selected file only.
-                        iRejCount2 = strFileNames[0].ToString().LastIndexOf('\\');
-                        if (!(iRejCount2 == -1))
+                        iIndex = strFileNames[0].ToString().LastIndexOf('\\');
+                        if (!(iIndex == -1))
                         {
-                            string fgh;
-                            fgh = strFileNames[0].Substring(0, iRejCount2);
-                            sourceDirectoryTextBox.Text = fgh;
+                            sourceDirectoryTextBox.Text = strFileNames[0].Substring(0, iIndex);
                         }
                     }
                 }
@@ -416,22 +410,22 @@ namespace MSGConverter
         }
         /// <summary>
         /// Runs on the UI thread via Invoke. Callers read lastAddedNode right after Invoke returns
-        /// to get the new node. treeNodes may be null only while the tree is empty.
+        /// to get the new node. parentNode may be null only while the tree is empty.
         /// </summary>
-        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode parentNode, string strSource, int iImage, int iSelectedImage)
         {
             statusLabel.Text = strSource + " - Source File";
 
             if (folderTreeView.Nodes.Count == 0)
             {
                 // The first node added becomes the root and is selected.
-                lastAddedNode = folderTreeView.Nodes.Add(strSource, strSource, iImage, yImage);
+                lastAddedNode = folderTreeView.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
                 folderTreeView.SelectedNode = folderTreeView.Nodes[0];
                 folderTreeView.Focus();
             }
             else
             {
-                lastAddedNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                lastAddedNode = parentNode.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
             }
             folderTreeView.ExpandAll();
         }
@@ -445,7 +439,6 @@ namespace MSGConverter
             try
             {
                 string strBrowseFile;
-                strBrowseFile = string.Empty;
                 strBrowseFile = string.Empty;
                 string[] strDirs = Directory.GetDirectories(strBrowseFolder, "*", SearchOption.TopDirectoryOnly);
                 int iChild;
@@ -471,21 +464,21 @@ namespace MSGConverter
                         int iMsgFiles;
                         // The deep search only decides whether the folder appears. The matching is
                         // case-insensitive through ToLower.
-                        string[] GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.AllDirectories);
-                        if (GetFiels.Length != 0)
+                        string[] strFiles = Directory.GetFiles(strBrowseFile, "*", SearchOption.AllDirectories);
+                        if (strFiles.Length != 0)
                         {
                             bool IsMsgFile;
                             IsMsgFile = false;
-                            int ibb;
-                            for (ibb = 0; ibb < GetFiels.Length; ibb++)
+                            int iFile;
+                            for (iFile = 0; iFile < strFiles.Length; iFile++)
                             {
                                 if (isCancelRequested)
                                 {
                                     break;
                                 }
-                                string strAttachName;
-                                strAttachName = GetFiels[ibb];
-                                if (strAttachName.ToLower().EndsWith(".msg"))
+                                string strFilePath;
+                                strFilePath = strFiles[iFile];
+                                if (strFilePath.ToLower().EndsWith(".msg"))
                                 {
                                     IsMsgFile = true;
                                     break;
@@ -496,24 +489,22 @@ namespace MSGConverter
                                 int iMcount;
                                 iMcount = 0;
                                 // The count is redone on the top level only.
-                                GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.TopDirectoryOnly);
-                                for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                                strFiles = Directory.GetFiles(strBrowseFile, "*", SearchOption.TopDirectoryOnly);
+                                for (iMsgFiles = 0; iMsgFiles < strFiles.Length; iMsgFiles++)
                                 {
                                     if (isCancelRequested)
                                     {
                                         break;
                                     }
-                                    string strAttachName;
-                                    strAttachName = GetFiels[iMsgFiles];
-                                    if (strAttachName.ToLower().EndsWith(".msg"))
+                                    string strFilePath;
+                                    strFilePath = strFiles[iMsgFiles];
+                                    if (strFilePath.ToLower().EndsWith(".msg"))
                                     {
                                         iMcount = iMcount + 1;
                                     }
                                 }
-                                string fdgd;
-                                fdgd = strChild + " (" + iMcount.ToString() + ")";
-                                object fgg = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{PNode,
-                                                        fdgd, 2, 2});
+                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{PNode,
+                                                        strChild + " (" + iMcount.ToString() + ")", 2, 2});
                                 TreeNode Child;
                                 Child = lastAddedNode;
                                 // Child tags end with a backslash. The source node's tag in
@@ -541,41 +532,41 @@ namespace MSGConverter
             {
                 if (sourceIsDefault == false)
                 {
-                    object gf = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
+                    folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                     TreeNode Parent;
                     Parent = lastAddedNode;
-                    string dgd;
-                    dgd = string.Empty;
+                    string strNodeText;
+                    strNodeText = string.Empty;
                     try
                     {
                         int iMcount;
                         iMcount = 0;
                         // The source node's count covers only .msg files directly in the source
                         // directory. If listing fails, the node shows the bare path.
-                        string[] GetFiels = Directory.GetFiles(strSourceDirectory, "*", SearchOption.TopDirectoryOnly);
+                        string[] strFiles = Directory.GetFiles(strSourceDirectory, "*", SearchOption.TopDirectoryOnly);
                         int iMsgFiles;
-                        for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                        for (iMsgFiles = 0; iMsgFiles < strFiles.Length; iMsgFiles++)
                         {
                             if (isCancelRequested)
                             {
                                 break;
                             }
-                            string strAttachName;
-                            strAttachName = GetFiels[iMsgFiles];
-                            if (strAttachName.ToLower().EndsWith(".msg"))
+                            string strFilePath;
+                            strFilePath = strFiles[iMsgFiles];
+                            if (strFilePath.ToLower().EndsWith(".msg"))
                             {
                                 iMcount = iMcount + 1;
                             }
                         }
-                        dgd = strSourceDirectory + " (" + iMcount.ToString() + ")";
+                        strNodeText = strSourceDirectory + " (" + iMcount.ToString() + ")";
                     }
                     catch
                     {
-                        dgd = strSourceDirectory;
+                        strNodeText = strSourceDirectory;
                     }
                     folderTreeView.Invoke(new Add(AddTreeNode), new object[]{Parent,
-                                    dgd, 2, 2});
+                                    strNodeText, 2, 2});
                     Parent = lastAddedNode;
                     Parent.Tag = strSourceDirectory;
                     // The scan starts from the text box path, while the node label and tag use
@@ -594,22 +585,19 @@ namespace MSGConverter
                     imcount = strFileNames.Length;
                     if (strFileNames.Length != 0)
                     {
-                        string Path;
-                        Path = string.Empty;
                         int iFound;
                         iFound = strFileNames[0].ToString().LastIndexOf('\\');
                         if (!(iFound == -1))
                         {
-                            Path = strFileNames[0].ToString().Substring(0, iFound + 1);
                             strSourceDirectory = strFileNames[0].ToString().Substring(0, iFound);
-                            object fgh = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
+                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
-                            TreeNode strSource;
-                            strSource = lastAddedNode;
-                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
+                            TreeNode sourceNode;
+                            sourceNode = lastAddedNode;
+                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{sourceNode,
                                     strSourceDirectory, 2, 2});
-                            strSource = lastAddedNode;
-                            strSource.Tag = strSourceDirectory;
+                            sourceNode = lastAddedNode;
+                            sourceNode.Tag = strSourceDirectory;
                             if (isDemoVersion)
                             {
                                 // Preview mode lists at most the first 25 selected files.
@@ -619,28 +607,28 @@ namespace MSGConverter
                                 }
                             }
 
-                            int icon;
-                            for (icon = 0; icon < imcount; icon++)
+                            int iFile;
+                            for (iFile = 0; iFile < imcount; iFile++)
                             {
-                                strBrowse = strFileNames[icon];
+                                strBrowse = strFileNames[iFile];
                                 string strBrowseFile;
                                 strBrowseFile = string.Empty;
-                                int ibb;
-                                ibb = strBrowse.ToString().LastIndexOf('\\');
-                                if (!(ibb == -1))
+                                int iIndex;
+                                iIndex = strBrowse.ToString().LastIndexOf('\\');
+                                if (!(iIndex == -1))
                                 {
-                                    strBrowseFile = strBrowse.ToString().Substring(ibb + 1);
+                                    strBrowseFile = strBrowse.ToString().Substring(iIndex + 1);
                                 }
                                 // ".html" is dropped from the shown name only. The tag keeps the
                                 // full path.
                                 if (strBrowseFile.Length > 5)
                                 {
-                                    string res1;
-                                    res1 = strBrowseFile.Substring(strBrowseFile.Length-5, 5);
-                                    if (res1 == ".html")
+                                    string strExtension;
+                                    strExtension = strBrowseFile.Substring(strBrowseFile.Length-5, 5);
+                                    if (strExtension == ".html")
                                         strBrowseFile = strBrowseFile.Replace(".html", "");
                                 }
-                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
+                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{sourceNode,
                                         strBrowseFile, 23, 23});
                                 TreeNode tFiles;
                                 tFiles = lastAddedNode;
@@ -692,8 +680,7 @@ namespace MSGConverter
                 }
                 else
                 {
-                    CloseHandler g = new CloseHandler(RefreshTreeView);
-                    object jj = Invoke(g);
+                    Invoke(new CloseHandler(RefreshTreeView));
                 }
             }
             catch
@@ -722,8 +709,8 @@ namespace MSGConverter
         }
         private void ValidateGridEntries(object sender, System.EventArgs e)
         {
-            bool CheckNums;
-            CheckNums = true;
+            bool blnAlreadyRun;
+            blnAlreadyRun = true;
             // gridPaths is rebuilt from scratch on every check, one entry per readable row.
             gridPaths.Clear();
             var enumerator = ((System.Collections.IEnumerable)this.filesDataGridView.Rows).GetEnumerator();
@@ -731,11 +718,11 @@ namespace MSGConverter
             {
                 while (enumerator.MoveNext())
                 {
-                    var dgCol = (DataGridViewRow)enumerator.Current;
+                    var dgRow = (DataGridViewRow)enumerator.Current;
                     try
                     {
                         string strStatus;
-                        strStatus = dgCol.Cells[1].Value.ToString();
+                        strStatus = dgRow.Cells[1].Value.ToString();
                         try
                         {
                             int iLoc;
@@ -755,12 +742,12 @@ namespace MSGConverter
                         {
                         }
                         gridPaths.Add(strStatus);
-                        // CheckNums stays true only if every readable row reduces to exactly "..".
+                        // blnAlreadyRun stays true only if every readable row reduces to exactly "..".
                         // Rows whose cell cannot be read are skipped. An empty grid also leaves it
                         // true and shows the message.
                         if (strStatus != "..")
                         {
-                            CheckNums = false;
+                            blnAlreadyRun = false;
                         }
                     }
                     catch
@@ -774,14 +761,13 @@ namespace MSGConverter
                 var disposable = enumerator as IDisposable;
                 if (disposable != null) disposable.Dispose();
             }
-            if (CheckNums)
+            if (blnAlreadyRun)
             {
                 string msg;
                 msg = "This export has already been run, please see file list in the grid above";
                 System.Windows.Forms.MessageBoxButtons msgButton;
                 msgButton = System.Windows.Forms.MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult msgResult;
-                msgResult = System.Windows.Forms.MessageBox.Show(msg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                System.Windows.Forms.MessageBox.Show(msg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
             else
             {
