@@ -17,7 +17,7 @@ namespace MSGConverter
         /// </summary>
         private void PopulateTree()
         {
-            int TestNode0 = folderTreeView.Nodes.Add(rootNode);
+            folderTreeView.Nodes.Add(rootNode);
             folderTreeView.Nodes[0].Expand();
             folderTreeView.Nodes[0].Nodes[0].Expand();
         }
@@ -102,7 +102,7 @@ namespace MSGConverter
 
                         string strMsg = Message.GetString("C059");
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         ResetUi();
                         return;
                     }
@@ -114,7 +114,7 @@ namespace MSGConverter
 
                         string strMsg = Message.GetString("C058");
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                        MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                         ResetUi();
                         return;
                     }
@@ -129,8 +129,7 @@ namespace MSGConverter
 
                 // Value 0 is SystemDefault; only an explicitly set protocol list is replaced with
                 // TLS 1.2.
-                int _SecurityProtocol = (int)ServicePointManager.SecurityProtocol;
-                if (_SecurityProtocol != 0)
+                if ((int)ServicePointManager.SecurityProtocol != 0)
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
@@ -139,17 +138,16 @@ namespace MSGConverter
                 {
                     // The redirect URI must match one registered for this client ID, or sign-in
                     // fails.
-                    IPublicClientApplication App6 = PublicClientApplicationBuilder.Create(licenseKeyAlpha)
+                    IPublicClientApplication publicClientApplication = PublicClientApplicationBuilder.Create(licenseKeyAlpha)
                     .WithRedirectUri("http://localhost:1234")
                     .WithAuthority(AzureCloudInstance.AzurePublic, "[[TENANT_ID]]", true)
                     .Build();
                     string[] Scopes = { "https://outlook.office365.com/full_access_as_app" };
-                    AuthenticationResult authenticationResult2 = await App6.AcquireTokenInteractive(Scopes)
+                    AuthenticationResult authenticationResult = await publicClientApplication.AcquireTokenInteractive(Scopes)
                         .ExecuteAsync();
-                    string AccessToken2 = authenticationResult2.AccessToken;
                     // The access token is wrapped as an EWS credential; the app is kept in publicClientApp.
-                    networkCredential = new OAuthNetworkCredential(AccessToken2);
-                    publicClientApp = App6;
+                    networkCredential = new OAuthNetworkCredential(authenticationResult.AccessToken);
+                    publicClientApp = publicClientApplication;
                 }
                
                 else
@@ -192,7 +190,7 @@ namespace MSGConverter
 
                     string strMsg = Message.GetString("C028");
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                    DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                    MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     ResetUi();
                     return;
                 }
@@ -230,7 +228,7 @@ namespace MSGConverter
 
                     string strMsg = Message.GetString("C028");
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                    DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                    MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                     ResetUi();
                     return;
                 }
@@ -249,14 +247,14 @@ namespace MSGConverter
             {
                 string strMsg = Message.GetString("C029");
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult resultQt = MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
+                MessageBox.Show(strMsg, windowTitle, messageBoxButtons, MessageBoxIcon.Warning);
                 ResetUi();
             }
 
 
         }
 
-        public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+        public delegate void Add(TreeNode parentNode, string strSource, int iImage, int iSelectedImage);
 
         public delegate void _FillTree();
 
