@@ -113,7 +113,7 @@ namespace MSGConverter
         }
         #endregion ContainsPreviousInitCode
 
-        private string GetFileName(MapiMessage oMapiMessage, MailMessage oMapiMessage2, int MsgCount, string strCompleteFileName)
+        private string GetFileName(MapiMessage oMapiMessage, MailMessage oMailMessage, int MsgCount, string strCompleteFileName)
         {
             string strFileName = string.Empty;
             string strSubject = string.Empty;
@@ -135,9 +135,9 @@ namespace MSGConverter
                 // If Subject is null, the call throws and the catch leaves strSubject empty. The
                 // replacements turn characters that Windows forbids in file names, plus tab and
                 // line breaks, into "_".
-                if (oMapiMessage2.Subject.ToString().Length > 0)
+                if (oMailMessage.Subject.ToString().Length > 0)
                 {
-                    strSubject = oMapiMessage2.Subject.ToString();
+                    strSubject = oMailMessage.Subject.ToString();
                     strSubject = strSubject.Trim();
                     strSubject = strSubject.Replace(@":", "_");
                     strSubject = strSubject.Replace(@"*", "_");
@@ -163,9 +163,9 @@ namespace MSGConverter
             {
                 // If From is null, strFrom stays empty. The same character replacement applies, so
                 // the sender text can be used inside a file name.
-                if (oMapiMessage2.From.ToString().Length > 0)
+                if (oMailMessage.From.ToString().Length > 0)
                 {
-                    strFrom = oMapiMessage2.From.ToString();
+                    strFrom = oMailMessage.From.ToString();
 
                     strFrom = strFrom.Trim();
                     strFrom = strFrom.Replace(@":", "_");
@@ -216,25 +216,25 @@ namespace MSGConverter
             }
             catch
             {
-                strDay = oMapiMessage2.Date.Day.ToString();
-                strMonth = oMapiMessage2.Date.Month.ToString();
+                strDay = oMailMessage.Date.Day.ToString();
+                strMonth = oMailMessage.Date.Month.ToString();
                 if (strDay.Length == 1)
                     strDay = "0" + strDay;
                 if (strMonth.Length == 1)
                     strMonth = "0" + strMonth;
 
-                strYear1 = oMapiMessage2.Date.Year.ToString();
+                strYear1 = oMailMessage.Date.Year.ToString();
 
 
-                strHour = oMapiMessage2.Date.Hour.ToString();
+                strHour = oMailMessage.Date.Hour.ToString();
                 if (strHour.Length == 1)
                     strHour = "0" + strHour;
 
-                strMin = oMapiMessage2.Date.Minute.ToString();
+                strMin = oMailMessage.Date.Minute.ToString();
                 if (strMin.Length == 1)
                     strMin = "0" + strMin;
 
-                strSec = oMapiMessage2.Date.Second.ToString();
+                strSec = oMailMessage.Date.Second.ToString();
                 if (strSec.Length == 1)
                     strSec = "0" + strSec;
 
@@ -254,13 +254,13 @@ namespace MSGConverter
                 // Pattern 0 keeps the source file name without its last extension, so
                 // "C:\a\report.v2.msg" gives "report.v2". A path with no backslash gives an empty
                 // name.
-                int iSubStr2 = strCompleteFileName.LastIndexOf('\\');
-                if (iSubStr2 != -1)
+                int iIndex = strCompleteFileName.LastIndexOf('\\');
+                if (iIndex != -1)
                 {
-                    strTempFileName = strCompleteFileName.Substring(iSubStr2 + 1);
-                    int IndexDomain = strTempFileName.ToString().LastIndexOf('.');
-                    if (IndexDomain != -1)
-                        strTempFileName = strTempFileName.ToString().Substring(0, IndexDomain);
+                    strTempFileName = strCompleteFileName.Substring(iIndex + 1);
+                    int iDotIndex = strTempFileName.ToString().LastIndexOf('.');
+                    if (iDotIndex != -1)
+                        strTempFileName = strTempFileName.ToString().Substring(0, iDotIndex);
                 }
 
                 strFileName = strTempFileName;
@@ -332,8 +332,8 @@ namespace MSGConverter
                 int iLength = strSourceDirectory.Length;
                 string sParent = string.Empty;
                 int iFolderCount = 0;
-                string strExceptionString;
-                string strBackUpDirPath;
+                string strSummary;
+                string strOutputFolder;
                 string strLogFilePath;
 
                 for(int iFileCount=0; iFileCount < srcMsgFiles.Count; iFileCount++)
@@ -359,11 +359,10 @@ namespace MSGConverter
                                 // "C:\". For "C:\Mail\x\y.msg" the source directory becomes
                                 // "C:\Mail". When there is no further backslash, the 3-character
                                 // drive root is used instead.
-                                int iSubStr3 = srcMsgFiles[iFileCount].ToString().IndexOf("\\", 3);
-                                if (iSubStr3 != -1)
+                                int iSeparatorIndex = srcMsgFiles[iFileCount].ToString().IndexOf("\\", 3);
+                                if (iSeparatorIndex != -1)
                                 {
-                                    string sStr = srcMsgFiles[iFileCount].ToString().Substring(0, iSubStr3);
-                                    strSourceDirectory = sStr;
+                                    strSourceDirectory = srcMsgFiles[iFileCount].ToString().Substring(0, iSeparatorIndex);
                                     iLength = strSourceDirectory.Length;
                                 }
                                 else
@@ -382,17 +381,17 @@ namespace MSGConverter
                         if (iIndex != -1)
                         {
                             currentFolderPath = srcMsgFiles[iFileCount].ToString().Substring(0, iIndex);
-                            string strPskPath = currentFolderPath;
+                            string strShortPath = currentFolderPath;
 
                             // Long paths keep only their last 40 characters behind "...", so the
                             // stored text is at most 43 characters.
-                            if (strPskPath.Length > 40)
+                            if (strShortPath.Length > 40)
                             {
-                                strPskPath = strPskPath.Remove(0, strPskPath.Length - 40);
-                                strPskPath = "..." + strPskPath;
+                                strShortPath = strShortPath.Remove(0, strShortPath.Length - 40);
+                                strShortPath = "..." + strShortPath;
                             }
 
-                            currentFolderPath = strPskPath;
+                            currentFolderPath = strShortPath;
                         }
 
                         string strDestinationFolder = string.Empty;
@@ -475,18 +474,17 @@ namespace MSGConverter
                 // a completion. The folders or files that failed are counted in it, and the log
                 // names them.
                 if (isCancelled)
-                    strExceptionString = "Conversion was stopped.";
+                    strSummary = "Conversion was stopped.";
                 else if (failedFiles > 0)
-                    strExceptionString = "Conversion completed with errors.";
+                    strSummary = "Conversion completed with errors.";
                 else
-                    strExceptionString = "Conversion completed successfully.";
+                    strSummary = "Conversion completed successfully.";
 
-                strExceptionString = strExceptionString + "\nOutput folder: " + outputPathTextBox.Text.Trim();
+                strSummary = strSummary + "\nOutput folder: " + outputPathTextBox.Text.Trim();
 
                 try
                 {
-                    string strMainFolderPath = "Output folder: " + outputPathTextBox.Text.Trim();
-                    LogText(strMainFolderPath);
+                    LogText("Output folder: " + outputPathTextBox.Text.Trim());
                     
                     if(isCancelled)
                         LogText("Status: Stopped");
@@ -498,17 +496,17 @@ namespace MSGConverter
                 {
                 }
 
-                strBackUpDirPath = outputPathTextBox.Text;
+                strOutputFolder = outputPathTextBox.Text;
 
                 // ResetUi runs before the message box, which blocks until the user closes
                 // it. The log and the output folder only open after that.
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(WithFailures(strExceptionString), windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(strSummary), windowTitle);
 
                 if (isDemoVersion)
                 {
-                    strExceptionString = "File conversion finished.";
-                    DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strExceptionString, windowTitle);
+                    strSummary = "File conversion finished.";
+                    MainWindow.TopMostMessageBox.Show(strSummary, windowTitle);
                 }
 
                 // The run's log is opened only if it exists, so a run that logged nothing opens
@@ -517,16 +515,16 @@ namespace MSGConverter
                 if (File.Exists(strLogFilePath))
                     Process.Start("explorer.exe", "\"" + strLogFilePath + "\"");
 
-                // strBackUpDirPath was copied from the output path text before the dialogs, so
+                // strOutputFolder was copied from the output path text before the dialogs, so
                 // this opens the folder the run wrote to.
-                if (Directory.Exists(strBackUpDirPath))
-                    Process.Start("explorer.exe", "\"" + strBackUpDirPath + "\"");
+                if (Directory.Exists(strOutputFolder))
+                    Process.Start("explorer.exe", "\"" + strOutputFolder + "\"");
             }
             catch (Exception ex)
             {
                 // Only errors outside the per-file loop reach this point. The user sees just the
                 // exception message.
-                DialogResult dialogResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
     }
