@@ -168,24 +168,24 @@ namespace MSGConverter
                 {
                     string fileName = openSettingsFileDialog.FileName;
                     byte[] SafeBytes = System.IO.File.ReadAllBytes(fileName);
-                    string str = System.Text.Encoding.UTF8.GetString(SafeBytes);
+                    string base64Text = System.Text.Encoding.UTF8.GetString(SafeBytes);
                     // The file holds Base64 text stored as UTF-8, and the Base64 decodes to UTF-8
                     // text. This reverses the two encoding steps at the end of btnBrowsSe_Click,
                     // in the opposite order.
-                    byte[] data = Convert.FromBase64String(str);
-                    string str2 = System.Text.Encoding.UTF8.GetString(data);
+                    byte[] data = Convert.FromBase64String(base64Text);
+                    string decodedText = System.Text.Encoding.UTF8.GetString(data);
                     // The decoded text must contain the header marker that the save handler writes
                     // first, or the file is rejected before any control is changed.
-                    if (str2.IndexOf(xvb.KeyChain.GetKeyUnlocked(38645), 0) == -1)
+                    if (decodedText.IndexOf(xvb.KeyChain.GetKeyUnlocked(38645), 0) == -1)
                     {
                         string message = xvb.KeyChain.GetKeyUnlocked(38674);
-                        DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                        System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
                     }
                     // The text is split on the whole separator key, as the save handler writes it
                     // after each field. Empty entries are kept, so an empty filter text still
                     // takes its place and the fields after it stay in order.
-                    string[] items = str2.Split(new string[] { xvb.KeyChain.GetKeyUnlocked(31793) }, StringSplitOptions.None);
+                    string[] items = decodedText.Split(new string[] { xvb.KeyChain.GetKeyUnlocked(31793) }, StringSplitOptions.None);
                     // The index starts at 1 because item 0 is the header marker. From here each
                     // filter reads an on or off marker, then its value fields if it is on. The
                     // fields must be read in the same order the save handler writes them.
@@ -200,14 +200,14 @@ namespace MSGConverter
                         // Convert.ToDateTime parses with the current culture. The save side writes
                         // the dates with the default DateTime.ToString(), so a file restores only
                         // where both cultures read dates the same way.
-                        DateTime s1 = Convert.ToDateTime(items[i]);
+                        DateTime parsedDate = Convert.ToDateTime(items[i]);
                         i = i + 1;
-                        DateTime s11 = s1;
-                        s1 = Convert.ToDateTime(items[i]);
+                        DateTime since = parsedDate;
+                        parsedDate = Convert.ToDateTime(items[i]);
                         i = i + 1;
-                        DateTime s2 = s1;
-                        startDatePicker.Value = s11;
-                        endDatePicker.Value = s2;
+                        DateTime until = parsedDate;
+                        startDatePicker.Value = since;
+                        endDatePicker.Value = until;
                     }
                     else
                     {
@@ -218,9 +218,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         optChkSenderFilter.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        txtSender.Text = s2;
+                        txtSender.Text = filterText;
                     }
                     else
                     {
@@ -231,9 +231,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         fromFilterCheckBox.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        fromFilterTextBox.Text = s2;
+                        fromFilterTextBox.Text = filterText;
                     }
                     else
                     {
@@ -244,9 +244,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         toFilterCheckBox.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        toFilterTextBox.Text = s2;
+                        toFilterTextBox.Text = filterText;
                     }
                     else
                     {
@@ -257,9 +257,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         ccFilterCheckBox.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        txtCc.Text = s2;
+                        txtCc.Text = filterText;
                     }
                     else
                     {
@@ -270,9 +270,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         bccFilterCheckBox.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        txtbcc.Text = s2;
+                        txtbcc.Text = filterText;
                     }
                     else
                     {
@@ -283,9 +283,9 @@ namespace MSGConverter
                     {
                         i = i + 1;
                         subjectFilterCheckBox.Checked = true;
-                        string s2 = items[i];
+                        string filterText = items[i];
                         i = i + 1;
-                        subjectFilterTextBox.Text = s2;
+                        subjectFilterTextBox.Text = filterText;
                     }
                     else
                     {
@@ -305,12 +305,12 @@ namespace MSGConverter
                         optChkExcFilter.Checked = false;
                     }
                     var message2 = xvb.KeyChain.GetKeyUnlocked(38738);
-                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(message2, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    System.Windows.Forms.MessageBox.Show(message2, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
                 catch
                 {
                     var message = xvb.KeyChain.GetKeyUnlocked(38674);
-                    DialogResult mesg = System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    System.Windows.Forms.MessageBox.Show(message, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 }
             }
         }
@@ -330,8 +330,7 @@ namespace MSGConverter
                 // fixed suffix appended.
                 timeNow_REST = localTime.ToString(xvb.KeyChain.GetKeyUnlocked(1508));
                 timeNow_REST += xvb.KeyChain.GetKeyUnlocked(38831);
-                string temp1 = timeNow_REST;
-                saveLogFileDialog.FileName = temp1;
+                saveLogFileDialog.FileName = timeNow_REST;
                 if (saveLogFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     string fileName = saveLogFileDialog.FileName;
@@ -492,7 +491,7 @@ namespace MSGConverter
                     // no message that it was saved.
                     catch { return; }
                     var mesg1 = xvb.KeyChain.GetKeyUnlocked(38871);
-                    DialogResult mesg2 = System.Windows.Forms.MessageBox.Show(mesg1, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    System.Windows.Forms.MessageBox.Show(mesg1, windowTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
             }
             catch
@@ -515,25 +514,25 @@ namespace MSGConverter
                 outputPathTextBox.Text = string.Empty;
                 outputFolderBrowserDialog.SelectedPath = string.Empty;
                 DateTime time = DateTime.Now;
-                string tmdt = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
-                string slnam = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                saveFileDialog.FileName = slnam;
+                string timeStamp = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
+                string fileName = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + timeStamp;
+                saveFileDialog.FileName = fileName;
                 // The default output location always starts from the current user's desktop
                 // folder.
-                string defoPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                defoPath = defoPath + xvb.KeyChain.GetKeyUnlocked(3452) + outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                outputPathTextBox.Text = defoPath;
+                string defaultPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                defaultPath = defaultPath + xvb.KeyChain.GetKeyUnlocked(3452) + outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + timeStamp;
+                outputPathTextBox.Text = defaultPath;
                 converkit = xvb.KeyChain.GetKeyUnlocked(3548);
             }
             else
             {
                 converkit = xvb.KeyChain.GetKeyUnlocked(3548);
                 DateTime time = DateTime.Now;
-                string tmdt = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
-                string slnam = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + tmdt;
-                saveFileDialog.FileName = slnam;
+                string timeStamp = time.ToString(xvb.KeyChain.GetKeyUnlocked(23307));
+                string fileName = outputPrefix + xvb.KeyChain.GetKeyUnlocked(3455) + timeStamp;
+                saveFileDialog.FileName = fileName;
                 outputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                outputPathTextBox.Text = outputPathTextBox.Text + xvb.KeyChain.GetKeyUnlocked(3452) + slnam + xvb.KeyChain.GetKeyUnlocked(13745);
+                outputPathTextBox.Text = outputPathTextBox.Text + xvb.KeyChain.GetKeyUnlocked(3452) + fileName + xvb.KeyChain.GetKeyUnlocked(13745);
             }
         }
 
@@ -542,7 +541,7 @@ namespace MSGConverter
         /// </summary>
         private void ShowConfigFileInformation(object sender, EventArgs e)
         {
-            bool Temp = CheckBase64Configuration();
+            CheckBase64Configuration();
         }
 
         /// <summary>
