@@ -13,7 +13,7 @@ namespace Services
         /// Returns null on any failure. token and uCredential are assigned only after authorisation
         /// succeeds.
         /// </summary>
-        public static GmailService CreateGmailService(string FileName, string ClientId, string ClientSecret, string ProjectId, string Name, string AccessToken, string RefreshToken, ref string token, ref UserCredential uCredential, string subPath)
+        public static GmailService CreateGmailService(string ApplicationName, string ClientId, string ClientSecret, string ProjectId, string Name, string AccessToken, string RefreshToken, ref string token, ref UserCredential uCredential, string subPath)
         {
             try
             {
@@ -30,12 +30,11 @@ namespace Services
 
                 token = uCredential.Token.AccessToken;
           
-                GmailService cGmail = new GmailService(new BaseClientService.Initializer()
+                return new GmailService(new BaseClientService.Initializer()
                 {
                     HttpClientInitializer = uCredential,
-                    ApplicationName = FileName
+                    ApplicationName = ApplicationName
                 });
-                return cGmail;
             }
             catch
             {
