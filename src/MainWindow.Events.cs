@@ -101,7 +101,7 @@ namespace MSGConverter
         /// </summary>
         private void ChkIsModifyAttachDisplayName_CheckedChanged(object sender, EventArgs e)
         {
-            txtMessageIDBase = tsTempDir.SelectedIndex;
+            tempDirIndex = tsTempDir.SelectedIndex;
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ namespace MSGConverter
                 iSourceDirectoryLength = strSourceDirectory.Length;
                 string strSourceDirectoryPrev;
                 strSourceDirectoryPrev = string.Empty;
-                int iSourceDirectory;
-                iSourceDirectory = 0;
+                int iFolderCount;
+                iFolderCount = 0;
                 string htmlFolder;
                 string strCompletionMessage;
                 int iFileIndex;
@@ -160,16 +160,16 @@ namespace MSGConverter
                             // The count is only consistent if srcMsgFiles keeps each folder's
                             // files together.
                             if (strFileDirectory == strSourceDirectoryPrev || strSourceDirectoryPrev.Length == 0)
-                                iSourceDirectory++;
+                                iFolderCount++;
                             else
-                                iSourceDirectory = 1;
+                                iFolderCount = 1;
                             strSourceDirectoryPrev = strFileDirectory;
                         }
                         else
-                            iSourceDirectory = iFileIndex;
+                            iFolderCount = iFileIndex;
                         // Each file's failure is caught inside the loop, so one bad file never
                         // stops the remaining ones.
-                        ReadFolderStructure(iSourceDirectory, 3, null, strOutputFolder, srcMsgFiles[iFileIndex].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(iFolderCount, 3, null, strOutputFolder, srcMsgFiles[iFileIndex].ToString(), "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {

@@ -58,7 +58,7 @@ namespace MSGConverter
         private string m_strCurrentDirectory = string.Empty;
         private bool m_bStoreCompressed = false;
         private string strMessageConvertor = Path.GetTempPath();
-        private int txtMessageIDBase = 0;
+        private int tempDirIndex = 0;
 
         // GetFileName: naming pattern 0 to 10; GetOutputExtension: naming option 1 to 8
         private int namingPattern = 0;
