@@ -12,17 +12,16 @@ namespace MSGConverter
         {
             try
             {
-                int ySave;
-                ySave = strSourceDirectory.Length;
+                int iSourceDirectoryLength;
+                iSourceDirectoryLength = strSourceDirectory.Length;
                 string strSourceDirectoryPrev;
                 strSourceDirectoryPrev = string.Empty;
-                int iSourceDirectory;
-                iSourceDirectory = 0;
+                int iFolderCount;
+                iFolderCount = 0;
                 string htmlFolder;
-                string strOutputDirectory2;
-                string confiUploadPath;
-                int iolk;
-                for (iolk = 0; (iolk <= (srcMsgFiles.Count - 1)); iolk++)
+                string strCompletionMessage;
+                int iFileIndex;
+                for (iFileIndex = 0; (iFileIndex <= (srcMsgFiles.Count - 1)); iFileIndex++)
                 {
                     try
                     {
@@ -36,23 +35,21 @@ namespace MSGConverter
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int it;
+                                int iSeparatorIndex;
                                 // The search starts at index 3 to skip the separator after the
                                 // drive letter. For "C:\Mail\Inbox\a.msg" it finds index 7, so the
-                                // source directory becomes "C:\Mail" and ySave is 7. With no later
+                                // source directory becomes "C:\Mail" and iSourceDirectoryLength is 7. With no later
                                 // backslash, as in "C:\a.msg", the drive root "C:\" is used.
-                                it = srcMsgFiles[iolk].ToString().IndexOf(@"\", 3);
-                                if (!(it == -1))
+                                iSeparatorIndex = srcMsgFiles[iFileIndex].ToString().IndexOf(@"\", 3);
+                                if (!(iSeparatorIndex == -1))
                                 {
-                                    string chj;
-                                    chj = srcMsgFiles[iolk].ToString().Substring(0, it);
-                                    strSourceDirectory = chj;
-                                    ySave = strSourceDirectory.Length;
+                                    strSourceDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, iSeparatorIndex);
+                                    iSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMsgFiles[iolk].ToString().Substring(0, 3);
-                                    ySave = strSourceDirectory.Length;
+                                    strSourceDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, 3);
+                                    iSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                             }
                         }
@@ -60,94 +57,89 @@ namespace MSGConverter
                         {
                         }
 
-                        string ho;
-                        ho = string.Empty;
-                        int htm;
-                        htm = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
-                        if (htm != -1)
+                        string strFileName;
+                        strFileName = string.Empty;
+                        int iIndex;
+                        iIndex = srcMsgFiles[iFileIndex].ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
                         {
-                            ho = srcMsgFiles[iolk].ToString().Substring(htm + 1);
-                            currentFolderPath = srcMsgFiles[iolk].ToString().Substring(0, htm);
-                            string biv;
-                            biv = currentFolderPath;
+                            strFileName = srcMsgFiles[iFileIndex].ToString().Substring(iIndex + 1);
+                            currentFolderPath = srcMsgFiles[iFileIndex].ToString().Substring(0, iIndex);
+                            string strShortPath;
+                            strShortPath = currentFolderPath;
                             // Shortens the shown folder to its last 40 characters with a ".."
                             // prefix. A 55-character path becomes 42 characters.
-                            if (biv.Length > 40)
+                            if (strShortPath.Length > 40)
                             {
-                                biv = biv.Remove(0, biv.Length - 40);
-                                biv = ".." + biv;
+                                strShortPath = strShortPath.Remove(0, strShortPath.Length - 40);
+                                strShortPath = ".." + strShortPath;
                             }
-                            currentFolderPath = biv;
-                            htm = ho.ToString().LastIndexOf('.');
-                            if (htm != -1)
-                                ho = ho.ToString().Substring(0, htm);
+                            currentFolderPath = strShortPath;
+                            iIndex = strFileName.ToString().LastIndexOf('.');
+                            if (iIndex != -1)
+                                strFileName = strFileName.ToString().Substring(0, iIndex);
                         }
-                        string outpf;
-                        outpf = string.Empty;
-                        string bid;
-                        bid = string.Empty;
+                        string strOutputFolder;
+                        strOutputFolder = string.Empty;
                         // The output root is the output folder plus the last segment of the source
                         // directory. "C:\Mail" writes under <output>\Mail. A creation error is
                         // logged and the file is skipped.
-                        htm = strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (htm != -1)
+                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (iIndex != -1)
                         {
-                            bid = strSourceDirectory.ToString().Substring(htm + 1);
-                            outpf = bid;
+                            strOutputFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
                             try
                             {
-                                outpf = outputPathTextBox.Text + @"\" + outpf;
-                                if (!System.IO.Directory.Exists(outpf))
+                                strOutputFolder = outputPathTextBox.Text + @"\" + strOutputFolder;
+                                if (!System.IO.Directory.Exists(strOutputFolder))
                                 {
-                                    System.IO.DirectoryInfo di;
-                                    di = System.IO.Directory.CreateDirectory(outpf);
+                                    System.IO.Directory.CreateDirectory(strOutputFolder);
                                 }
                             }
                             catch (System.Exception ex)
                             {
-                                LogFailure(srcMsgFiles[iolk].ToString(), ex);
+                                LogFailure(srcMsgFiles[iFileIndex].ToString(), ex);
                                 continue;
                             }
                         }
                         else
                         {
-                            outpf = outputPathTextBox.Text;
+                            strOutputFolder = outputPathTextBox.Text;
                         }
 
                         // For a drive root such as "C:\" the length 3 already counts the trailing
                         // backslash, so it drops to 2 to make the +1 below land just past it. With
-                        // "C:\Sub\a.msg" and ySave 2, Substring(3) gives "Sub\a.msg"; with
-                        // "C:\Mail" and ySave 7, Substring(8) also drops "C:\Mail\".
-                        if (ySave == 3)
-                            ySave = 2;
-                        if (ySave + 1 < srcMsgFiles[iolk].ToString().Length)
+                        // "C:\Sub\a.msg" and iSourceDirectoryLength 2, Substring(3) gives "Sub\a.msg"; with
+                        // "C:\Mail" and iSourceDirectoryLength 7, Substring(8) also drops "C:\Mail\".
+                        if (iSourceDirectoryLength == 3)
+                            iSourceDirectoryLength = 2;
+                        if (iSourceDirectoryLength + 1 < srcMsgFiles[iFileIndex].ToString().Length)
                         {
                             string srcFile;
-                            srcFile = srcMsgFiles[iolk].ToString().Substring(ySave + 1);
-                            htm = strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (htm != -1)
+                            srcFile = srcMsgFiles[iFileIndex].ToString().Substring(iSourceDirectoryLength + 1);
+                            iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (iIndex != -1)
                             {
                                 // The source directory's own backslash position is tested only to
-                                // enter the loop. Inside, htm is reused for the relative path, so
-                                // each leading segment gets a folder under outpf. The file name,
+                                // enter the loop. Inside, iIndex is reused for the relative path, so
+                                // each leading segment gets a folder under strOutputFolder. The file name,
                                 // having no backslash, ends the loop. "Inbox\Old\a.msg" creates
-                                // outpf\Inbox and then outpf\Inbox\Old.
-                                while ((htm != -1))
+                                // strOutputFolder\Inbox and then strOutputFolder\Inbox\Old.
+                                while ((iIndex != -1))
                                 {
-                                    htm = srcFile.IndexOf('\\');
-                                    if (htm != -1)
+                                    iIndex = srcFile.IndexOf('\\');
+                                    if (iIndex != -1)
                                     {
-                                        string bsm;
-                                        bsm = srcFile.Substring(0, htm);
-                                        if (!System.IO.Directory.Exists(outpf + @"\" + bsm))
+                                        string strSegment;
+                                        strSegment = srcFile.Substring(0, iIndex);
+                                        if (!System.IO.Directory.Exists(strOutputFolder + @"\" + strSegment))
                                         {
-                                            outpf = outpf + @"\" + bsm;
-                                            System.IO.DirectoryInfo di;
-                                            di = System.IO.Directory.CreateDirectory(outpf);
+                                            strOutputFolder = strOutputFolder + @"\" + strSegment;
+                                            System.IO.Directory.CreateDirectory(strOutputFolder);
                                         }
                                         else
-                                            outpf = outpf + @"\" + bsm;
-                                        srcFile = srcFile.Remove(0, htm + 1);
+                                            strOutputFolder = strOutputFolder + @"\" + strSegment;
+                                        srcFile = srcFile.Remove(0, iIndex + 1);
                                     }
                                     else
                                     {
@@ -158,44 +150,43 @@ namespace MSGConverter
                         }
                         string strFileDirectory;
                         strFileDirectory = string.Empty;
-                        int ibx;
-                        ibx = srcMsgFiles[iolk].ToString().LastIndexOf('\\');
-                        if (ibx != -1)
+                        int iIndexOfSlash;
+                        iIndexOfSlash = srcMsgFiles[iFileIndex].ToString().LastIndexOf('\\');
+                        if (iIndexOfSlash != -1)
                         {
-                            strFileDirectory = srcMsgFiles[iolk].ToString().Substring(0, ibx);
+                            strFileDirectory = srcMsgFiles[iFileIndex].ToString().Substring(0, iIndexOfSlash);
                             // This counts files one after another in the same folder and restarts
                             // at 1 when the folder changes. For A\1, A\2, B\1 it gives 1, 2, 1.
                             // The count is only consistent if srcMsgFiles keeps each folder's
                             // files together.
                             if (strFileDirectory == strSourceDirectoryPrev || strSourceDirectoryPrev.Length == 0)
-                                iSourceDirectory++;
+                                iFolderCount++;
                             else
-                                iSourceDirectory = 1;
+                                iFolderCount = 1;
                             strSourceDirectoryPrev = strFileDirectory;
                         }
                         else
-                            iSourceDirectory = iolk;
+                            iFolderCount = iFileIndex;
                         // Each file's failure is caught inside the loop, so one bad file never
                         // stops the remaining ones.
-                        ReadFolderStructure(iSourceDirectory, 3, null, outpf, srcMsgFiles[iolk].ToString(), "", null, null, null, null);
+                        ReadFolderStructure(iFolderCount, 3, null, strOutputFolder, srcMsgFiles[iFileIndex].ToString(), "", null, null, null, null);
                     }
                     catch (System.Exception ex)
                     {
-                        LogFailure(srcMsgFiles[iolk].ToString(), ex);
+                        LogFailure(srcMsgFiles[iFileIndex].ToString(), ex);
                     }
                 }
                 if (isCancelled)
-                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction as terminated by User";
+                    strCompletionMessage = "ObleRa Exchange Converter: Extraction as terminated by User";
                 else
-                    strOutputDirectory2 = "ObleRa Exchange Converter: Extraction completed";
-                strOutputDirectory2 = strOutputDirectory2 + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
+                    strCompletionMessage = "ObleRa Exchange Converter: Extraction completed";
+                strCompletionMessage = strCompletionMessage + "\r\nPlease see files in folder:  " + outputPathTextBox.Text.Trim();
 
                 try
                 {
                     // The upload path line is written before the status line. A failure here is
                     // swallowed so the completion message is still shown.
-                    confiUploadPath = StringResources.StringLookup.GetString(23518) + outputPathTextBox.Text.Trim();
-                    LogText(confiUploadPath);
+                    LogText(StringResources.StringLookup.GetString(23518) + outputPathTextBox.Text.Trim());
                     // Exactly one of EXPORTSTOPPED or EXPORTCOMPLETED is written, matching the
                     // message text chosen above.
                     if (isCancelled)
@@ -210,19 +201,19 @@ namespace MSGConverter
                 // Explorer.
                 htmlFolder = outputPathTextBox.Text;
                 ResetUi();
-                MainWindow.TopMostMessageBox.Show(WithFailures(strOutputDirectory2), windowTitle);
+                MainWindow.TopMostMessageBox.Show(WithFailures(strCompletionMessage), windowTitle);
                 if (isDemoVersion)
                 {
-                    strOutputDirectory2 = "Target output folder beneath Source folder";
-                    MainWindow.TopMostMessageBox.Show(strOutputDirectory2, windowTitle);
+                    strCompletionMessage = "Target output folder beneath Source folder";
+                    MainWindow.TopMostMessageBox.Show(strCompletionMessage, windowTitle);
                 }
-                string stat1;
+                string strListFile;
                 // The CSV list is opened only if it exists. The output folder is opened next only
                 // if that exists.
-                stat1 = reportFolder + @"\MsgFolderList.csv";
-                if (File.Exists(stat1))
+                strListFile = reportFolder + @"\MsgFolderList.csv";
+                if (File.Exists(strListFile))
                 {
-                    System.Diagnostics.Process.Start("explorer.exe", stat1);
+                    System.Diagnostics.Process.Start("explorer.exe", strListFile);
                 }
                 if (System.IO.Directory.Exists(htmlFolder))
                 {
@@ -236,11 +227,9 @@ namespace MSGConverter
         }
         private string GetParentPath(string BrowseFile)
         {
-            string S;
-            int Ps;
-            Ps = BrowseFile.LastIndexOf("\\");
-            S = Ps != -1 ? BrowseFile.Substring(0, Ps) : BrowseFile;
-            return S;
+            int iIndex;
+            iIndex = BrowseFile.LastIndexOf("\\");
+            return iIndex != -1 ? BrowseFile.Substring(0, iIndex) : BrowseFile;
         }
         private void HandleFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
@@ -332,17 +321,17 @@ namespace MSGConverter
                 }
                 else
                 {
-                    string fDat;
+                    string strTimeStamp;
                     System.DateTime CDate = System.DateTime.Now;
                     // The millisecond timestamp is appended only for "Lotus Notes". It gives each
                     // new output folder name a distinct suffix.
-                    fDat = CDate.ToString("yyyy-MM-dd-HH-mm-ss-fff");
-                    string strFolderDate = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    strTimeStamp = CDate.ToString("yyyy-MM-dd-HH-mm-ss-fff");
+                    string strOutputFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                     if (outputFolderName != "Lotus Notes")
-                        strFolderDate = strFolderDate + @"\" + outputFolderName;
+                        strOutputFolder = strOutputFolder + @"\" + outputFolderName;
                     else
-                        strFolderDate = strFolderDate + @"\" + outputFolderName + @"_" + fDat;
-                    outputPathTextBox.Text = strFolderDate;
+                        strOutputFolder = strOutputFolder + @"\" + outputFolderName + @"_" + strTimeStamp;
+                    outputPathTextBox.Text = strOutputFolder;
                     converkit = StringResources.StringLookup.GetString(3458);
                     browseButton.Enabled = true;
                 }
@@ -360,10 +349,8 @@ namespace MSGConverter
                     // Waits for the tool to exit before generating the log and checking, so both
                     // see its finished output. This blocks the calling thread meanwhile.
                     p.WaitForExit();
-                    bool Rst;
-                    Rst = generateLogFile();
-                    bool cp;
-                    cp = CheckMissing();
+                    generateLogFile();
+                    CheckMissing();
                 }
             }
             catch
@@ -387,18 +374,16 @@ namespace MSGConverter
                     var strFileNames = openFileDialog.FileNames;
                     // The program splits paths on '\\'; under Mono the dialog gives them with '/'.
                     strFileNames = Array.ConvertAll(strFileNames, f => f.Replace(System.IO.Path.DirectorySeparatorChar, '\\'));
-                    int imargin;
-                    imargin = strFileNames.Length;
-                    if (imargin > 0)
+                    int iFileCount;
+                    iFileCount = strFileNames.Length;
+                    if (iFileCount > 0)
                     {
-                        int iRejCount2;
+                        int iIndex;
                         // The source box shows the folder of the first selected file only.
-                        iRejCount2 = strFileNames[0].ToString().LastIndexOf('\\');
-                        if (!(iRejCount2 == -1))
+                        iIndex = strFileNames[0].ToString().LastIndexOf('\\');
+                        if (!(iIndex == -1))
                         {
-                            string fgh;
-                            fgh = strFileNames[0].Substring(0, iRejCount2);
-                            sourceDirectoryTextBox.Text = fgh;
+                            sourceDirectoryTextBox.Text = strFileNames[0].Substring(0, iIndex);
                         }
                     }
                 }
@@ -425,22 +410,22 @@ namespace MSGConverter
         }
         /// <summary>
         /// Runs on the UI thread via Invoke. Callers read lastAddedNode right after Invoke returns
-        /// to get the new node. treeNodes may be null only while the tree is empty.
+        /// to get the new node. parentNode may be null only while the tree is empty.
         /// </summary>
-        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode parentNode, string strSource, int iImage, int iSelectedImage)
         {
             statusLabel.Text = strSource + " - Source File";
 
             if (folderTreeView.Nodes.Count == 0)
             {
                 // The first node added becomes the root and is selected.
-                lastAddedNode = folderTreeView.Nodes.Add(strSource, strSource, iImage, yImage);
+                lastAddedNode = folderTreeView.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
                 folderTreeView.SelectedNode = folderTreeView.Nodes[0];
                 folderTreeView.Focus();
             }
             else
             {
-                lastAddedNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                lastAddedNode = parentNode.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
             }
             folderTreeView.ExpandAll();
         }
@@ -454,7 +439,6 @@ namespace MSGConverter
             try
             {
                 string strBrowseFile;
-                strBrowseFile = string.Empty;
                 strBrowseFile = string.Empty;
                 string[] strDirs = Directory.GetDirectories(strBrowseFolder, "*", SearchOption.TopDirectoryOnly);
                 int iChild;
@@ -480,21 +464,21 @@ namespace MSGConverter
                         int iMsgFiles;
                         // The deep search only decides whether the folder appears. The matching is
                         // case-insensitive through ToLower.
-                        string[] GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.AllDirectories);
-                        if (GetFiels.Length != 0)
+                        string[] strFiles = Directory.GetFiles(strBrowseFile, "*", SearchOption.AllDirectories);
+                        if (strFiles.Length != 0)
                         {
                             bool IsMsgFile;
                             IsMsgFile = false;
-                            int ibb;
-                            for (ibb = 0; ibb < GetFiels.Length; ibb++)
+                            int iFile;
+                            for (iFile = 0; iFile < strFiles.Length; iFile++)
                             {
                                 if (isCancelRequested)
                                 {
                                     break;
                                 }
-                                string strAttachName;
-                                strAttachName = GetFiels[ibb];
-                                if (strAttachName.ToLower().EndsWith(".msg"))
+                                string strFilePath;
+                                strFilePath = strFiles[iFile];
+                                if (strFilePath.ToLower().EndsWith(".msg"))
                                 {
                                     IsMsgFile = true;
                                     break;
@@ -505,24 +489,22 @@ namespace MSGConverter
                                 int iMcount;
                                 iMcount = 0;
                                 // The count is redone on the top level only.
-                                GetFiels = Directory.GetFiles(strBrowseFile, "*", SearchOption.TopDirectoryOnly);
-                                for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                                strFiles = Directory.GetFiles(strBrowseFile, "*", SearchOption.TopDirectoryOnly);
+                                for (iMsgFiles = 0; iMsgFiles < strFiles.Length; iMsgFiles++)
                                 {
                                     if (isCancelRequested)
                                     {
                                         break;
                                     }
-                                    string strAttachName;
-                                    strAttachName = GetFiels[iMsgFiles];
-                                    if (strAttachName.ToLower().EndsWith(".msg"))
+                                    string strFilePath;
+                                    strFilePath = strFiles[iMsgFiles];
+                                    if (strFilePath.ToLower().EndsWith(".msg"))
                                     {
                                         iMcount = iMcount + 1;
                                     }
                                 }
-                                string fdgd;
-                                fdgd = strChild + " (" + iMcount.ToString() + ")";
-                                object fgg = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{PNode,
-                                                        fdgd, 2, 2});
+                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{PNode,
+                                                        strChild + " (" + iMcount.ToString() + ")", 2, 2});
                                 TreeNode Child;
                                 Child = lastAddedNode;
                                 // Child tags end with a backslash. The source node's tag in
@@ -550,41 +532,41 @@ namespace MSGConverter
             {
                 if (sourceIsDefault == false)
                 {
-                    object gf = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
+                    folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
                     TreeNode Parent;
                     Parent = lastAddedNode;
-                    string dgd;
-                    dgd = string.Empty;
+                    string strNodeText;
+                    strNodeText = string.Empty;
                     try
                     {
                         int iMcount;
                         iMcount = 0;
                         // The source node's count covers only .msg files directly in the source
                         // directory. If listing fails, the node shows the bare path.
-                        string[] GetFiels = Directory.GetFiles(strSourceDirectory, "*", SearchOption.TopDirectoryOnly);
+                        string[] strFiles = Directory.GetFiles(strSourceDirectory, "*", SearchOption.TopDirectoryOnly);
                         int iMsgFiles;
-                        for (iMsgFiles = 0; iMsgFiles < GetFiels.Length; iMsgFiles++)
+                        for (iMsgFiles = 0; iMsgFiles < strFiles.Length; iMsgFiles++)
                         {
                             if (isCancelRequested)
                             {
                                 break;
                             }
-                            string strAttachName;
-                            strAttachName = GetFiels[iMsgFiles];
-                            if (strAttachName.ToLower().EndsWith(".msg"))
+                            string strFilePath;
+                            strFilePath = strFiles[iMsgFiles];
+                            if (strFilePath.ToLower().EndsWith(".msg"))
                             {
                                 iMcount = iMcount + 1;
                             }
                         }
-                        dgd = strSourceDirectory + " (" + iMcount.ToString() + ")";
+                        strNodeText = strSourceDirectory + " (" + iMcount.ToString() + ")";
                     }
                     catch
                     {
-                        dgd = strSourceDirectory;
+                        strNodeText = strSourceDirectory;
                     }
                     folderTreeView.Invoke(new Add(AddTreeNode), new object[]{Parent,
-                                    dgd, 2, 2});
+                                    strNodeText, 2, 2});
                     Parent = lastAddedNode;
                     Parent.Tag = strSourceDirectory;
                     // The scan starts from the text box path, while the node label and tag use
@@ -603,22 +585,19 @@ namespace MSGConverter
                     imcount = strFileNames.Length;
                     if (strFileNames.Length != 0)
                     {
-                        string Path;
-                        Path = string.Empty;
                         int iFound;
                         iFound = strFileNames[0].ToString().LastIndexOf('\\');
                         if (!(iFound == -1))
                         {
-                            Path = strFileNames[0].ToString().Substring(0, iFound + 1);
                             strSourceDirectory = strFileNames[0].ToString().Substring(0, iFound);
-                            object fgh = folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
+                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{null, System.Environment.MachineName,
                                         0, 0});
-                            TreeNode strSource;
-                            strSource = lastAddedNode;
-                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
+                            TreeNode sourceNode;
+                            sourceNode = lastAddedNode;
+                            folderTreeView.Invoke(new Add(AddTreeNode), new object[]{sourceNode,
                                     strSourceDirectory, 2, 2});
-                            strSource = lastAddedNode;
-                            strSource.Tag = strSourceDirectory;
+                            sourceNode = lastAddedNode;
+                            sourceNode.Tag = strSourceDirectory;
                             if (isDemoVersion)
                             {
                                 // Preview mode lists at most the first 25 selected files.
@@ -628,28 +607,28 @@ namespace MSGConverter
                                 }
                             }
 
-                            int icon;
-                            for (icon = 0; icon < imcount; icon++)
+                            int iFile;
+                            for (iFile = 0; iFile < imcount; iFile++)
                             {
-                                strBrowse = strFileNames[icon];
+                                strBrowse = strFileNames[iFile];
                                 string strBrowseFile;
                                 strBrowseFile = string.Empty;
-                                int ibb;
-                                ibb = strBrowse.ToString().LastIndexOf('\\');
-                                if (!(ibb == -1))
+                                int iIndex;
+                                iIndex = strBrowse.ToString().LastIndexOf('\\');
+                                if (!(iIndex == -1))
                                 {
-                                    strBrowseFile = strBrowse.ToString().Substring(ibb + 1);
+                                    strBrowseFile = strBrowse.ToString().Substring(iIndex + 1);
                                 }
                                 // ".html" is dropped from the shown name only. The tag keeps the
                                 // full path.
                                 if (strBrowseFile.Length > 5)
                                 {
-                                    string res1;
-                                    res1 = strBrowseFile.Substring(strBrowseFile.Length-5, 5);
-                                    if (res1 == ".html")
+                                    string strExtension;
+                                    strExtension = strBrowseFile.Substring(strBrowseFile.Length-5, 5);
+                                    if (strExtension == ".html")
                                         strBrowseFile = strBrowseFile.Replace(".html", "");
                                 }
-                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{strSource,
+                                folderTreeView.Invoke(new Add(AddTreeNode), new object[]{sourceNode,
                                         strBrowseFile, 23, 23});
                                 TreeNode tFiles;
                                 tFiles = lastAddedNode;
@@ -701,8 +680,7 @@ namespace MSGConverter
                 }
                 else
                 {
-                    CloseHandler g = new CloseHandler(RefreshTreeView);
-                    object jj = Invoke(g);
+                    Invoke(new CloseHandler(RefreshTreeView));
                 }
             }
             catch
@@ -731,8 +709,8 @@ namespace MSGConverter
         }
         private void ValidateGridEntries(object sender, System.EventArgs e)
         {
-            bool CheckNums;
-            CheckNums = true;
+            bool blnAlreadyRun;
+            blnAlreadyRun = true;
             // gridPaths is rebuilt from scratch on every check, one entry per readable row.
             gridPaths.Clear();
             var enumerator = ((System.Collections.IEnumerable)this.filesDataGridView.Rows).GetEnumerator();
@@ -740,11 +718,11 @@ namespace MSGConverter
             {
                 while (enumerator.MoveNext())
                 {
-                    var dgCol = (DataGridViewRow)enumerator.Current;
+                    var dgRow = (DataGridViewRow)enumerator.Current;
                     try
                     {
                         string strStatus;
-                        strStatus = dgCol.Cells[1].Value.ToString();
+                        strStatus = dgRow.Cells[1].Value.ToString();
                         try
                         {
                             int iLoc;
@@ -764,12 +742,12 @@ namespace MSGConverter
                         {
                         }
                         gridPaths.Add(strStatus);
-                        // CheckNums stays true only if every readable row reduces to exactly "..".
+                        // blnAlreadyRun stays true only if every readable row reduces to exactly "..".
                         // Rows whose cell cannot be read are skipped. An empty grid also leaves it
                         // true and shows the message.
                         if (strStatus != "..")
                         {
-                            CheckNums = false;
+                            blnAlreadyRun = false;
                         }
                     }
                     catch
@@ -783,14 +761,13 @@ namespace MSGConverter
                 var disposable = enumerator as IDisposable;
                 if (disposable != null) disposable.Dispose();
             }
-            if (CheckNums)
+            if (blnAlreadyRun)
             {
                 string msg;
                 msg = "This export has already been run, please see file list in the grid above";
                 System.Windows.Forms.MessageBoxButtons msgButton;
                 msgButton = System.Windows.Forms.MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult msgResult;
-                msgResult = System.Windows.Forms.MessageBox.Show(msg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                System.Windows.Forms.MessageBox.Show(msg, windowTitle, msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
             else
             {
