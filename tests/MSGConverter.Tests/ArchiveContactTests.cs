@@ -32,7 +32,7 @@ namespace MSGConverter.Tests
             });
         }
 
-        // J13: entry 9 writes .eml files dated as their messages, packs the tree into <output>.tgz
+        // Entry 9 writes .eml files dated as their messages, packs the tree into <output>.tgz
         // beside the output folder and removes the folder.
         [Fact]
         public void EmlArchiveEntryPacksDatedEmlFiles()
@@ -51,7 +51,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J13: when the .tgz cannot be written (a folder of that name is in the way), entry 9
+        // When the .tgz cannot be written (a folder of that name is in the way), entry 9
         // says so and shows no completed summary; the converted tree stays.
         [Fact]
         public void EmlArchiveEntryReportsAnArchiveItCannotWrite()
@@ -65,7 +65,7 @@ namespace MSGConverter.Tests
             Assert.Equal(5, Directory.GetFiles(output, "*.eml", SearchOption.AllDirectories).Length);
         }
 
-        // J14: entry 28 with "all contacts in one file" writes one .vcf holding a card per
+        // Entry 28 with "all contacts in one file" writes one .vcf holding a card per
         // contact item; messages give no card.
         [Fact]
         public void VCardEntryWritesOneCardPerContact()
@@ -80,7 +80,7 @@ namespace MSGConverter.Tests
             Assert.Contains("EMAIL;TYPE=INTERNET,PREF:jane@example.org", vcf);
         }
 
-        // J15: entry 13 writes an OPIM file per message and a PST holding them into the output
+        // Entry 13 writes an OPIM file per message and a PST holding them into the output
         // folder, and leaves what the folder already held.
         [Fact]
         public void OpimEntryKeepsItsFilesAndThePst()
@@ -96,7 +96,7 @@ namespace MSGConverter.Tests
                 Assert.Equal(new[] { "Inbox/", "Inbox/000001.msg", "Inbox/000002.msg", "Sent/", "Sent/000001.msg" }, pst.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
         }
 
-        // J15: entry 22 writes one mbox per folder into message.io, zips it to message.zip in the
+        // Entry 22 writes one mbox per folder into message.io, zips it to message.zip in the
         // output folder beside the package files, and removes message.io.
         [Fact]
         public void OpimPackageEntryZipsOneMboxPerFolder()
@@ -115,7 +115,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J15: when message.zip cannot be written (here a folder holds its name), message.io and
+        // Entry 22: when message.zip cannot be written (here a folder holds its name), message.io and
         // its mailboxes stay.
         [Fact]
         public void OpimPackageEntryKeepsMessageIoWhenTheZipIsNotWritten()

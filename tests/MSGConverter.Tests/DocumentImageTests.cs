@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J10 (PDF), J11 (DOC), J12 (image): one file per message where the code names it.
+    // The PDF, DOC and image entries: one file per message where the code names it.
     public class DocumentImageTests
     {
         static string Run(int entry, Action<Wizard> options = null)
@@ -29,7 +29,7 @@ namespace MSGConverter.Tests
             return Path.Combine(output, "in");
         }
 
-        // J10: the PDF entry; the attachment is embedded by the stamper, the demo watermark is
+        // The PDF entry; the attachment is embedded by the stamper, the demo watermark is
         // drawn under the page, and no temp file stays beside the PDFs.
         [Fact]
         public void PdfEntryEmbedsTheAttachmentAndStampsTheWatermark()
@@ -60,7 +60,7 @@ namespace MSGConverter.Tests
             Assert.Contains("see the attached figures", text);
         }
 
-        // J10-J12 and the message list (entries 5, 10, 12, 24): the output folder is opened in the
+        // The PDF, DOC and image entries and the message list (entries 5, 10, 12, 24): the output folder is opened in the
         // file browser, here a stand-in explorer.exe on PATH that notes what it was given.
         [Fact]
         public void DocumentEntriesOpenTheOutputFolderInTheFileBrowser()
@@ -96,7 +96,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J11: the DOC entry writes the header table and body as text a word processor opens,
+        // The DOC entry writes the header table and body as text a word processor opens,
         // and saves the attachment into Attachments beside it.
         [Fact]
         public void DocEntryWritesHeaderBodyAndAttachment()
@@ -109,7 +109,7 @@ namespace MSGConverter.Tests
             Assert.Equal("1,2,3", File.ReadAllText(Directory.GetFiles(Path.Combine(output, "Attachments")).Single()));
         }
 
-        // J12: the TIF entry writes one decodable TIFF per message.
+        // The TIF entry writes one decodable TIFF per message.
         [Fact]
         public void TifEntryWritesTiffImages()
         {
@@ -123,7 +123,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J12: a folder whose output folder cannot be made (a file holds its name) is written
+        // The image entry: a folder whose output folder cannot be made (a file holds its name) is written
         // into the run's log, the summary counts it and names the log, and the other
         // folders are still converted.
         [Fact]

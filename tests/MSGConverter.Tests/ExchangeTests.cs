@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J19: upload to Office 365 (entry 30) and to an Exchange server (entry 32) over the EWS
+    // Upload to Office 365 (entry 30) and to an Exchange server (entry 32) over the EWS
     // stand-in, whose mailboxes are folders under MSGCONVERTER_EWS_ROOT.
     public class ExchangeTests
     {

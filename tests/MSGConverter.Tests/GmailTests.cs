@@ -46,7 +46,7 @@ namespace MSGConverter.Tests
             return Path.Combine(store, "tester@gmail.com");
         }
 
-        // J18: the Gmail entry with the API box signs in with the token cached in the .credentials
+        // The Gmail entry with the API box signs in with the token cached in the .credentials
         // folder, makes a label per source folder and imports each message under its label.
         [Fact]
         public void GmailApiEntryImportsUnderLabels()
@@ -67,7 +67,7 @@ namespace MSGConverter.Tests
             Assert.Single(sent.Attachments);
         }
 
-        // J18 without a cached token: the Google sign-in fails (no browser here), so the window
+        // The Gmail entry without a cached token: the Google sign-in fails (no browser here), so the window
         // warns and starts no import.
         [Fact]
         public void GmailApiEntryWithoutSignInWarnsAndImportsNothing()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J17: entry 37 ("Other IMAP server") uploads the ticked folders to the local dovecot
+    // Entry 37 ("Other IMAP server") uploads the ticked folders to the local dovecot
     // (scripts/imap-server.sh: 127.0.0.1, 143 STARTTLS / 993 TLS, msguser / msgpass).
     public class ImapUploadTests
     {

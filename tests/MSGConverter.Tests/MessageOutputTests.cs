@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J6 (EML/EMLX), J7 (HTML/MHT), the message filter and the demo limit, run from the window,
+    // EML/EMLX, HTML/MHT, the message filter and the demo limit, run from the window,
     // and the naming patterns of GetFileName that the output names rest on.
     public class MessageOutputTests
     {
@@ -34,7 +34,7 @@ namespace MSGConverter.Tests
             return Directory.GetFiles(output, pattern, SearchOption.AllDirectories).Select(f => f.Substring(output.Length + 1)).OrderBy(f => f).ToArray();
         }
 
-        // J6: entries 2 and 3 write one .eml / .emlx per message that MimeKit reads back.
+        // Entries 2 and 3 write one .eml / .emlx per message that MimeKit reads back.
         [Fact]
         public void EmlAndEmlxEntriesWriteMimeMessages()
         {
@@ -55,7 +55,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J7: entry 6 writes .html with the header table before the body, entry 7 MIME HTML (.mht).
+        // Entry 6 writes .html with the header table before the body, entry 7 MIME HTML (.mht).
         [Fact]
         public void HtmlAndMhtEntriesWriteHeaderAndBody()
         {
@@ -98,7 +98,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J4 in effect: with the filter on, only the messages inside the date range and from the
+        // With the filter on, only the messages inside the date range and from the
         // given sender are written.
         [Fact]
         public void FilterWritesOnlyMatchingMessages()
@@ -117,7 +117,7 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "in/Inbox/second.eml" }, Files(output, "*.eml"));
         }
 
-        // J4: the To, Cc and Bcc boxes match a recipient's name or address; Exclude keeps the others.
+        // The To, Cc and Bcc boxes match a recipient's name or address; Exclude keeps the others.
         [Fact]
         public void FilterMatchesRecipientsByNameOrAddress()
         {

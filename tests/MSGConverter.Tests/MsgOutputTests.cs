@@ -7,7 +7,7 @@ namespace MSGConverter.Tests
 {
     public class MsgOutputTests
     {
-        // J5: the MSG entry writes one .msg per message, the source tree mirrored, from a typed
+        // The MSG entry writes one .msg per message, the source tree mirrored, from a typed
         // source that holds a message directly in it too.
         [Fact]
         public void MsgEntryMirrorsTheTree()

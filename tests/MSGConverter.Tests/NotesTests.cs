@@ -7,7 +7,7 @@ namespace MSGConverter.Tests
 {
     public class NotesTests
     {
-        // J16: the Notes entry makes the database at the .nsf path, one document per message in the
+        // The Notes entry makes the database at the .nsf path, one document per message in the
         // Notes folder of its source folder, with its items and attachments.
         [Fact]
         public void NotesEntryFilesOneDocumentPerMessage()

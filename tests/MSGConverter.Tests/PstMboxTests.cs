@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J8 (one PST file) and J9 (MBOX, the quoted-From mbox of the Jet profile entries).
+    // PST (one file) and MBOX (the quoted-From mbox of the Jet profile entries).
     public class PstMboxTests
     {
         // The messages of an mbox file as MimeKit's mbox parser reads them back.
@@ -23,7 +23,7 @@ namespace MSGConverter.Tests
             return messages;
         }
 
-        // J8: the PST entry writes one store (the stand-in container) with a folder per source
+        // The PST entry writes one store (the stand-in container) with a folder per source
         // folder under the folder named after the source, and one message per .msg.
         [Fact]
         public void PstEntryWritesOneStore()
@@ -69,7 +69,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J8 with "PST: one file per user folder": each first folder below the source (a user)
+        // The PST entry with "PST: one file per user folder": each first folder below the source (a user)
         // gets its own store in the output folder, named after it, holding that user's folders.
         static void PerUserStoresOf(string source)
         {
@@ -107,7 +107,7 @@ namespace MSGConverter.Tests
             PerUserStoresOf(Path.Combine(Fixtures.NewFolder(), "Users", "me", "Documents", "mail"));
         }
 
-        // J9: the MBOX entry writes one mbox per output folder, named after it (empty for the
+        // The MBOX entry writes one mbox per output folder, named after it (empty for the
         // source folder, which holds no message directly); a body line
         // that starts with "From " is quoted as ">From " (MimeKit reads it back as it stands).
         [Fact]
@@ -134,7 +134,7 @@ namespace MSGConverter.Tests
             Assert.Equal("carol@example.org", sent.Single().From.Mailboxes.Single().Address);
         }
 
-        // J9: an mbox left by an earlier run is written anew, and no folder's messages go into
+        // The MBOX entry: an mbox left by an earlier run is written anew, and no folder's messages go into
         // another folder's mbox.
         [Fact]
         public void MboxEntryRewritesAMailboxOfAnEarlierRun()
@@ -155,7 +155,7 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "Lunch", "Quarterly report" }, ReadMbox(Path.Combine(output, "in/Inbox/Inbox.mbox")).Select(m => m.Subject).OrderBy(s => s));
         }
 
-        // J9, entries 26 and 27: the Jet profile folder is found (26: the key on the second line
+        // Entries 26 and 27: the Jet profile folder is found (26: the key on the second line
         // of Jet\Settings\JetSettings.xml under the roaming profile; 27: Jet\Temp under the local
         // one); the run makes the Export_<time> marker file beside the Export_<time>_files folder,
         // where the source tree is mirrored. The profile folders are pointed at a temp folder.
@@ -199,7 +199,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J9, entry 27: a source folder whose conversion fails (its mailbox cannot be opened
+        // Entry 27: a source folder whose conversion fails (its mailbox cannot be opened
         // where the folder is made) is named in the run's log.
         [Fact]
         public void JetEntryLogsAFolderThatFails()
@@ -227,7 +227,7 @@ namespace MSGConverter.Tests
             Assert.Contains(File.ReadAllLines(logs + "ASPOSE_LOG.txt"), line => line.StartsWith(Wizard.WinPath(Path.Combine(source, "Inbox"))));
         }
 
-        // J9, entry 26: a JetSettings.xml of one line holds no key, so the profile folder is
+        // Entry 26: a JetSettings.xml of one line holds no key, so the profile folder is
         // found by its CsTemplate folder under Jet.
         [Fact]
         public void JetEntryFindsTheTemplateFolderWithoutAKey()
@@ -258,7 +258,7 @@ namespace MSGConverter.Tests
             }
         }
 
-        // J9, type 12 (the routine of entries 26/27) on its own: a "From " line inside the body
+        // Type 12 (the routine of entries 26/27) on its own: a "From " line inside the body
         // is quoted by the code, and the mboxrd writer quotes it once more.
         [Fact]
         public void QuotedFromTypeQuotesBodyFromLines()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J1: the program starts on the wizard's first page, in demo mode (no licence in the registry).
+    // The program starts on the wizard's first page, in demo mode (no licence in the registry).
     public class StartTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace MSGConverter.Tests
 {
-    // J2 source, J3 output, J4 filters, J20 progress/log/close: the wizard's own pages and handlers.
+    // Source, output, filters, progress/log/close: the wizard's own pages and handlers.
     public class WizardTests
     {
         // Answers the next file or folder dialog the window opens with path, as a user picks it.
@@ -49,7 +49,7 @@ namespace MSGConverter.Tests
             return nodes.Cast<TreeNode>().Single(n => n.Text.Contains(name));
         }
 
-        // J2: Browse fills the source box in the program's backslash form; Next scans it into the
+        // Browse fills the source box in the program's backslash form; Next scans it into the
         // tree; a ticked folder ticks its sub folders; Next turns the ticked folders into the work
         // list. A dropped folder is kept as the last used one.
         [Fact]
@@ -98,7 +98,7 @@ namespace MSGConverter.Tests
             });
         }
 
-        // J2: Add files lists the chosen files under their folder, and Start converts both.
+        // Add files lists the chosen files under their folder, and Start converts both.
         [Fact]
         public void AddedFilesAreListedAndConverted()
         {
@@ -125,7 +125,7 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "first.msg", "second.msg" }, Directory.GetFiles(output, "*.msg", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f));
         }
 
-        // J2: Stop during the scan (ConfirmStop answered Yes) leaves only the source node, and
+        // Stop during the scan (ConfirmStop answered Yes) leaves only the source node, and
         // the next scan is not stopped.
         [Fact]
         public void StopEndsTheScan()
@@ -146,7 +146,7 @@ namespace MSGConverter.Tests
             });
         }
 
-        // J2/J3 warnings: an empty source path, nothing ticked, a ticked naming option with an
+        // Warnings: an empty source path, nothing ticked, a ticked naming option with an
         // empty field, an empty output path; none of them starts a run.
         [Fact]
         public void EmptyFieldsGiveTheWarnings()
@@ -186,7 +186,7 @@ namespace MSGConverter.Tests
             });
         }
 
-        // J3: each entry shows its own fields; Browse picks a folder (a dated sub folder is made)
+        // Each entry shows its own fields; Browse picks a folder (a dated sub folder is made)
         // or, for entries 0 and 23, a file; "same as source" takes the source's parent.
         [Fact]
         public void OutputEntryDecidesItsFieldsAndTarget()
@@ -231,7 +231,7 @@ namespace MSGConverter.Tests
             });
         }
     
-        // J4: the filter box shows the filter fields; Save writes them to a file; a run converts
+        // The filter box shows the filter fields; Save writes them to a file; a run converts
         // only the messages that pass every ticked filter. The file's markers and separators are
         // hidden strings (empty here), so it holds the bare values run together and Restore
         // cannot give them back.
@@ -281,7 +281,7 @@ namespace MSGConverter.Tests
             Assert.Equal(new[] { "in/Inbox/second.msg" }, files);
         }
 
-        // J20: Start writes the log header and the run shows its progress; closing during the run
+        // Start writes the log header and the run shows its progress; closing during the run
         // warns and keeps the window; afterwards the window is idle and Close asks before it exits
         // (answered No here: ExitApplication would end the test process).
         [Fact]
