@@ -15,7 +15,7 @@ namespace MSGConverter
 		/// address reported for one message is not reported again for later ones. The destination
 		/// path parameter is not read here.
 		/// </summary>
-		private string ExtractEmail(Aspose.Email.Mapi.MapiMessage msg, Aspose.Email.MailMessage mailMessage, string emeildestainationpath)
+		private string ExtractEmail(Aspose.Email.Mapi.MapiMessage msg, Aspose.Email.MailMessage mailMessage, string emailDestinationPath)
 		{
 			string result = string.Empty;
 			try
