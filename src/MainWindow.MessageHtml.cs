@@ -28,7 +28,7 @@ namespace MSGConverter
     public partial class MainWindow : System.Windows.Forms.Form
     {
         //Save file with attachment
-        private void ConvertMessageToHtml(Aspose.Email.MailMessage message1, MapiMessage message, string sourceFile, string outputFilePath)
+        private void ConvertMessageToHtml(Aspose.Email.MailMessage mailMessage, MapiMessage message, string sourceFile, string outputFilePath)
         {
             try
             {
@@ -42,17 +42,16 @@ namespace MSGConverter
                     string sAttachmentTable = string.Empty;
                     string DestPath = outputFilePath + "\\" + "PDF_Attachment.html";
 
-                    if (message1.Attachments.Count > 0 || message.Attachments.Count > 0)
+                    if (mailMessage.Attachments.Count > 0 || message.Attachments.Count > 0)
                     {
                         if (!IO.Directory.Exists(DestPath))
                         {
-                            DirectoryInfo d = Directory.CreateDirectory(DestPath);
+                            Directory.CreateDirectory(DestPath);
                         }
 
                         try
                         {
-                            string shaderattachment = "<table role=\"presentation\" cellpadding=\"0\" cellspacing=\"0\" style=\"background-color: #f5f5f5;\" width=\"100%\">";
-                            sAttachmentTable = shaderattachment + "\n";
+                            sAttachmentTable = "<table role=\"presentation\" cellpadding=\"0\" cellspacing=\"0\" style=\"background-color: #f5f5f5;\" width=\"100%\">" + "\n";
                         }
                         catch
                         {
@@ -64,44 +63,43 @@ namespace MSGConverter
                     MapiAttachmentCollection mapiAttachmentCollection = message.Attachments;
                     for (int i = 0; i < mapiAttachmentCollection.Count; i++)
                     {
-                        MapiAttachment msg = mapiAttachmentCollection[i];
+                        MapiAttachment mapiAttachment = mapiAttachmentCollection[i];
 
-                        if (message.BodyHtml.Contains(msg.DisplayName))  //mapi attachment
+                        if (message.BodyHtml.Contains(mapiAttachment.DisplayName))  //mapi attachment
                         {
                             try
                             {
                                 string ContentId = string.Empty;
                                 try
                                 {
-                                    if (msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) || msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID_W))
+                                    if (mapiAttachment.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) || mapiAttachment.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID_W))
                                     {
-                                        ContentId = msg.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) ? msg.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID].GetString() : msg.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID_W].GetString();
+                                        ContentId = mapiAttachment.Properties.ContainsKey(MapiPropertyTag.PR_ATTACH_CONTENT_ID) ? mapiAttachment.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID].GetString() : mapiAttachment.Properties[MapiPropertyTag.PR_ATTACH_CONTENT_ID_W].GetString();
                                     }
                                 }
                                 catch
                                 {
                                 }
                                 string attachmentName = string.Empty;
-                                if (msg.LongFileName != null)
-                                    attachmentName = msg.LongFileName;
-                                else if (msg.DisplayName != null)
-                                    attachmentName = msg.DisplayName;
-                                else if (msg.FileName != null)
-                                    attachmentName = msg.FileName;
+                                if (mapiAttachment.LongFileName != null)
+                                    attachmentName = mapiAttachment.LongFileName;
+                                else if (mapiAttachment.DisplayName != null)
+                                    attachmentName = mapiAttachment.DisplayName;
+                                else if (mapiAttachment.FileName != null)
+                                    attachmentName = mapiAttachment.FileName;
                                 string sAttachFile = DestPath + "\\" + IO.Path.GetFileName(attachmentName);
-                                msg.Save(sAttachFile);
+                                mapiAttachment.Save(sAttachFile);
 
                                 if (IO.File.Exists(sAttachFile))
                                 {
-                                    FileInfo fileNy = new FileInfo(sAttachFile);
-                                    long filesize = fileNy.Length;
+                                    long filesize = new FileInfo(sAttachFile).Length;
 
                                     string AttTable = "<td style=\"border-radius:7px; width:215px; height: 35px; margin-bottom:8px;\"" + ">";
 
                                     string extension = string.Empty;
-                                    if (msg.Extension != null)
+                                    if (mapiAttachment.Extension != null)
                                     {
-                                        extension = msg.Extension;
+                                        extension = mapiAttachment.Extension;
                                     }
                                     else
                                     {
@@ -120,12 +118,11 @@ namespace MSGConverter
                                     if (ContentId.Length > 0)
                                         AttTable = AttTable + "<span class=\"attContentId\" style=\"display:none\" title=" + "\"" + ContentId + "\"" + ">";
 
-                                    AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + msg.MimeTag + "\"" + ">";
+                                    AttTable = AttTable + "<span class=\"attMime\" style=\"display:none\" title=" + "\"" + mapiAttachment.MimeTag + "\"" + ">";
                                     AttTable = AttTable + "<span class=\"attName\" style=\"display:none\" title=" + "\"" + attachmentName + "\"" + ">";
 
                                     string displayAttachmentName = string.Empty;
-                                    string inLinePath = sAttachFile;
-                                    displayAttachmentName = inLinePath.Remove(0, outputPathTextBox.Text.ToString().Length + 1);
+                                    displayAttachmentName = sAttachFile.Remove(0, outputPathTextBox.Text.Length + 1);
                                     displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
                                     AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
 
@@ -139,7 +136,7 @@ namespace MSGConverter
                         }
                     }
 
-                    foreach (Aspose.Email.Attachment attachment in message1.Attachments)   //non-mapi attachment
+                    foreach (Aspose.Email.Attachment attachment in mailMessage.Attachments)   //non-mapi attachment
                     {
                         try
                         {
@@ -148,8 +145,7 @@ namespace MSGConverter
 
                             if (IO.File.Exists(sAttachFile))
                             {
-                                FileInfo fileNy = new FileInfo(sAttachFile);
-                                long filesize = fileNy.Length;
+                                long filesize = new FileInfo(sAttachFile).Length;
                                 string AttTable = "<td style=\"border-radius:7px; width:215px; height: 35px; margin-bottom:8px;\"" + ">";
 
                                 string extension = string.Empty;
@@ -167,8 +163,7 @@ namespace MSGConverter
                                 AttTable = AttTable + "<span class=\"attName\" style=\"display:none\" title=" + "\"" + attachment.Name + "\"" + ">";
 
                                 string displayAttachmentName = string.Empty;
-                                string inLinePath = sAttachFile;
-                                displayAttachmentName = inLinePath.Remove(0, outputPathTextBox.Text.ToString().Length + 1);
+                                displayAttachmentName = sAttachFile.Remove(0, outputPathTextBox.Text.Length + 1);
                                 displayAttachmentName = displayAttachmentName.Replace("\\", "\\\\");
                                 AttTable = AttTable + "<span class=\"attF\" style=\"display:none\" title=" + "\"" + displayAttachmentName + "\"" + "></span></td>";
 
@@ -182,7 +177,7 @@ namespace MSGConverter
                         }
                     }
 
-                    if (message1.Attachments.Count > 0 || message.Attachments.Count > 0)
+                    if (mailMessage.Attachments.Count > 0 || message.Attachments.Count > 0)
                     {
                         sAttachmentTable += "</table>";
                         string headerTag = "<body >";
@@ -218,7 +213,7 @@ namespace MSGConverter
                     fileContent = fileContent.Remove(bodyStartIndex, (bodyEndIndex - bodyStartIndex));
 
 
-                    string mailBodyPath = string.Empty;
+                    string bodySection = string.Empty;
                     string bodyContent = string.Empty;
 
                     if (message.BodyType == BodyContentType.Html)
@@ -229,9 +224,9 @@ namespace MSGConverter
                     bodyContent = bodyContent.Replace("{", "{{");
                     bodyContent = bodyContent.Replace("}", "}}");
 
-                    mailBodyPath = bodyContentStart + "\n" + bodyContent + bodyContentEnd;
+                    bodySection = bodyContentStart + "\n" + bodyContent + bodyContentEnd;
 
-                    fileContent = fileContent.Insert(bodyStartIndex, mailBodyPath);
+                    fileContent = fileContent.Insert(bodyStartIndex, bodySection);
                 }
                 catch
                 {
@@ -243,15 +238,15 @@ namespace MSGConverter
                 try
                 {
                     string string_ccAddr = string.Empty;
-                    if (message1.CC.Count > 0)
+                    if (mailMessage.CC.Count > 0)
                         string_ccAddr = "\n<div style=\"COLOR: rgb(0,102,204);FONT-SIZE:14px;font-family:SF UI Text,HelveticaNeue,Arial,sans-serif;\"><strong>Cc:&nbsp;</strong> \n";
 
                     //for each reciepient within CC recrods...
-                    for (int n = 0; n < message1.CC.Count; n++)
+                    for (int n = 0; n < mailMessage.CC.Count; n++)
                     {
                         // Add and Save Cc email address
-                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.CC[n].User);
-                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.CC[n].Address);
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(mailMessage.CC[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(mailMessage.CC[n].Address);
 
                         string_ccAddr += "&nbsp;<span class=\"displayEmail\">";
                         string_ccAddr += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -260,10 +255,10 @@ namespace MSGConverter
                     }
 
                     //Add the closing </div>
-                    if (message1.CC.Count > 0)
+                    if (mailMessage.CC.Count > 0)
                         string_ccAddr += "</div>";
 
-                    if (message1.CC.Count > 0 && string_ccAddr.Length > 0)
+                    if (mailMessage.CC.Count > 0 && string_ccAddr.Length > 0)
                     {
                         string ccHeaderTableMarker = "<div role=\"none\" style=\"CLEAR: both;marign:0px;padding:15px 15px 20px;\">";
                         int ccpos = fileContent.IndexOf(ccHeaderTableMarker, 0);
@@ -284,10 +279,10 @@ namespace MSGConverter
                     fileContent = fileContent.Remove(fromStartTag, fromEndTag - fromStartTag);
                     string strFromEmail = "<!--- from_mail---->";
                     //for each reciepient within FROM recrods...
-                    for (int n = 0; n < message1.From.Count; n++)
+                    for (int n = 0; n < mailMessage.From.Count; n++)
                     {
-                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.From[n].User);
-                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.From[n].Address);
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(mailMessage.From[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(mailMessage.From[n].Address);
 
                         strFromEmail += "&nbsp;<span class=\"displayEmail\">";
                         strFromEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -321,10 +316,10 @@ namespace MSGConverter
 
                     string strToEmail = "<!--- to_mail---->";
 
-                    for (int n = 0; n < message1.To.Count; n++)
+                    for (int n = 0; n < mailMessage.To.Count; n++)
                     {
-                        string strDisplayName = System.Net.WebUtility.HtmlEncode(message1.To[n].User);
-                        string strEmailId = System.Net.WebUtility.HtmlEncode(message1.To[n].Address);
+                        string strDisplayName = System.Net.WebUtility.HtmlEncode(mailMessage.To[n].User);
+                        string strEmailId = System.Net.WebUtility.HtmlEncode(mailMessage.To[n].Address);
 
                         strToEmail += "&nbsp;<span class=\"displayEmail\">";
                         strToEmail += "<a class=\"displayEmailLink\" href = " + "\"" + strEmailId + "\"" + ">";
@@ -441,9 +436,9 @@ namespace MSGConverter
 
                         fileContent = fileContent.Remove(bodyStartTag, bodyEndTag - bodyStartTag);
 
-                        string strFilesPath = startTag + "<div style=\"padding:0;margin:0px;\" class=\"content\">" + endTag;
+                        string strContentDiv = startTag + "<div style=\"padding:0;margin:0px;\" class=\"content\">" + endTag;
 
-                        fileContent = fileContent.Insert(bodyStartTag, strFilesPath);
+                        fileContent = fileContent.Insert(bodyStartTag, strContentDiv);
                     }
                     catch
                     {
