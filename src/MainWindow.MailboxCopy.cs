@@ -44,17 +44,17 @@ namespace MSGConverter
         {
             try
             {
-                string strExchangeFolder = outputPathTextBox.Text.ToString();
+                string strExchangeFolder = outputPathTextBox.Text;
                 
                 string _strFolder = string.Empty;
                 // The target folder name is the last segment of the source directory. For example,
                 // source "D:\Mail\Smith" with destination "Import" gives strTargetURI
                 // "Import/Smith". A source with no backslash adds an empty segment, giving
                 // "Import/".
-                int intTarget = strSourceDirectory.ToString().LastIndexOf('\\');
+                int intTarget = strSourceDirectory.LastIndexOf('\\');
                 if (intTarget != -1)
                 {
-                    _strFolder = strSourceDirectory.ToString().Substring(intTarget + 1);
+                    _strFolder = strSourceDirectory.Substring(intTarget + 1);
                 }
                 strTargetURI = strExchangeFolder + "/" + _strFolder;
                
@@ -89,24 +89,24 @@ namespace MSGConverter
                     {
                         try
                         {
-                            string _strDomain = string.Empty;
-                            string _strImpersonateEmail = srcMsgFiles[i].ToString();
+                            string _strMappedAddress = string.Empty;
+                            string _strMailboxName = srcMsgFiles[i].ToString();
                             // The source directory and the following separator are removed, and
                             // then only the first segment is kept as the mailbox name. For
                             // example, "D:\Mail\jdoe\Inbox\a.msg" with source "D:\Mail" gives
                             // "jdoe". A path no longer than the source plus one character throws
                             // here, and the catch below logs the file and skips it.
-                            _strImpersonateEmail = _strImpersonateEmail.Substring(strSourceDirectory.Length + 1);
+                            _strMailboxName = _strMailboxName.Substring(strSourceDirectory.Length + 1);
 
-                            int _indOf = _strImpersonateEmail.IndexOf('\\');
+                            int _indOf = _strMailboxName.IndexOf('\\');
                             if (_indOf != -1)
                             {
-                                _strImpersonateEmail = _strImpersonateEmail.Substring(0, _indOf);
+                                _strMailboxName = _strMailboxName.Substring(0, _indOf);
                             }
 
                             // A file path that leaves no mailbox name has nothing to impersonate,
                             // so it is skipped.
-                            if (_strImpersonateEmail == "")
+                            if (_strMailboxName == "")
                                 continue;
 
                             // folderNames and gridPaths are parallel
@@ -120,13 +120,13 @@ namespace MSGConverter
                                 // The empty catch just moves on to the next pattern.
                                 try
                                 {
-                                    if (_strImpersonateEmail.IndexOf(
+                                    if (_strMailboxName.IndexOf(
                                         folderNames[j],
                                         0,
-                                        _strImpersonateEmail.Length,
+                                        _strMailboxName.Length,
                                         StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        _strDomain = gridPaths[j];
+                                        _strMappedAddress = gridPaths[j];
                                         break;
                                     }
                                 }
@@ -137,7 +137,7 @@ namespace MSGConverter
 
                             // Files whose mapped address equals this marker value are skipped
                             // without impersonating anyone.
-                            if (_strDomain != "XXX")
+                            if (_strMappedAddress != "XXX")
                             {
                                 try
                                 {
@@ -146,9 +146,9 @@ namespace MSGConverter
                                     try
                                     {
                                         Client.ImpersonateUser(ItemChoice.SmtpAddress,
-                                            _strDomain);
+                                            _strMappedAddress);
 
-                                        g_strUser = _strDomain;
+                                        g_strUser = _strMappedAddress;
                                     }
                                     catch (Exception exc)
                                     {
@@ -168,17 +168,16 @@ namespace MSGConverter
                                         }
 
                                         Client.ImpersonateUser(ItemChoice.SmtpAddress,
-                                            _strDomain);
+                                            _strMappedAddress);
 
-                                        g_strUser = _strDomain;
+                                        g_strUser = _strMappedAddress;
                                     }
 
                                     // Mailbox info is fetched again for every file. This makes
                                     // every later folder lookup in this iteration use the folders
                                     // of the user just impersonated.
-                                    ExchangeMailboxInfo _mailbox = Client.GetMailboxInfo(_strDomain);
-                                    exchMailBoxForStructure = _mailbox;
-                                    String _strUser = _strDomain;
+                                    exchMailBoxForStructure = Client.GetMailboxInfo(_strMappedAddress);
+                                    String _strUser = _strMappedAddress;
                                     // Log lines are written only when the impersonated address
                                     // changes. A run of files for the same user logs once.
                                     if (_strUser != strPreviousImpersonateUser)
@@ -188,7 +187,7 @@ namespace MSGConverter
                                             try
                                             {
                                                 string strText = string.Empty;
-                                                strText = "Impersonating impersonator " + _strImpersonateEmail;
+                                                strText = "Impersonating impersonator " + _strMailboxName;
                                                 LogText(strText);
 
                                                 strText = "Succesfully impersonated pattern " + _strUser;
@@ -202,7 +201,7 @@ namespace MSGConverter
                                         // strImpersonateUser keeps the mailbox name from the path,
                                         // not the mapped address. It is what is later passed on as
                                         // zAcc_strImpersonator.
-                                        strImpersonateUser = _strImpersonateEmail;
+                                        strImpersonateUser = _strMailboxName;
                                         strPreviousImpersonateUser = _strUser;
 
                                     }
@@ -225,8 +224,8 @@ namespace MSGConverter
                             {
                                 try
                                 {
-                                    string _strFolder1 = string.Empty;
-                                    string _strFolderLast = string.Empty;
+                                    string _strPathBelowSource = string.Empty;
+                                    string _strReferenceFolder = string.Empty;
 
                                     for (int j = 0; j < srcMsgFiles.Count; j++)
                                     {
@@ -237,11 +236,11 @@ namespace MSGConverter
                                         intTarget = srcMsgFiles[j].ToString().IndexOf('\\', intStartPos);
                                         if (intTarget != -1)
                                         {
-                                            _strFolder1 = srcMsgFiles[j].ToString().Substring(intTarget + 1);
+                                            _strPathBelowSource = srcMsgFiles[j].ToString().Substring(intTarget + 1);
 
                                             if (j > 0)
                                             {
-                                                if (_strFolder1.IndexOf(_strFolderLast, 0) != 0)
+                                                if (_strPathBelowSource.IndexOf(_strReferenceFolder, 0) != 0)
                                                 {
                                                     blnDone = false;
                                                     break;
@@ -252,11 +251,11 @@ namespace MSGConverter
                                                 // Only the first file's first segment is used as the
                                                 // reference. For example, "jdoe\Inbox\a.msg" gives
                                                 // "jdoe".
-                                                _strFolderLast = _strFolder1;
-                                                intTarget = _strFolderLast.IndexOf("\\", 0);
+                                                _strReferenceFolder = _strPathBelowSource;
+                                                intTarget = _strReferenceFolder.IndexOf("\\", 0);
                                                 if (intTarget != -1)
                                                 {
-                                                    _strFolderLast = _strFolderLast.Substring(0, intTarget);
+                                                    _strReferenceFolder = _strReferenceFolder.Substring(0, intTarget);
                                                 }
                                             }
                                         }
@@ -275,7 +274,7 @@ namespace MSGConverter
                                 // In folder-only full-path mode, the target is looked up under the
                                 // current user's root and created only when the lookup returns no
                                 // folder.
-                                bool _flag = Client.FolderExists(exchMailBoxForStructure.RootUri, 
+                                Client.FolderExists(exchMailBoxForStructure.RootUri, 
                                                                  strTargetURI,
                                                                  out exchFolder);
                                 if (exchFolder == null) 
@@ -314,8 +313,7 @@ namespace MSGConverter
 
                                 if (intPos != -1)
                                 {
-                                    string strSub = srcMsgFiles[i].ToString().Substring(0, intPos);
-                                    strSourceDirectory = strSub;
+                                    strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, intPos);
                                     intStartPos = strSourceDirectory.Length;
                                 }
                                 else
@@ -332,10 +330,10 @@ namespace MSGConverter
                         }
 
                         _strFolder = string.Empty;    
-                        intTarget = strSourceDirectory.ToString().LastIndexOf('\\');
+                        intTarget = strSourceDirectory.LastIndexOf('\\');
                         if (intTarget != -1)
                         {
-                            _strFolder = strSourceDirectory.ToString().Substring(intTarget + 1);
+                            _strFolder = strSourceDirectory.Substring(intTarget + 1);
                         }
 
                         // strPrefix set here is a temporary value. It is replaced by the relative
@@ -418,7 +416,7 @@ namespace MSGConverter
                         {
                             string strFolders = string.Empty;
                             strFolders = srcMsgFiles[i].ToString().Substring(intStartPos + 1);
-                            intTarget = strSourceDirectory.ToString().LastIndexOf('\\');
+                            intTarget = strSourceDirectory.LastIndexOf('\\');
                             if (intTarget != -1)
                             {
                                 while (intTarget != -1)
@@ -454,7 +452,7 @@ namespace MSGConverter
                         // producing a folder name.
                         if ((_strRelativeFolder.Length == 0) && (strSourceDirectory.Length > 3))
                         {
-                            intTarget = strSourceDirectory.ToString().LastIndexOf('\\');
+                            intTarget = strSourceDirectory.LastIndexOf('\\');
                             if (intTarget != -1)
                             {
                                 _strRelativeFolder = strSourceDirectory.Substring(intTarget + 1);
@@ -486,7 +484,7 @@ namespace MSGConverter
                                          "Archive/Contacts",
                                          "Archive/Calendar"};
 
-                                // FixLocationInArray may rewrite every entry in place, so all
+                                // TranslateFolderNames may rewrite every entry in place, so all
                                 // matches below use the rewritten names.
                                 if (chkFromDelTag.Checked)
                                 {
@@ -568,7 +566,7 @@ namespace MSGConverter
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Inbox/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
-                                            bool _flag_1 = Client.FolderExists(exchMailBoxForStructure.InboxUri, 
+                                            Client.FolderExists(exchMailBoxForStructure.InboxUri, 
                                                                                strFolder, 
                                                                                out _parentFolder);
                                             if (_parentFolder == null)
@@ -584,7 +582,7 @@ namespace MSGConverter
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Deleted Items/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
-                                            bool _flag_2 = Client.FolderExists(exchMailBoxForStructure.DeletedItemsUri, 
+                                            Client.FolderExists(exchMailBoxForStructure.DeletedItemsUri, 
                                                                                strFolder, 
                                                                                out _parentFolder);
                                             if (_parentFolder == null)
@@ -600,7 +598,7 @@ namespace MSGConverter
                                             }
                                             paraRelative = paraRelative.Replace("Archive/Drafts/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
-                                            bool _flag_3 = Client.FolderExists(exchMailBoxForStructure.DraftsUri, 
+                                            Client.FolderExists(exchMailBoxForStructure.DraftsUri, 
                                                                                strFolder, 
                                                                                out _parentFolder);
                                             if (_parentFolder == null)
@@ -618,7 +616,7 @@ namespace MSGConverter
                                             paraRelative = paraRelative.Replace("Archive/Sent Items/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
 
-                                        bool blnSentItem = Client.FolderExists(
+                                        Client.FolderExists(
                                                 exchMailBoxForStructure.SentItemsUri,
                                                 strFolder,
                                                 out _parentFolder);
@@ -631,7 +629,7 @@ namespace MSGConverter
                                         {
                                             paraRelative = paraRelative.Replace("Archive/Outbox/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
-                                            bool _flag_5 = Client.FolderExists(exchMailBoxForStructure.OutboxUri,
+                                            Client.FolderExists(exchMailBoxForStructure.OutboxUri,
                                                                                strFolder,
                                                                                out _parentFolder);
                                             if (_parentFolder == null)
@@ -642,7 +640,7 @@ namespace MSGConverter
                                         {
                                             paraRelative = paraRelative.Replace("Archive/Journal/", "");
                                             var strFolder = paraRelative.Replace("\\", "/");
-                                            bool _flag_6 = Client.FolderExists(exchMailBoxForStructure.JournalUri,
+                                            Client.FolderExists(exchMailBoxForStructure.JournalUri,
                                                                                strFolder,
                                                                                out _parentFolder);
                                             if (_parentFolder == null)
@@ -657,7 +655,7 @@ namespace MSGConverter
                                             string strFolder = paraRelative.Replace("\\", "/");
                                             try
                                             {
-                                                bool _flag_7 = Client.FolderExists(
+                                                Client.FolderExists(
                                                     exchMailBoxForStructure.RootUri, 
                                                     strFolder,
                                                     out _parentFolder);
@@ -720,18 +718,17 @@ namespace MSGConverter
                 else
                     _strMessage = "###Finished export for mailbox folder";
 
-                string _strTemp = outputPathTextBox.Text.Trim();
+                string _strTargetFolder = outputPathTextBox.Text.Trim();
                 // In entire-mailbox mode there is no single target folder, so the message names
                 // none.
                 if (chkEntireMailbox.Checked)
-                    _strTemp = string.Empty;
+                    _strTargetFolder = string.Empty;
 
-                _strMessage = _strMessage + " to folder " + _strTemp;
+                _strMessage = _strMessage + " to folder " + _strTargetFolder;
 
                 try
                 {
-                    string	strLog = "###Finished export to " + _strTemp;
-                    LogText(strLog);
+                    LogText("###Finished export to " + _strTargetFolder);
 
                     if (isCancelled)
                         LogText("          Entire mailbox"); 
@@ -745,7 +742,7 @@ namespace MSGConverter
                 // The window is reset on both the normal and the error path.
                 ResetUi();
 
-                DialogResult result = TopMostMessageBox.Show(
+                TopMostMessageBox.Show(
                                                     WithFailures(_strMessage),
                                                     windowTitle);
 
@@ -770,7 +767,7 @@ namespace MSGConverter
             {
                 // Any exception outside the per-file handlers ends the whole run and is shown in a
                 // message box.
-                DialogResult result = MessageBox.Show(exc.Message);
+                MessageBox.Show(exc.Message);
 
                 ResetUi();
             }
