@@ -63,8 +63,7 @@ namespace MSGConverter
 								int find = srcMsgFiles[i].ToString().IndexOf("\\", 3);
 								if (find != -1)
 								{
-									string sourceDir = srcMsgFiles[i].ToString().Substring(0, find);
-									strSourceDirectory = sourceDir;
+									strSourceDirectory = srcMsgFiles[i].ToString().Substring(0, find);
 									lastIndex = strSourceDirectory.Length;
 								}
 								else
@@ -126,10 +125,10 @@ namespace MSGConverter
 								else
 								{
 									string dirName = string.Empty;
-									int find_new = strSourceDirectory.ToString().LastIndexOf('\\');
+									int find_new = strSourceDirectory.LastIndexOf('\\');
 									if (find_new != -1)
 									{
-										dirName = strSourceDirectory.ToString().Substring(find_new + 1);
+										dirName = strSourceDirectory.Substring(find_new + 1);
 									}
 									// The store for the files directly in the source directory is
 									// created once, closing a user store before it; later such files
@@ -203,8 +202,7 @@ namespace MSGConverter
 								string strcreatemultipleFileName = outputPathTextBox.Text.Substring(0, outputPathTextBox.Text.Length - 0);
 								strcreatemultipleFileName = strcreatemultipleFileName + "\\" + filename;
 								pst = PersonalStorage.Create(strcreatemultipleFileName.Trim(), FileFormatVersion.Unicode);
-								string displayFileName = saveFileDialog.FileName + " - " + filename;
-								pst.Store.ChangeDisplayName(displayFileName);
+								pst.Store.ChangeDisplayName(saveFileDialog.FileName + " - " + filename);
 								strLastFile = filename;
 							}
 							else
@@ -231,13 +229,12 @@ namespace MSGConverter
 						}
 						else
 						{
-							index = strSourceDirectory.ToString().LastIndexOf('\\');
+							index = strSourceDirectory.LastIndexOf('\\');
 							if (index != -1)
 							{
 								int find_new = srcMsgFiles[i].ToString().LastIndexOf('\\');
 								if (find_new != -1)
 								{
-									string strNewHostFile = srcMsgFiles[i].ToString().Substring(find_new + 1);
 									m_strCurrentDirectory = srcMsgFiles[i].ToString().Substring(0, find_new);
 									string dirTemp = m_strCurrentDirectory;
 									// Only the last 40 chars are kept, prefixed with "...", for
@@ -249,7 +246,7 @@ namespace MSGConverter
 									}
 									m_strCurrentDirectory = dirTemp;
 								}
-								strFolder = strSourceDirectory.ToString().Substring(index + 1);
+								strFolder = strSourceDirectory.Substring(index + 1);
 								// A source directory ending in a separator yields an empty last
 								// segment, so a fixed folder name is used instead.
 								if (strFolder == string.Empty)
@@ -288,13 +285,12 @@ namespace MSGConverter
 								{
 								}
 							}
-							index = strSourceDirectory.ToString().LastIndexOf('\\');
+							index = strSourceDirectory.LastIndexOf('\\');
 							if (index != -1)
 							{
 								int find_new = srcMsgFiles[i].ToString().LastIndexOf('\\');
 								if (find_new != -1)
 								{
-									string strNewHostFile = srcMsgFiles[i].ToString().Substring(find_new + 1);
 									m_strCurrentDirectory = srcMsgFiles[i].ToString().Substring(0, find_new);
 									string dirTemp = m_strCurrentDirectory;
 									if (dirTemp.Length > 40)
@@ -383,8 +379,7 @@ namespace MSGConverter
 					// The output path is opened first, then either a fixed page or the Logs
 					// subfolder depending on cancellation. Failures here do not stop the
 					// completion message.
-					string strPath = "file://" + outputPathTextBox.Text.Trim();
-					OpenURL(strPath);
+					OpenURL("file://" + outputPathTextBox.Text.Trim());
 					if (isCancelled)
 						OpenURL("https://msgconverter.example/cancelled");
 					else
@@ -411,23 +406,23 @@ namespace MSGConverter
 
 				ResetUi();
 
-				DialogResult dlgRes = TopMostMessageBox.Show(WithFailures(strReadyMsg), windowTitle);
+				TopMostMessageBox.Show(WithFailures(strReadyMsg), windowTitle);
 				if (m_bStoreCompressed)
 				{
 					strReadyMsg = "MBoxConverter writes data to container with compression enabled. Decompression could slow down application. Would you like to copy data to destination with no compression?";
-					DialogResult dlgNew = TopMostMessageBox.Show(strReadyMsg, windowTitle);
+					TopMostMessageBox.Show(strReadyMsg, windowTitle);
 				}
 
 				// The temporary archive is shown in Explorer only if it exists.
 				string tempZipFileName = tempFolder + "_.sav";
 				if (File.Exists(tempZipFileName))
 				{
-					System.Diagnostics.Process pro = System.Diagnostics.Process.Start("explorer", tempZipFileName);
+					System.Diagnostics.Process.Start("explorer", tempZipFileName);
 				}
 
 				if (Directory.Exists(displayDir))
 				{
-					System.Diagnostics.Process pro = System.Diagnostics.Process.Start("explorer", displayDir);
+					System.Diagnostics.Process.Start("explorer", displayDir);
 				}
 			}
 			catch (System.Exception ex)
