@@ -451,8 +451,7 @@ namespace MSGConverter
 		{
 			try
 			{
-				List<long> lst = new List<long>();
-				string str = string.Empty;
+				List<long> localHeaderOffsets = new List<long>();
 				bool bRecall = true;
 				// Renaming a folder changes the paths of everything beneath it, so the listing is
 				// rebuilt and scanned again. This repeats until a full pass renames nothing.
@@ -561,12 +560,11 @@ namespace MSGConverter
 
 				string[] filenames2 = System.IO.Directory.GetFileSystemEntries(strInputFolder, "*", System.IO.SearchOption.AllDirectories);
 				System.IO.FileStream fs = System.IO.File.Create(strOutputZip);
-				byte[] centralDirectory = {
+				byte[] localFileHeader = {
 								   0x50, 0x4b, 0x03, 0x04,
 								   0x2d, 0x00, 0x00, 0x08,
 								   0x00, 0x00
 							  };
-				int cnt = 0;
 				foreach (string fn in filenames2)
 				{
 					try
@@ -583,38 +581,33 @@ namespace MSGConverter
 						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory)
 							relativePath += "/";
 
-						cnt++;
-						long lPos = fs.Position;
-						lst.Add(lPos);
-						fs.Write(centralDirectory, 0, 10);
+						localHeaderOffsets.Add(fs.Position);
+						fs.Write(localFileHeader, 0, 10);
 						try
 						{
-							byte[] b = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
-							fs.Write(b, 0, 4);
+							byte[] dosDateTime = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
+							fs.Write(dosDateTime, 0, 4);
 						}
 						catch (System.Exception ex)
 						{
-							DialogResult dlgRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+							System.Windows.Forms.MessageBox.Show(ex.Message);
 						}
-						string allText = string.Empty;
 						int count = 0;
 						try
 						{
 							if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 							{
-								string fileName1 = fn;
-								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+								byte[] fileBytes = System.IO.File.ReadAllBytes(fn);
 								uint checksum = Crc32.Calculate(fileBytes);
-								byte[] bNew = new byte[4];
+								byte[] crcBytes = new byte[4];
 								// The CRC is stored least significant byte first. A checksum of
 								// 0x11223344 is written as 44 33 22 11.
-								bNew[3] = (byte)((checksum >> 24) & 0xff);
-								bNew[2] = (byte)((checksum >> 16) & 0xff);
-								bNew[1] = (byte)((checksum >> 8) & 0xff);
-								bNew[0] = (byte)(checksum & 0xff);
-								fs.Write(bNew, 0, 4);
+								crcBytes[3] = (byte)((checksum >> 24) & 0xff);
+								crcBytes[2] = (byte)((checksum >> 16) & 0xff);
+								crcBytes[1] = (byte)((checksum >> 8) & 0xff);
+								crcBytes[0] = (byte)(checksum & 0xff);
+								fs.Write(crcBytes, 0, 4);
 								count = fileBytes.Length;
-								allText = System.Text.Encoding.UTF8.GetString(fileBytes);
 							}
 							else
 							{
@@ -632,39 +625,35 @@ namespace MSGConverter
 						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(noSize, 0, 8);
 
-						string s = relativePath;
 						// The name length counts the UTF-8 bytes written below, which differ
 						// from the char count for a name that is still not ASCII.
-						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(s);
-						byte l = (byte)fileNameLength;
-						fs.WriteByte(l);
-						byte h = (byte)(fileNameLength >> 8);
-						fs.WriteByte(h);
-						byte[] zer = { 0x14, 0x00 };
-						fs.Write(zer, 0, 2);
-						byte[] b1 = System.Text.Encoding.UTF8.GetBytes(s);
-						fs.Write(b1, 0, b1.Length);
-						byte[] b2 = { 0x01, 0x00, 0x10, 0x00 };
-						fs.Write(b2, 0, 4);
-						byte[] sum2 = { 0x00, 0x00, 0x00, 0x00 };
+						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(relativePath);
+						fs.WriteByte((byte)fileNameLength);
+						fs.WriteByte((byte)(fileNameLength >> 8));
+						byte[] extraFieldLength = { 0x14, 0x00 };
+						fs.Write(extraFieldLength, 0, 2);
+						byte[] nameBytes = System.Text.Encoding.UTF8.GetBytes(relativePath);
+						fs.Write(nameBytes, 0, nameBytes.Length);
+						byte[] zip64ExtraHeader = { 0x01, 0x00, 0x10, 0x00 };
+						fs.Write(zip64ExtraHeader, 0, 4);
+						byte[] sizeBytes = { 0x00, 0x00, 0x00, 0x00 };
 						// The size field holds only the low 32 bits of the int byte count. The
 						// same value is written twice, with zero high words after each.
-						sum2[3] = (byte)((count >> 24) & 0xff);
-						sum2[2] = (byte)((count >> 16) & 0xff);
-						sum2[1] = (byte)((count >> 8) & 0xff);
-						sum2[0] = (byte)(count & 0xff);
-						fs.Write(sum2, 0, 4);
+						sizeBytes[3] = (byte)((count >> 24) & 0xff);
+						sizeBytes[2] = (byte)((count >> 16) & 0xff);
+						sizeBytes[1] = (byte)((count >> 8) & 0xff);
+						sizeBytes[0] = (byte)(count & 0xff);
+						fs.Write(sizeBytes, 0, 4);
 						byte[] zero = { 0x00, 0x00, 0x00, 0x00, };
 						fs.Write(zero, 0, 4);
-						fs.Write(sum2, 0, 4);
+						fs.Write(sizeBytes, 0, 4);
 						fs.Write(zero, 0, 4);
 						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 						{
-							string fileName1 = fn;
 							// The file is read a second time to write its contents. If it changed
 							// after the CRC and size were taken, the header no longer matches the
 							// data.
-							byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+							byte[] fileBytes = System.IO.File.ReadAllBytes(fn);
 							fs.Write(fileBytes, 0, fileBytes.Length);
 						}
 					}
@@ -675,13 +664,12 @@ namespace MSGConverter
 				// The first byte after the last entry is where the central records begin. The
 				// trailing records refer to this position and to the length of that block.
 				long posFinalNew = fs.Position;
-				byte[] centralDirectoryNew = {
+				byte[] centralFileHeader = {
 								   0x50, 0x4b, 0x01, 0x02,
 								   0x2d, 0x00, 0x0a, 0x00,
 								   0x00, 0x08, 0x00, 0x00
 							  };
 				int pos = 0;
-				cnt = 0;
 				foreach (string fn in filenames2)
 				{
 					try
@@ -694,36 +682,31 @@ namespace MSGConverter
 						if ((flInfo.Attributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory)
 							relativePath += "/";
 
-						cnt++;
-
-						fs.Write(centralDirectoryNew, 0, 12);
+						fs.Write(centralFileHeader, 0, 12);
 						try
 						{
-							byte[] b = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
-							fs.Write(b, 0, 4);
+							byte[] dosDateTime = { 0x23, 0x3E, 0xA7, 0x4C, };//"#>.L";
+							fs.Write(dosDateTime, 0, 4);
 						}
 						catch (System.Exception ex)
 						{
-							DialogResult dlgRes = System.Windows.Forms.MessageBox.Show(ex.Message);
+							System.Windows.Forms.MessageBox.Show(ex.Message);
 						}
-						string allText = string.Empty;
 						int count = 0;
 						try
 						{
 							if ((flInfo.Attributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory)
 							{
-								string fileName1 = fn;
-								byte[] fileBytes = System.IO.File.ReadAllBytes(fileName1);
+								byte[] fileBytes = System.IO.File.ReadAllBytes(fn);
 
 								uint checksum = Crc32.Calculate(fileBytes);
-								byte[] bNew = new byte[4];
-								bNew[3] = (byte)((checksum >> 24) & 0xff);
-								bNew[2] = (byte)((checksum >> 16) & 0xff);
-								bNew[1] = (byte)((checksum >> 8) & 0xff);
-								bNew[0] = (byte)(checksum & 0xff);
-								fs.Write(bNew, 0, 4);
+								byte[] crcBytes = new byte[4];
+								crcBytes[3] = (byte)((checksum >> 24) & 0xff);
+								crcBytes[2] = (byte)((checksum >> 16) & 0xff);
+								crcBytes[1] = (byte)((checksum >> 8) & 0xff);
+								crcBytes[0] = (byte)(checksum & 0xff);
+								fs.Write(crcBytes, 0, 4);
 								count = fileBytes.Length;
-								allText = System.Text.Encoding.UTF8.GetString(fileBytes);
 							}
 							else
 							{
@@ -738,48 +721,45 @@ namespace MSGConverter
 						byte[] noSize = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(noSize, 0, 8);
 
-						string s = relativePath;
-						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(s);
-						byte l = (byte)fileNameLength;
-						fs.WriteByte(l);
-						byte h = (byte)(fileNameLength >> 8);
-						fs.WriteByte(h);
-						byte[] zer = { 0x1c, 0x00 };
-						fs.Write(zer, 0, 2);
+						short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(relativePath);
+						fs.WriteByte((byte)fileNameLength);
+						fs.WriteByte((byte)(fileNameLength >> 8));
+						byte[] extraFieldLength = { 0x1c, 0x00 };
+						fs.Write(extraFieldLength, 0, 2);
 						byte[] zero = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 						fs.Write(zero, 0, 8);
 						byte[] adminAttr = { 0xED, 0x41, 0xFF, 0xFF, 0xFF, 0xFF };
 						fs.Write(adminAttr, 0, 6);
-						byte[] b1 = System.Text.Encoding.UTF8.GetBytes(s);
-						fs.Write(b1, 0, b1.Length);
-						byte[] b2 = { 0x01, 0x00, 0x18, 0x00 };
-						fs.Write(b2, 0, 4);
-						byte[] sum2 = { 0x00, 0x00, 0x00, 0x00 };
-						sum2[3] = (byte)((count >> 24) & 0xff);
-						sum2[2] = (byte)((count >> 16) & 0xff);
-						sum2[1] = (byte)((count >> 8) & 0xff);
-						sum2[0] = (byte)(count & 0xff);
-						fs.Write(sum2, 0, 4);
+						byte[] nameBytes = System.Text.Encoding.UTF8.GetBytes(relativePath);
+						fs.Write(nameBytes, 0, nameBytes.Length);
+						byte[] zip64ExtraHeader = { 0x01, 0x00, 0x18, 0x00 };
+						fs.Write(zip64ExtraHeader, 0, 4);
+						byte[] sizeBytes = { 0x00, 0x00, 0x00, 0x00 };
+						sizeBytes[3] = (byte)((count >> 24) & 0xff);
+						sizeBytes[2] = (byte)((count >> 16) & 0xff);
+						sizeBytes[1] = (byte)((count >> 8) & 0xff);
+						sizeBytes[0] = (byte)(count & 0xff);
+						fs.Write(sizeBytes, 0, 4);
 						byte[] zero1 = { 0x00, 0x00, 0x00, 0x00, };
 						fs.Write(zero1, 0, 4);
-						fs.Write(sum2, 0, 4);
+						fs.Write(sizeBytes, 0, 4);
 						fs.Write(zero1, 0, 4);
 						byte[] posArr = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 						// pos advances only after a record is fully written. If an earlier record
 						// threw before this point, later records pick up the offset of the wrong
 						// entry.
-						long temPos = lst[pos];
+						long headerOffset = localHeaderOffsets[pos];
 						// The 64-bit offset is written one byte at a time, least significant
 						// first. The shift left then right by 56 isolates each byte. An offset of
 						// 0x0102 gives posArr[0] = 0x02 and posArr[1] = 0x01.
-						posArr[7] = (byte)(temPos >> 56);
-						posArr[6] = (byte)((temPos << 8) >> 56);
-						posArr[5] = (byte)((temPos << 16) >> 56);
-						posArr[4] = (byte)((temPos << 24) >> 56);
-						posArr[3] = (byte)((temPos << 32) >> 56);
-						posArr[2] = (byte)((temPos << 40) >> 56);
-						posArr[1] = (byte)((temPos << 48) >> 56);
-						posArr[0] = (byte)((temPos << 56) >> 56);
+						posArr[7] = (byte)(headerOffset >> 56);
+						posArr[6] = (byte)((headerOffset << 8) >> 56);
+						posArr[5] = (byte)((headerOffset << 16) >> 56);
+						posArr[4] = (byte)((headerOffset << 24) >> 56);
+						posArr[3] = (byte)((headerOffset << 32) >> 56);
+						posArr[2] = (byte)((headerOffset << 40) >> 56);
+						posArr[1] = (byte)((headerOffset << 48) >> 56);
+						posArr[0] = (byte)((headerOffset << 56) >> 56);
 						fs.Write(posArr, 0, 8);
 						pos++;
 					}
@@ -806,27 +786,27 @@ namespace MSGConverter
 				byte[] zero2 = { 0x00, 0x00, 0x00, 0x00,
 								 0x00, 0x00, 0x00, 0x00, };
 				fs.Write(zero2, 0, 8);
-				byte[] sum3 = { 0x00, 0x00, 0x00, 0x00, };
-				// The entry count is taken from lst, the entries whose local header was started,
-				// not from filenames2.
-				sum3[3] = (byte)((lst.Count >> 24) & 0xff);
-				sum3[2] = (byte)((lst.Count >> 16) & 0xff);
-				sum3[1] = (byte)((lst.Count >> 8) & 0xff);
-				sum3[0] = (byte)(lst.Count & 0xff);
-				fs.Write(sum3, 0, 4);
+				byte[] entryCountBytes = { 0x00, 0x00, 0x00, 0x00, };
+				// The entry count is taken from localHeaderOffsets, the entries whose local header
+				// was started, not from filenames2.
+				entryCountBytes[3] = (byte)((localHeaderOffsets.Count >> 24) & 0xff);
+				entryCountBytes[2] = (byte)((localHeaderOffsets.Count >> 16) & 0xff);
+				entryCountBytes[1] = (byte)((localHeaderOffsets.Count >> 8) & 0xff);
+				entryCountBytes[0] = (byte)(localHeaderOffsets.Count & 0xff);
+				fs.Write(entryCountBytes, 0, 4);
 				fs.Write(zero2, 0, 4);
-				fs.Write(sum3, 0, 4);
+				fs.Write(entryCountBytes, 0, 4);
 				fs.Write(zero2, 0, 4);
-				byte[] cen = { 0x00, 0x00, 0x00, 0x00, 0x01, 0x02, 0x03, 0x04 };
-				cen[7] = (byte)(((posFinal - posFinalNew) >> 56) & 0xff);
-				cen[6] = (byte)(((posFinal - posFinalNew) >> 48) & 0xff);
-				cen[5] = (byte)(((posFinal - posFinalNew) >> 40) & 0xff);
-				cen[4] = (byte)(((posFinal - posFinalNew) >> 32) & 0xff);
-				cen[3] = (byte)(((posFinal - posFinalNew) >> 24) & 0xff);
-				cen[2] = (byte)(((posFinal - posFinalNew) >> 16) & 0xff);
-				cen[1] = (byte)(((posFinal - posFinalNew) >> 8) & 0xff);
-				cen[0] = (byte)((posFinal - posFinalNew) & 0xff);
-				fs.Write(cen, 0, 8);
+				byte[] centralSizeBytes = { 0x00, 0x00, 0x00, 0x00, 0x01, 0x02, 0x03, 0x04 };
+				centralSizeBytes[7] = (byte)(((posFinal - posFinalNew) >> 56) & 0xff);
+				centralSizeBytes[6] = (byte)(((posFinal - posFinalNew) >> 48) & 0xff);
+				centralSizeBytes[5] = (byte)(((posFinal - posFinalNew) >> 40) & 0xff);
+				centralSizeBytes[4] = (byte)(((posFinal - posFinalNew) >> 32) & 0xff);
+				centralSizeBytes[3] = (byte)(((posFinal - posFinalNew) >> 24) & 0xff);
+				centralSizeBytes[2] = (byte)(((posFinal - posFinalNew) >> 16) & 0xff);
+				centralSizeBytes[1] = (byte)(((posFinal - posFinalNew) >> 8) & 0xff);
+				centralSizeBytes[0] = (byte)((posFinal - posFinalNew) & 0xff);
+				fs.Write(centralSizeBytes, 0, 8);
 				byte[] posFromStart = { 0x00, 0x00, 0x00, 0x00, 0x01, 0x02, 0x03, 0x04 };
 				posFromStart[7] = (byte)((posFinalNew >> 56) & 0xff);
 				posFromStart[6] = (byte)((posFinalNew >> 48) & 0xff);
@@ -870,7 +850,7 @@ namespace MSGConverter
 				}
 				// The classic end record carries all-ones placeholders, so readers use the 64-bit
 				// records written before it.
-				byte[] zero3 = {
+				byte[] endRecordPlaceholders = {
 							   0xFF, 0xFF,
 							   0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF,
 							   0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF,
@@ -879,7 +859,7 @@ namespace MSGConverter
 							  };
 				try
 				{
-					fs.Write(zero3, 0, zero3.Length);
+					fs.Write(endRecordPlaceholders, 0, endRecordPlaceholders.Length);
 				}
 				catch
 				{
