@@ -46,8 +46,8 @@ namespace MSGConverter
 				if (result == DialogResult.Yes)
 				{
 					// The counter is decremented before it is handed to ExitApplication.
-					error_cout--;
-					ExitApplication(error_cout);
+					errorCount--;
+					ExitApplication(errorCount);
 				}
 			}
 		}

@@ -2373,7 +2373,7 @@ namespace MSGConverter
             // 
             // convertWorker (server targets), loadWorker (scan of the source folder)
             // 
-            this.convertWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker1_DoWork);
+            this.convertWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.convertWorker_DoWork);
             this.loadWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.HandleDoWork);
             // 
             // grid columns (the constructor adds them to filesDataGridView)

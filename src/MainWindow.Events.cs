@@ -44,7 +44,7 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Acts only when the selected tab's trimmed windowTitle equals the key text. Other tabs leave
+        /// Acts only when the selected tab's trimmed text equals the key text. Other tabs leave
         /// the status label as it is.
         /// </summary>
         private void TabControl_Main_SelectedIndexChanged(object sender, EventArgs e)
@@ -627,8 +627,8 @@ namespace MSGConverter
                 lbl1Type.Text = xvb.KeyChain.GetKeyUnlocked(7023);
                 chkSkipLogAll.Visible = true;
                 chkAddSkipLog2.Visible = true;
-                // Tab 34 uses its own windowTitle for the skip-all box. All other tabs share one
-                // windowTitle.
+                // Entry 34 uses its own text for the skip-all box. All other entries share one
+                // text.
                 if (selectedOutputIndex == 34) chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(39144);
                 else chkSkipLogAll.Text = xvb.KeyChain.GetKeyUnlocked(13803);
                 chkAddSkipLog2.Visible = true;

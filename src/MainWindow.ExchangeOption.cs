@@ -42,7 +42,7 @@ namespace MSGConverter
 					isCancelled = false;
 					formatComboBox.Enabled = true;
 					// This overrides the caption set a few lines above, so it must stay after that
-					// assignment. Only steps 31 to 33 with the mailbox list option get the "save
+					// assignment. Only entries 31 to 33 with the mailbox list option get the "save
 					// all" caption.
 					if ((selectedOutputIndex == 31) || (selectedOutputIndex == 32) || (selectedOutputIndex == 33))
 					{
@@ -84,7 +84,7 @@ namespace MSGConverter
 						optionLabel.Visible = true;
 						accountComboBox.Enabled = true;
 					}
-					// Steps 14, 15 and 30 to 37 drop the server client and bring back the
+					// Entries 14, 15 and 30 to 37 drop the server client and bring back the
 					// credential inputs for a new sign-in.
 					if (
 						(selectedOutputIndex == 14)
@@ -115,7 +115,7 @@ namespace MSGConverter
 
 						userLabel.Visible = true;
 						userTextBox.Visible = true;
-						// Step 31 always hides the password field. Other steps show it only when
+						// Entry 31 always hides the password field. Other entries show it only when
 						// the hide box is unchecked. When it is checked, the field keeps its
 						// current visibility.
 						if (selectedOutputIndex == 31)
@@ -284,7 +284,7 @@ namespace MSGConverter
 					Client = EWSClient.GetEWSClient(mailboxUri, userName, passwordTextBox.Text, domain);
 
 					Client.UseSlashAsFolderSeparator = true;
-					sharedMailboxMsg = Client.GetMailboxInfo();
+					mailboxInfo = Client.GetMailboxInfo();
 
 					if (Client == null)
 					{
@@ -298,14 +298,14 @@ namespace MSGConverter
 						ResetUi();
 						return;
 					}
-					exchMailBoxForStructure = sharedMailboxMsg;
+					exchMailBoxForStructure = mailboxInfo;
 					if (getMailboxesCheckBox.Checked)
 					{
 						// If GetMailboxes throws, the mailbox list is skipped and execution falls
 						// through to StartLoading.
 						try
 						{
-							contactPersnal = Client.GetMailboxes();
+							mailboxContacts = Client.GetMailboxes();
 							hasMailboxes = true;
 							UpdateLoadState(1);
 							return;

@@ -39,7 +39,7 @@ namespace MSGConverter
             {
                 // The typed target name is joined to the last segment of the source directory,
                 // using resource 20099 as the separator. It is stored in
-                // strTargetURI because the per-file branch at line 382 builds
+                // strTargetFolderPath because the per-file branch at line 382 builds
                 // its folder paths from that stored value.
                 string strTargetFolderName = outputPathTextBox.Text;
 
@@ -54,7 +54,7 @@ namespace MSGConverter
                 }
 
                 strTargetFolderName = strTargetFolderName + StringResources.Get(20099) + strSourceFolderName;
-                strTargetURI = strTargetFolderName;
+                strTargetFolderPath = strTargetFolderName;
 
                 // The single target folder is only created here when the per-owner mode is off. In
                 // per-owner mode the folder is created later, inside each owner's mailbox, once
@@ -109,7 +109,7 @@ namespace MSGConverter
                                     // stays empty.
                                     if (strUserFolder.IndexOf(folderNames[iOwner], 0, strUserFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        strMailboxOwner = gridPaths[iOwner];
+                                        strMailboxOwner = gridMailboxes[iOwner];
                                         break;
                                     }
                                 }
@@ -484,7 +484,7 @@ namespace MSGConverter
                                 // file of the same folder reuses it.
                                 // The separators are hidden strings (empty here), and Replace refuses an empty one.
                                 string strSubFolder = StringResources.Get(3452).Length > 0 ? strImportPath.Replace(StringResources.Get(3452), StringResources.Get(20099)) : strImportPath;
-                                string strNewFolder = strTargetURI + StringResources.Get(20099) + strSubFolder;
+                                string strNewFolder = strTargetFolderPath + StringResources.Get(20099) + strSubFolder;
                                 Client.FolderExists(exchMailBoxForStructure.RootUri, strNewFolder, out objTargetFolder);
                                 if (objTargetFolder == null)
                                     objTargetFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strNewFolder);

@@ -127,7 +127,7 @@ namespace MSGConverter
                 try
                 {
                     //creating initial credential
-                    pathFiles.Clear();
+                    gmailAccountAddresses.Clear();
                     if (this.userTextBox.Text.Trim() == string.Empty)
                     {
                         string warning = string.Empty;
@@ -156,7 +156,7 @@ namespace MSGConverter
                     }
 
                     //start authorization by google
-                    gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSsc, gmailAppName2,
+                    gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSecret, gmailAppName2,
                         this.userTextBox.Text, string.Empty, string.Empty,
                         ref userToken, ref credentialG, gmailTargetDir + "\\.credentials");
 
@@ -167,12 +167,12 @@ namespace MSGConverter
 
                         if (this.userTextBox.Text.IndexOf('@') == -1)
                         {
-                            pathFiles.Add(this.userTextBox.Text + "@gmail.com");
+                            gmailAccountAddresses.Add(this.userTextBox.Text + "@gmail.com");
                             imapUser = this.userTextBox.Text + "@gmail.com";
                         }
                         else
                         {
-                            pathFiles.Add(this.userTextBox.Text);
+                            gmailAccountAddresses.Add(this.userTextBox.Text);
                             imapUser = this.userTextBox.Text;
                         }
                     }
@@ -503,7 +503,7 @@ namespace MSGConverter
 		/// option not listed here does nothing. All exceptions are swallowed, so a failure in a
 		/// routine that does not call ResetUi itself leaves no message.
 		/// </summary>
-		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+		private void convertWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
             try
             {
@@ -556,10 +556,10 @@ namespace MSGConverter
                     fullPath = outputFolderBrowserDialog.SelectedPath;
                     // A name other than "saved" is used as it is. Only "saved" gets the timestamp,
                     // which keeps repeated runs from reusing the same folder.
-                    if (saveFileDialog2Name != "saved") {
-                    	fullPath = fullPath + "\\" + saveFileDialog2Name;
+                    if (defaultOutputName != "saved") {
+                    	fullPath = fullPath + "\\" + defaultOutputName;
 	            	}else {
-	            		fullPath = fullPath + "\\" + saveFileDialog2Name + "(" + dt;
+	            		fullPath = fullPath + "\\" + defaultOutputName + "(" + dt;
 	            	}
 	                
 	            	// Options 26 and 27 use the chosen folder directly. No subfolder is created,
@@ -576,29 +576,29 @@ namespace MSGConverter
                         Directory.CreateDirectory(fullPath);
 	                	outputPathTextBox.Text = fullPath;
 	            	}
-	            	// saveFileDialogFilter is set to "saved" only when the user confirms the
+	            	// outputPathChosen is set to "saved" only when the user confirms the
 	            	// dialog. A cancelled dialog changes nothing.
-	            	saveFileDialogFilter = "saved";
+	            	outputPathChosen = "saved";
                 }
             }
             else if (selectedOutputIndex == 0) {
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 string fullPathFile = string.Empty;
-                if (saveFileDialog2Name != "saved")
+                if (defaultOutputName != "saved")
                 {
-                    fullPathFile = string.Concat(saveFileDialog2Name);
+                    fullPathFile = string.Concat(defaultOutputName);
                 }
                 else
                 {
-                    fullPathFile = saveFileDialog2Name + "(" + dtb;
+                    fullPathFile = defaultOutputName + "(" + dtb;
                 }
                 // The suggested file name is built the same way as the folder name above, with
                 // "saved" getting the open-bracket timestamp.
                 saveFileDialog.FileName = fullPathFile;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK) {
                     outputPathTextBox.Text = saveFileDialog.FileName;
-                    saveFileDialogFilter = "saved";
+                    outputPathChosen = "saved";
                     // Resets the dialog's file name to the suggested name, so that opening it
                     // again does not start from the full path that was just chosen.
                     saveFileDialog.FileName = fullPathFile;
@@ -609,13 +609,13 @@ namespace MSGConverter
                 DateTime now = DateTime.Now;
                 string dtb = now.ToString("(dd-MM-yy-HH-mm-ss)");
                 string fullPathFile = string.Empty;
-                if (saveFileDialog2Name != "saved")
+                if (defaultOutputName != "saved")
                 {
-                    fullPathFile = string.Concat(saveFileDialog2Name);
+                    fullPathFile = string.Concat(defaultOutputName);
                 }
                 else
                 {
-                    fullPathFile = saveFileDialog2Name + "(" + dtb;
+                    fullPathFile = defaultOutputName + "(" + dtb;
                 }
                 saveFileDialog.FileName = fullPathFile;
                 // For option 23 the dialog is limited to HTML and NSF output. This filter stays on
@@ -624,7 +624,7 @@ namespace MSGConverter
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     outputPathTextBox.Text = saveFileDialog.FileName;
-                    saveFileDialogFilter = "saved";
+                    outputPathChosen = "saved";
                 }
             }
         }

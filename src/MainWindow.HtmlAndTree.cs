@@ -711,8 +711,8 @@ namespace MSGConverter
         {
             bool blnAlreadyRun;
             blnAlreadyRun = true;
-            // gridPaths is rebuilt from scratch on every check, one entry per readable row.
-            gridPaths.Clear();
+            // gridMailboxes is rebuilt from scratch on every check, one entry per readable row.
+            gridMailboxes.Clear();
             var enumerator = ((System.Collections.IEnumerable)this.filesDataGridView.Rows).GetEnumerator();
             try
             {
@@ -741,7 +741,7 @@ namespace MSGConverter
                         catch
                         {
                         }
-                        gridPaths.Add(strStatus);
+                        gridMailboxes.Add(strStatus);
                         // blnAlreadyRun stays true only if every readable row reduces to exactly "..".
                         // Rows whose cell cannot be read are skipped. An empty grid also leaves it
                         // true and shows the message.
@@ -773,7 +773,7 @@ namespace MSGConverter
             {
                 actionButton.Enabled = false;
                 mainTabControl.SelectedIndex = 0;
-                // Only steps 30, 31, 32 and 33 start work here.
+                // Only entries 30, 31, 32 and 33 start work here.
                 if (selectedOutputIndex == 30 || selectedOutputIndex == 31)
                 {
                     StartWorker();

@@ -226,11 +226,11 @@ namespace MSGConverter
                 }
 
                 // The log file is opened only if it exists. Both paths are wrapped in quotes so a
-                // path with spaces reaches WORDPAD or the file browser as one argument.
+                // path with spaces reaches LOG_OPENER or the file browser as one argument.
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(LOG_OPENER, "\"" + strLogFile + "\"");
                 }
 
                 if(Directory.Exists(strLogDir))
@@ -420,7 +420,7 @@ namespace MSGConverter
 
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(LOG_OPENER, "\"" + strLogFile + "\"");
 
                 if(Directory.Exists(strLogDir))
                     System.Diagnostics.Process.Start("explorer.exe", "\"" + strLogDir + "\"");
@@ -608,7 +608,7 @@ namespace MSGConverter
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(LOG_OPENER, "\"" + strLogFile + "\"");
                 }
                 if(Directory.Exists(strLogDir))
                 {
@@ -798,7 +798,7 @@ namespace MSGConverter
                 string strLogFile = reportFolder + "\\" + "ConversionLog.txt";
                 if(File.Exists(strLogFile))
                 {
-                    System.Diagnostics.Process.Start(WORDPAD, "\"" + strLogFile + "\"");
+                    System.Diagnostics.Process.Start(LOG_OPENER, "\"" + strLogFile + "\"");
                 }
 
                 if(Directory.Exists(strLogDir))

@@ -67,7 +67,7 @@ namespace MSGConverter
                             progressLabel.Text = "No files were found in the specified path.";
                             actionButton.Enabled = false;
                             filesDataGridView.Rows.Clear();
-                            gridPaths.Clear();
+                            gridMailboxes.Clear();
                             gridContextMenu.Items.Clear();
                             // The column header names what the files are merged with, depending on
                             // the current step: 31 uses a contacts file, 32 and 33 an address
@@ -88,9 +88,9 @@ namespace MSGConverter
                             // With 100 or more contacts the user picks accounts in a search dialog
                             // instead of getting every contact listed. If nothing is taken from
                             // it, the full list below is built instead.
-                            if (contactPersnal.Length >= 100)
+                            if (mailboxContacts.Length >= 100)
                             {
-                                SearchMails search = new SearchMails(contactPersnal, selectedOutputIndex);
+                                SearchMails search = new SearchMails(mailboxContacts, selectedOutputIndex);
                                 // Failures setting these properties are ignored and the dialog is
                                 // still shown.
                                 try
@@ -103,7 +103,7 @@ namespace MSGConverter
                                 }
                                 search.ShowDialog();
                                 // Entries are taken only when iButtonPressed is 2; any other way
-                                // of closing the dialog leaves gridPaths empty.
+                                // of closing the dialog leaves gridMailboxes empty.
                                 if (search.iButtonPressed == 2)
                                 {
                                     tempUserNameArray = search.strUserName;
@@ -118,7 +118,7 @@ namespace MSGConverter
                                             string address = strAccountsSelected[iem];
                                             string UserName = tempUserNameArray[iem];
                                             string UserEmail = UserName + " (" + address + ")";
-                                            gridPaths.Add(UserEmail);
+                                            gridMailboxes.Add(UserEmail);
                                         }
                                         catch
                                         {
@@ -129,32 +129,32 @@ namespace MSGConverter
                             }
                             
                             ToolStripMenuItem item;
-                            if (gridPaths.Count == 0)
+                            if (gridMailboxes.Count == 0)
                             {
-                                for (int i = 0; i < contactPersnal.Length; i++)
+                                for (int i = 0; i < mailboxContacts.Length; i++)
                                 {
                                     try
                                     {
 
                                         // A contact with no e-mail address throws here and is left
                                         // out of the list.
-                                        String szAddr = ((Aspose.Email.MailAddress)contactPersnal[i].EmailAddresses[0]).Address;
+                                        String szAddr = ((Aspose.Email.MailAddress)mailboxContacts[i].EmailAddresses[0]).Address;
                                         // When the first address starts with this domain text and
                                         // a second address exists, the second one is shown
                                         // instead.
                                         if (szAddr.IndexOf("@lws.com", 0, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
-                                            if (contactPersnal[i].EmailAddresses.Count > 1)
+                                            if (mailboxContacts[i].EmailAddresses.Count > 1)
                                             {
-                                                szAddr = ((Aspose.Email.MailAddress)contactPersnal[i].EmailAddresses[1]).Address;
+                                                szAddr = ((Aspose.Email.MailAddress)mailboxContacts[i].EmailAddresses[1]).Address;
                                             }
                                         }
 
                                         string[] items;
                                         items = szAddr.Split(',');
-                                        String Email = contactPersnal[i].DisplayName + " (" + items[0] + ")";
+                                        String Email = mailboxContacts[i].DisplayName + " (" + items[0] + ")";
 
-                                        gridPaths.Add(Email);
+                                        gridMailboxes.Add(Email);
                                     }
                                     catch
                                     {
@@ -192,13 +192,13 @@ namespace MSGConverter
                             }
                             item = null;
 
-                            for (int i4 = 0; i4 < gridPaths.Count; i4++)
+                            for (int i4 = 0; i4 < gridMailboxes.Count; i4++)
                             {
                                 try
                                 {
                                     // Each account becomes a context-menu entry; clicking it is
                                     // handled by ContextMenuItemClick.
-                                    item = (ToolStripMenuItem)gridContextMenu.Items.Add(gridPaths[i4]);
+                                    item = (ToolStripMenuItem)gridContextMenu.Items.Add(gridMailboxes[i4]);
                                     item.Click += new EventHandler(ContextMenuItemClick);
                                 }
                                 catch
@@ -210,17 +210,17 @@ namespace MSGConverter
                             // For each file row, each account entry that contains the file's name
                             // (exact case, then ignoring case) is written into column 1. Later
                             // matches overwrite earlier ones, so the last matching entry in
-                            // gridPaths wins.
+                            // gridMailboxes wins.
                             for (int iSA = 0; iSA < folderNames.Count; iSA++)
                             {
                                 try
                                 {
                                     string strSA = folderNames[iSA];
-                                    for (int iUN = 0; iUN < gridPaths.Count; iUN++)
+                                    for (int iUN = 0; iUN < gridMailboxes.Count; iUN++)
                                     {
                                         try
                                         {
-                                            string strUN = gridPaths[iUN];
+                                            string strUN = gridMailboxes[iUN];
                                             if (strUN.Contains(strSA))
                                             {
                                                 filesDataGridView.Rows[iSA].Cells[1].Value = strUN;

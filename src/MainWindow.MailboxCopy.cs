@@ -24,7 +24,7 @@ namespace MSGConverter
     public partial class MainWindow : System.Windows.Forms.Form
     {
         private string strPrefix = string.Empty;
-        private string strTargetURI;
+        private string strTargetFolderPath;
         private ExchangeMailboxInfo exchMailBoxForStructure = null;
         private ExchangeFolderInfo exchFolder = null;
         public string strSourceDirectory = "";
@@ -48,7 +48,7 @@ namespace MSGConverter
                 
                 string _strFolder = string.Empty;
                 // The target folder name is the last segment of the source directory. For example,
-                // source "D:\Mail\Smith" with destination "Import" gives strTargetURI
+                // source "D:\Mail\Smith" with destination "Import" gives strTargetFolderPath
                 // "Import/Smith". A source with no backslash adds an empty segment, giving
                 // "Import/".
                 int intTarget = strSourceDirectory.LastIndexOf('\\');
@@ -56,7 +56,7 @@ namespace MSGConverter
                 {
                     _strFolder = strSourceDirectory.Substring(intTarget + 1);
                 }
-                strTargetURI = strExchangeFolder + "/" + _strFolder;
+                strTargetFolderPath = strExchangeFolder + "/" + _strFolder;
                
                 // In folder-only mode the target is looked up, and created if missing, once before
                 // any file is read, under the root of the mailbox already loaded into
@@ -64,9 +64,9 @@ namespace MSGConverter
                 // impersonation.
                 if (!chkFullPath.Checked)
                 {
-                    Client.FolderExists(exchMailBoxForStructure.RootUri, strTargetURI, out exchFolder);
+                    Client.FolderExists(exchMailBoxForStructure.RootUri, strTargetFolderPath, out exchFolder);
                     if (exchFolder == null)
-                        exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetURI);
+                        exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri, strTargetFolderPath);
                 }
 
                 string strImpersonateUser = string.Empty;
@@ -109,7 +109,7 @@ namespace MSGConverter
                             if (_strMailboxName == "")
                                 continue;
 
-                            // folderNames and gridPaths are parallel
+                            // folderNames and gridMailboxes are parallel
                             // lists: entry j of one pairs with entry j of the other. A match means
                             // the mailbox name starts with the pattern, ignoring case. The first
                             // match in list order wins, so a more specific pattern must come
@@ -126,7 +126,7 @@ namespace MSGConverter
                                         _strMailboxName.Length,
                                         StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        _strMappedAddress = gridPaths[j];
+                                        _strMappedAddress = gridMailboxes[j];
                                         break;
                                     }
                                 }
@@ -275,11 +275,11 @@ namespace MSGConverter
                                 // current user's root and created only when the lookup returns no
                                 // folder.
                                 Client.FolderExists(exchMailBoxForStructure.RootUri, 
-                                                                 strTargetURI,
+                                                                 strTargetFolderPath,
                                                                  out exchFolder);
                                 if (exchFolder == null) 
                                     exchFolder = Client.CreateFolder(exchMailBoxForStructure.RootUri,
-                                                                      strTargetURI);
+                                                                      strTargetFolderPath);
                             }
                         }
                         catch (Exception ex)
@@ -681,11 +681,11 @@ namespace MSGConverter
                             else
                             {
                                 // In folder-only mode every file's folder is looked up below
-                                // strTargetURI, mirroring its relative path, and created when
+                                // strTargetFolderPath, mirroring its relative path, and created when
                                 // missing. For example, "Import/Smith/jdoe/Inbox".
                                 string strFolder = paraRelative.Replace("\\", "/");
                                 string strMigrationDirectory = 
-                                    strTargetURI + "/" + strFolder;
+                                    strTargetFolderPath + "/" + strFolder;
                                 Client.FolderExists(exchMailBoxForStructure.RootUri, 
                                                     strMigrationDirectory, 
                                                     out _parentFolder);

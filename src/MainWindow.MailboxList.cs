@@ -183,7 +183,7 @@ namespace MSGConverter
                 this.Client.UseSlashAsFolderSeparator = true;
 
                 // Mailbox details are looked up by the address typed in the credentials box.
-                sharedMailboxMsg = this.Client.GetMailboxInfo(userTextBox.Text);
+                mailboxInfo = this.Client.GetMailboxInfo(userTextBox.Text);
 
                 if (this.Client == null)
                 {
@@ -194,7 +194,7 @@ namespace MSGConverter
                     ResetUi();
                     return;
                 }
-                exchMailBoxForStructure = sharedMailboxMsg;
+                exchMailBoxForStructure = mailboxInfo;
                 if (getMailboxesCheckBox.Checked)
                 {
                     try
@@ -202,7 +202,7 @@ namespace MSGConverter
                         // On success this returns before StartWorker and hands over through
                         // UpdateLoadState(1). If listing throws, the code falls through to
                         // conversion.
-                        contactPersnal = this.Client.GetMailboxes();
+                        mailboxContacts = this.Client.GetMailboxes();
                         this.hasMailboxes = true;
                         UpdateLoadState(1);
                         return;

@@ -32,7 +32,7 @@ namespace MSGConverter
         {
             try
             {
-                string SourcePath = strMessageConvertor + "\\" + "PDF_Header.html";
+                string SourcePath = strTempPath + "\\" + "PDF_Header.html";
                 IO.File.Copy(SourcePath, sourceFile, true);
 
                 byte[] fileBytes = IO.File.ReadAllBytes(sourceFile);

@@ -107,7 +107,7 @@ namespace MSGConverter
                                     }
                                 }
 
-                                if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                if (bUseRootedDotPath_Global)
                                 {
                                     strSegment_ForGoogle = strSegment_ForGoogle.Replace('.', '_');
                                 }
@@ -125,7 +125,7 @@ namespace MSGConverter
                                     strToTest_ForGoogle = strSegment_ForGoogle;
                                 else
                                 {
-                                    if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                    if (bUseRootedDotPath_Global)
                                     {
                                         strToTest_ForGoogle = LocalizedStrings.strPathSeparator_Alternate + strSegment_ForGoogle;
                                     }
@@ -213,7 +213,7 @@ namespace MSGConverter
                                     }
                                 }
 
-                                if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                if (bUseRootedDotPath_Global)
                                 {
                                     strSegment_AsRead = strSegment_AsRead.Replace('.', '_');
                                 }
@@ -232,7 +232,7 @@ namespace MSGConverter
                                     strToTest_ForGoogle = strSegment_AsRead;
                                 else
                                 {
-                                    if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                    if (bUseRootedDotPath_Global)
                                     {
                                         strToTest_ForGoogle = LocalizedStrings.strPathSeparator_Alternate + strSegment_AsRead;
                                     }
@@ -332,7 +332,7 @@ namespace MSGConverter
                                             strToAppendSegment = strImapSeparator_Global + strSegment;
                                         }
                                         else
-                                        if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                        if (bUseRootedDotPath_Global)
                                             strToAppendSegment = LocalizedStrings.strPathSeparator_Alternate + strSegment;
                                         else
                                             strToAppendSegment = LocalizedStrings.strPathSeparator + strSegment;
@@ -394,7 +394,7 @@ namespace MSGConverter
                                                     {
                                                         folderPath = strTemp_IMAP;
 
-                                                        if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                                        if (bUseRootedDotPath_Global)
                                                             folderPath = folderPath + LocalizedStrings.strPathSeparator_NewFolder + strSegment;
                                                         else
                                                             folderPath = folderPath + LocalizedStrings.strUnderscore + strSegment;
@@ -427,7 +427,7 @@ namespace MSGConverter
                                                                                 strCombined = strCombined + strImapSeparator_Global + arrArgs[a];
                                                                             }
                                                                             else
-                                                                            if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                                                            if (bUseRootedDotPath_Global)
                                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator_Alternate + arrArgs[a];
                                                                             else
                                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator + arrArgs[a];
@@ -502,7 +502,7 @@ namespace MSGConverter
                                             strToAppendSegment = strImapSeparator_Global + strSegment_Final;
                                         }
                                         else
-                                        if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                        if (bUseRootedDotPath_Global)
                                             strToAppendSegment = LocalizedStrings.strPathSeparator_Alternate + strSegment_Final;
                                         else
                                             strToAppendSegment = LocalizedStrings.strPathSeparator + strSegment_Final;
@@ -535,7 +535,7 @@ namespace MSGConverter
                                                                 strCombined = strCombined + strImapSeparator_Global + arrArgs[a];
                                                             }
                                                             else
-                                                            if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                                            if (bUseRootedDotPath_Global)
                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator_Alternate + arrArgs[a];
                                                             else
                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator + arrArgs[a];
@@ -573,7 +573,7 @@ namespace MSGConverter
                                                     {
                                                         folderPath = strTemp_IMAP;
 
-                                                        if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                                        if (bUseRootedDotPath_Global)
                                                             folderPath = folderPath + LocalizedStrings.strPathSeparator_NewFolder + strSegment_Final;
                                                         else
                                                             folderPath = folderPath + LocalizedStrings.strUnderscore + strSegment_Final;
@@ -605,7 +605,7 @@ namespace MSGConverter
                                                                                 strCombined = strCombined + strImapSeparator_Global + arrArgs[a];
                                                                             }
                                                                             else
-                                                                            if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                                                            if (bUseRootedDotPath_Global)
                                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator_Alternate + arrArgs[a];
                                                                             else
                                                                                 strCombined = strCombined + LocalizedStrings.strPathSeparator + arrArgs[a];
@@ -772,7 +772,7 @@ namespace MSGConverter
                                             strToAppendSegment = strImapSeparator_Global + strSegment_ForImap;
                                         }
                                         else
-                                        if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                        if (bUseRootedDotPath_Global)
                                             strToAppendSegment = LocalizedStrings.strPathSeparator_Alternate + strSegment_ForImap;
                                         else
                                             strToAppendSegment = LocalizedStrings.strPathSeparator + strSegment_ForImap;
@@ -799,7 +799,7 @@ namespace MSGConverter
                                                         //if this occurs, set the flag and use the \ version
                                                         if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_PathRelative, 0) != -1)
                                                         {
-                                                            bCheckBox_RemoveContactsFromBeginning_Processed_Global = true;
+                                                            bUseRootedDotPath_Global = true;
                                                             folderPath = LocalizedStrings.strPathSeparator_NewFolder + folderPath;
                                                             if (!clientImapTarget.ExistFolder(folderPath))
                                                                 clientImapTarget.CreateFolder(folderPath);
@@ -831,7 +831,7 @@ namespace MSGConverter
                                                         //if this occurs, set the flag and use the \ version
                                                         if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_PathRelative, 0) != -1)
                                                         {
-                                                            bCheckBox_RemoveContactsFromBeginning_Processed_Global = true;
+                                                            bUseRootedDotPath_Global = true;
                                                             folderPath = LocalizedStrings.strPathSeparator_NewFolder + folderPath;
                                                             fc = clientImapTargetX.DownloadFolders(false, null, folderPath);
                                                             if (fc.Count == 0)
@@ -911,7 +911,7 @@ namespace MSGConverter
                                             strPathTemp_ForImap = strPathTemp_ForImap.Replace('.', '_');
                                             strSegmentToAppend = strImapSeparator_Global + strPathTemp_ForImap;
                                         }
-                                        else if (bCheckBox_RemoveContactsFromBeginning_Processed_Global)
+                                        else if (bUseRootedDotPath_Global)
                                         {
                                             strSegmentToAppend = LocalizedStrings.strPathSeparator_Alternate + strPathTemp_ForImap;
                                         }
@@ -941,7 +941,7 @@ namespace MSGConverter
                                                         //if this occurs, set the flag and use the \ version
                                                         if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_PathRelative, 0) != -1)
                                                         {
-                                                            bCheckBox_RemoveContactsFromBeginning_Processed_Global = true;
+                                                            bUseRootedDotPath_Global = true;
                                                             folderPath = LocalizedStrings.strPathSeparator_NewFolder + folderPath;
                                                             if (!clientImapTarget.ExistFolder(folderPath))
                                                                 clientImapTarget.CreateFolder(folderPath);
@@ -972,7 +972,7 @@ namespace MSGConverter
                                                         //if this occurs, set the flag and use the \ version
                                                         if (Ex_create_folder.Message.IndexOf(LocalizedStrings.strExc_PathRelative, 0) != -1)
                                                         {
-                                                            bCheckBox_RemoveContactsFromBeginning_Processed_Global = true;
+                                                            bUseRootedDotPath_Global = true;
                                                             folderPath = LocalizedStrings.strPathSeparator_NewFolder + folderPath;
                                                             fc = clientImapTargetX.DownloadFolders(false, null, folderPath);
                                                             if (fc.Count == 0)

@@ -22,21 +22,21 @@ namespace MSGConverter
         private string errorMessage = string.Empty;
         private int connectionStatus = 0;
         private bool targetFolderFlag = false;
-        private List<string> pathFiles = new List<string>();
+        private List<string> gmailAccountAddresses = new List<string>();
         private string strImapSeparator_Global = string.Empty;
         // 0 = Aspose ImapClient, otherwise MailBee
         private int m_destination_mail_server_type = 0;
         private bool bCkEnableLogging = false;
-        private bool bCheckBox_RemoveContactsFromBeginning_Processed_Global = false;
+        private bool bUseRootedDotPath_Global = false;
 
         // output folder name offered by browseButton_Click
-        private string saveFileDialog2Name = "saved";
-        private string saveFileDialogFilter = string.Empty;
+        private string defaultOutputName = "saved";
+        private string outputPathChosen = string.Empty;
 
         // Google sign-in of the Gmail target; the token is cached under gmailTargetDir\.credentials
         private string gmailTargetDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         private string gmailClientID = string.Empty;
-        private string gmailClientSsc = string.Empty;
+        private string gmailClientSecret = string.Empty;
         private string gmailAppName1 = "MSGConverter";
         private string gmailAppName2 = string.Empty;
 
@@ -52,7 +52,7 @@ namespace MSGConverter
         private string requeue_TreePath_Global = string.Empty;
 
         // Office 365 / Exchange
-        private List<string> gridPaths = new List<string>();
+        private List<string> gridMailboxes = new List<string>();
         private bool hasMailboxes = false;
         private bool isLoaded = false;
         private string statusText = string.Empty;
@@ -89,7 +89,7 @@ namespace MSGConverter
 
         /// <summary>
         /// Builds the EWS client again on the endpoint found at sign-in, with a fresh token for
-        /// step 31.
+        /// entry 31.
         /// </summary>
         private void RefreshExchangeConnection()
         {
@@ -166,7 +166,7 @@ namespace MSGConverter
                 try
                 {
                     if (strSegment.IndexOf(folderNames[j], 0, strSegment.Length, StringComparison.OrdinalIgnoreCase) == 0)
-                        return gridPaths[j];
+                        return gridMailboxes[j];
                 }
                 catch
                 {

@@ -22,7 +22,7 @@ namespace MSGConverter
         private Thread worker;
         private bool bVariablesShouldTerminate_Global = false;
         private bool blnGaveMemoryWarning = false;
-        private int error_cout = 0;
+        private int errorCount = 0;
 
         // the source folder the user chose; empty means each file's own root is used
         private string rootPrefix = string.Empty;
@@ -57,7 +57,7 @@ namespace MSGConverter
         private string converkit = string.Empty;
         private string m_strCurrentDirectory = string.Empty;
         private bool m_bStoreCompressed = false;
-        private string strMessageConvertor = Path.GetTempPath();
+        private string strTempPath = Path.GetTempPath();
         private int tempDirIndex = 0;
 
         // GetFileName: naming pattern 0 to 10; GetOutputExtension: naming option 1 to 8
@@ -68,7 +68,7 @@ namespace MSGConverter
         private ArrayList arlMessageID = new ArrayList();
 
         // the program that opens the log
-        private const string WORDPAD = "xdg-open";
+        private const string LOG_OPENER = "xdg-open";
         // arguments of the external Logs.exe check
         private string toolArguments = string.Empty;
 

@@ -40,7 +40,7 @@ namespace MSGConverter
 
         TreeNode tmpNode;
 
-        private Aspose.Email.PersonalInfo.Contact[] contactPersnal;
+        private Aspose.Email.PersonalInfo.Contact[] mailboxContacts;
 
         private Chilkat.Imap imap;
         ImapClient client;
@@ -63,7 +63,7 @@ namespace MSGConverter
             set { clientExc = value; }
         }
 
-        Aspose.Email.Clients.Exchange.ExchangeMailboxInfo sharedMailboxMsg;
+        Aspose.Email.Clients.Exchange.ExchangeMailboxInfo mailboxInfo;
         Aspose.Email.Clients.Exchange.ExchangeMailboxInfo sharedMailBoxAnnotations;
         Aspose.Email.Clients.Exchange.ExchangeFolderInfo folderInfoCopy;
 
