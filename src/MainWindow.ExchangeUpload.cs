@@ -39,7 +39,7 @@ namespace MSGConverter
             {
                 // The typed target name is joined to the last segment of the source directory,
                 // using resource 20099 as the separator. It is stored in
-                // strTargetFolderPath because the per-file branch at line 382 builds
+                // strTargetFolderPath because the per-file branch below builds
                 // its folder paths from that stored value.
                 string strTargetFolderName = outputPathTextBox.Text;
 
@@ -72,7 +72,7 @@ namespace MSGConverter
                 string strPreviousFileFolder = string.Empty;
                 int iFolderFileCount = 0;
 
-                // Each file in srcMsgFiles is handled in order. When the checkbox at line 71 is
+                // Each file in srcMsgFiles is handled in order. When chkFullPath is
                 // set, the owner is resolved per file, and the target folder can change from one
                 // file to the next.
                 for (int iFile = 0; iFile < srcMsgFiles.Count; iFile++)
@@ -134,7 +134,7 @@ namespace MSGConverter
                                     // retry: messages containing resource 26622, or messages
                                     // containing 26701 while selectedOutputIndex
                                     // equals 31. Any other failure waits 5 seconds and retries
-                                    // once. If the retry also throws, the catch at line 146 skips
+                                    // once. If the retry also throws, the enclosing catch skips
                                     // this file's import.
                                     if (objException.Message.IndexOf(StringResources.Get(26622), 0) != -1 ||
                                         (objException.Message.IndexOf(StringResources.Get(26701), 0) != -1 && selectedOutputIndex == 31))
@@ -184,7 +184,7 @@ namespace MSGConverter
                                 continue;
                             }
 
-                            // When the checkbox at line 149 is set, files go under the mailbox
+                            // When chkEntireMailbox is set, files go under the mailbox
                             // root. Otherwise they go into a per-owner copy of the target folder,
                             // which is created if it does not exist yet.
                             if (chkEntireMailbox.Checked)
@@ -331,7 +331,7 @@ namespace MSGConverter
                                 string strSentItems = StringResources.Get(26843);
                                 string strExtraFolder1 = StringResources.Get(26864);
                                 string strExtraFolder2 = StringResources.Get(26881);
-                                // When the checkbox at line 261 is set, the folder names may be
+                                // When chkFromDelTag is set, the folder names may be
                                 // replaced by their translated forms. Only the names compared as
                                 // "name + separator" further down are affected. The EndsWith
                                 // checks still use the untranslated resources.
@@ -478,8 +478,8 @@ namespace MSGConverter
                             }
                             else
                             {
-                                // When the checkbox at line 252 is not set, each file's folder
-                                // path is nested under the combined target name saved at line 56.
+                                // When chkEntireMailbox is not set, each file's folder
+                                // path is nested under the combined target name saved above.
                                 // It is looked up first and created only when missing, so the next
                                 // file of the same folder reuses it.
                                 // The separators are hidden strings (empty here), and Replace refuses an empty one.
@@ -513,7 +513,7 @@ namespace MSGConverter
                 else
                     strMsg = StringResources.Get(23382);
 
-                // When files go under the mailbox root (checkbox at line 400), the summary shows
+                // When files go under the mailbox root (chkEntireMailbox), the summary shows
                 // no target name.
                 string strTargetName = outputPathTextBox.Text.Trim();
                 if (chkEntireMailbox.Checked)
@@ -532,7 +532,7 @@ namespace MSGConverter
 
                 ResetUi();
                 TopMostMessageBox.Show(WithFailures(strMsg), windowTitle);
-                // An extra notice is shown after the summary when the flag at line 417 is set.
+                // An extra notice is shown after the summary when isDemoVersion is set.
                 if (isDemoVersion)
                 {
                     strMsg = StringResources.Get(23697);

@@ -155,7 +155,7 @@ namespace MSGConverter
                             imap.Disconnect();
                     }
                     // For value 36, three hosts are tried in order: the first configured host,
-                    // then line 141, then line 159. The user sees a failure message only after all
+                    // then the second, then the third below. The user sees a failure message only after all
                     // three fail. For other values, a failure shows the message at once with no
                     // fallback.
                     if ((bConnected != true) || (bLogin != true))

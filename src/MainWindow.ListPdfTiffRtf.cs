@@ -47,7 +47,7 @@ namespace MSGConverter
                             // gives "C:\". Searching from index 3 skips the backslash of "C:\".
                             if(rootPrefix.Length == 0)
                             {
-                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf("\\",3);
                                 if(intRootSlash != -1)
                                 {
                                     strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
@@ -66,7 +66,7 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
@@ -81,7 +81,7 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf('.');
                             if(intLastSlashLoc != -1)
                                 strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
@@ -91,13 +91,13 @@ namespace MSGConverter
                         // strSourceDirectory, so "C:\Mail" maps to a "Mail" folder under the
                         // output folder. For a drive root "C:\" the segment is empty and files go
                         // directly under the output folder.
-                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
-                                strDestination = outputPathTextBox.Text + (char)92 + strDestination;
+                                strDestination = outputPathTextBox.Text + '\\' + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.Directory.CreateDirectory(strDestination);
@@ -124,7 +124,7 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                             if(intLastSlashLoc != -1)
                             {
                                 // Walks the remainder one segment at a time, appending each folder
@@ -135,17 +135,17 @@ namespace MSGConverter
                                 // loop condition; if it has no backslash, no subfolders are made.
                                 while(intLastSlashLoc != -1)
                                 {
-                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf((char)92);
+                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf('\\');
                                     if(intLastSlashLoc != -1)
                                     {
                                         string strCrDir = strSourceWOSrcDir.Substring(0, intLastSlashLoc);
-                                        if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
+                                        if(!System.IO.Directory.Exists(strDestination + '\\' + strCrDir))
                                         {
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
                                             System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
 
                                         strSourceWOSrcDir = strSourceWOSrcDir.Remove(0,intLastSlashLoc + 1);
 
@@ -158,7 +158,7 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastParentSlash != -1)
                         {
                             strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
@@ -271,7 +271,7 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf("\\",3);
                                 if(intRootSlash != -1)
                                 {
                                     strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
@@ -290,7 +290,7 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
@@ -302,19 +302,19 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf('.');
                             if(intLastSlashLoc != -1)
                                 strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
-                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + '\\'  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.Directory.CreateDirectory(strDestination);
@@ -336,22 +336,22 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
                                 {
-                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf((char)92);
+                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf('\\');
                                     if(intLastSlashLoc != -1)
                                     {
                                         string strCrDir = strSourceWOSrcDir.Substring(0, intLastSlashLoc);
-                                        if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
+                                        if(!System.IO.Directory.Exists(strDestination + '\\' + strCrDir))
                                         {
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
                                             System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
 
                                         strSourceWOSrcDir = strSourceWOSrcDir.Remove(0,intLastSlashLoc + 1);
 
@@ -364,7 +364,7 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastParentSlash != -1)
                         {
                             strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
@@ -458,7 +458,7 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf("\\",3);
                                 if(intRootSlash != -1)
                                 {
                                     strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
@@ -477,7 +477,7 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
@@ -489,19 +489,19 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf('.');
                             if(intLastSlashLoc != -1)
                                 strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
-                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + '\\'  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.Directory.CreateDirectory(strDestination);
@@ -523,22 +523,22 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
                                 {
-                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf((char)92);
+                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf('\\');
                                     if(intLastSlashLoc != -1)
                                     {
                                         string strCrDir = strSourceWOSrcDir.Substring(0, intLastSlashLoc);
-                                        if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
+                                        if(!System.IO.Directory.Exists(strDestination + '\\' + strCrDir))
                                         {
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
                                             System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
 
                                         strSourceWOSrcDir = strSourceWOSrcDir.Remove(0,intLastSlashLoc + 1);
 
@@ -551,7 +551,7 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastParentSlash != -1)
                         {
                             strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
@@ -648,7 +648,7 @@ namespace MSGConverter
                             // than three characters keeps the previous file's root.
                             if(rootPrefix.Length == 0)
                             {
-                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf(System.Convert.ToString((char)92),3);
+                                int intRootSlash = srcMsgFiles[i].ToString().IndexOf("\\",3);
                                 if(intRootSlash != -1)
                                 {
                                     strSourceDirectory = srcMsgFiles[i].ToString().Substring(0,intRootSlash);
@@ -667,7 +667,7 @@ namespace MSGConverter
 
                         int intLastSlashLoc = 0;
                         string strFileName = string.Empty;
-                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        intLastSlashLoc = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strFileName = srcMsgFiles[i].ToString().Substring(intLastSlashLoc + 1);
@@ -679,19 +679,19 @@ namespace MSGConverter
                                 strWPLogSourceFolderName = "..." + strWPLogSourceFolderName;
                             }
                             currentFolderPath = strWPLogSourceFolderName;
-                            intLastSlashLoc = strFileName.LastIndexOf((char)46);
+                            intLastSlashLoc = strFileName.LastIndexOf('.');
                             if(intLastSlashLoc != -1)
                                 strFileName = strFileName.Substring(0,intLastSlashLoc);
                         }
 
                         string strDestination = string.Empty;
-                        intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                        intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                         if(intLastSlashLoc != -1)
                         {
                             strDestination = strSourceDirectory.Substring(intLastSlashLoc + 1);
                             try
                             {
-                                strDestination = outputPathTextBox.Text + (char)92  + strDestination;
+                                strDestination = outputPathTextBox.Text + '\\'  + strDestination;
                                 if(!System.IO.Directory.Exists(strDestination))
                                 {
                                     System.IO.Directory.CreateDirectory(strDestination);
@@ -713,22 +713,22 @@ namespace MSGConverter
                         if(intPrevSourceLen + 1 < srcMsgFiles[i].ToString().Length)
                         {
                             string strSourceWOSrcDir = srcMsgFiles[i].ToString().Substring(intPrevSourceLen + 1);
-                            intLastSlashLoc = strSourceDirectory.LastIndexOf((char)92);
+                            intLastSlashLoc = strSourceDirectory.LastIndexOf('\\');
                             if(intLastSlashLoc != -1)
                             {
                                 while(intLastSlashLoc != -1)
                                 {
-                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf((char)92);
+                                    intLastSlashLoc = strSourceWOSrcDir.IndexOf('\\');
                                     if(intLastSlashLoc != -1)
                                     {
                                         string strCrDir = strSourceWOSrcDir.Substring(0, intLastSlashLoc);
-                                        if(!System.IO.Directory.Exists(strDestination + (char)92 + strCrDir))
+                                        if(!System.IO.Directory.Exists(strDestination + '\\' + strCrDir))
                                         {
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
                                             System.IO.Directory.CreateDirectory(strDestination);
                                         }
                                         else
-                                            strDestination = strDestination + (char)92 + strCrDir;
+                                            strDestination = strDestination + '\\' + strCrDir;
 
                                         strSourceWOSrcDir = strSourceWOSrcDir.Remove(0,intLastSlashLoc + 1);
 
@@ -741,7 +741,7 @@ namespace MSGConverter
                             }
                         }
                         string strNewFileParent = string.Empty;
-                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf((char)92);
+                        int intLastParentSlash = srcMsgFiles[i].ToString().LastIndexOf('\\');
                         if(intLastParentSlash != -1)
                         {
                             strNewFileParent = srcMsgFiles[i].ToString().Substring(0,intLastParentSlash);
