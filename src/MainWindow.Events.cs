@@ -545,8 +545,8 @@ namespace MSGConverter
         }
 
         /// <summary>
-        /// Opens a help page chosen by selectedOutputIndex. Tab 15 has its own page. Tabs 14 and 34 choose
-        /// between two pages by folder mode. Every other tab opens a shared default page.
+        /// Opens a help page chosen by selectedOutputIndex. Entry 15 has its own page. Entries 14 and
+        /// 34 choose between two pages by folder mode. Every other entry opens a shared default page.
         /// </summary>
         private void SelOne_Click(object sender, EventArgs e)
         {

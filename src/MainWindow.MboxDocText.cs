@@ -63,7 +63,7 @@ namespace MSGConverter
 
 
 
-                        //Getting Sub
+                        // file name without extension
                         string strFileName = string.Empty;
                         int position = this.srcMsgFiles[mbox_file_index].ToString().LastIndexOf('\\');
                         if (position != -1)
@@ -354,7 +354,7 @@ namespace MSGConverter
 
 
 
-                        //Getting Sub
+                        // file name without extension
                         string strFileName = string.Empty;
                         int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
                         if (position != -1)
@@ -575,7 +575,7 @@ namespace MSGConverter
 
 
 
-                        //Getting Sub
+                        // file name without extension
                         string strFileName = string.Empty;
                         int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
                         if (position != -1)
@@ -789,7 +789,7 @@ namespace MSGConverter
 
 
 
-                        //Getting Sub
+                        // file name without extension
                         string strFileName = string.Empty;
                         int position = this.srcMsgFiles[file_index].ToString().LastIndexOf('\\');
                         if (position != -1)
