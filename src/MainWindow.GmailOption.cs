@@ -156,7 +156,7 @@ namespace MSGConverter
                     }
 
                     //start authorization by google
-                    gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName1, gmailClientID, gmailClientSecret, gmailAppName2,
+                    gmailService = Services.GmailClientFactory.CreateGmailService(gmailAppName, gmailClientID, gmailClientSecret, gmailProjectId,
                         this.userTextBox.Text, string.Empty, string.Empty,
                         ref userToken, ref credentialG, gmailTargetDir + "\\.credentials");
 

@@ -41,7 +41,7 @@ namespace MSGConverter
     {
         /// <summary>
         /// Rewrites the referenced name in place, then returns a suffix from the tag sequence of
-        /// the naming option held in rbn_sel_margin_text_suffix. The argument must not be null,
+        /// the naming option in namingOption. The argument must not be null,
         /// because EndsWith is called on it first and would throw a NullReferenceException. For any
         /// option outside 1 to 8, the name is left untouched and an empty string is returned.
         /// </summary>
@@ -55,7 +55,7 @@ namespace MSGConverter
             // Each option from 1 to 8 has its own branch. Inside each branch the two stages must
             // run in this order, because the suffix stage reads the value the rewrite stage has
             // just written back through ref.
-            if (rbn_sel_margin_text_suffix == 1)
+            if (namingOption == 1)
             {
                 // These tail checks are case-sensitive, unlike the lowercased checks in the second
                 // stage. A match replaces the whole referenced string, not just its tail, so
@@ -144,7 +144,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_1L";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 2)
+            else if (namingOption == 2)
             {
                 // Option 2 recognises its own tags but rewrites them into the same "_nL.txt" forms
                 // that option 1 uses. Every option does this, so the second stage in each branch
@@ -223,7 +223,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_L1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 3)
+            else if (namingOption == 3)
             {
                 // Tags with an extra underscore, such as "_L_1", are checked only in this branch
                 // and are distinct from option 2's "_L1". A name carrying another option's tag
@@ -302,7 +302,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_L_1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 4)
+            else if (namingOption == 4)
             {
                 // The tags are compared as exact trailing text with no separator check, so any
                 // name that happens to end in "_st1" is treated as tagged, whatever precedes it.
@@ -380,7 +380,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_st1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 5)
+            else if (namingOption == 5)
             {
                 if (i_str_text_file_path.EndsWith("_stb1"))
                 {
@@ -456,7 +456,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_stb1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 6)
+            else if (namingOption == 6)
             {
                 if (i_str_text_file_path.EndsWith("_stbn1"))
                 {
@@ -532,7 +532,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_stbn1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 7)
+            else if (namingOption == 7)
             {
                 if (i_str_text_file_path.EndsWith("_n1"))
                 {
@@ -608,7 +608,7 @@ namespace MSGConverter
                     sel_margin_text_suffix = "_n1";
                 }
             }
-            else if (rbn_sel_margin_text_suffix == 8)
+            else if (namingOption == 8)
             {
                 // Option 8 uses zero-padded two-digit tags. "_f01" and "_f1" are different tails,
                 // so a name ending in "_f1" matches nothing here and keeps its value.

@@ -37,8 +37,8 @@ namespace MSGConverter
         private string gmailTargetDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         private string gmailClientID = string.Empty;
         private string gmailClientSecret = string.Empty;
-        private string gmailAppName1 = "MSGConverter";
-        private string gmailAppName2 = string.Empty;
+        private string gmailAppName = "MSGConverter";
+        private string gmailProjectId = string.Empty;
 
         // item handed to RequeueForSmallerMessage
         private int intRequeue_Index_Global = 0;

@@ -62,7 +62,7 @@ namespace MSGConverter
 
         // GetFileName: naming pattern 0 to 10; GetOutputExtension: naming option 1 to 8
         private int namingPattern = 0;
-        private int rbn_sel_margin_text_suffix = 0;
+        private int namingOption = 0;
 
         // ReadFolderStructure's per-folder list of message ids and its switches
         private ArrayList arlMessageID = new ArrayList();
