@@ -60,8 +60,8 @@ namespace MSGConverter.Tests
             Assert.Contains("see the attached figures", text);
         }
 
-        // The PDF, DOC and image entries and the message list (entries 5, 10, 12, 24): the output folder is opened in the
-        // file browser, here a stand-in explorer.exe on PATH that notes what it was given.
+        // The PDF, TIFF, RTF and message-list entries (5, 10, 12, 24): the output folder is opened
+        // in the file browser, here a stand-in explorer.exe on PATH that notes what it was given.
         [Fact]
         public void DocumentEntriesOpenTheOutputFolderInTheFileBrowser()
         {
